@@ -1,0 +1,11 @@
+using CefSharp;
+
+namespace ProPresenter
+{
+    public class CEFSettings : CefSettingsBase
+    {
+        public CEFSettings()
+        {
+        }
+    }
+}
