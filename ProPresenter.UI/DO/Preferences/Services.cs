@@ -1,0 +1,7 @@
+namespace ProPresenter.DO.Preferences
+{
+    public partial class Services : SettingsFile<Services>
+    {
+        public static Services Settings { get; } = Load();
+    }
+}
