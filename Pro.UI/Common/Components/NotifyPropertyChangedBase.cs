@@ -43,6 +43,11 @@ namespace Pro.Common.Components
             return canChange(value) && SetValue(propertyName, ref field, value, onChanged);
         }
 
+        protected bool SetValue<T>(string propertyName, ref T field, T value, Action onChanged, Predicate<T> canChange = null, bool raiseLinkedValues = true)
+        {
+            return (canChange == null || canChange(value)) && SetValue(propertyName, ref field, value, (o, n) => onChanged?.Invoke(), raiseLinkedValues);
+        }
+
         protected bool SetValue<T>(ref T field, T value, string propertyName, Action<T, T> onChanged = null)
         {
             return SetValue(propertyName, ref field, value, onChanged);

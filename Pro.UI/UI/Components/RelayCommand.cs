@@ -29,17 +29,23 @@ namespace Pro.UI.Components
         public void Execute(object parameter) => _execute(parameter);
 
         public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+
+        public void NotifyCanExecuteChanged() => RaiseCanExecuteChanged();
     }
 
     /// <summary>
     /// A command that runs a delegate with a typed parameter.
     /// </summary>
-    public class RelayCommand<T> : RelayCommand
+    public class RelayCommand<T> : RelayCommand, ICommand<T>
     {
         public RelayCommand(Action<T> execute, Func<T, bool> canExecute = null)
             : base(p => execute(Cast(p)), canExecute == null ? null : p => canExecute(Cast(p)))
         {
         }
+
+        public bool CanExecute(T parameter) => CanExecute((object)parameter);
+
+        public void Execute(T parameter) => Execute((object)parameter);
 
         private static T Cast(object parameter) => parameter is T value ? value : default;
     }
