@@ -6,11 +6,8 @@ using System.Linq;
 
 namespace Pro.Common.Collections
 {
-    /// <summary>
-    /// The items of a source collection that pass a filter, in the source's order; follows the source's
-    /// changes, and <see cref="Refresh"/> applies the filter again.
-    /// </summary>
-    public class FilteredObservableCollection<T> : ObservableCollection<T>, INotifyEnumerableChanged<T>
+    /// <summary>The items of a source collection that pass a filter, kept up to date with the source.</summary>
+    public partial class FilteredObservableCollection<T> : ObservableCollection<T>
     {
         private readonly IEnumerable<T> _source;
         private readonly Func<T, bool> _filter;
@@ -26,15 +23,13 @@ namespace Pro.Common.Collections
             Refresh();
         }
 
+        /// <summary>Applies the filter again.</summary>
         public void Refresh()
         {
             var items = _source.Where(_filter).ToList();
-            if (items.SequenceEqual(this))
-            {
-                return;
-            }
-            Clear();
-            items.ForEach(Add);
+            Items.Clear();
+            items.ForEach(Items.Add);
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
     }
 }

@@ -6,49 +6,29 @@ using System.Linq;
 
 namespace Pro.Common.Collections
 {
-    /// <summary>
-    /// A collection of items made one for one from the items of a source collection, in its order,
-    /// following the source's changes; an item keeps its pair while its source item stays.
-    /// </summary>
-    public class PairedCollection<TSource, TTarget> : ObservableCollection<TTarget>, INotifyEnumerableChanged<TTarget>
+    /// <summary>An observable collection that follows a source collection, holding a value selected from each of its items.</summary>
+    public partial class PairedCollection<TSource, T> : ObservableCollection<T>
     {
         private readonly IEnumerable<TSource> _source;
-        private readonly Func<TSource, TTarget> _create;
-        private readonly Dictionary<TSource, TTarget> _pairs = new Dictionary<TSource, TTarget>();
+        private readonly Func<TSource, T> _selector;
 
-        public PairedCollection(IEnumerable<TSource> source, Func<TSource, TTarget> create)
+        public PairedCollection(IEnumerable<TSource> source, Func<TSource, T> selector)
         {
             _source = source;
-            _create = create;
+            _selector = selector;
             if (source is INotifyCollectionChanged notifying)
             {
-                notifying.CollectionChanged += (s, e) => Synchronize();
+                notifying.CollectionChanged += (s, e) => Sync();
             }
-            Synchronize();
+            Sync();
         }
 
-        public TTarget PairOf(TSource item) => _pairs.TryGetValue(item, out var target) ? target : default;
-
-        private void Synchronize()
+        private void Sync()
         {
-            var items = _source.ToList();
-            foreach (var gone in _pairs.Keys.Except(items).ToList())
-            {
-                Remove(_pairs[gone]);
-                _pairs.Remove(gone);
-            }
-            for (var i = 0; i < items.Count; i++)
-            {
-                if (!_pairs.TryGetValue(items[i], out var target))
-                {
-                    _pairs[items[i]] = target = _create(items[i]);
-                    Insert(i, target);
-                }
-                else if (IndexOf(target) != i)
-                {
-                    Move(IndexOf(target), i);
-                }
-            }
+            var items = _source.Select(_selector).ToList();
+            Items.Clear();
+            items.ForEach(Items.Add);
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
     }
 }

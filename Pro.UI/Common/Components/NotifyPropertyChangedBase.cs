@@ -8,7 +8,7 @@ namespace Pro.Common.Components
     /// <summary>
     /// Base of bindable classes: raises PropertyChanged and sets backing fields.
     /// </summary>
-    public abstract class NotifyPropertyChangedBase : INotifyPropertyChanged
+    public abstract partial class NotifyPropertyChangedBase : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -41,11 +41,6 @@ namespace Pro.Common.Components
         protected bool SetValue<T>(string propertyName, ref T field, T value, Action<T, T> onChanged, Func<T, bool> canChange)
         {
             return canChange(value) && SetValue(propertyName, ref field, value, onChanged);
-        }
-
-        protected bool SetValue<T>(string propertyName, ref T field, T value, Action onChanged, Predicate<T> canChange = null, bool raiseLinkedValues = true)
-        {
-            return (canChange == null || canChange(value)) && SetValue(propertyName, ref field, value, (o, n) => onChanged?.Invoke(), raiseLinkedValues);
         }
 
         protected bool SetValue<T>(ref T field, T value, string propertyName, Action<T, T> onChanged = null)

@@ -1,14 +1,7 @@
-using System.Windows.Input;
-
 namespace Pro.UI.Components
 {
-    /// <summary>
-    /// A command that takes a typed parameter.
-    /// </summary>
-    public interface ICommand<in T> : ICommand
+    /// <summary>A command whose parameter is of type T.</summary>
+    public interface ICommand<in T> : System.Windows.Input.ICommand
     {
-        bool CanExecute(T parameter);
-
-        void Execute(T parameter);
     }
 }

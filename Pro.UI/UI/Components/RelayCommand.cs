@@ -6,7 +6,7 @@ namespace Pro.UI.Components
     /// <summary>
     /// A command that runs a delegate.
     /// </summary>
-    public class RelayCommand : ICommand
+    public partial class RelayCommand : ICommand
     {
         private readonly Action<object> _execute;
         private readonly Func<object, bool> _canExecute;
@@ -16,7 +16,7 @@ namespace Pro.UI.Components
         {
         }
 
-        public RelayCommand(Action<object> execute, Func<object, bool> canExecute = null)
+        protected RelayCommand(Action<object> execute, Func<object, bool> canExecute = null)
         {
             _execute = execute ?? throw new ArgumentNullException(nameof(execute));
             _canExecute = canExecute;
@@ -29,23 +29,17 @@ namespace Pro.UI.Components
         public void Execute(object parameter) => _execute(parameter);
 
         public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-
-        public void NotifyCanExecuteChanged() => RaiseCanExecuteChanged();
     }
 
     /// <summary>
     /// A command that runs a delegate with a typed parameter.
     /// </summary>
-    public class RelayCommand<T> : RelayCommand, ICommand<T>
+    public partial class RelayCommand<T> : RelayCommand
     {
         public RelayCommand(Action<T> execute, Func<T, bool> canExecute = null)
             : base(p => execute(Cast(p)), canExecute == null ? null : p => canExecute(Cast(p)))
         {
         }
-
-        public bool CanExecute(T parameter) => CanExecute((object)parameter);
-
-        public void Execute(T parameter) => Execute((object)parameter);
 
         private static T Cast(object parameter) => parameter is T value ? value : default;
     }

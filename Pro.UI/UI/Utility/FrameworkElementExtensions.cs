@@ -4,7 +4,7 @@ namespace Pro.UI.Utility
 {
     public static class FrameworkElementExtensions
     {
-        /// <summary>Sets the element's data context and hands the element back.</summary>
+        /// <summary>Sets the element's DataContext and returns the element.</summary>
         public static T WithDataContext<T>(this T element, object dataContext) where T : FrameworkElement
         {
             element.DataContext = dataContext;

@@ -6,17 +6,8 @@ namespace ProPresenter.DO.Preferences
 {
     public partial class Network
     {
-        private bool _enableNetwork;
         private bool _enableLink;
         private string _localIPAddress;
-
-        public bool EnableNetwork
-        {
-            get => _enableNetwork;
-            set => SetValue(nameof(EnableNetwork), ref _enableNetwork, value);
-        }
-
-        public int NetworkPort { get; set; } = 52273;
 
         /// <summary>Whether this machine takes part in Network Link.</summary>
         public bool EnableLink

@@ -1,0 +1,6 @@
+namespace Pro.Common.Collections
+{
+    public partial class FilteredObservableCollection<T> : INotifyEnumerableChanged<T>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Analytics
+{
+    public static class NetworkGroupCreateEvent
+    {
+        public static void Publish()
+        {
+            AnalyticsPublisher.Publish("Network Group Create");
+        }
+    }
+}

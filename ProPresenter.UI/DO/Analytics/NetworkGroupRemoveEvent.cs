@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Analytics
+{
+    public static class NetworkGroupRemoveEvent
+    {
+        public static void Publish()
+        {
+            AnalyticsPublisher.Publish("Network Group Remove");
+        }
+    }
+}
