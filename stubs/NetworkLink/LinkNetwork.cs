@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Pro.DO.Application;
+using ProPresenter.DO;
 
 namespace NetworkLinkPeers
 {
@@ -51,9 +52,12 @@ namespace NetworkLinkPeers
         /// <summary>A peer invites this machine into its group.</summary>
         public event Action<LinkPeer> InvitationReceived;
 
-        public static LinkNetwork Load(string path)
+        public static string FilePath => Path.Combine(CommonPaths.Base, "NetworkLink", "Peers.json");
+
+        /// <summary>The network the program sees: the peers of <see cref="FilePath"/>, none without it.</summary>
+        public static LinkNetwork Load()
         {
-            return File.Exists(path) ? JsonSerializer.Deserialize<LinkNetwork>(File.ReadAllText(path)) : new LinkNetwork();
+            return File.Exists(FilePath) ? JsonSerializer.Deserialize<LinkNetwork>(File.ReadAllText(FilePath)) : new LinkNetwork();
         }
 
         /// <summary>The machines that answer the discovery broadcast with the link on.</summary>
