@@ -9,7 +9,7 @@ namespace Pro.Localization
     /// <summary>
     /// The program's strings by key, read from &lt;folder&gt;/&lt;culture&gt;/*.json, English first and the culture's own over it.
     /// </summary>
-    public static class LocalizedStrings
+    public static partial class LocalizedStrings
     {
         private const string DefaultCulture = "en";
         private static readonly Dictionary<string, string> Strings = new Dictionary<string, string>();

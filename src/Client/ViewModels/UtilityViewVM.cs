@@ -27,8 +27,8 @@ namespace ProPresenter.ViewModels
         {
             this.UtilityViewTabs = new UtilityViewTypeCollection(App.Settings.UtilityViewTabs);
 
-            LinkProperties(nameof(UI.Preferences.App.Settings.SelectedUtilityView), nameof(SelectedViewType));
-            LinkAction(nameof(UI.Preferences.App.Settings.UtilityViewTabs), () =>
+            LinkProperties(nameof(DO.Preferences.App.Settings.SelectedUtilityView), nameof(SelectedViewType));
+            LinkAction(nameof(DO.Preferences.App.Settings.UtilityViewTabs), () =>
             {
                 if (!_ignoreCollectionChanged)
                     UtilityViewTabs.Reset(App.Settings.UtilityViewTabs);

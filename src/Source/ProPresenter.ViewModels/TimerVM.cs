@@ -176,7 +176,7 @@ namespace ProPresenter.ViewModels
 
 		private void UpdateIsExpanded()
 		{
-			 if (Preferences.App.Settings.TimerViewStates.TryGetValue(TimerData.ID, out bool state))
+			 if (DO.Preferences.App.Settings.TimerViewStates.TryGetValue(TimerData.ID, out bool state))
             {
                 _isExpanded = state;
                 OnPropertyChanged(nameof(IsExpanded));
@@ -185,7 +185,7 @@ namespace ProPresenter.ViewModels
 
 		private void OnIsExpandedChanged(bool a, bool newValue)
         {
-			Preferences.App.Settings.TimerViewStates[TimerData.ID] = newValue;
+			DO.Preferences.App.Settings.TimerViewStates[TimerData.ID] = newValue;
 			EventPublisher.Publish(new TimersCollapsedEvent(newValue.ToCollapseState()));
 		}
 	}
