@@ -1,0 +1,17 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using Pro.Common.Time;
+
+namespace ProPresenter.UI
+{
+    /// <summary>Shows a <see cref="TimeSlice"/> as hh:mm:ss and reads it back from such text.</summary>
+    public class TimeSliceTextConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            => value is TimeSlice time ? TimeSliceHelper.TimeSliceToString(time) : string.Empty;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            => TimeSpan.TryParse(value as string, CultureInfo.InvariantCulture, out var span) ? TimeSlice.FromTimeSpan(span) : Binding.DoNothing;
+    }
+}
