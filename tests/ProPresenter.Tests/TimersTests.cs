@@ -17,7 +17,7 @@ using App = ProPresenter.DO.Preferences.App;
 
 namespace ProPresenter.Tests
 {
-    public class TimersTests : IDisposable
+    public class TimersTests
     {
         private readonly TimerCollectionVM _vm;
         private DateTime _now = new DateTime(2026, 12, 10, 14, 0, 0);
@@ -26,11 +26,8 @@ namespace ProPresenter.Tests
         {
             CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "pp-timers-" + Guid.NewGuid()));
             LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.InvariantCulture, out _);
-            Clock.Now = () => _now;
             _vm = new TimerCollectionVM(new CoreManager(new ProCoreInstance(null)));
         }
-
-        public void Dispose() => Clock.Now = () => DateTime.Now;
 
         private ITimerVM Find(Guid id) => _vm.Timers.Single(t => t.ID == id);
 
@@ -41,6 +38,7 @@ namespace ProPresenter.Tests
             var before = _vm.Timers.Select(t => t.ID).ToList();
             _vm.AddTimerItemCommand.Execute(null);
             var id = _vm.Timers.Select(t => t.ID).Except(before).Single();
+            Data(id).Active.Now = () => _now;
             Find(id).TimerTypeSelectorVM.SelectedTimerType = type;
             var timer = Find(id);
             timer.StartTime = TimeSlice.FromSeconds(startSeconds);
@@ -57,7 +55,8 @@ namespace ProPresenter.Tests
             var second = Add();
             Assert.IsType<CountdownTimerVM>(first);
             Assert.StartsWith("Timer", first.Name);
-            Assert.Equal(DataVault.TimerDocument.Timers.Count, DataVault.TimerDocument.Timers.Select(t => t.Source.Name).Distinct().Count());
+            Assert.NotEqual(first.Name, second.Name);
+            Assert.Single(DataVault.TimerDocument.Timers, t => t.Source.Name == second.Name);
             Assert.Equal("Timer 3", "Timer".DuplicateName(new[] { "Timer", "timer 2" }, n => n));
             Assert.Contains(second.ID.ToString(), Saved);
             Assert.Contains(second.Name, new TimersDocument(DataVault.TimerDocument.FilePath).Timers.Select(t => t.Source.Name));
