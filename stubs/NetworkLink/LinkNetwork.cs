@@ -9,7 +9,7 @@ using System.Text.Json;
 using Pro.DO.Application;
 using ProPresenter.DO;
 
-namespace NetworkLinkPeers
+namespace NetworkLinkStandIn
 {
     /// <summary>How a machine answers when asked to come into a group or to let this machine into its own.</summary>
     public enum LinkAnswer

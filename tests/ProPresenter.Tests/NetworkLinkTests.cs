@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using NetworkLinkPeers;
+using NetworkLinkStandIn;
 using Pro.DO.Application;
 using ProPresenter.Controller.NetworkAPI;
 using ProPresenter.DO;

@@ -6,7 +6,7 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
-using NetworkLinkPeers;
+using NetworkLinkStandIn;
 using Pro.Common.Logging;
 using Pro.DO.Application;
 using ProPresenter.DO.NetworkLink;
