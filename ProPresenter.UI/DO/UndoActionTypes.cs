@@ -1,0 +1,9 @@
+namespace ProPresenter.DO
+{
+    /// <summary>The kinds of document change the undo stacks name.</summary>
+    public enum UndoActionTypes
+    {
+        DocumentTextChanged,
+        DocumentTokensChanged
+    }
+}
