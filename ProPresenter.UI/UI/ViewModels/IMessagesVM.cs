@@ -80,6 +80,8 @@ namespace ProPresenter.UI.ViewModels
 
         ICommand OpenNetworkMessagesCommand { get; }
 
+        ICommand GotFocusCommand { get; }
+
         ICommand CutCommand { get; }
 
         ICommand CopyCommand { get; }
