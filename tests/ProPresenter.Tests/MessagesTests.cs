@@ -104,8 +104,9 @@ namespace ProPresenter.Tests
             _vm.AddCustomTokenCommand.Execute("Room");
             _vm.AddTokenCommand.Execute(_vm.Timers.Single(t => t.Timer == timer));
             Assert.Equal(new[] { 10, 11, 12 }, message.Tokens.Select(t => t.Index));
-            name.Data.Text = "Ann";
+            ((TextToken)message.Tokens[0]).Data.Text = "Ann";
             ((TextToken)message.Tokens[1]).Data.Text = " to room 4 in ";
+            Assert.Equal(string.Empty, name.Data.Text);
             Assert.Equal(3, _vm.ActiveMessageTokens.Count());
             Assert.Equal("Parent of Ann to room 4 in 01:30", message.GetDisplayText());
             DataVault.TimerDocument.Timers.Remove(timer);

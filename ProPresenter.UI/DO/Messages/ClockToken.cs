@@ -9,5 +9,7 @@ namespace ProPresenter.DO.Messages
         public override string Name => Pro.Localization.LocalizedStrings.Get("MESSAGES_WINDOW_TOKEN_CLOCK_name");
 
         public override string GetText() => DateTime.Now.ToShortTimeString();
+
+        public override TokenBase Copy() => new ClockToken { Index = Index };
     }
 }

@@ -32,5 +32,7 @@ namespace ProPresenter.DO.Messages
         public override string Name => Timer?.Name;
 
         public override string GetText() => Timer?.GetTimeText() ?? string.Empty;
+
+        public override TokenBase Copy() => new TimerToken(TimerID) { Index = Index };
     }
 }
