@@ -2,7 +2,6 @@ using System.IO;
 using Pro.DO.Transitions;
 using ProPresenter.DO.Messages;
 using ProPresenter.DO.Themes;
-using ProPresenter.DO.Timer;
 
 namespace ProPresenter.DO
 {
@@ -10,7 +9,6 @@ namespace ProPresenter.DO
     {
         private static MessageCollection _messages;
         private static ThemeCollection _themes;
-        private static TimerDocument _timerDocument;
         private static TransitionSet _transitions;
 
         /// <summary>The messages document; read again from the new place when the base folder moves.</summary>
@@ -30,8 +28,6 @@ namespace ProPresenter.DO
         public static string MessagesPath => Path.Combine(CommonPaths.Base, "Configuration", "Messages.json");
 
         public static ThemeCollection Themes => _themes ??= new ThemeCollection(CommonPaths.Themes);
-
-        public static TimerDocument TimerDocument => _timerDocument ??= new TimerDocument(Path.Combine(CommonPaths.Base, "Configuration", "Timers.json"));
 
         public static TransitionSet Transitions => _transitions ??= new TransitionSet();
     }

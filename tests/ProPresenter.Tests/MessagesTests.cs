@@ -95,7 +95,7 @@ namespace ProPresenter.Tests
         [Fact]
         public void TokensLandAfterTheTextAndShow()
         {
-            var timer = new TimerData { Name = "Service", StartTime = TimeSlice.FromSeconds(90) };
+            var timer = new TimerData(new Countdown { Name = "Service", StartTime = TimeSlice.FromSeconds(90) });
             DataVault.TimerDocument.Timers.Add(timer);
             var message = Add("Parent of ");
             Assert.Equal(new[] { "Name", "Number", "Clock" }, _vm.AvailableTokens.Select(t => t.Name));
@@ -108,7 +108,7 @@ namespace ProPresenter.Tests
             ((TextToken)message.Tokens[1]).Data.Text = " to room 4 in ";
             Assert.Equal(string.Empty, name.Data.Text);
             Assert.Equal(3, _vm.ActiveMessageTokens.Count());
-            Assert.Equal("Parent of Ann to room 4 in 01:30", message.GetDisplayText());
+            Assert.Equal("Parent of Ann to room 4 in 00:01:30", message.GetDisplayText());
             DataVault.TimerDocument.Timers.Remove(timer);
         }
 
@@ -170,15 +170,33 @@ namespace ProPresenter.Tests
         [Fact]
         public void TokenTimerStartsStopsAndResets()
         {
-            var timer = new TimerData { Name = "Countdown", StartTime = TimeSlice.FromSeconds(60) };
+            var timer = new TimerData(new Countdown { Name = "Countdown", StartTime = TimeSlice.FromSeconds(60) });
             _vm.StartCommand.Execute(timer);
-            Assert.True(timer.IsRunning);
+            Assert.Equal(TimerState.Running, timer.Active.State);
             Thread.Sleep(30);
             _vm.StopCommand.Execute(timer);
-            Assert.False(timer.IsRunning);
-            Assert.True(timer.CurrentTime.TotalSeconds < 60);
+            Assert.Equal(TimerState.Stopped, timer.Active.State);
+            Assert.True(timer.Active.RunningTime.TotalSeconds < 60);
             _vm.ResetCommand.Execute(timer);
-            Assert.Equal(60, timer.CurrentTime.TotalSeconds);
+            Assert.Equal(60, timer.Active.RunningTime.TotalSeconds);
+        }
+
+        [Fact]
+        public void MessageSetToClearAfterTimerExpiresLeavesWithIt()
+        {
+            var timer = new TimerData(new Countdown { Name = "Short", StartTime = TimeSlice.FromSeconds(0.3) });
+            DataVault.TimerDocument.Timers.Add(timer);
+            Add("Starts in ");
+            _vm.AddTokenCommand.Execute(_vm.Timers.Single(t => t.Timer == timer));
+            _vm.SetMessageClearTypeCommand.Execute(MessageClearType.AfterTimerExpire);
+            _vm.StartCommand.Execute(timer);
+            _vm.ShowMessageCommand.Execute(null);
+            for (var i = 0; i < 60 && _vm.ActiveMessages.Any(); i++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.Empty(Layer);
+            DataVault.TimerDocument.Timers.Remove(timer);
         }
 
         [Fact]
