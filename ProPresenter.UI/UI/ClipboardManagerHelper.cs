@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ProPresenter.DO;
+using System.Text.Json;
 
 namespace ProPresenter.UI
 {
@@ -15,7 +15,7 @@ namespace ProPresenter.UI
 
         public static void CopyFromCollection<T>(IEnumerable<T> items)
         {
-            _content = DocumentSerializer.Serialize(items.ToList());
+            _content = JsonSerializer.Serialize(items.ToList());
             _itemType = typeof(T);
         }
 
@@ -28,7 +28,7 @@ namespace ProPresenter.UI
             {
                 return Enumerable.Empty<T>();
             }
-            var items = DocumentSerializer.Deserialize<List<T>>(_content);
+            var items = JsonSerializer.Deserialize<List<T>>(_content);
             index = Math.Max(0, Math.Min(index, collection.Count));
             foreach (var item in items)
             {

@@ -109,6 +109,7 @@ namespace ProPresenter.Tests
             Assert.Equal(string.Empty, name.Data.Text);
             Assert.Equal(3, _vm.ActiveMessageTokens.Count());
             Assert.Equal("Parent of Ann to room 4 in 00:01:30", message.GetDisplayText());
+            Assert.Equal(message.GetDisplayText(), new MessageCollection(DataVault.MessagesPath).Single().GetDisplayText());
             DataVault.TimerDocument.Timers.Remove(timer);
         }
 
