@@ -9,7 +9,6 @@ namespace ProPresenter.DO
     {
         private static MessageCollection _messages;
         private static ThemeCollection _themes;
-        private static TransitionSet _transitions;
 
         /// <summary>The messages document; read again from the new place when the base folder moves.</summary>
         public static MessageCollection Messages
@@ -29,6 +28,14 @@ namespace ProPresenter.DO
 
         public static ThemeCollection Themes => _themes ??= new ThemeCollection(CommonPaths.Themes);
 
-        public static TransitionSet Transitions => _transitions ??= new TransitionSet();
+        /// <summary>The transitions there are to choose from.</summary>
+        public static TransitionSet Transitions { get; } = new TransitionSet(new[]
+        {
+            new Transition("Cut", 0.0),
+            new Transition("Dissolve", 1.0),
+            new Transition("Push", 1.0),
+            new Transition("Wipe", 1.0),
+            new Transition("Zoom", 1.0)
+        });
     }
 }
