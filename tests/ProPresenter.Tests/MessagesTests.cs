@@ -148,7 +148,10 @@ namespace ProPresenter.Tests
             _vm.AddCustomTokenCommand.Execute("Guest");
             ((TextToken)message.Tokens.Single()).Data.Text = "Sam";
             Assert.True(_vm.ShowMessageCommand.CanExecute(null));
+            var raised = 0;
+            _vm.PropertyChanged += (s, e) => raised += e.PropertyName == nameof(_vm.ActiveMessages) ? 1 : 0;
             _vm.ShowMessageCommand.Execute(null);
+            Assert.Equal(1, raised);
             Assert.Equal("Welcome Sam", Layer.Single().Text);
             Assert.Same(message, _vm.ActiveMessages.Single());
             Assert.False(_vm.ShowMessageCommand.CanExecute(null));
