@@ -21,7 +21,6 @@ namespace ProPresenter.DO.Messages
         private TemplateSlide _selectedTemplate;
         private MessageClearType _clearType;
         private TimeSlice _timeToRemove = TimeSlice.FromSeconds(-1.0);
-
         private TokenCollection _tokens;
 
         public Message()
