@@ -5,7 +5,7 @@ using ProPresenter.DO.Timer.Timeline;
 namespace ProPresenter.DO.Timer
 {
     /// <summary>
-    /// A timer's running state: started, stopped or reset, and the time it has run, read from <see cref="Clock"/>.
+    /// A timer's running state: started, stopped or reset, and the time it has run, read from its clock (<see cref="Now"/>).
     /// While it runs it announces its state and running time at each tick of the <see cref="TimelineClock"/>.
     /// </summary>
     public class ActiveTimer : TimerBase
@@ -23,12 +23,15 @@ namespace ProPresenter.DO.Timer
 
         public override TimerType TimerType => _timer.Source.TimerType;
 
+        /// <summary>The clock the timer reads: <see cref="Clock.Now"/> unless given another.</summary>
+        public Func<DateTime> Now { get; set; } = () => Clock.Now();
+
         /// <summary>The state; setting it starts (Running), stops (Stopped) or resets (Ready) the timer.</summary>
         public TimerState State
         {
             get
             {
-                var now = Clock.Now();
+                var now = Now();
                 return _state == TimerState.Running && !_timer.Source.IsOverRunAllowed && _timer.Source.HasEnded(GetElapsed(now), now)
                     ? TimerState.Complete
                     : _state;
@@ -61,7 +64,7 @@ namespace ProPresenter.DO.Timer
                 {
                     return _heldTime;
                 }
-                var now = Clock.Now();
+                var now = Now();
                 return _timer.Source.GetRunningTime(GetElapsed(now), now);
             }
         }
@@ -72,7 +75,7 @@ namespace ProPresenter.DO.Timer
             {
                 return;
             }
-            _runningSince = Clock.Now();
+            _runningSince = Now();
             _state = TimerState.Running;
             TimelineClock.Subscribe(OnTick);
             OnTick();
@@ -84,7 +87,7 @@ namespace ProPresenter.DO.Timer
             {
                 return;
             }
-            var now = Clock.Now();
+            var now = Now();
             _elapsed = GetElapsed(now);
             _heldTime = _timer.Source.GetRunningTime(_elapsed, now);
             _state = TimerState.Stopped;
