@@ -9,7 +9,7 @@ using ProPresenter.UI.ViewModels;
 namespace ProPresenter.UI
 {
     /// <summary>
-    /// The clear groups window: the list of groups and the editor of the active one.
+    /// The clear groups window: the list of groups and the editor of the active one; it hides on close and shows again.
     /// </summary>
     public partial class ClearGroupsWindow : Window
     {
@@ -63,8 +63,17 @@ namespace ProPresenter.UI
             _isSyncing = false;
         }
 
-        private void GroupList_GotFocus(object sender, RoutedEventArgs e)
+        /// <summary>The window is kept and shown again: it hides on close.</summary>
+        protected override void OnClosing(CancelEventArgs e)
         {
+            e.Cancel = true;
+            Hide();
+        }
+
+        /// <summary>Edit menu's undo and redo go to the clear groups while the window is active.</summary>
+        protected override void OnActivated(System.EventArgs e)
+        {
+            base.OnActivated(e);
             _viewModel.GotFocusCommand.Execute(null);
         }
 
