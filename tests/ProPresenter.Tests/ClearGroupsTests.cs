@@ -29,10 +29,11 @@ namespace ProPresenter.Tests
         public void ClearGroupsLiveInDataVaultAndAreSaved()
         {
             CommonPaths.ChangeBaseFolder(Path.GetDirectoryName(NewFile()));
-            var group = DataVault.ClearGroups.AddClearGroup();
+            var groups = DataVault.ClearGroups;
+            var group = groups.AddClearGroup();
             group.ToggleClearTarget(ClearType.Messages);
 
-            var reloaded = ClearGroupCollection.Load(DataVault.ClearGroups.FilePath);
+            var reloaded = ClearGroupCollection.Load(groups.FilePath);
             Assert.Equal(group.Name, reloaded.Last().Name);
             Assert.Equal(new[] { ClearType.Messages }, reloaded.Last().ClearTargets);
         }
