@@ -125,18 +125,29 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void IconAndVisibilityAreStoredOnTheGroup()
+        public void BuiltInIconAndTintAreStoredOnTheGroup()
         {
             var groups = new ClearGroupCollection(NewFile());
             var group = groups.AddClearGroup();
             group.ImageType = ImageType.Props;
             group.IsIconTinted = true;
-            group.IsHiddenInPreview = true;
 
             var reloaded = ClearGroupCollection.Load(groups.FilePath).Single();
             Assert.Equal(ImageType.Props, reloaded.ImageType);
             Assert.True(reloaded.IsIconTinted);
-            Assert.True(reloaded.IsHiddenInPreview);
+        }
+
+        [Fact]
+        public void HiddenGroupIsLeftOutOfThePreviewBar()
+        {
+            var groups = new ClearGroupCollection(NewFile());
+            var hidden = groups.AddClearGroup();
+            var shown = groups.AddClearGroup();
+            hidden.IsHiddenInPreview = true;
+
+            // As ScreenPreviewVM.ClearGroups picks them.
+            var reloaded = ClearGroupCollection.Load(groups.FilePath);
+            Assert.Equal(new[] { shown.Name }, reloaded.Where(c => !c.IsHiddenInPreview).Select(c => c.Name));
         }
     }
 }
