@@ -34,7 +34,7 @@ namespace Pro.UI.Components
     /// <summary>
     /// A command that runs a delegate with a typed parameter.
     /// </summary>
-    public class RelayCommand<T> : RelayCommand
+    public partial class RelayCommand<T> : RelayCommand
     {
         public RelayCommand(Action<T> execute, Func<T, bool> canExecute = null)
             : base(p => execute(Cast(p)), canExecute == null ? null : p => canExecute(Cast(p)))
