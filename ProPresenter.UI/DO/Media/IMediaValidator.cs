@@ -1,0 +1,7 @@
+namespace ProPresenter.DO.Media
+{
+    public interface IMediaValidator
+    {
+        bool IsValid(string path);
+    }
+}

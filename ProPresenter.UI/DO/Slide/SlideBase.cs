@@ -1,0 +1,68 @@
+using System;
+using System.Text.Json.Serialization;
+using System.Windows.Media;
+using Pro.Common.Components.Reversibility;
+using Pro.Common.Mathematics;
+using Pro.DO.Transitions;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Themes;
+
+namespace ProPresenter.DO.Slide
+{
+    /// <summary>A slide: its size, background and own transition.</summary>
+    [JsonDerivedType(typeof(CustomSlide), "custom")]
+    [JsonDerivedType(typeof(TemplateSlide), "template")]
+    public abstract class SlideBase : ReversibleObject
+    {
+        private Vector2<double> _size = new Vector2<double>(1920.0, 1080.0);
+        private bool _useBackgroundColor;
+        private uint _backgroundArgb = 0xFF000000;
+        private TransitionParameters _selectedTransition;
+
+        public Guid ID { get; set; } = Guid.NewGuid();
+
+        public Vector2<double> Size
+        {
+            get => _size;
+            set => Change(ref _size, value, v => Size = v);
+        }
+
+        public bool UseBackgroundColor
+        {
+            get => _useBackgroundColor;
+            set => Change(ref _useBackgroundColor, value, v => UseBackgroundColor = v);
+        }
+
+        /// <summary>The background colour as 0xAARRGGBB, the form it is saved in.</summary>
+        public uint BackgroundArgb
+        {
+            get => _backgroundArgb;
+            set
+            {
+                if (Change(ref _backgroundArgb, value, v => BackgroundArgb = v))
+                {
+                    OnPropertyChanged(nameof(BackgroundColor));
+                }
+            }
+        }
+
+        [JsonIgnore]
+        public Color BackgroundColor
+        {
+            get => Color.FromArgb((byte)(_backgroundArgb >> 24), (byte)(_backgroundArgb >> 16), (byte)(_backgroundArgb >> 8), (byte)_backgroundArgb);
+            set => BackgroundArgb = ((uint)value.A << 24) | ((uint)value.R << 16) | ((uint)value.G << 8) | value.B;
+        }
+
+        /// <summary>The slide's own transition; null when it takes the one of its document.</summary>
+        public TransitionParameters SelectedTransition
+        {
+            get => _selectedTransition;
+            set => Change(ref _selectedTransition, value, v => SelectedTransition = v);
+        }
+
+        public virtual void ChangeSize(Vector2<double> size)
+        {
+            Size = size;
+        }
+    }
+}
