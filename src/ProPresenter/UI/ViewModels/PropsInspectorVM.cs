@@ -12,7 +12,7 @@ using Pro.UI.DialogService;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Cues;
-using ProPresenter.DO.Preferences.App;
+using static ProPresenter.DO.Preferences.App;
 using ProPresenter.DO.Presentation;
 using ProPresenter.UI.ViewModels;
 

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Text.Json;
+using Pro.Common.Logging;
+using Pro.DO.Transitions;
+using ProPresenter.DO.Presentation;
+
+namespace ProPresenter.DO
+{
+    public static partial class DataVault
+    {
+        private static PropsPresentation _propsPresentation;
+
+        public static string PropsFile => Path.Combine(CommonPaths.Props, "Props.json");
+
+        /// <summary>The props document, read from its file on first use and saved on each change.</summary>
+        public static PropsPresentation PropsPresentation => _propsPresentation ??= LoadPropsPresentation();
+
+        /// <summary>The transitions there are to choose from.</summary>
+        public static TransitionSet Transitions { get; } = new TransitionSet(new[]
+        {
+            new Transition("Cut", 0.0),
+            new Transition("Dissolve", 1.0),
+            new Transition("Push", 1.0),
+            new Transition("Wipe", 1.0),
+            new Transition("Zoom", 1.0)
+        });
+
+        public static void SavePropsPresentation()
+        {
+            Directory.CreateDirectory(CommonPaths.Props);
+            File.WriteAllText(PropsFile, JsonSerializer.Serialize(_propsPresentation));
+        }
+
+        private static PropsPresentation LoadPropsPresentation()
+        {
+            var props = new PropsPresentation { Name = "Props" };
+            try
+            {
+                if (File.Exists(PropsFile))
+                {
+                    props = JsonSerializer.Deserialize<PropsPresentation>(File.ReadAllText(PropsFile)) ?? props;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Warning("Could not read {0}: {1}", PropsFile, ex.Message);
+            }
+            props.UndoStack.Changed += SavePropsPresentation;
+            return props;
+        }
+    }
+}
