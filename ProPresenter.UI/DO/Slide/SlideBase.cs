@@ -1,8 +1,8 @@
 using System;
 using System.Text.Json.Serialization;
-using System.Windows.Media;
 using Pro.Common.Components.Reversibility;
 using Pro.Common.Mathematics;
+using Pro.Common.Utility;
 using Pro.DO.Transitions;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Themes;
@@ -16,7 +16,7 @@ namespace ProPresenter.DO.Slide
     {
         private Vector2<double> _size = new Vector2<double>(1920.0, 1080.0);
         private bool _useBackgroundColor;
-        private uint _backgroundArgb = 0xFF000000;
+        private ColorValue _backgroundColor = new ColorValue(255, 0, 0, 0);
         private TransitionParameters _selectedTransition;
 
         public Guid ID { get; set; } = Guid.NewGuid();
@@ -33,24 +33,10 @@ namespace ProPresenter.DO.Slide
             set => Change(ref _useBackgroundColor, value, v => UseBackgroundColor = v);
         }
 
-        /// <summary>The background colour as 0xAARRGGBB, the form it is saved in.</summary>
-        public uint BackgroundArgb
+        public ColorValue BackgroundColor
         {
-            get => _backgroundArgb;
-            set
-            {
-                if (Change(ref _backgroundArgb, value, v => BackgroundArgb = v))
-                {
-                    OnPropertyChanged(nameof(BackgroundColor));
-                }
-            }
-        }
-
-        [JsonIgnore]
-        public Color BackgroundColor
-        {
-            get => Color.FromArgb((byte)(_backgroundArgb >> 24), (byte)(_backgroundArgb >> 16), (byte)(_backgroundArgb >> 8), (byte)_backgroundArgb);
-            set => BackgroundArgb = ((uint)value.A << 24) | ((uint)value.R << 16) | ((uint)value.G << 8) | value.B;
+            get => _backgroundColor;
+            set => Change(ref _backgroundColor, value, v => BackgroundColor = v);
         }
 
         /// <summary>The slide's own transition; null when it takes the one of its document.</summary>
