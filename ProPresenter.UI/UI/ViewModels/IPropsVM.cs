@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Windows;
 using Pro.DO.Transitions;
 using Pro.UI.Components;
 using ProPresenter.Controller.Outputs;
@@ -13,7 +12,10 @@ using ProPresenter.UI.Thumbnails;
 
 namespace ProPresenter.UI.ViewModels
 {
-    /// <summary>The props window: the props, which are shown, and what can be done with them.</summary>
+    /// <summary>
+    /// The props window: the props, which are shown, and what can be done with them.
+    /// No member names a WPF type: the tests load the class that implements it without WPF.
+    /// </summary>
     public partial interface IPropsVM
     {
         ObservableCollection<SlideCue> SelectedItems { get; }
@@ -35,7 +37,5 @@ namespace ProPresenter.UI.ViewModels
         ICommand<DropMediaCommandParameters> DropFilesCommand { get; }
 
         ICommand<DropMediaCommandParameters> DropMediaCueCommand { get; }
-
-        ICommand<UIElement> TransitionCommand { get; }
     }
 }
