@@ -6,7 +6,7 @@ namespace Pro.UI.Components
     /// <summary>
     /// A command that runs a delegate.
     /// </summary>
-    public class RelayCommand : ICommand
+    public partial class RelayCommand : ICommand
     {
         private readonly Action<object> _execute;
         private readonly Func<object, bool> _canExecute;

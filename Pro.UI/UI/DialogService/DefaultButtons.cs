@@ -1,11 +1,12 @@
+using System;
+
 namespace Pro.UI.DialogService
 {
+    [Flags]
     public enum DefaultButtons
     {
-        OK,
-        Ok = OK,
-        Cancel,
-        Yes,
-        No
+        Ok = 1,
+        OK = Ok,
+        Cancel = 2
     }
 }

@@ -1,6 +1,0 @@
-namespace Pro.UI.Components
-{
-    public partial class RelayCommand<T> : ICommand<T>
-    {
-    }
-}
