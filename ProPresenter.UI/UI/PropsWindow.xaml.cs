@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -27,6 +28,13 @@ namespace ProPresenter.UI
         }
 
         private IPropsVM ViewModel => (IPropsVM)DataContext;
+
+        /// <summary>Hides instead of closing: the opener keeps the window and shows it again.</summary>
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            e.Cancel = true;
+            Hide();
+        }
 
         private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {

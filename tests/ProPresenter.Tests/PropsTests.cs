@@ -5,6 +5,7 @@ using System.Text.Json;
 using Pro.Common.Components.Reversibility;
 using Pro.Common.Mathematics;
 using Pro.Common.Utility;
+using Pro.UI.Utility;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
@@ -156,7 +157,7 @@ namespace ProPresenter.Tests
         public void ToggleShowsThenHidesTheProp()
         {
             var prop = _vm.Presentation.AddCue();
-            _vm.TogglePropCommand.Execute(prop);
+            _vm.TogglePropCommand.Invoke(prop);
             Assert.Equal(new[] { prop.ID }, _manager.ProCore.PropsLayer);
             Assert.Same(prop, Assert.Single(_vm.ActiveProps).Source);
 
