@@ -7,7 +7,7 @@ using System.Linq;
 namespace Pro.Common.Collections
 {
     /// <summary>The items of a source collection that pass a filter, kept up to date with the source.</summary>
-    public class FilteredObservableCollection<T> : ObservableCollection<T>
+    public partial class FilteredObservableCollection<T> : ObservableCollection<T>
     {
         private readonly IEnumerable<T> _source;
         private readonly Func<T, bool> _filter;

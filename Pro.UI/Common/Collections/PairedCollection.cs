@@ -7,7 +7,7 @@ using System.Linq;
 namespace Pro.Common.Collections
 {
     /// <summary>An observable collection that follows a source collection, holding a value selected from each of its items.</summary>
-    public class PairedCollection<TSource, T> : ObservableCollection<T>
+    public partial class PairedCollection<TSource, T> : ObservableCollection<T>
     {
         private readonly IEnumerable<TSource> _source;
         private readonly Func<TSource, T> _selector;
