@@ -49,5 +49,28 @@ namespace Pro.DO.Transitions
             ActiveTransition = null;
             FinalizeTransition();
         }
+
+        /// <summary>The transitions a picker offers.</summary>
+        public System.Collections.Generic.IEnumerable<Transition> Transitions => Set.Transitions;
+
+        /// <summary>The kind of the active transition, for a picker; choosing one selects it.</summary>
+        public Transition SelectedTransition
+        {
+            get => System.Linq.Enumerable.FirstOrDefault(Set.Transitions, t => t.Name == ActiveTransition?.Name);
+            set
+            {
+                if (value != null)
+                {
+                    SelectTransition(value);
+                }
+            }
+        }
+
+        /// <summary>The active transition's duration, for a picker; setting it changes it.</summary>
+        public double Duration
+        {
+            get => ActiveTransition?.Duration ?? 0.0;
+            set => ChangeDuration(value);
+        }
     }
 }

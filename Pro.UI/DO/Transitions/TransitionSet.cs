@@ -15,6 +15,9 @@ namespace Pro.DO.Transitions
         public string Name { get; }
 
         public TransitionPreset Preset { get; }
+
+        /// <summary>The preset's parameters, to apply the transition as it comes.</summary>
+        public TransitionParameters LoadParameters() => Preset.Parameters;
     }
 
     public class TransitionPreset
