@@ -1,9 +1,20 @@
+using System;
+
 namespace ProPresenter.DO
 {
     /// <summary>The kinds of document change the undo stacks name.</summary>
+    [Flags]
     public enum UndoActionTypes
     {
-        DocumentTextChanged,
-        DocumentTokensChanged
+        None = 0,
+        PropertiesChanged = 1,
+        UpdateUI = 2,
+        AddCue = 4,
+        RemoveCue = 8,
+        MoveCue = 16,
+        CopyCueGroup = 32,
+        ModifyPresentation = 64,
+        DocumentTextChanged = 128,
+        DocumentTokensChanged = 256
     }
 }

@@ -1,14 +1,10 @@
-using System;
+using ProPresenter.DO.Slide.Custom;
 
 namespace ProPresenter.DO.Themes
 {
-    /// <summary>A slide of a theme, used as the look of what is shown with it (a message, ...).</summary>
-    public class TemplateSlide
+    /// <summary>A slide of a theme, that new slides are made from.</summary>
+    public class TemplateSlide : CustomSlide
     {
-        public Guid ID { get; set; } = Guid.NewGuid();
-
         public string Name { get; set; }
-
-        public override string ToString() => Name;
     }
 }

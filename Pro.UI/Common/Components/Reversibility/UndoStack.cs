@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Pro.Common.Components.Reversibility
 {
@@ -14,6 +15,14 @@ namespace Pro.Common.Components.Reversibility
         private Commit _open;
         private int _depth;
         private bool _isApplying;
+
+        /// <summary>Raised after a commit was made, undone or redone.</summary>
+        public event Action Changed;
+
+        public bool IsRecording => _open != null;
+
+        /// <summary>The commits that Undo can take back, the latest first.</summary>
+        public IReadOnlyCollection<UndoAction> Commits => _undo.Select(c => c.Action).ToList();
 
         public bool CanUndo => _undo.Count > 0;
 
@@ -122,6 +131,7 @@ namespace Pro.Common.Components.Reversibility
             OnPropertyChanged(nameof(CanUndo));
             OnPropertyChanged(nameof(CanRedo));
             OnPropertyChanged(nameof(UndoName));
+            Changed?.Invoke();
         }
 
         private class Commit

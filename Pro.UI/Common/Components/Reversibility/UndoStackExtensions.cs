@@ -1,0 +1,21 @@
+namespace Pro.Common.Components.Reversibility
+{
+    /// <summary>
+    /// EndCommit as the callers that name its last argument commit or KeepCommitted write it.
+    /// </summary>
+    public static class UndoStackExtensions
+    {
+        public static void EndCommit(this UndoStack stack, System.Action onUndo, System.Action onRedo, bool commit)
+        {
+            stack.EndCommit(onUndo, onRedo, autoFinalize: commit);
+        }
+    }
+
+    public static class KeepCommittedUndoStackExtensions
+    {
+        public static void EndCommit(this UndoStack stack, System.Action onUndo, System.Action onRedo, bool KeepCommitted)
+        {
+            stack.EndCommit(onUndo, onRedo, autoFinalize: KeepCommitted);
+        }
+    }
+}
