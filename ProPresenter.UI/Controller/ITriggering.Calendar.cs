@@ -1,0 +1,18 @@
+using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Macros;
+using ProPresenter.DO.Playlists;
+
+namespace ProPresenter.Controller
+{
+    public partial interface ITriggering
+    {
+        void TriggerSlide(ArrangedCue slide);
+
+        void TriggerBackground(MediaCue cue, Playlist<ProPresenterCue> playlist);
+
+        void TriggerAudio(MediaCue cue, Playlist<ProPresenterCue> playlist);
+
+        void TriggerMacro(ProPresenterMacro macro);
+    }
+}

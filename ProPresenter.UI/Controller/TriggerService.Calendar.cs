@@ -1,0 +1,38 @@
+using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Macros;
+using ProPresenter.DO.Playlists;
+
+namespace ProPresenter.Controller
+{
+    public partial class TriggerService
+    {
+        public void TriggerSlide(ArrangedCue slide)
+        {
+            if (slide != null)
+            {
+                _manager.ActiveSlide = slide;
+            }
+        }
+
+        public void TriggerBackground(MediaCue cue, Playlist<ProPresenterCue> playlist)
+        {
+            _manager.ActiveMediaPlaylist = playlist;
+            _manager.ActiveBackground = cue;
+        }
+
+        public void TriggerAudio(MediaCue cue, Playlist<ProPresenterCue> playlist)
+        {
+            _manager.ActiveMediaPlaylist = playlist;
+            _manager.ActiveAudio = cue;
+        }
+
+        public void TriggerMacro(ProPresenterMacro macro)
+        {
+            if (macro != null)
+            {
+                _manager.OnMacroTriggerCompleted(macro);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Media
+{
+    public enum MediaType
+    {
+        Unknown,
+        Image,
+        Video,
+        Audio
+    }
+}
