@@ -77,21 +77,33 @@ namespace ProPresenter.DO.Calendar
         public Playlist<ProPresenterCue> TargetPlaylist
         {
             get => _targetPlaylist;
-            set => SetValue(nameof(TargetPlaylist), ref _targetPlaylist, value, (o, n) => TargetPlaylistID = n?.ID);
+            set
+            {
+                TargetPlaylistID = value?.ID;
+                SetValue(nameof(TargetPlaylist), ref _targetPlaylist, value);
+            }
         }
 
         [JsonIgnore]
         public ProPresenterCue TargetCue
         {
             get => _targetCue;
-            set => SetValue(nameof(TargetCue), ref _targetCue, value, (o, n) => TargetCueID = n?.ID);
+            set
+            {
+                TargetCueID = value?.ID;
+                SetValue(nameof(TargetCue), ref _targetCue, value);
+            }
         }
 
         [JsonIgnore]
         public ProPresenterMacro TargetMacro
         {
             get => _targetMacro;
-            set => SetValue(nameof(TargetMacro), ref _targetMacro, value, (o, n) => TargetMacroID = n?.ID);
+            set
+            {
+                TargetMacroID = value?.ID;
+                SetValue(nameof(TargetMacro), ref _targetMacro, value);
+            }
         }
 
         /// <summary>The targets as saved (kept when not found); the calendar finds them again on load.</summary>

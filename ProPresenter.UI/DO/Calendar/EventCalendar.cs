@@ -185,7 +185,14 @@ namespace ProPresenter.DO.Calendar
         private Event Split(EventCollection group, Event occurrence, Event changed)
         {
             var day = occurrence.TriggerDate.Date;
-            group.Main.EndDate = day.AddDays(-1);
+            if (group.Main.StartDate.Date >= day)
+            {
+                RemoveEvent(group);
+            }
+            else
+            {
+                group.Main.EndDate = day.AddDays(-1);
+            }
             AddGroup(new EventCollection(changed, group.ExcludedDates.Where(d => d >= day), Horizon));
             Changed();
             return changed;
@@ -287,14 +294,21 @@ namespace ProPresenter.DO.Calendar
 
         private static void FindTargets(Event calendarEvent)
         {
-            if (calendarEvent.TargetPlaylistID.HasValue)
+            var playlist = calendarEvent.TargetPlaylistID.HasValue ? PlaylistHelper.GetPlaylists(DataVault.LibraryPlaylistCollection, p => p.ID == calendarEvent.TargetPlaylistID).FirstOrDefault() : null;
+            var cue = playlist?.FirstOrDefault(c => c.ID == calendarEvent.TargetCueID);
+            var macro = calendarEvent.TargetMacroID.HasValue ? DataVault.Macros.FirstOrDefault(m => m.ID == calendarEvent.TargetMacroID) : null;
+            // A target not found (yet) keeps its ID in the file.
+            if (playlist != null)
             {
-                calendarEvent.TargetPlaylist = PlaylistHelper.GetPlaylists(DataVault.LibraryPlaylistCollection, p => p.ID == calendarEvent.TargetPlaylistID).FirstOrDefault();
-                calendarEvent.TargetCue = calendarEvent.TargetPlaylist?.FirstOrDefault(c => c.ID == calendarEvent.TargetCueID);
+                calendarEvent.TargetPlaylist = playlist;
             }
-            if (calendarEvent.TargetMacroID.HasValue)
+            if (cue != null)
             {
-                calendarEvent.TargetMacro = DataVault.Macros.FirstOrDefault(m => m.ID == calendarEvent.TargetMacroID);
+                calendarEvent.TargetCue = cue;
+            }
+            if (macro != null)
+            {
+                calendarEvent.TargetMacro = macro;
             }
         }
 
