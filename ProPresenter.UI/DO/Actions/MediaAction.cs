@@ -2,7 +2,7 @@ using ProPresenter.DO.Media;
 
 namespace ProPresenter.DO.Actions
 {
-    /// <summary>Plays a media file on the layer its type goes to.</summary>
+    /// <summary>The action of a media cue: playing its media.</summary>
     public class MediaAction
     {
         public MediaBase Media { get; set; }

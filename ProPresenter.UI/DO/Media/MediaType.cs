@@ -5,6 +5,9 @@ namespace ProPresenter.DO.Media
         Unknown,
         Image,
         Video,
-        Audio
+        Audio,
+        ImageSequence,
+        LiveVideo,
+        CameraFeed
     }
 }
