@@ -27,7 +27,12 @@ namespace ProPresenter.Tests
         private readonly FakeClock _clock = new FakeClock { Time = Wednesday };
         private readonly string _file = Path.Combine(Path.GetTempPath(), "pp-calendar-" + Guid.NewGuid(), "Calendar.json");
 
-        private EventCalendar Open() => new EventCalendar(_file, _clock);
+        // Without a synchronization context the calendar checks its events on the clock's own call.
+        private EventCalendar Open()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            return new EventCalendar(_file, _clock);
+        }
 
         private static Event Weekly(EventCalendar calendar, DateTime start, EventDay days, DateTime? end)
         {
