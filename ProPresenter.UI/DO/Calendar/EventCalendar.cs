@@ -5,6 +5,7 @@ using ProPresenter.DO.Playlists;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -17,7 +18,7 @@ namespace ProPresenter.DO.Calendar
     /// The calendar: its events, saved to a JSON file, and a clock that fires each event (TriggerEvent) when it
     /// comes due while scheduling is on (IsActive).
     /// </summary>
-    public class EventCalendar : NotifyPropertyChangedBase, IEnumerable<EventCollection>
+    public class EventCalendar : NotifyPropertyChangedBase, IEnumerable<EventCollection>, INotifyCollectionChanged
     {
         /// <summary>How many days ahead the occurrences of an endless repeating event are counted.</summary>
         public const int HorizonDays = 365;
@@ -32,6 +33,9 @@ namespace ProPresenter.DO.Calendar
 
         /// <summary>Raised with the occurrence that fires.</summary>
         public event Action<Event> TriggerEvent;
+
+        /// <summary>Raised when an event (with its occurrences) is added or removed.</summary>
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         /// <param name="file">The JSON file the calendar loads from and saves to; null keeps it in memory.</param>
         /// <param name="clock">The clock and timer that drive the calendar; the system's when null.</param>
@@ -100,6 +104,7 @@ namespace ProPresenter.DO.Calendar
             if (group != null && _groups.Remove(group))
             {
                 group.Main.PropertyChanged -= OnMainChanged;
+                CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, group));
                 Changed();
             }
         }
@@ -202,6 +207,7 @@ namespace ProPresenter.DO.Calendar
         {
             _groups.Add(group);
             group.Main.PropertyChanged += OnMainChanged;
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, group));
         }
 
         private void OnMainChanged(object sender, PropertyChangedEventArgs e)
