@@ -1,8 +1,6 @@
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
-using ProPresenter.DO.Macros;
 using ProPresenter.DO.Playlists;
-using System;
 
 namespace ProPresenter.Controller
 {
@@ -12,9 +10,6 @@ namespace ProPresenter.Controller
         private MediaCue _activeBackground;
         private MediaCue _activeAudio;
         private Playlist<ProPresenterCue> _activeMediaPlaylist;
-
-        /// <summary>Raised when a macro has been triggered.</summary>
-        public event Action<ProPresenterMacro> MacroTriggerCompleted;
 
         /// <summary>The slide on the audience outputs.</summary>
         public ArrangedCue ActiveSlide
@@ -43,7 +38,5 @@ namespace ProPresenter.Controller
             get => _activeMediaPlaylist;
             set => SetValue(nameof(ActiveMediaPlaylist), ref _activeMediaPlaylist, value);
         }
-
-        public void OnMacroTriggerCompleted(ProPresenterMacro macro) => MacroTriggerCompleted?.Invoke(macro);
     }
 }

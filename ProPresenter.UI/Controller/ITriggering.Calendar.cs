@@ -1,6 +1,5 @@
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
-using ProPresenter.DO.Macros;
 using ProPresenter.DO.Playlists;
 
 namespace ProPresenter.Controller
@@ -12,7 +11,5 @@ namespace ProPresenter.Controller
         void TriggerBackground(MediaCue cue, Playlist<ProPresenterCue> playlist);
 
         void TriggerAudio(MediaCue cue, Playlist<ProPresenterCue> playlist);
-
-        void TriggerMacro(ProPresenterMacro macro);
     }
 }

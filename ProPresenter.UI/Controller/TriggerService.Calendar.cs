@@ -1,6 +1,5 @@
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
-using ProPresenter.DO.Macros;
 using ProPresenter.DO.Playlists;
 
 namespace ProPresenter.Controller
@@ -25,14 +24,6 @@ namespace ProPresenter.Controller
         {
             _manager.ActiveMediaPlaylist = playlist;
             _manager.ActiveAudio = cue;
-        }
-
-        public void TriggerMacro(ProPresenterMacro macro)
-        {
-            if (macro != null)
-            {
-                _manager.OnMacroTriggerCompleted(macro);
-            }
         }
     }
 }
