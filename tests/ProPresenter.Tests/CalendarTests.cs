@@ -1,6 +1,7 @@
 using ProPresenter.Controller;
 using ProPresenter.DO;
 using ProPresenter.DO.Actions;
+using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Calendar;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Macros;
@@ -209,11 +210,18 @@ namespace ProPresenter.Tests
         {
             var manager = new CoreManager(new ProCoreInstance(null));
             var service = new CalendarService(manager, null);
+            var slide = new ArrangedCue();
             Event triggered = null;
-            service.EventTriggered += e => triggered = e;
+            service.EventTriggered += e =>
+            {
+                triggered = e;
+                // As LibraryVM does for a presentation item: its first enabled slide.
+                service.TriggerSlide(slide);
+            };
             var e = new Event { StartDate = DateTime.Now.AddDays(3) };
             DataVault.Calendar.ExecuteEvent(e);
             Assert.Same(e, triggered);
+            Assert.Same(slide, manager.ActiveSlide);
         }
 
         private class FakeClock : TimeProvider
