@@ -1,5 +1,8 @@
+using ProPresenter.DO.Calendar;
+using ProPresenter.UI.ViewModels;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace ProPresenter.UI.Calendar
 {
@@ -9,6 +12,15 @@ namespace ProPresenter.UI.Calendar
         public CalendarWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>The lists share one selection: the one clicked sets it (the others then show none).</summary>
+        private void OnEventSelected(object sender, SelectionChangedEventArgs e)
+        {
+            if (DataContext is ICalendarVM vm && e.AddedItems.Count > 0 && e.AddedItems[0] is Event selected)
+            {
+                vm.SelectedEvent = selected;
+            }
         }
 
         protected override void OnClosing(CancelEventArgs e)
