@@ -167,7 +167,7 @@ namespace ProPresenter.Tests
             var calendar = Open();
             var service = new CalendarService(manager, calendar);
             var playlist = new GeneralPlaylist();
-            var video = new MediaCue(new MediaAction { Media = new MediaBase { MediaType = MediaType.Video } });
+            var video = new MediaCue(new MediaAction { Media = new VisualMedia { MediaType = MediaType.Video } });
             playlist.Items.Add(video);
             var macro = new ProPresenterMacro();
             ProPresenterMacro macroFired = null;

@@ -1,7 +1,7 @@
 namespace ProPresenter.DO.Media
 {
     /// <summary>A media file.</summary>
-    public class MediaBase
+    public abstract class MediaBase
     {
         public string Path { get; set; }
 
