@@ -70,7 +70,7 @@ namespace ProPresenter.DO.Calendar
 
         private IEnumerable<Event> Occurrences => _groups.SelectMany(g => g).OrderBy(e => e.TriggerDate).ToList();
 
-        private IEnumerable<EventCollection> Ordered => _groups.OrderBy(g => g.Main.StartDate).ToList();
+        private List<EventCollection> Ordered => _groups.OrderBy(g => g.Main.StartDate).ToList();
         #endregion
 
         #region Events
@@ -81,14 +81,14 @@ namespace ProPresenter.DO.Calendar
 
         public EventCollection GetPrevious(EventCollection group)
         {
-            var ordered = Ordered.ToList();
+            var ordered = Ordered;
             int index = ordered.IndexOf(group);
             return index > 0 ? ordered[index - 1] : null;
         }
 
         public EventCollection GetNext(EventCollection group)
         {
-            var ordered = Ordered.ToList();
+            var ordered = Ordered;
             int index = ordered.IndexOf(group);
             return index >= 0 && index < ordered.Count - 1 ? ordered[index + 1] : null;
         }
