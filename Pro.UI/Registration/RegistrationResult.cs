@@ -1,0 +1,11 @@
+namespace Pro.Registration
+{
+    public enum RegistrationResult
+    {
+        Uninitialized,
+        Success,
+        InvalidRegistration,
+        SeatAccessFailure,
+        ServerError
+    }
+}
