@@ -1,0 +1,10 @@
+using System.ComponentModel;
+
+namespace ProPresenter.DO.Media
+{
+    /// <summary>Indexes the documents for search in the background.</summary>
+    public interface IIndexingService : INotifyPropertyChanged
+    {
+        bool IsIndexing { get; }
+    }
+}

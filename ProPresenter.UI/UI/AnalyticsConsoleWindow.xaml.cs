@@ -1,0 +1,10 @@
+namespace ProPresenter.UI
+{
+    public partial class AnalyticsConsoleWindow
+    {
+        public AnalyticsConsoleWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ProPresenter.UI.Commands
+{
+    /// <summary>Where the user asked for a view.</summary>
+    public enum ShowSource
+    {
+        PrimaryMenu,
+        StageLayout,
+        Other
+    }
+}
