@@ -1,0 +1,18 @@
+using ProPresenter.DO.Cues;
+
+namespace ProPresenter.DO.Arrangements
+{
+    /// <summary>A cue at its place in an arrangement, with the group it belongs to.</summary>
+    public class ArrangedCue
+    {
+        public ArrangedCue(SlideCue source, CueGroup group)
+        {
+            Source = source;
+            Group = group;
+        }
+
+        public SlideCue Source { get; }
+
+        public CueGroup Group { get; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Text.Json;
+using ProPresenter.DO.Actions;
+
+namespace ProPresenter.DO.Cues
+{
+    /// <summary>A cue that shows a slide.</summary>
+    public class SlideCue : Cue
+    {
+        public SlideAction SlideAction { get; set; } = new SlideAction();
+
+        /// <summary>A deep copy with IDs of its own, not yet in a document.</summary>
+        public SlideCue Clone()
+        {
+            var clone = JsonSerializer.Deserialize<SlideCue>(JsonSerializer.Serialize(this));
+            clone.ID = Guid.NewGuid();
+            clone.SlideAction.Slide.ID = Guid.NewGuid();
+            return clone;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ProPresenter.DO.Media
+{
+    public class AudioMedia : MediaBase
+    {
+    }
+}

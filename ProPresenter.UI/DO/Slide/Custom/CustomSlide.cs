@@ -1,0 +1,18 @@
+using System.Collections.ObjectModel;
+using ProPresenter.DO.Slide.Custom.Elements;
+
+namespace ProPresenter.DO.Slide.Custom
+{
+    /// <summary>A slide made of elements the user places.</summary>
+    public class CustomSlide : SlideBase
+    {
+        public ObservableCollection<SlideElement> Elements { get; set; } = new ObservableCollection<SlideElement>();
+
+        public void AddElement(SlideElement element)
+        {
+            element.UndoStack = UndoStack;
+            Elements.Add(element);
+            UndoStack?.Record(() => Elements.Remove(element), () => Elements.Add(element));
+        }
+    }
+}

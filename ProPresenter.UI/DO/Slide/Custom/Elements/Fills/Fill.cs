@@ -1,0 +1,10 @@
+using System.Text.Json.Serialization;
+
+namespace ProPresenter.DO.Slide.Custom.Elements.Fills
+{
+    /// <summary>What fills the inside of a shape.</summary>
+    [JsonDerivedType(typeof(MediaFill), "media")]
+    public abstract class Fill
+    {
+    }
+}

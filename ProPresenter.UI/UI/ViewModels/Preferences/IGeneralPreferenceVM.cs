@@ -1,0 +1,9 @@
+using System.Windows.Input;
+
+namespace ProPresenter.UI.ViewModels.Preferences
+{
+    public partial interface IGeneralPreferenceVM
+    {
+        ICommand ShowMultiplePlaylistItemsCommand { get; }
+    }
+}

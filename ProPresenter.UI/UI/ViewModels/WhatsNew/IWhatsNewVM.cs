@@ -1,0 +1,9 @@
+using System.Windows.Input;
+
+namespace ProPresenter.UI.ViewModels.WhatsNew
+{
+    public partial interface IWhatsNewVM
+    {
+        ICommand ShowDialogCommand { get; }
+    }
+}
