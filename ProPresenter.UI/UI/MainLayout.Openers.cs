@@ -1,0 +1,65 @@
+using System;
+using ProPresenter.DO;
+using ProPresenter.DO.Analytics;
+using ProPresenter.UI.CueInspector;
+
+namespace ProPresenter.UI
+{
+    // The MainLayout members that open another area's window: each area's issue replaces its own here.
+    public partial class MainLayout
+    {
+        public void OnOpenPreferencesCommand() => throw new NotImplementedException("Preferences window: issue 16");
+
+        public void OnOpenPreferencesByIndexCommand(PreferencesTab tab) => throw new NotImplementedException("Preferences window: issue 16");
+
+        public void OnNewCommand() => throw new NotImplementedException("New presentation dialog: issue 8");
+
+        public void OnOpenMultiTracksCommand() => throw new NotImplementedException("MultiTracks import: issue 20");
+
+        public void OnOpenSongSelectCommand() => throw new NotImplementedException("SongSelect import: issue 20");
+
+        public void OnPrintCommand() => throw new NotImplementedException("Print: issue 23");
+
+        public void OpenKeyMappingWindow() => throw new NotImplementedException("Key mapping: issue 18");
+
+        public void ConfigureGroupLabelHotkey() => throw new NotImplementedException("Group label hotkeys: issue 18");
+
+        public void OpenClearGroupWindow(ClearGroupShownSource source) => throw new NotImplementedException("Clear groups window: issue 7");
+
+        public void OnOpenOutputConfigurationCommand() => throw new NotImplementedException("Screen configuration: issue 29");
+
+        public void OnOpenTestPatternsCommand() => throw new NotImplementedException("Test patterns: issue 29");
+
+        public void OnShowBibleViewCommand() => throw new NotImplementedException("Bible view: issue 13");
+
+        public void OnToggleBibleViewCommand() => throw new NotImplementedException("Bible view: issue 13");
+
+        public void OnOpenAudioCommand() => throw new NotImplementedException("Audio bin: issue 11");
+
+        public void OnOpenStageDisplayControlCommand() => throw new NotImplementedException("Stage display: issue 28");
+
+        public void OnOpenTimersCommand() => throw new NotImplementedException("Timers window: issue 3");
+
+        public void OnOpenMessagesCommand() => throw new NotImplementedException("Messages window: issue 4");
+
+        public void OnOpenPropsCommand() => throw new NotImplementedException("Props window: issue 5");
+
+        public void OnOpenMacrosCommand() => throw new NotImplementedException("Macros window: issue 6");
+
+        public void OnOpenPCOLiveCommand() => throw new NotImplementedException("Planning Center: issue 19");
+
+        public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");
+
+        public void OnToggleMediaBinCommand() => throw new NotImplementedException("Media bin: issue 10");
+
+        public void OnOpenDownloadManagerCommand() => throw new NotImplementedException("Download manager: issue 10");
+
+        public void OnShowStoreViewCommand() => throw new NotImplementedException("Media store: issue 10");
+
+        public void OnOpenActionPaletteCommand() => throw new NotImplementedException("Action palette: issue 30");
+
+        public void OnOpenMediaInspectorCommand(InspectorParameter parameter) => throw new NotImplementedException("Media inspector: issue 12");
+
+        public void OnFindCommand(bool fromMainWindow, SearchContext context) => throw new NotImplementedException("Quick search: issue 20");
+    }
+}
