@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Pro.Common.Collections.Notifying;
+using ProPresenter.DO.Cues;
+
+namespace ProPresenter.DO.Arrangements
+{
+    /// <summary>The order in which a presentation's cues play: here its groups one after another.</summary>
+    public class Arrangement
+    {
+        private readonly ObservableCollection<ArrangedCue> _arrangedCues = new ObservableCollection<ArrangedCue>();
+
+        public Arrangement()
+        {
+            ArrangedCues = new ImmutableObservableCollection<ArrangedCue>(_arrangedCues);
+        }
+
+        public ImmutableObservableCollection<ArrangedCue> ArrangedCues { get; }
+
+        /// <summary>Lays the groups' cues out again, keeping the arranged cues that stay.</summary>
+        public void Rebuild(IEnumerable<CueGroup> groups)
+        {
+            var old = _arrangedCues.ToList();
+            var arranged = groups.SelectMany(g => g.Cues.Select(c => old.FirstOrDefault(a => a.Source == c && a.Group == g) ?? new ArrangedCue(c, g))).ToList();
+            if (arranged.SequenceEqual(old))
+            {
+                return;
+            }
+            _arrangedCues.Clear();
+            arranged.ForEach(_arrangedCues.Add);
+        }
+    }
+}

@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using Pro.Common.Collections;
+using Pro.Common.Components;
+using Pro.Common.Components.Reversibility;
+using Pro.Common.Mathematics;
+using Pro.DO.Transitions;
+using Pro.Editor;
+using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.DO.Themes;
+
+namespace ProPresenter.DO.Presentation
+{
+    /// <summary>
+    /// A document of slide cues in groups, played in the order of its arrangement.
+    /// Every change goes on its undo stack.
+    /// </summary>
+    public abstract class PresentationBase : NotifyPropertyChangedBase, IClipboardTarget<SlidesCopyData>, IJsonOnDeserialized
+    {
+        private TransitionParameters _selectedTransition;
+        private Vector2<double> _size = new Vector2<double>(1920.0, 1080.0);
+
+        public Guid ID { get; set; } = Guid.NewGuid();
+
+        public string Name { get; set; } = string.Empty;
+
+        public ObservableCollection<CueGroup> ArrangementGroups { get; set; } = new ObservableCollection<CueGroup>();
+
+        [JsonIgnore]
+        public Arrangement DefaultArrangement { get; } = new Arrangement();
+
+        [JsonIgnore]
+        public UndoStack UndoStack { get; } = new UndoStack();
+
+        public Vector2<double> Size
+        {
+            get => _size;
+            set => SetValue(ref _size, value, nameof(Size));
+        }
+
+        /// <summary>The document's transition; null for the default.</summary>
+        public TransitionParameters SelectedTransition
+        {
+            get => _selectedTransition;
+            set
+            {
+                var old = _selectedTransition;
+                if (SetValue(ref _selectedTransition, value, nameof(SelectedTransition)))
+                {
+                    UndoStack.Record(() => SelectedTransition = old, () => SelectedTransition = value);
+                }
+            }
+        }
+
+        /// <summary>The name a new cue gets, before its number.</summary>
+        protected virtual string NewCueName => "Slide";
+
+        public SlideCue AddCue()
+        {
+            return AddCue(null, null);
+        }
+
+        /// <summary>Adds a cue made from the template (a blank slide when null) before the given cue, or at the end.</summary>
+        public SlideCue AddCue(TemplateSlide template, SlideCue before)
+        {
+            var slide = new CustomSlide { Size = template?.Size ?? Size };
+            if (template != null)
+            {
+                slide.Elements = JsonSerializer.Deserialize<ObservableCollection<SlideElement>>(JsonSerializer.Serialize(template.Elements));
+            }
+            var cue = new SlideCue { Name = NextCueName() };
+            cue.SlideAction.Slide = slide;
+            ChangeStructure(UndoActionTypes.AddCue, () =>
+            {
+                var group = GroupOf(before) ?? LastGroup();
+                var index = before == null ? group.Cues.Count : group.Cues.IndexOf(before);
+                group.Cues.Insert(index, cue);
+            });
+            return cue;
+        }
+
+        public void RemoveCues(IEnumerable<SlideCue> cues)
+        {
+            var removed = cues.ToList();
+            ChangeStructure(UndoActionTypes.RemoveCue, () => ArrangementGroups.ForEach(g => g.Cues.RemoveRange(removed)));
+        }
+
+        /// <summary>Moves (or copies) the cues before or after the target cue; with no target, to the end of the group.</summary>
+        public void MoveCuesTo(IEnumerable<SlideCue> cues, SlideCue target, bool insertBefore, bool isCutCopyPaste, CueGroup group, bool copy = false)
+        {
+            var moving = copy ? cues.Select(c => c.Clone()).ToList() : cues.ToList();
+            ChangeStructure(isCutCopyPaste ? UndoActionTypes.CopyCueGroup : UndoActionTypes.MoveCue, () =>
+            {
+                var targetGroup = GroupOf(target) ?? group ?? LastGroup();
+                var list = targetGroup.Cues.ToList();
+                var index = target == null ? list.Count : list.IndexOf(target) + (insertBefore ? 0 : 1);
+                if (!copy)
+                {
+                    index -= list.Take(index).Count(moving.Contains);
+                    ArrangementGroups.ForEach(g => g.Cues.RemoveRange(moving));
+                }
+                moving.ForEach(c => targetGroup.Cues.Insert(index++, c));
+            });
+        }
+
+        /// <summary>Gives the document and every slide a new size.</summary>
+        public void ChangeSize(Vector2<double> size)
+        {
+            UndoStack.BeginCommit(UndoActionTypes.ModifyPresentation.ToAction());
+            var old = Size;
+            Size = size;
+            UndoStack.Record(() => Size = old, () => Size = size);
+            AllCues.ForEach(c => c.SlideAction.Slide.ChangeSize(size));
+            UndoStack.EndCommit();
+        }
+
+        public IEnumerable<SlidesCopyData> Paste(IEnumerable<SlidesCopyData> data, int index)
+        {
+            var pasted = data.SelectMany(d => d.Slides).Select(c => c.Clone()).ToList();
+            var after = index >= 0 ? AllCues.ElementAtOrDefault(index) : null;
+            ChangeStructure(UndoActionTypes.CopyCueGroup, () =>
+            {
+                var group = GroupOf(after) ?? LastGroup();
+                var at = after == null ? group.Cues.Count : group.Cues.IndexOf(after) + 1;
+                pasted.ForEach(c => group.Cues.Insert(at++, c));
+            });
+            return new[] { new SlidesCopyData(pasted) };
+        }
+
+        public void OnDeserialized()
+        {
+            Restore(Snapshot());
+        }
+
+        private IEnumerable<SlideCue> AllCues => ArrangementGroups.SelectMany(g => g.Cues).ToList();
+
+        private CueGroup GroupOf(SlideCue cue)
+        {
+            return cue == null ? null : ArrangementGroups.FirstOrDefault(g => g.Cues.Contains(cue));
+        }
+
+        private CueGroup LastGroup()
+        {
+            if (!ArrangementGroups.Any())
+            {
+                ArrangementGroups.Add(new CueGroup());
+            }
+            return ArrangementGroups.Last();
+        }
+
+        private string NextCueName()
+        {
+            var names = AllCues.Select(c => c.Name).ToList();
+            var number = names.Count + 1;
+            while (names.Contains($"{NewCueName} {number}"))
+            {
+                number++;
+            }
+            return $"{NewCueName} {number}";
+        }
+
+        /// <summary>Makes a change of the groups as one undo step, then lays out the arrangement again.</summary>
+        private void ChangeStructure(UndoActionTypes type, Action change)
+        {
+            var before = Snapshot();
+            change();
+            var after = Snapshot();
+            Restore(after);
+            UndoStack.BeginCommit(type.ToAction());
+            UndoStack.Record(() => Restore(before), () => Restore(after));
+            UndoStack.EndCommit();
+        }
+
+        private List<(CueGroup Group, List<SlideCue> Cues)> Snapshot()
+        {
+            return ArrangementGroups.Select(g => (g, g.Cues.ToList())).ToList();
+        }
+
+        private void Restore(List<(CueGroup Group, List<SlideCue> Cues)> snapshot)
+        {
+            ArrangementGroups.Clear();
+            foreach (var (group, cues) in snapshot)
+            {
+                group.Cues.Clear();
+                cues.ForEach(c => Attach(c, group));
+                ArrangementGroups.Add(group);
+            }
+            DefaultArrangement.Rebuild(ArrangementGroups);
+        }
+
+        private void Attach(SlideCue cue, CueGroup group)
+        {
+            cue.UndoStack = UndoStack;
+            cue.SlideAction.Slide.UndoStack = UndoStack;
+            if (cue.SlideAction.Slide is CustomSlide custom)
+            {
+                custom.Elements.ForEach(e => e.UndoStack = UndoStack);
+            }
+            group.Cues.Add(cue);
+        }
+    }
+}
