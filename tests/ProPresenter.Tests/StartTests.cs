@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Pro.Interprocess;
+using Pro.Registration;
+using ProPresenter.DO;
+using Stubs.Services;
+using Xunit;
+using Preferences = ProPresenter.DO.Preferences;
+
+namespace ProPresenter.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void SecondStartHandsItsRegisterLinkToTheFirst()
+        {
+            var name = "ProPresenterTest" + Guid.NewGuid().ToString("N");
+            using (var first = new InstanceValidator(name))
+            using (var firstData = new SharedData<AppData>(name))
+            using (var firstMessages = new Messages<AppMessages>(name))
+            using (var second = new InstanceValidator(name))
+            {
+                Assert.True(first.IsFirstInstance);
+                Assert.False(second.IsFirstInstance);
+
+                var client = new RegistrationClient();
+                var imported = new System.Collections.Generic.List<string>();
+                var handled = new ManualResetEventSlim();
+                firstMessages.Received += m =>
+                {
+                    Entry.HandleMessage(m, firstData, client, imported.Add);
+                    handled.Set();
+                };
+                firstMessages.Listen();
+
+                Assert.True(Entry.HandOverArguments(new[] { "propresenter://main/register/Jane%20Doe/ABCD-1234" }, new SharedData<AppData>(name), new Messages<AppMessages>(name)));
+
+                Assert.True(handled.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Contains(("JANE DOE", "ABCD-1234"), LicenseService.Requests);
+                Assert.False(client.IsRegistered);
+                Assert.Empty(imported);
+            }
+        }
+
+        [Fact]
+        public void SettingsSavedAtQuitLoadBack()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTest" + Guid.NewGuid().ToString("N")));
+            Preferences.General.Settings.SelectedLanguage = "French";
+            Preferences.General.Settings.EnableAnalytics = false;
+            Preferences.App.Settings.ShowAdvancedOnScreenStats = true;
+            Preferences.Network.Settings.NetworkPort = 5432;
+
+            // As MainWindow.SaveAllSettings does on quitting.
+            Preferences.Advanced.Settings.UpdateSettingsFile();
+            Preferences.App.Settings.UpdateSettingsFile();
+            Preferences.BibleSettings.Settings.UpdateSettingsFile();
+            Preferences.Communications.Settings.UpdateSettingsFile();
+            Preferences.Display.Settings.UpdateSettingsFile();
+            Preferences.EditorPreferences.Settings.UpdateSettingsFile();
+            Preferences.General.Settings.UpdateSettingsFile();
+            Preferences.Import.Settings.UpdateSettingsFile();
+            Preferences.Layout.Settings.UpdateSettingsFile();
+            Preferences.MessagesPreferences.Settings.UpdateSettingsFile();
+            Preferences.Network.Settings.UpdateSettingsFile();
+            Preferences.Services.Settings.UpdateSettingsFile();
+            Preferences.Sync.Settings.UpdateSettingsFile();
+            Preferences.TelestratorPreferences.Settings.UpdateSettingsFile();
+            Assert.Equal(14, Directory.GetFiles(CommonPaths.Preferences, "*.json").Length);
+
+            var general = Preferences.General.Load();
+            Assert.Equal("French", general.SelectedLanguage);
+            Assert.False(general.EnableAnalytics);
+            Assert.True(Preferences.App.Load().ShowAdvancedOnScreenStats);
+            Assert.Equal(5432, Preferences.Network.Load().NetworkPort);
+        }
+
+        [Fact]
+        public void MissingFoldersAreCreatedAtStart()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTest" + Guid.NewGuid().ToString("N"), "Support"));
+            Assert.False(Directory.Exists(CommonPaths.Base));
+
+            Entry.CheckPathPermissions(shouldExit: false);
+
+            Assert.All(CommonPaths.AllCommonPaths, p => Assert.True(Directory.Exists(p), p));
+        }
+    }
+}
