@@ -59,13 +59,14 @@ namespace ProPresenter
 
                 UpdateWatermark(proCore, registrationClient.IsRegistered, registrationClient.IsActiveSeat);
                 registrationClient.RegistrationChanged += e => UpdateWatermark(proCore, registrationClient.IsRegistered, registrationClient.IsActiveSeat);
-                registrationClient.SystemTimeDiscrepancyDetected += seconds => Application.Current.Dispatcher.BeginInvoke(() =>
-                    ShowCountdownAlert(LocalizedStrings.Get("REGISTRATION_SYSTEM_TIME_DISCREPANCY_ALERT_message"), seconds, () => Application.Current.MainWindow?.Close()));
 
-                var mainWindow = new MainWindow(messages, splash, outputController);
+                MainWindow mainWindow = null;
+                registrationClient.SystemTimeDiscrepancyDetected += seconds => Application.Current.Dispatcher.BeginInvoke(() =>
+                    ShowCountdownAlert(LocalizedStrings.Get("REGISTRATION_SYSTEM_TIME_DISCREPANCY_ALERT_message"), seconds, () => mainWindow?.CloseWithoutConfirmation()));
+
+                mainWindow = new MainWindow(messages, splash, outputController);
                 // The main layout issue makes the MainLayoutVM the window's DataContext here, from manager,
                 // outputController, communicationOutput, messages and registrationClient.
-                Log.Info("Communication output ready for {0}", communicationOutput.Manager == manager ? "the core" : "nothing");
 
                 messages.Received += m => Application.Current.Dispatcher.BeginInvoke(() =>
                 {
@@ -76,7 +77,6 @@ namespace ProPresenter
                 HandleArguments(args, registrationClient, ImportFile);
 
                 Application.Current.ShutdownMode = ShutdownMode.OnMainWindowClose;
-                mainWindow.Show();
                 Application.Current.Run(mainWindow);
 
                 Preferences.App.Settings.IsFirstLaunch = false;

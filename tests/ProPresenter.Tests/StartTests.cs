@@ -1,10 +1,14 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Pro.Common.Versioning;
 using Pro.Interprocess;
+using Pro.Localization;
 using Pro.Registration;
 using ProPresenter.DO;
+using ProPresenter.UI;
 using Stubs.Services;
 using Xunit;
 using Preferences = ProPresenter.DO.Preferences;
@@ -86,6 +90,14 @@ namespace ProPresenter.Tests
             Entry.CheckPathPermissions(shouldExit: false);
 
             Assert.All(CommonPaths.AllCommonPaths, p => Assert.True(Directory.Exists(p), p));
+        }
+
+        [Fact]
+        public void AboutShowsTheVersion()
+        {
+            Assert.True(LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.GetCultureInfo("en"), out _));
+
+            Assert.Equal("Version " + VersionInfo.FullDisplayAppVersion, new AboutInfo().Version);
         }
     }
 }
