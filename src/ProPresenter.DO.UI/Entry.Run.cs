@@ -61,8 +61,16 @@ namespace ProPresenter
                 registrationClient.RegistrationChanged += e => UpdateWatermark(proCore, registrationClient.IsRegistered, registrationClient.IsActiveSeat);
 
                 MainWindow mainWindow = null;
+                var quitting = false;
                 registrationClient.SystemTimeDiscrepancyDetected += seconds => Application.Current.Dispatcher.BeginInvoke(() =>
-                    ShowCountdownAlert(LocalizedStrings.Get("REGISTRATION_SYSTEM_TIME_DISCREPANCY_ALERT_message"), seconds, () => mainWindow?.CloseWithoutConfirmation()));
+                    ShowCountdownAlert(LocalizedStrings.Get("REGISTRATION_SYSTEM_TIME_DISCREPANCY_ALERT_message"), seconds, () =>
+                    {
+                        if (!quitting)
+                        {
+                            quitting = true;
+                            mainWindow?.CloseWithoutConfirmation();
+                        }
+                    }));
 
                 mainWindow = new MainWindow(messages, splash, outputController);
                 // The main layout issue makes the MainLayoutVM the window's DataContext here, from manager,
