@@ -7,6 +7,8 @@ namespace Pro.UI.DialogService
     {
         Ok = 1,
         OK = Ok,
-        Cancel = 2
+        Cancel = 2,
+        Ignore = 16,
+        Destructive = 32
     }
 }
