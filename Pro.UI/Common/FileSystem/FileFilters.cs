@@ -5,7 +5,7 @@ using System.Linq;
 namespace Pro.Common.FileSystem
 {
     /// <summary>The kinds of files the program takes, by extension, and their file-dialog filters.</summary>
-    public static class FileFilters
+    public static partial class FileFilters
     {
         public static readonly string[] ImageExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif", ".tif", ".tiff", ".webp" };
 
