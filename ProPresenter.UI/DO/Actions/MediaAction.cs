@@ -1,0 +1,10 @@
+using ProPresenter.DO.Media;
+
+namespace ProPresenter.DO.Actions
+{
+    /// <summary>The action of a media cue: playing its media.</summary>
+    public class MediaAction
+    {
+        public MediaBase Media { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+namespace ProPresenter.UI.Thumbnails
+{
+    /// <summary>Items dragged onto an item of a target: before or after it, moved or copied.</summary>
+    public class DragDropCommandParameters<TItem, TTarget>
+    {
+        public IEnumerable<TItem> Items { get; set; } = new TItem[0];
+
+        public TItem TargetItem { get; set; }
+
+        public TTarget Target { get; set; }
+
+        public bool DroppedBefore { get; set; }
+
+        public bool Copy { get; set; }
+    }
+}
