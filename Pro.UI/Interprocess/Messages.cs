@@ -36,7 +36,7 @@ namespace Pro.Interprocess
         }
 
         /// <summary>Sends the message to the listening instance; false when none listens.</summary>
-        public bool Send(T message, int timeoutMilliseconds = 2000)
+        public bool Send(T message, int timeoutMilliseconds = 5000)
         {
             try
             {
