@@ -12,8 +12,14 @@ namespace Pro.Common.Collections
         protected readonly ObservableCollection<T> Items;
 
         public ImmutableObservableCollection(IEnumerable<T> items = null)
+            : this(items == null ? new ObservableCollection<T>() : new ObservableCollection<T>(items))
         {
-            Items = items == null ? new ObservableCollection<T>() : new ObservableCollection<T>(items);
+        }
+
+        /// <summary>A view of the list itself, following its changes.</summary>
+        public ImmutableObservableCollection(ObservableCollection<T> items)
+        {
+            Items = items;
             Items.CollectionChanged += (s, e) => CollectionChanged?.Invoke(this, e);
             ((INotifyPropertyChanged)Items).PropertyChanged += (s, e) => PropertyChanged?.Invoke(this, e);
         }

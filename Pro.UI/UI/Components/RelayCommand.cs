@@ -51,7 +51,7 @@ namespace Pro.UI.Components
     /// </summary>
     public partial class RelayCommand<T> : RelayCommand
     {
-        public RelayCommand(Action<T> execute, Func<T, bool> canExecute = null)
+        public RelayCommand(Action<T> execute, Predicate<T> canExecute = null)
             : base(p => execute(Cast(p)), canExecute == null ? null : p => canExecute(Cast(p)))
         {
         }

@@ -5,6 +5,10 @@ namespace ProPresenter.DO.Arrangements
     /// <summary>A cue at its place in an arrangement, with the group it belongs to.</summary>
     public class ArrangedCue
     {
+        public ArrangedCue()
+        {
+        }
+
         public ArrangedCue(SlideCue source, CueGroup group)
         {
             Source = source;
@@ -14,5 +18,7 @@ namespace ProPresenter.DO.Arrangements
         public SlideCue Source { get; }
 
         public CueGroup Group { get; }
+
+        public bool IsEnabled { get; set; } = true;
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Pro.Common.Collections;
 using Pro.Common.Collections.Notifying;
 using ProPresenter.DO.Cues;
 
@@ -13,7 +14,7 @@ namespace ProPresenter.DO.Arrangements
 
         public Arrangement()
         {
-            ArrangedCues = new ImmutableObservableCollection<ArrangedCue>(_arrangedCues);
+            ArrangedCues = _arrangedCues.AsImmutable();
         }
 
         public ImmutableObservableCollection<ArrangedCue> ArrangedCues { get; }

@@ -2,9 +2,19 @@ using ProPresenter.DO.Actions;
 
 namespace ProPresenter.DO.Cues
 {
-    /// <summary>A cue that plays a media item, as the media bin holds them.</summary>
-    public class MediaCue : Cue
+    /// <summary>A playlist item that plays one media file, as the media bin holds them.</summary>
+    public class MediaCue : ProPresenterCue
     {
-        public MediaAction MediaAction { get; set; } = new MediaAction();
+        public MediaCue()
+            : this(new MediaAction())
+        {
+        }
+
+        public MediaCue(MediaAction mediaAction)
+        {
+            MediaAction = mediaAction;
+        }
+
+        public MediaAction MediaAction { get; set; }
     }
 }

@@ -5,7 +5,7 @@ using ProPresenter.DO.Actions;
 namespace ProPresenter.DO.Cues
 {
     /// <summary>A cue that shows a slide.</summary>
-    public class SlideCue : Cue
+    public class SlideCue : ProPresenterCue
     {
         public SlideAction SlideAction { get; set; } = new SlideAction();
 

@@ -1,10 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace ProPresenter.DO.Cues
 {
     /// <summary>Slide cues on the clipboard, copied when they were copied.</summary>
-    public class SlidesCopyData
+    public class SlidesCopyData : ICloneable
     {
         public SlidesCopyData(IEnumerable<SlideCue> slides)
         {
@@ -12,13 +13,19 @@ namespace ProPresenter.DO.Cues
         }
 
         public IReadOnlyList<SlideCue> Slides { get; }
+
+        public object Clone()
+        {
+            return new SlidesCopyData(Slides.Select(c => c.Clone()));
+        }
     }
 
     public static class SlidesCopyDataExtensions
     {
-        public static SlidesCopyData GetSlidesData(this IEnumerable<SlideCue> cues)
+        /// <summary>The cues as clipboard data: one entry holding copies of them all.</summary>
+        public static IEnumerable<SlidesCopyData> GetSlidesData(this IEnumerable<SlideCue> cues)
         {
-            return new SlidesCopyData(cues.Select(c => c.Clone()));
+            return new[] { new SlidesCopyData(cues.Select(c => c.Clone())) };
         }
     }
 }

@@ -19,6 +19,8 @@ namespace ProPresenter.DO.Media
 
         public string Path { get; set; }
 
+        public MediaType MediaType { get; set; }
+
         public bool IsMetadataLoaded { get; private set; }
 
         /// <summary>Points the media at a file and reads what it needs to know of it.</summary>

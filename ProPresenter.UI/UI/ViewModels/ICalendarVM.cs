@@ -1,4 +1,5 @@
 using Pro.UI.Components;
+using ProPresenter.DO.Calendar;
 using ProPresenter.DO.Playlists;
 using System.Windows.Input;
 
@@ -12,5 +13,7 @@ namespace ProPresenter.UI.ViewModels
         ICommand ToggleCalendarEnabledCommand { get; }
 
         ICommand AddEventCommand { get; }
+
+        Event SelectedEvent { get; set; }
     }
 }

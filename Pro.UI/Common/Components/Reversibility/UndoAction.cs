@@ -1,24 +1,17 @@
 namespace Pro.Common.Components.Reversibility
 {
-    /// <summary>The kind of an undo commit, and whether finishing it tells the stack's listeners.</summary>
+    /// <summary>Names a commit of the undo stack (what Undo/Redo say they undo).</summary>
     public class UndoAction
     {
-        public UndoAction(UndoActionTypes types, bool notify = true)
+        public UndoAction(string name, bool isHidden = false)
         {
-            Types = types;
-            Notify = notify;
+            Name = name;
+            IsHidden = isHidden;
         }
 
-        public UndoActionTypes Types { get; }
+        public string Name { get; }
 
-        public bool Notify { get; }
-    }
-
-    public static class UndoActionExtensions
-    {
-        public static UndoAction ToAction(this UndoActionTypes types, bool notify = true)
-        {
-            return new UndoAction(types, notify);
-        }
+        /// <summary>Undone and redone like any other, but not named in the Edit menu.</summary>
+        public bool IsHidden { get; }
     }
 }

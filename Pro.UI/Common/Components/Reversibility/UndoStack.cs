@@ -5,143 +5,142 @@ using System.Linq;
 namespace Pro.Common.Components.Reversibility
 {
     /// <summary>
-    /// The changes of a document, grouped in commits that undo and redo as one.
-    /// A change recorded outside an open commit is a commit of its own.
+    /// The changes of a document, in commits that Undo and Redo take back and make again. The changes
+    /// recorded between BeginCommit and EndCommit make one commit; a change outside makes one of its own.
     /// </summary>
-    public class UndoStack
+    public class UndoStack : NotifyPropertyChangedBase
     {
-        private readonly List<UndoCommit> _undo = new List<UndoCommit>();
-        private readonly List<UndoCommit> _redo = new List<UndoCommit>();
-        private UndoCommit _open;
+        private readonly Stack<Commit> _undo = new Stack<Commit>();
+        private readonly Stack<Commit> _redo = new Stack<Commit>();
+        private Commit _open;
         private int _depth;
+        private bool _isApplying;
 
-        /// <summary>Raised after a change was recorded, a commit ended, or one was undone or redone.</summary>
+        /// <summary>Raised after a commit was made, undone or redone.</summary>
         public event Action Changed;
 
         public bool IsRecording => _open != null;
 
-        public bool IsUndoing { get; private set; }
+        /// <summary>The commits that Undo can take back, the latest first.</summary>
+        public IReadOnlyCollection<UndoAction> Commits => _undo.Select(c => c.Action).ToList();
 
-        public IReadOnlyList<UndoCommit> Commits => _undo;
+        public bool CanUndo => _undo.Count > 0;
 
-        public bool CanUndo => _undo.Any();
+        public bool CanRedo => _redo.Count > 0;
 
-        public bool CanRedo => _redo.Any();
+        public string UndoName => CanUndo && !_undo.Peek().Action.IsHidden ? _undo.Peek().Action.Name : null;
 
+        /// <summary>Opens a commit; one left open by EndCommit(autoFinalize: false) goes on.</summary>
         public void BeginCommit(UndoAction action)
         {
-            if (_depth++ == 0)
+            if (_depth == 0 && _open == null)
             {
-                _open = new UndoCommit(action);
+                _open = new Commit { Action = action };
             }
+            _depth++;
         }
 
-        /// <summary>Ends the open commit; with commit false its changes are reverted instead.</summary>
-        public void EndCommit(Action afterUndo = null, Action afterRedo = null, bool commit = true)
+        /// <summary>Closes the commit; onUndo and onRedo run after it is undone or redone. Without autoFinalize it stays open for the next changes.</summary>
+        public void EndCommit(Action onUndo = null, Action onRedo = null, bool autoFinalize = true)
         {
-            if (_depth == 0 || --_depth > 0)
+            if (_open == null)
             {
                 return;
             }
-            var finished = _open;
-            _open = null;
-            finished.AfterUndo = afterUndo;
-            finished.AfterRedo = afterRedo;
-            if (!commit)
+            _open.OnUndo += onUndo;
+            _open.OnRedo += onRedo;
+            _depth = Math.Max(0, _depth - 1);
+            if (_depth == 0 && autoFinalize)
             {
-                Revert(finished, true);
-            }
-            else if (finished.Steps.Any())
-            {
-                Push(finished);
+                Push(_open);
+                _open = null;
             }
         }
 
-        /// <summary>Records a change by how to revert it and how to make it again.</summary>
+        /// <summary>Records a change made, with how to take it back and make it again.</summary>
         public void Record(Action undo, Action redo)
         {
-            if (IsUndoing)
+            if (_isApplying)
             {
                 return;
             }
-            if (_open != null)
+            var commit = _open ?? new Commit { Action = new UndoAction(null, true) };
+            commit.Undo.Add(undo);
+            commit.Redo.Add(redo);
+            if (_open == null)
             {
-                _open.Steps.Add((undo, redo));
-                Changed?.Invoke();
-                return;
+                Push(commit);
             }
-            var commit = new UndoCommit(UndoActionTypes.PropertiesChanged.ToAction());
-            commit.Steps.Add((undo, redo));
-            Push(commit);
         }
 
         public void Undo()
         {
-            if (CanUndo && !IsRecording)
+            if (!CanUndo)
             {
-                var commit = _undo.Last();
-                _undo.Remove(commit);
-                Revert(commit, true);
-                _redo.Add(commit);
-                Changed?.Invoke();
+                return;
             }
+            var commit = _undo.Pop();
+            Apply(commit.Undo, true);
+            commit.OnUndo?.Invoke();
+            _redo.Push(commit);
+            RaiseState();
         }
 
         public void Redo()
         {
-            if (CanRedo && !IsRecording)
+            if (!CanRedo)
             {
-                var commit = _redo.Last();
-                _redo.Remove(commit);
-                Revert(commit, false);
-                _undo.Add(commit);
-                Changed?.Invoke();
+                return;
             }
+            var commit = _redo.Pop();
+            Apply(commit.Redo, false);
+            commit.OnRedo?.Invoke();
+            _undo.Push(commit);
+            RaiseState();
         }
 
-        private void Push(UndoCommit commit)
+        private void Apply(List<Action> actions, bool backwards)
         {
-            _undo.Add(commit);
-            _redo.Clear();
-            if (commit.Action.Notify)
-            {
-                Changed?.Invoke();
-            }
-        }
-
-        private void Revert(UndoCommit commit, bool undo)
-        {
-            IsUndoing = true;
+            _isApplying = true;
             try
             {
-                var steps = undo ? Enumerable.Reverse(commit.Steps).Select(s => s.Undo) : commit.Steps.Select(s => s.Redo);
-                foreach (var step in steps.ToList())
+                for (var i = 0; i < actions.Count; i++)
                 {
-                    step();
+                    actions[backwards ? actions.Count - 1 - i : i]();
                 }
             }
             finally
             {
-                IsUndoing = false;
+                _isApplying = false;
             }
-            (undo ? commit.AfterUndo : commit.AfterRedo)?.Invoke();
         }
-    }
 
-    /// <summary>The changes that undo and redo as one.</summary>
-    public class UndoCommit
-    {
-        public UndoCommit(UndoAction action)
+        private void Push(Commit commit)
         {
-            Action = action;
+            if (commit.Undo.Count == 0)
+            {
+                return;
+            }
+            _undo.Push(commit);
+            _redo.Clear();
+            RaiseState();
         }
 
-        public UndoAction Action { get; }
+        private void RaiseState()
+        {
+            OnPropertyChanged(nameof(CanUndo));
+            OnPropertyChanged(nameof(CanRedo));
+            OnPropertyChanged(nameof(UndoName));
+            Changed?.Invoke();
+        }
 
-        public List<(Action Undo, Action Redo)> Steps { get; } = new List<(Action Undo, Action Redo)>();
-
-        public Action AfterUndo { get; set; }
-
-        public Action AfterRedo { get; set; }
+        private class Commit
+        {
+            public UndoAction Action;
+            public readonly List<Action> Undo = new List<Action>();
+            public readonly List<Action> Redo = new List<Action>();
+            public Action OnUndo;
+            public Action OnRedo;
+        }
     }
 }

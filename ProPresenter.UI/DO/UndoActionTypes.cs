@@ -1,8 +1,8 @@
 using System;
 
-namespace Pro.Common.Components.Reversibility
+namespace ProPresenter.DO
 {
-    /// <summary>What an undo commit changed.</summary>
+    /// <summary>The kinds of document change the undo stacks name.</summary>
     [Flags]
     public enum UndoActionTypes
     {
@@ -13,6 +13,8 @@ namespace Pro.Common.Components.Reversibility
         RemoveCue = 8,
         MoveCue = 16,
         CopyCueGroup = 32,
-        ModifyPresentation = 64
+        ModifyPresentation = 64,
+        DocumentTextChanged = 128,
+        DocumentTokensChanged = 256
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using Pro.Common.Components.Reversibility;
 
-namespace ProPresenter.DO.Cues
+namespace Pro.DO.Triggering
 {
     /// <summary>Something the user triggers: a slide, a media item, ...</summary>
     public abstract class Cue : ReversibleObject
