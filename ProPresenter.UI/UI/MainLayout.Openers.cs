@@ -24,8 +24,6 @@ namespace ProPresenter.UI
 
         public void ConfigureGroupLabelHotkey() => throw new NotImplementedException("Group label hotkeys: issue 18");
 
-        public void OpenClearGroupWindow(ClearGroupShownSource source) => throw new NotImplementedException("Clear groups window: issue 7");
-
         public void OnOpenOutputConfigurationCommand() => throw new NotImplementedException("Screen configuration: issue 29");
 
         public void OnOpenTestPatternsCommand() => throw new NotImplementedException("Test patterns: issue 29");
@@ -37,12 +35,6 @@ namespace ProPresenter.UI
         public void OnOpenAudioCommand() => throw new NotImplementedException("Audio bin: issue 11");
 
         public void OnOpenStageDisplayControlCommand() => throw new NotImplementedException("Stage display: issue 28");
-
-        public void OnOpenTimersCommand() => throw new NotImplementedException("Timers window: issue 3");
-
-        public void OnOpenMessagesCommand() => throw new NotImplementedException("Messages window: issue 4");
-
-        public void OnOpenPropsCommand() => throw new NotImplementedException("Props window: issue 5");
 
         public void OnOpenMacrosCommand() => throw new NotImplementedException("Macros window: issue 6");
 

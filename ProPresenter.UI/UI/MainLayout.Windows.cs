@@ -1,0 +1,31 @@
+using System;
+using System.Windows;
+using ProPresenter.DO.Analytics;
+
+namespace ProPresenter.UI
+{
+    // The windows the main layout keeps and shows again: each hides on close.
+    public partial class MainLayout
+    {
+        private Lazy<TimersWindow> _timersWindow;
+        private Lazy<MessagesWindow> _messagesWindow;
+        private Lazy<PropsWindow> _propsWindow;
+        private Lazy<ClearGroupsWindow> _clearGroupsWindow;
+
+        public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
+
+        public void OnOpenMessagesCommand() => Show(ref _messagesWindow, () => new MessagesWindow(VM.MessagesVM));
+
+        public void OnOpenPropsCommand() => Show(ref _propsWindow, () => new PropsWindow(VM.PropsVM));
+
+        public void OpenClearGroupWindow(ClearGroupShownSource source) => Show(ref _clearGroupsWindow, () => new ClearGroupsWindow(VM.ClearGroupsVM));
+
+        private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
+        {
+            window ??= new Lazy<T>(create);
+            window.Value.Owner ??= Window.GetWindow(this);
+            window.Value.Show();
+            window.Value.Activate();
+        }
+    }
+}

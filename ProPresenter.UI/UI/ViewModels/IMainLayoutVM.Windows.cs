@@ -1,0 +1,9 @@
+namespace ProPresenter.UI.ViewModels
+{
+    public partial interface IMainLayoutVM
+    {
+        ITimerCollectionVM TimerVM { get; }
+
+        IMessagesVM MessagesVM { get; }
+    }
+}
