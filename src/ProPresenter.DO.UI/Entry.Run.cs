@@ -7,12 +7,16 @@ using Pro.Common.Versioning;
 using Pro.Interprocess;
 using Pro.Localization;
 using Pro.Registration;
+using NetworkLinkStandIn;
 using ProPresenter.Controller;
+using ProPresenter.Controller.NetworkAPI;
+using ProPresenter.Controller.NetworkAPI.Receive;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.Controller.Outputs.Communication;
 using ProPresenter.DO;
 using ProPresenter.UI.Theming;
 using ProPresenter.UI.ViewModels;
+using ProPresenter.ViewModels;
 using ProPresenterCore.ProCore.Interop;
 
 namespace ProPresenter
@@ -71,6 +75,9 @@ namespace ProPresenter
                             mainWindow?.CloseWithoutConfirmation();
                         }
                     }));
+
+                MessagesVM.AssignServerStateHandler(new ServerStateHandler());
+                NetworkLinkVM.AssignService(new NetworkLinkService(LinkNetwork.Load()));
 
                 mainWindow = new MainWindow(messages, splash, outputController);
                 // The main layout issue makes the MainLayoutVM the window's DataContext here, from manager,
