@@ -7,7 +7,7 @@ namespace ProPresenter.DO
     /// <summary>
     /// The folders where the program keeps its documents, under one base folder.
     /// </summary>
-    public static class CommonPaths
+    public static partial class CommonPaths
     {
         public static event Action<string> BaseFolderChanged;
 

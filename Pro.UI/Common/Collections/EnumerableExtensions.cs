@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Pro.Common.Collections
 {
-    public static class EnumerableExtensions
+    public static partial class EnumerableExtensions
     {
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {

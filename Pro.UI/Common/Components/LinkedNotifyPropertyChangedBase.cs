@@ -8,7 +8,7 @@ namespace Pro.Common.Components
     /// A bindable class whose properties follow the properties of the objects it wraps: a change of a
     /// linked source property, handed to <see cref="RaiseLinkedValues"/>, raises its target properties.
     /// </summary>
-    public abstract class LinkedNotifyPropertyChangedBase : NotifyPropertyChangedBase
+    public abstract partial class LinkedNotifyPropertyChangedBase : NotifyPropertyChangedBase
     {
         private readonly Dictionary<string, List<string>> _links = new Dictionary<string, List<string>>();
         private readonly Dictionary<string, List<Action>> _callbacks = new Dictionary<string, List<Action>>();

@@ -8,7 +8,7 @@ namespace Pro.Common.Components
     /// <summary>
     /// Base of bindable classes: raises PropertyChanged and sets backing fields.
     /// </summary>
-    public abstract class NotifyPropertyChangedBase : INotifyPropertyChanged
+    public abstract partial class NotifyPropertyChangedBase : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 

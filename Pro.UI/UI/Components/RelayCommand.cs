@@ -6,7 +6,7 @@ namespace Pro.UI.Components
     /// <summary>
     /// A command that runs a delegate.
     /// </summary>
-    public class RelayCommand : ICommand
+    public partial class RelayCommand : ICommand
     {
         private readonly Action<object> _execute;
         private readonly Func<object, bool> _canExecute;
@@ -16,7 +16,7 @@ namespace Pro.UI.Components
         {
         }
 
-        public RelayCommand(Action<object> execute, Func<object, bool> canExecute = null)
+        protected RelayCommand(Action<object> execute, Func<object, bool> canExecute = null)
         {
             _execute = execute ?? throw new ArgumentNullException(nameof(execute));
             _canExecute = canExecute;
@@ -34,7 +34,7 @@ namespace Pro.UI.Components
     /// <summary>
     /// A command that runs a delegate with a typed parameter.
     /// </summary>
-    public class RelayCommand<T> : RelayCommand
+    public partial class RelayCommand<T> : RelayCommand
     {
         public RelayCommand(Action<T> execute, Func<T, bool> canExecute = null)
             : base(p => execute(Cast(p)), canExecute == null ? null : p => canExecute(Cast(p)))

@@ -1,0 +1,22 @@
+using System;
+
+namespace Pro.Common.Time
+{
+    /// <summary>A length of time in seconds; negative for none.</summary>
+    public struct TimeSlice : IEquatable<TimeSlice>
+    {
+        public double TotalSeconds { get; set; }
+
+        public static TimeSlice FromSeconds(double seconds) => new TimeSlice { TotalSeconds = seconds };
+
+        public TimeSpan ToTimeSpan() => TimeSpan.FromSeconds(TotalSeconds);
+
+        public bool Equals(TimeSlice other) => TotalSeconds.Equals(other.TotalSeconds);
+
+        public override bool Equals(object obj) => obj is TimeSlice other && Equals(other);
+
+        public override int GetHashCode() => TotalSeconds.GetHashCode();
+
+        public override string ToString() => ToTimeSpan().ToString();
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Pro.UI.DialogService
+{
+    [Flags]
+    public enum DefaultButtons
+    {
+        Ok = 1,
+        OK = Ok,
+        Cancel = 2
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using ProPresenter.DO.Actions;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Macros;
+using ProPresenter.DO.Media;
+using ProPresenter.DO.Output;
+using ProPresenterCore.ProCore.Interop;
+
+namespace ProPresenter.Controller
+{
+    public partial class CoreManager
+    {
+        /// <summary>A macro has run all its actions.</summary>
+        public event Action<ProPresenterMacro> MacroTriggerCompleted;
+
+        public OutputConfiguration OutputConfiguration { get; } = new OutputConfiguration();
+
+        /// <summary>Puts the media live on its layer: live video on the video layer, audio on the music layer, images and videos on the media layer.</summary>
+        public void PlayMedia(MediaAction action)
+        {
+            var layer = action.LiveVideo != null ? ProLayerIndex.Video : action.AudioMedia != null ? ProLayerIndex.Music : ProLayerIndex.Background;
+            ProCore.SetLayerContent(layer, action.Media);
+            ProCore.SetTimelinePlaying(layer, action.Media is ITransportMedia);
+        }
+
+        /// <summary>Puts the slide live on the slide layer.</summary>
+        public void ShowSlide(SlideCue slide)
+        {
+            ProCore.SetLayerContent(ProLayerIndex.Slide, slide);
+        }
+
+        public void OnMacroTriggerCompleted(ProPresenterMacro macro) => MacroTriggerCompleted?.Invoke(macro);
+    }
+}

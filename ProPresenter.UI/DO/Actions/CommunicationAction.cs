@@ -1,0 +1,18 @@
+using System;
+using Pro.DO.Triggering;
+using ProPresenter.DO.Communication;
+
+namespace ProPresenter.DO.Actions
+{
+    /// <summary>Sends a command to a device (MIDI).</summary>
+    public class CommunicationAction : ActionBase
+    {
+        public Guid DeviceID { get; set; }
+
+        public MIDICommand Command { get; set; }
+
+        public override ActionType ActionType => ActionType.Communication;
+
+        public override bool IsActionEditable() => true;
+    }
+}

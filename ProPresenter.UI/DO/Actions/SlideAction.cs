@@ -1,0 +1,25 @@
+using Pro.DO.Triggering;
+using ProPresenter.DO.Cues;
+
+namespace ProPresenter.DO.Actions
+{
+    /// <summary>Puts a slide live.</summary>
+    public class SlideAction : ActionBase, IScrimSource
+    {
+        private SlideCue _slide;
+
+        public SlideCue Slide
+        {
+            get => _slide;
+            set => SetValue(ref _slide, value, nameof(Slide));
+        }
+
+        public override ActionType ActionType => ActionType.Slide;
+
+        public override bool Validate(out string message)
+        {
+            message = null;
+            return Slide != null;
+        }
+    }
+}

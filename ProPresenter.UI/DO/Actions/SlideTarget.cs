@@ -1,0 +1,16 @@
+using System;
+using Pro.DO.Triggering;
+
+namespace ProPresenter.DO.Actions
+{
+    /// <summary>The stored form of a slide destination.</summary>
+    public class SlideTarget
+    {
+        public SlideDestinationType Destination { get; set; }
+
+        public ActionBase ToAction()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ProPresenter.DO.Actions
+{
+    public enum TimerActionType
+    {
+        Start,
+        Stop,
+        Reset
+    }
+}

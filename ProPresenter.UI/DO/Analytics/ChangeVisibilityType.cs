@@ -1,0 +1,8 @@
+namespace ProPresenter.DO.Analytics
+{
+    public enum ChangeVisibilityType
+    {
+        Visible,
+        Hidden
+    }
+}

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Analytics
+{
+    public static class ClearGroupCreateEvent
+    {
+        public static void Publish()
+        {
+            AnalyticsPublisher.Publish("Clear Group Create");
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Analytics
+{
+    public static class MacrosCreateEvent
+    {
+        public static void Publish()
+        {
+            AnalyticsPublisher.Publish("Macros Create");
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Analytics
+{
+    public static class MacrosDeleteEvent
+    {
+        public static void Publish()
+        {
+            AnalyticsPublisher.Publish("Macros Delete");
+        }
+    }
+}

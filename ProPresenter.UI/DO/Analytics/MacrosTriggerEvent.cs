@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Analytics
+{
+    public static class MacrosTriggerEvent
+    {
+        public static void Publish()
+        {
+            AnalyticsPublisher.Publish("Macros Trigger");
+        }
+    }
+}

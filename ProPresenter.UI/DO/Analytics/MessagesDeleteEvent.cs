@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Analytics
+{
+    public static class MessagesDeleteEvent
+    {
+        public static void Publish()
+        {
+            AnalyticsPublisher.Publish("Messages Delete");
+        }
+    }
+}

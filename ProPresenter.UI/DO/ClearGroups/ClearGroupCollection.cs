@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Pro.Common.Components.Reversibility;
+using Pro.Common.Logging;
+using Pro.Localization;
+
+namespace ProPresenter.DO.ClearGroups
+{
+    /// <summary>
+    /// The clear groups, in order, with unique names; saved to their file on every change.
+    /// </summary>
+    public class ClearGroupCollection : ObservableCollection<ClearGroup>
+    {
+        private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { WriteIndented = true };
+        private bool _isLoading;
+
+        /// <param name="filePath">The file the groups are saved to; none when null.</param>
+        public ClearGroupCollection(string filePath = null)
+        {
+            FilePath = filePath;
+        }
+
+        public string FilePath { get; }
+
+        public UndoStack UndoStack { get; } = new UndoStack();
+
+        /// <summary>Reads the groups from their file; none where there is no file or it can't be read.</summary>
+        public static ClearGroupCollection Load(string filePath)
+        {
+            var collection = new ClearGroupCollection(filePath) { _isLoading = true };
+            try
+            {
+                if (File.Exists(filePath))
+                {
+                    var groups = JsonSerializer.Deserialize<List<ClearGroupData>>(File.ReadAllText(filePath), Options);
+                    groups?.ForEach(g => collection.Add(new ClearGroup(g)));
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Warning("Could not read {0}: {1}", filePath, ex.Message);
+            }
+            collection._isLoading = false;
+            return collection;
+        }
+
+        /// <summary>Writes the groups to their file.</summary>
+        public void Save()
+        {
+            if (FilePath == null || _isLoading)
+            {
+                return;
+            }
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Select(g => g.Data).ToList(), Options));
+        }
+
+        /// <summary>Adds a group with a new name at the end.</summary>
+        public ClearGroup AddClearGroup()
+        {
+            var group = new ClearGroup(LocalizedStrings.Get("CLEAR_GROUPS_DEFAULT_NAME"));
+            Add(group);
+            return group;
+        }
+
+        public void RemoveClearGroups(ClearGroup[] groups)
+        {
+            foreach (var group in groups)
+            {
+                Remove(group);
+            }
+        }
+
+        /// <summary>Inserts the groups, in order, from the index on.</summary>
+        public void InsertClearGroups(ClearGroup[] groups, int index)
+        {
+            index = Math.Max(0, Math.Min(index, Count));
+            foreach (var group in groups)
+            {
+                Insert(index++, group);
+            }
+        }
+
+        /// <summary>Every group comes in with a name no other group has.</summary>
+        protected override void InsertItem(int index, ClearGroup item)
+        {
+            item.Name = UniqueName(item.Name);
+            base.InsertItem(index, item);
+        }
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            e.OldItems?.OfType<ClearGroup>().ToList().ForEach(g => g.PropertyChanged -= Group_PropertyChanged);
+            e.NewItems?.OfType<ClearGroup>().ToList().ForEach(g => g.PropertyChanged += Group_PropertyChanged);
+            base.OnCollectionChanged(e);
+            Save();
+        }
+
+        protected override void ClearItems()
+        {
+            this.ToList().ForEach(g => g.PropertyChanged -= Group_PropertyChanged);
+            base.ClearItems();
+        }
+
+        private void Group_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            Save();
+        }
+
+        private string UniqueName(string name)
+        {
+            name = string.IsNullOrWhiteSpace(name) ? LocalizedStrings.Get("CLEAR_GROUPS_DEFAULT_NAME") : name;
+            var unique = name;
+            for (var i = 2; this.Any(g => g.Name == unique); i++)
+            {
+                unique = $"{name} {i}";
+            }
+            return unique;
+        }
+    }
+}

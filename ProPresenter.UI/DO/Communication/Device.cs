@@ -1,0 +1,14 @@
+using System;
+
+namespace ProPresenter.DO.Communication
+{
+    /// <summary>A device the program talks to.</summary>
+    public class Device
+    {
+        public Guid ID { get; set; } = Guid.NewGuid();
+
+        public string Name { get; set; }
+
+        public DeviceType Type { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Communication
+{
+    public enum DeviceType
+    {
+        MIDIInput,
+        MIDIOutput,
+        Serial,
+        Network
+    }
+}

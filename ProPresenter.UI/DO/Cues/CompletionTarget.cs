@@ -1,0 +1,7 @@
+namespace ProPresenter.DO.Cues
+{
+    public class CompletionTarget
+    {
+        public CompletionTargetType Type { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using ProPresenter.DO.Actions;
+
+namespace ProPresenter.DO.Cues
+{
+    /// <summary>A playlist item that plays one media file.</summary>
+    public class MediaCue : ProPresenterCue
+    {
+        public MediaCue()
+        {
+        }
+
+        public MediaCue(MediaAction mediaAction)
+        {
+            MediaAction = mediaAction;
+            Name = mediaAction?.Name;
+        }
+
+        public MediaAction MediaAction { get; set; }
+
+        /// <summary>What plays when this item ends.</summary>
+        public CompletionTarget CompletionTarget { get; set; } = new CompletionTarget();
+    }
+}

@@ -1,0 +1,13 @@
+namespace ProPresenter.DO.Media
+{
+    public enum MediaType
+    {
+        Unknown,
+        Image,
+        Video,
+        Audio,
+        ImageSequence,
+        LiveVideo,
+        CameraFeed
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.ObjectModel;
+using ProPresenter.DO.Output;
+
+namespace ProPresenter.DO
+{
+    /// <summary>The program's output setup: its audience and stage screen arrangements.</summary>
+    public static partial class OutputVault
+    {
+        public static ObservableCollection<ScreenArrangement> AudienceScreenArrangementCollection { get; } = new ObservableCollection<ScreenArrangement>();
+
+        public static ObservableCollection<ScreenArrangement> StageScreenArrangementCollection { get; } = new ObservableCollection<ScreenArrangement>();
+    }
+}

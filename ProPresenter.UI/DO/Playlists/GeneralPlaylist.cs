@@ -1,0 +1,9 @@
+using ProPresenter.DO.Cues;
+
+namespace ProPresenter.DO.Playlists
+{
+    /// <summary>A playlist of the library: presentations and media.</summary>
+    public class GeneralPlaylist : Playlist<ProPresenterCue>
+    {
+    }
+}
