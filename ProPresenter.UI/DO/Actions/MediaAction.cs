@@ -12,6 +12,11 @@ namespace ProPresenter.DO.Actions
         private MediaBase _media;
         private TriggerLayer _triggerLayer = TriggerLayer.Background;
 
+        static MediaAction()
+        {
+            ActionFactory.RegisterKinds();
+        }
+
         public MediaAction()
         {
         }
