@@ -20,9 +20,6 @@ namespace ProPresenter.Controller
             }
         }
 
-        /// <summary>Runs one action on the controller.</summary>
-        public void TriggerAction(ActionBase action) => TriggerAction(action, new HashSet<Guid>());
-
         /// <summary>Runs the macro's actions; a macro already running in this chain (one calling itself) is not run again.</summary>
         private void TriggerMacro(ProPresenterMacro macro, HashSet<Guid> running)
         {

@@ -14,6 +14,8 @@ using ProPresenter.DO.Cues;
 using ProPresenter.DO.Looks;
 using ProPresenter.DO.Macros;
 using ProPresenter.DO.Media;
+using ProPresenter.DO.OutputConfiguration;
+using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Timer;
 using ProPresenter.UI;
 using ProPresenter.ViewModels;
@@ -119,10 +121,20 @@ namespace ProPresenter.Tests
             inner.AddAction(ClearType.Audio.ToAction());
             _manager.ProCore.SetLayerContent(ProLayerIndex.Music, "song");
 
+            var group = DataVault.ClearGroups.AddClearGroup();
+            group.ToggleClearTarget(ClearType.AudioEffects);
+            _manager.ProCore.SetLayerContent(ProLayerIndex.AudioEffects, "effect");
+            var playlist = DataVault.VisualPlaylistCollection.CreatePlaylist();
+            ((Playlist<MediaCue>)playlist).Items.Add(new MediaCue(new MediaAction(MediaHelper.CreateMedia("song.mp3"))));
+            var screen = new ScreenArrangementBase { Name = "Stage" };
+            _manager.OutputConfiguration.StageScreenLayoutMap.AssignScreen(screen, new SlideCue { Name = "Old" });
+            var stage = (StageAction)screen.ToAction();
+            stage.ScreenAssignments[0].Layout = new DocumentReference { ID = Guid.NewGuid(), Name = "New" };
+
             var macro = Add("All");
             var slide = new SlideCue { Name = "Slide" };
-            new ActionBase[] { new MediaAction(MediaHelper.CreateMedia(file)), slide.ToAction(), ClearType.Prop.ToAction(), timer.ToAction(), message.ToAction(), look.ToAction(), inner.ToAction(), macro.ToAction() }
-                .ToList().ForEach(macro.AddAction);
+            new ActionBase[] { new MediaAction(MediaHelper.CreateMedia(file)), slide.ToAction(), ClearType.Prop.ToAction(), timer.ToAction(), message.ToAction(), look.ToAction(),
+                inner.ToAction(), playlist.ToAction(), group.ToAction(), stage, macro.ToAction() }.ToList().ForEach(macro.AddAction);
             var completed = new System.Collections.Generic.List<ProPresenterMacro>();
             _manager.MacroTriggerCompleted += completed.Add;
 
@@ -132,7 +144,9 @@ namespace ProPresenter.Tests
             Assert.Equal(file, ((MediaBase)_manager.ProCore.GetLayerContent(ProLayerIndex.Background)).SourceFile.FullPath);
             Assert.Equal(slide.ID, ((SlideCue)_manager.ProCore.GetLayerContent(ProLayerIndex.Slide)).ID);
             Assert.Null(_manager.ProCore.GetLayerContent(ProLayerIndex.Props));
-            Assert.Null(_manager.ProCore.GetLayerContent(ProLayerIndex.Music));
+            Assert.Equal("song.mp3", ((MediaBase)_manager.ProCore.GetLayerContent(ProLayerIndex.Music)).SourceFile.FullPath);
+            Assert.Null(_manager.ProCore.GetLayerContent(ProLayerIndex.AudioEffects));
+            Assert.Equal("New", _manager.OutputConfiguration.StageScreenLayoutMap.Single().Value.Name);
             Assert.True(timer.IsRunning);
             Assert.Contains(message, _manager.ActiveMessages);
             Assert.Same(look, _manager.OutputConfiguration.LiveLook);

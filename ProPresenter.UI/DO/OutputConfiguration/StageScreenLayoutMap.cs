@@ -16,8 +16,6 @@ namespace ProPresenter.DO.OutputConfiguration
             _map.Add(new KeyValuePair<ScreenArrangementBase, SlideCue>(screen, layout));
         }
 
-        public SlideCue GetLayout(ScreenArrangementBase screen) => _map.FirstOrDefault(p => p.Key.ID == screen.ID).Value;
-
         public IEnumerator<KeyValuePair<ScreenArrangementBase, SlideCue>> GetEnumerator() => _map.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
