@@ -76,7 +76,7 @@ namespace ProPresenter.Controller
         {
             foreach (var message in ActiveMessages.ToList())
             {
-                var timerExpired = message.Tokens.OfType<TimerToken>().Any(t => t.Timer != null && t.Timer.IsExpired);
+                var timerExpired = message.Tokens.OfType<TimerToken>().Any(t => t.IsTimerExpired);
                 if (message.ClearType == MessageClearType.AfterTimerExpire && timerExpired)
                 {
                     ClearMessage(message);

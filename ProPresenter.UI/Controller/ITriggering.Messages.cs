@@ -1,6 +1,4 @@
-using ProPresenter.DO.Actions;
 using ProPresenter.DO.Messages;
-using ProPresenter.DO.Timer;
 
 namespace ProPresenter.Controller
 {
@@ -11,7 +9,5 @@ namespace ProPresenter.Controller
         void ClearMessage(Message message);
 
         void ClearMessages();
-
-        void TriggerTimerAction(TimerData timer, TimerActionType action, bool fromRemote);
     }
 }

@@ -1,7 +1,4 @@
-using Pro.Common.Logging;
-using ProPresenter.DO.Actions;
 using ProPresenter.DO.Messages;
-using ProPresenter.DO.Timer;
 
 namespace ProPresenter.Controller
 {
@@ -28,22 +25,5 @@ namespace ProPresenter.Controller
             _manager.ClearMessages();
         }
 
-        /// <summary>Starts, stops or resets the timer; fromRemote when a linked machine asked for it.</summary>
-        public void TriggerTimerAction(TimerData timer, TimerActionType action, bool fromRemote)
-        {
-            switch (action)
-            {
-                case TimerActionType.Start:
-                    timer.Start();
-                    break;
-                case TimerActionType.Stop:
-                    timer.Stop();
-                    break;
-                case TimerActionType.Reset:
-                    timer.Reset();
-                    break;
-            }
-            Log.Info("Timer {0}: {1} from {2}{3}", timer.Name, action, Source, fromRemote ? " (remote)" : string.Empty);
-        }
     }
 }

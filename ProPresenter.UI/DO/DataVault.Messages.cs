@@ -2,7 +2,6 @@ using System.IO;
 using Pro.DO.Transitions;
 using ProPresenter.DO.Messages;
 using ProPresenter.DO.Themes;
-using ProPresenter.DO.Timer;
 
 namespace ProPresenter.DO
 {
@@ -10,8 +9,6 @@ namespace ProPresenter.DO
     {
         private static MessageCollection _messages;
         private static ThemeCollection _themes;
-        private static TimerDocument _timerDocument;
-        private static TransitionSet _transitions;
 
         /// <summary>The messages document; read again from the new place when the base folder moves.</summary>
         public static MessageCollection Messages
@@ -31,8 +28,14 @@ namespace ProPresenter.DO
 
         public static ThemeCollection Themes => _themes ??= new ThemeCollection(CommonPaths.Themes);
 
-        public static TimerDocument TimerDocument => _timerDocument ??= new TimerDocument(Path.Combine(CommonPaths.Base, "Configuration", "Timers.json"));
-
-        public static TransitionSet Transitions => _transitions ??= new TransitionSet();
+        /// <summary>The transitions there are to choose from.</summary>
+        public static TransitionSet Transitions { get; } = new TransitionSet(new[]
+        {
+            new Transition("Cut", 0.0),
+            new Transition("Dissolve", 1.0),
+            new Transition("Push", 1.0),
+            new Transition("Wipe", 1.0),
+            new Transition("Zoom", 1.0)
+        });
     }
 }

@@ -111,7 +111,7 @@ namespace ProPresenter.Tests
         {
             var file = Path.Combine(CommonPaths.Base, "clip.mp4");
             File.WriteAllText(file, "");
-            var timer = new TimerData { Name = "T" };
+            var timer = new TimerData(new Countdown { Name = "T", StartTime = Pro.Common.Time.TimeSlice.FromSeconds(300) });
             DataVault.TimerDocument.Timers.Add(timer);
             var message = DataVault.Messages.AddNewMessage("M", false);
             var look = new AudienceLook { Name = "Look" };
@@ -147,7 +147,7 @@ namespace ProPresenter.Tests
             Assert.Equal("song.mp3", ((MediaBase)_manager.ProCore.GetLayerContent(ProLayerIndex.Music)).SourceFile.FullPath);
             Assert.Null(_manager.ProCore.GetLayerContent(ProLayerIndex.AudioEffects));
             Assert.Equal("New", _manager.OutputConfiguration.StageScreenLayoutMap.Single().Value.Name);
-            Assert.True(timer.IsRunning);
+            Assert.Equal(TimerState.Running, timer.Active.State);
             Assert.Contains(message, _manager.ActiveMessages);
             Assert.Same(look, _manager.OutputConfiguration.LiveLook);
             Assert.Equal(new[] { inner, macro }, completed);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Pro.Common.Collections
 {
@@ -15,14 +14,6 @@ namespace Pro.Common.Collections
                     collection.Add(item);
                 }
             }
-        }
-
-        /// <summary>The item before the given one; the default when it is first or not there.</summary>
-        public static T GetPrevious<T>(this IEnumerable<T> items, T item)
-        {
-            var list = items.ToList();
-            var index = list.IndexOf(item);
-            return index > 0 ? list[index - 1] : default;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Pro.Common.Collections
 {
     /// <summary>
     /// The view models of a collection of models, one per model in the models' order, made by a factory
-    /// and kept while their model stays; <see cref="Refresh()"/> follows the models' changes (by itself when the models tell of them).
+    /// and kept while their model stays; follows the models when they tell their changes, else on <see cref="Refresh()"/>.
     /// </summary>
     public partial class DragDropPairedCollection<TModel, TViewModel> : INotifyEnumerableChanged<TViewModel>
     {

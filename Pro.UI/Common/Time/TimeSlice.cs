@@ -18,5 +18,25 @@ namespace Pro.Common.Time
         public override int GetHashCode() => TotalSeconds.GetHashCode();
 
         public override string ToString() => ToTimeSpan().ToString();
+
+        public static readonly TimeSlice Zero = FromSeconds(0.0);
+
+        public static TimeSlice FromTimeSpan(TimeSpan span) => FromSeconds(span.TotalSeconds);
+
+        public static TimeSlice operator +(TimeSlice a, TimeSlice b) => FromSeconds(a.TotalSeconds + b.TotalSeconds);
+
+        public static TimeSlice operator -(TimeSlice a, TimeSlice b) => FromSeconds(a.TotalSeconds - b.TotalSeconds);
+
+        public static bool operator ==(TimeSlice a, TimeSlice b) => a.Equals(b);
+
+        public static bool operator !=(TimeSlice a, TimeSlice b) => !a.Equals(b);
+
+        public static bool operator <(TimeSlice a, TimeSlice b) => a.TotalSeconds < b.TotalSeconds;
+
+        public static bool operator >(TimeSlice a, TimeSlice b) => a.TotalSeconds > b.TotalSeconds;
+
+        public static bool operator <=(TimeSlice a, TimeSlice b) => a.TotalSeconds <= b.TotalSeconds;
+
+        public static bool operator >=(TimeSlice a, TimeSlice b) => a.TotalSeconds >= b.TotalSeconds;
     }
 }

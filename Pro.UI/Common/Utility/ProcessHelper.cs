@@ -9,5 +9,11 @@ namespace Pro.Common.Utility
         {
             return Process.Start(new ProcessStartInfo(fileName, arguments ?? string.Empty) { UseShellExecute = true });
         }
+
+        /// <summary>Shows the file selected in the system's file browser.</summary>
+        public static Process ShowFileInExplorer(string path)
+        {
+            return StartProcess("explorer.exe", $"/select,\"{path}\"");
+        }
     }
 }

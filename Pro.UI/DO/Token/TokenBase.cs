@@ -17,7 +17,13 @@ namespace Pro.DO.Token
         /// <summary>What the token is called in the token box.</summary>
         public abstract string Name { get; }
 
+        /// <summary>The collection that holds the token.</summary>
+        internal TokenCollection Owner { get; set; }
+
         /// <summary>The text the token shows now.</summary>
         public abstract string GetText();
+
+        /// <summary>A token of the same kind and value, at the same index, in no collection.</summary>
+        public abstract TokenBase Copy();
     }
 }

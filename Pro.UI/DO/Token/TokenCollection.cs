@@ -16,6 +16,32 @@ namespace Pro.DO.Token
         {
         }
 
+        /// <summary>A token that another collection holds (one offered in a token list) goes in as a copy.</summary>
+        protected override void InsertItem(int index, TokenBase item)
+        {
+            if (item.Owner != null && item.Owner != this)
+            {
+                item = item.Copy();
+            }
+            item.Owner = this;
+            base.InsertItem(index, item);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            this[index].Owner = null;
+            base.RemoveItem(index);
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (var token in this)
+            {
+                token.Owner = null;
+            }
+            base.ClearItems();
+        }
+
         /// <summary>The text with each token's value put in at its index.</summary>
         public string Resolve(string text)
         {

@@ -1,18 +1,13 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using Pro.Common.Components;
 
 namespace Pro.DO.Transitions
 {
     /// <summary>
-    /// Backs a transition picker: the transition shown in it, and the choice of another one or of its
-    /// duration, which is handed on through TransitionFinalized.
+    /// Edits one transition choice: a selector activates the current one, changes it, and finalizes it,
+    /// which tells its owner the new choice (null: none of its own).
     /// </summary>
-    public class TransitionHandler : NotifyPropertyChangedBase
+    public class TransitionHandler
     {
-        private TransitionParameters _activeTransition;
-
         public TransitionHandler(TransitionSet set)
         {
             Set = set;
@@ -22,53 +17,60 @@ namespace Pro.DO.Transitions
 
         public TransitionSet Set { get; }
 
-        public IEnumerable<Transition> Transitions => Set?.Transitions ?? Enumerable.Empty<Transition>();
+        public TransitionParameters ActiveTransition { get; private set; }
 
-        public TransitionParameters ActiveTransition
+        public void ActivateTransition(TransitionParameters parameters)
         {
-            get => _activeTransition;
-            private set => SetValue(ref _activeTransition, value, nameof(ActiveTransition), () =>
-            {
-                OnPropertyChanged(nameof(SelectedTransition));
-                OnPropertyChanged(nameof(Duration));
-            });
+            ActiveTransition = parameters;
         }
 
-        /// <summary>The kind of the shown transition; choosing one applies it with its default duration.</summary>
+        public void SelectTransition(Transition transition)
+        {
+            ActiveTransition = transition.Preset.Parameters;
+            FinalizeTransition();
+        }
+
+        public void ChangeDuration(double seconds)
+        {
+            if (ActiveTransition != null)
+            {
+                ActiveTransition = ActiveTransition with { Duration = Math.Max(0, seconds) };
+                FinalizeTransition();
+            }
+        }
+
+        public void FinalizeTransition()
+        {
+            TransitionFinalized?.Invoke(ActiveTransition);
+        }
+
+        public void RemoveTransition()
+        {
+            ActiveTransition = null;
+            FinalizeTransition();
+        }
+
+        /// <summary>The transitions a picker offers.</summary>
+        public System.Collections.Generic.IEnumerable<Transition> Transitions => Set.Transitions;
+
+        /// <summary>The kind of the active transition, for a picker; choosing one selects it.</summary>
         public Transition SelectedTransition
         {
-            get => Transitions.FirstOrDefault(t => t.Name == ActiveTransition?.Name);
+            get => System.Linq.Enumerable.FirstOrDefault(Set.Transitions, t => t.Name == ActiveTransition?.Name);
             set
             {
-                if (value != null && value != SelectedTransition)
+                if (value != null)
                 {
-                    FinalizeTransition(value.LoadParameters());
+                    SelectTransition(value);
                 }
             }
         }
 
+        /// <summary>The active transition's duration, for a picker; setting it changes it.</summary>
         public double Duration
         {
             get => ActiveTransition?.Duration ?? 0.0;
-            set
-            {
-                if (ActiveTransition != null && value >= 0.0 && value != Duration)
-                {
-                    FinalizeTransition(new TransitionParameters(ActiveTransition.Name, value));
-                }
-            }
-        }
-
-        /// <summary>Shows the transition without handing it on.</summary>
-        public void ActivateTransition(TransitionParameters transition)
-        {
-            ActiveTransition = transition;
-        }
-
-        private void FinalizeTransition(TransitionParameters transition)
-        {
-            ActiveTransition = transition;
-            TransitionFinalized?.Invoke(transition);
+            set => ChangeDuration(value);
         }
     }
 }

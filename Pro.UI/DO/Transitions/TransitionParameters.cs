@@ -1,23 +1,9 @@
-using System.Text.Json;
-
 namespace Pro.DO.Transitions
 {
-    /// <summary>A transition as applied: which one and how long it takes.</summary>
-    public class TransitionParameters
+    /// <summary>A transition as it is applied: which one and how long it runs, in seconds.</summary>
+    public record TransitionParameters(string Name, double Duration)
     {
-        public TransitionParameters(string name, double duration)
-        {
-            Name = name;
-            Duration = duration;
-        }
-
-        public string Name { get; }
-
-        /// <summary>Seconds.</summary>
-        public double Duration { get; }
-
-        public string Serialize() => JsonSerializer.Serialize(this);
-
-        public override string ToString() => Name;
+        /// <summary>The parameters as text, for a settings file; TransitionHelper.ToTransition reads them back.</summary>
+        public string Serialize() => System.Text.Json.JsonSerializer.Serialize(this);
     }
 }

@@ -18,7 +18,7 @@ namespace ProPresenter.DO.Actions
 
         public static ActionBase ToAction(this Message message) => new MessageAction { MessageID = message.ID, Name = message.Name };
 
-        public static ActionBase ToAction(this TimerData timer) => timer == null ? null : new TimerAction(timer.ID) { Name = timer.Name };
+        public static ActionBase ToAction(this TimerData timer) => timer == null ? null : new TimerAction(timer.ID) { Name = timer.Source?.Name };
 
         public static ActionBase ToAction(this ProPresenterMacro macro) => new MacroAction { MacroID = macro.ID, Name = macro.Name };
 

@@ -5,6 +5,7 @@ using ProPresenter.DO.Playlists;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -17,7 +18,7 @@ namespace ProPresenter.DO.Calendar
     /// The calendar: its events, saved to a JSON file, and a clock that fires each event (TriggerEvent) when it
     /// comes due while scheduling is on (IsActive).
     /// </summary>
-    public class EventCalendar : NotifyPropertyChangedBase, IEnumerable<EventCollection>, System.Collections.Specialized.INotifyCollectionChanged
+    public class EventCalendar : NotifyPropertyChangedBase, IEnumerable<EventCollection>, INotifyCollectionChanged
     {
         /// <summary>How many days ahead the occurrences of an endless repeating event are counted.</summary>
         public const int HorizonDays = 365;
@@ -33,7 +34,8 @@ namespace ProPresenter.DO.Calendar
         /// <summary>Raised with the occurrence that fires.</summary>
         public event Action<Event> TriggerEvent;
 
-        public event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged;
+        /// <summary>Raised when an event (with its occurrences) is added or removed.</summary>
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         /// <param name="file">The JSON file the calendar loads from and saves to; null keeps it in memory.</param>
         /// <param name="clock">The clock and timer that drive the calendar; the system's when null.</param>
@@ -68,7 +70,7 @@ namespace ProPresenter.DO.Calendar
 
         private IEnumerable<Event> Occurrences => _groups.SelectMany(g => g).OrderBy(e => e.TriggerDate).ToList();
 
-        private IEnumerable<EventCollection> Ordered => _groups.OrderBy(g => g.Main.StartDate).ToList();
+        private List<EventCollection> Ordered => _groups.OrderBy(g => g.Main.StartDate).ToList();
         #endregion
 
         #region Events
@@ -79,14 +81,14 @@ namespace ProPresenter.DO.Calendar
 
         public EventCollection GetPrevious(EventCollection group)
         {
-            var ordered = Ordered.ToList();
+            var ordered = Ordered;
             int index = ordered.IndexOf(group);
             return index > 0 ? ordered[index - 1] : null;
         }
 
         public EventCollection GetNext(EventCollection group)
         {
-            var ordered = Ordered.ToList();
+            var ordered = Ordered;
             int index = ordered.IndexOf(group);
             return index >= 0 && index < ordered.Count - 1 ? ordered[index + 1] : null;
         }
@@ -102,7 +104,7 @@ namespace ProPresenter.DO.Calendar
             if (group != null && _groups.Remove(group))
             {
                 group.Main.PropertyChanged -= OnMainChanged;
-                CollectionChanged?.Invoke(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Remove, group));
+                CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, group));
                 Changed();
             }
         }
@@ -205,7 +207,7 @@ namespace ProPresenter.DO.Calendar
         {
             _groups.Add(group);
             group.Main.PropertyChanged += OnMainChanged;
-            CollectionChanged?.Invoke(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Add, group));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, group));
         }
 
         private void OnMainChanged(object sender, PropertyChangedEventArgs e)

@@ -26,28 +26,37 @@ namespace ProPresenter.DO.ClearGroups
             FilePath = filePath;
         }
 
-        public string FilePath { get; }
+        public string FilePath { get; private set; }
 
         public UndoStack UndoStack { get; } = new UndoStack();
 
         /// <summary>Reads the groups from their file; none where there is no file or it can't be read.</summary>
         public static ClearGroupCollection Load(string filePath)
         {
-            var collection = new ClearGroupCollection(filePath) { _isLoading = true };
+            var collection = new ClearGroupCollection();
+            collection.LoadFrom(filePath);
+            return collection;
+        }
+
+        /// <summary>Takes the groups of the file instead of the ones there are, and saves to it from now on.</summary>
+        public void LoadFrom(string filePath)
+        {
+            FilePath = filePath;
+            _isLoading = true;
+            Clear();
             try
             {
-                if (File.Exists(filePath))
+                if (File.Exists(FilePath))
                 {
-                    var groups = JsonSerializer.Deserialize<List<ClearGroupData>>(File.ReadAllText(filePath), Options);
-                    groups?.ForEach(g => collection.Add(new ClearGroup(g)));
+                    var groups = JsonSerializer.Deserialize<List<ClearGroupData>>(File.ReadAllText(FilePath), Options);
+                    groups?.ForEach(g => Add(new ClearGroup(g)));
                 }
             }
             catch (Exception ex)
             {
-                Log.Warning("Could not read {0}: {1}", filePath, ex.Message);
+                Log.Warning("Could not read {0}: {1}", FilePath, ex.Message);
             }
-            collection._isLoading = false;
-            return collection;
+            _isLoading = false;
         }
 
         /// <summary>Writes the groups to their file.</summary>

@@ -1,4 +1,4 @@
-using System;
+using Pro.Common.Time;
 using Pro.DO.Token;
 
 namespace ProPresenter.DO.Messages
@@ -8,6 +8,8 @@ namespace ProPresenter.DO.Messages
     {
         public override string Name => Pro.Localization.LocalizedStrings.Get("MESSAGES_WINDOW_TOKEN_CLOCK_name");
 
-        public override string GetText() => DateTime.Now.ToShortTimeString();
+        public override string GetText() => Clock.Now().ToShortTimeString();
+
+        public override TokenBase Copy() => new ClockToken { Index = Index };
     }
 }

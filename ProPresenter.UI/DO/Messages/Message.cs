@@ -21,10 +21,11 @@ namespace ProPresenter.DO.Messages
         private TemplateSlide _selectedTemplate;
         private MessageClearType _clearType;
         private TimeSlice _timeToRemove = TimeSlice.FromSeconds(-1.0);
+        private TokenCollection _tokens;
 
         public Message()
         {
-            Tokens.CollectionChanged += OnTokensChanged;
+            Tokens = new TokenCollection();
         }
 
         public Guid ID
@@ -71,8 +72,23 @@ namespace ProPresenter.DO.Messages
             set => SetUndoable(ref _timeToRemove, value, v => TimeToRemove = v);
         }
 
-        [JsonObjectCreationHandling(JsonObjectCreationHandling.Populate)]
-        public TokenCollection Tokens { get; } = new TokenCollection();
+        [JsonInclude]
+        [JsonConverter(typeof(MessageTokensConverter))]
+        public TokenCollection Tokens
+        {
+            get => _tokens;
+            private set
+            {
+                if (_tokens != null)
+                {
+                    _tokens.CollectionChanged -= OnTokensChanged;
+                    _tokens.ToList().ForEach(t => t.PropertyChanged -= OnTokenPropertyChanged);
+                }
+                _tokens = value;
+                _tokens.CollectionChanged += OnTokensChanged;
+                _tokens.ToList().ForEach(t => t.PropertyChanged += OnTokenPropertyChanged);
+            }
+        }
 
         /// <summary>The undo stack of the collection that holds the message.</summary>
         [JsonIgnore]

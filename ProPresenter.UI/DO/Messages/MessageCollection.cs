@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Pro.Common.Components.Reversibility;
 using Pro.Common.Logging;
 
@@ -38,7 +39,7 @@ namespace ProPresenter.DO.Messages
                 FilePath = path;
                 if (File.Exists(path))
                 {
-                    foreach (var message in DocumentSerializer.Deserialize<List<Message>>(File.ReadAllText(path)) ?? new List<Message>())
+                    foreach (var message in JsonSerializer.Deserialize<List<Message>>(File.ReadAllText(path)) ?? new List<Message>())
                     {
                         Add(message);
                     }
@@ -77,7 +78,7 @@ namespace ProPresenter.DO.Messages
         public void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, DocumentSerializer.Serialize(this.ToList()));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.ToList(), new JsonSerializerOptions { WriteIndented = true }));
         }
 
         /// <summary>Copies of messages already here (a paste) get an ID of their own.</summary>

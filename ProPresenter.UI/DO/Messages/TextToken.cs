@@ -16,5 +16,7 @@ namespace ProPresenter.DO.Messages
         public override string Name => Data.Name;
 
         public override string GetText() => Data.Text ?? string.Empty;
+
+        public override TokenBase Copy() => new TextToken(new MessageTextData(Data.Name, Data.Text)) { Index = Index };
     }
 }

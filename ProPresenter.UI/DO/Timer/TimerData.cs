@@ -1,91 +1,51 @@
 using System;
 using System.Text.Json.Serialization;
 using Pro.Common.Components;
-using Pro.Common.Time;
 
 namespace ProPresenter.DO.Timer
 {
-    /// <summary>A countdown timer: counts down from its start time while running, past zero only with overrun.</summary>
+    /// <summary>
+    /// A timer: its settings (<see cref="Source"/>, saved) and its running state (<see cref="Active"/>).
+    /// </summary>
     public class TimerData : NotifyPropertyChangedBase
     {
-        private string _name;
-        private TimeSlice _startTime = TimeSlice.FromSeconds(300.0);
-        private bool _allowsOverrun;
-        private DateTime? _startedAt;
-        private double _elapsedBefore;
+        private TimerSource _source;
+        private ActiveTimer _active;
 
-        public Guid ID { get; set; } = Guid.NewGuid();
-
-        public string Name
+        public TimerData()
         {
-            get => _name;
-            set => SetValue(ref _name, value, nameof(Name));
+            ID = Guid.NewGuid();
+            _active = new ActiveTimer(this);
         }
 
-        public TimeSlice StartTime
+        public TimerData(TimerSource source) : this()
         {
-            get => _startTime;
-            set => SetValue(ref _startTime, value, nameof(StartTime));
+            _source = source;
         }
 
-        public bool AllowsOverrun
-        {
-            get => _allowsOverrun;
-            set => SetValue(ref _allowsOverrun, value, nameof(AllowsOverrun));
-        }
+        public event Action<TimerBase, TimerBase> SourceChanged;
 
-        [JsonIgnore]
-        public bool IsRunning => _startedAt.HasValue;
+        public event Action<TimerBase, TimerBase> ActiveChanged;
 
-        /// <summary>The time left now.</summary>
-        [JsonIgnore]
-        public TimeSlice CurrentTime
+        public Guid ID { get; set; }
+
+        public TimerSource Source
         {
-            get
-            {
-                var elapsed = _elapsedBefore + (_startedAt.HasValue ? (DateTime.UtcNow - _startedAt.Value).TotalSeconds : 0.0);
-                var left = StartTime.TotalSeconds - elapsed;
-                return TimeSlice.FromSeconds(AllowsOverrun ? left : Math.Max(0.0, left));
-            }
+            get => _source;
+            set => SetValue(nameof(Source), ref _source, value, OnSourceChanged);
         }
 
         [JsonIgnore]
-        public bool IsExpired => CurrentTime.TotalSeconds <= 0.0;
-
-        public void Start()
+        public ActiveTimer Active
         {
-            if (!IsRunning)
-            {
-                _startedAt = DateTime.UtcNow;
-                OnPropertyChanged(nameof(IsRunning));
-            }
+            get => _active;
+            set => SetValue(nameof(Active), ref _active, value, (o, n) => ActiveChanged?.Invoke(o, n));
         }
 
-        public void Stop()
+        private void OnSourceChanged(TimerSource oldValue, TimerSource newValue)
         {
-            if (IsRunning)
-            {
-                _elapsedBefore += (DateTime.UtcNow - _startedAt.Value).TotalSeconds;
-                _startedAt = null;
-                OnPropertyChanged(nameof(IsRunning));
-                OnPropertyChanged(nameof(CurrentTime));
-            }
-        }
-
-        public void Reset()
-        {
-            _elapsedBefore = 0.0;
-            _startedAt = IsRunning ? DateTime.UtcNow : null;
-            OnPropertyChanged(nameof(CurrentTime));
-        }
-
-        /// <summary>The time left as h:mm:ss (or mm:ss), with a minus sign past zero.</summary>
-        public string GetTimeText()
-        {
-            var seconds = CurrentTime.TotalSeconds;
-            var time = TimeSpan.FromSeconds(Math.Ceiling(Math.Abs(seconds)));
-            var text = time.TotalHours >= 1.0 ? time.ToString(@"h\:mm\:ss") : time.ToString(@"mm\:ss");
-            return seconds < 0.0 ? "-" + text : text;
+            SourceChanged?.Invoke(oldValue, newValue);
+            OnPropertyChanged(nameof(TimerBase.TimerType));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Pro.Common.Collections;
 using ProPresenter.DO.ClearGroups;
 
@@ -18,5 +19,9 @@ namespace ProPresenter.UI.ViewModels
         ObservableCollection<IClearGroupItemVM> SelectedGroups { get; }
 
         ValidationRule NameValidationRule { get; }
+
+        bool RenameNextItem { get; set; }
+
+        ICommand GotFocusCommand { get; }
     }
 }

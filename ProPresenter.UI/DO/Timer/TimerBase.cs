@@ -1,0 +1,12 @@
+using Pro.Common.Components;
+
+namespace ProPresenter.DO.Timer
+{
+    /// <summary>
+    /// A part of a timer: its settings (<see cref="TimerSource"/>) or its running state (<see cref="ActiveTimer"/>).
+    /// </summary>
+    public abstract class TimerBase : NotifyPropertyChangedBase
+    {
+        public abstract TimerType TimerType { get; }
+    }
+}

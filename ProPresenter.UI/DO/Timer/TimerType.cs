@@ -1,0 +1,9 @@
+namespace ProPresenter.DO.Timer
+{
+    public enum TimerType
+    {
+        Countdown,
+        CountdownToTime,
+        Elapsed
+    }
+}

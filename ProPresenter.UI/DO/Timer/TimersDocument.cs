@@ -1,0 +1,78 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Text.Json;
+using Pro.Common.Components.Reversibility;
+using Pro.Common.Logging;
+
+namespace ProPresenter.DO.Timer
+{
+    /// <summary>
+    /// The timers document (<see cref="DataVault.TimerDocument"/>), kept in a JSON file, saved at each change of its timers' list or settings.
+    /// Not named TimerDocument: files that import both DataVault statically and this namespace name the property.
+    /// </summary>
+    public class TimersDocument
+    {
+        public TimersDocument(string path)
+        {
+            FilePath = path;
+            var timers = new List<TimerData>();
+            try
+            {
+                if (File.Exists(path))
+                {
+                    timers = JsonSerializer.Deserialize<List<TimerData>>(File.ReadAllText(path)) ?? timers;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Warning("Could not read {0}: {1}", path, ex.Message);
+            }
+            Timers = new TimerCollection(timers);
+            Timers.CollectionChanged += (s, e) =>
+            {
+                Watch(e.OldItems, false);
+                Watch(e.NewItems, true);
+                Save();
+            };
+            Watch(timers, true);
+        }
+
+        public string FilePath { get; }
+
+        public TimerCollection Timers { get; }
+
+        public UndoStack UndoStack { get; } = new UndoStack();
+
+        public void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Timers, new JsonSerializerOptions { WriteIndented = true }));
+        }
+
+        private void Watch(IList timers, bool watch)
+        {
+            foreach (TimerData timer in timers ?? new TimerData[0])
+            {
+                timer.SourceChanged -= OnSourceChanged;
+                timer.Source.PropertyChanged -= OnSourcePropertyChanged;
+                if (watch)
+                {
+                    timer.SourceChanged += OnSourceChanged;
+                    timer.Source.PropertyChanged += OnSourcePropertyChanged;
+                }
+            }
+        }
+
+        private void OnSourceChanged(TimerBase oldValue, TimerBase newValue)
+        {
+            oldValue.PropertyChanged -= OnSourcePropertyChanged;
+            newValue.PropertyChanged += OnSourcePropertyChanged;
+            Save();
+        }
+
+        private void OnSourcePropertyChanged(object sender, PropertyChangedEventArgs e) => Save();
+    }
+}
