@@ -75,6 +75,9 @@ namespace ProPresenter.Tests
 
             Macros.RemoveMacros(new[] { Macros[2], b });
             Assert.Equal(new[] { "A", "B" }, Names(Macros));
+            Macros.UndoStack.Undo();
+            Assert.Equal(new[] { "A", "B", "A", "B" }, Names(Macros));
+            Macros.UndoStack.Redo();
 
             var saved = MacroCollection.Load(Macros.FilePath);
             Assert.Equal(new[] { "A", "B" }, Names(saved));

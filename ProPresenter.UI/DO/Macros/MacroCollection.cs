@@ -83,12 +83,15 @@ namespace ProPresenter.DO.Macros
             Insert(Math.Max(0, Math.Min(index, Count)), macro);
         }
 
+        /// <summary>Removes the macros, in one step of the undo stack.</summary>
         public void RemoveMacros(IEnumerable<ProPresenterMacro> macros)
         {
+            UndoStack.BeginCommit(new UndoAction(LocalizedStrings.Get("UNDO_DELETE_MACROS")));
             foreach (var macro in macros.ToArray())
             {
                 Remove(macro);
             }
+            UndoStack.EndCommit();
         }
 
         /// <summary>Sets whether the macro triggers on startup; setting it takes it off every other macro.</summary>
@@ -136,8 +139,26 @@ namespace ProPresenter.DO.Macros
         {
             e.OldItems?.OfType<ProPresenterMacro>().ToList().ForEach(m => Watch(m, false));
             e.NewItems?.OfType<ProPresenterMacro>().ToList().ForEach(m => Watch(m, true));
+            RecordUndo(e);
             base.OnCollectionChanged(e);
             Save();
+        }
+
+        /// <summary>Records an added or removed macro on the undo stack (the undo stack skips what its own undo does).</summary>
+        private void RecordUndo(NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action == NotifyCollectionChangedAction.Add)
+            {
+                var macro = (ProPresenterMacro)e.NewItems[0];
+                var index = e.NewStartingIndex;
+                UndoStack.Record(() => Remove(macro), () => Insert(index, macro));
+            }
+            else if (e.Action == NotifyCollectionChangedAction.Remove)
+            {
+                var macro = (ProPresenterMacro)e.OldItems[0];
+                var index = e.OldStartingIndex;
+                UndoStack.Record(() => Insert(index, macro), () => Remove(macro));
+            }
         }
 
         private void Watch(ProPresenterMacro macro, bool watch)
