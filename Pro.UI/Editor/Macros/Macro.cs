@@ -1,11 +1,9 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Text.Json.Serialization;
 using System.Windows.Media;
 using Pro.Common.Components;
 using Pro.DO.Triggering;
-using Pro.SerializationInterop.RVProtoData;
 
 namespace Pro.Editor.Macros
 {
@@ -37,14 +35,12 @@ namespace Pro.Editor.Macros
         }
 
         /// <summary>The colour as ARGB, as it is saved.</summary>
-        [JsonPropertyName("Color")]
         public uint ColorValue
         {
             get => _colorValue;
             set => SetValue(nameof(ColorValue), ref _colorValue, value, linkedProperties: nameof(Color));
         }
 
-        [JsonIgnore]
         public Color Color
         {
             get => Color.FromArgb((byte)(_colorValue >> 24), (byte)(_colorValue >> 16), (byte)(_colorValue >> 8), (byte)_colorValue);
@@ -57,11 +53,9 @@ namespace Pro.Editor.Macros
             set => SetValue(ref _triggerOnStartup, value, nameof(TriggerOnStartup));
         }
 
-        [JsonObjectCreationHandling(JsonObjectCreationHandling.Populate)]
         public ObservableCollection<ActionBase> Actions { get; } = new ObservableCollection<ActionBase>();
 
         /// <summary>Whether every action's target is there.</summary>
-        [JsonIgnore]
         public bool IsValid => Actions.All(a => a.IsValid);
 
         public virtual void AddAction(ActionBase action)

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text.Json;
 using Pro.Common.Components.Reversibility;
 using Pro.Common.Logging;
-using Pro.DO.Macros;
 using Pro.Editor.Macros;
 using Pro.Editor;
 using Pro.Localization;
@@ -147,6 +146,10 @@ namespace ProPresenter.DO.Macros
         /// <summary>Records an added or removed macro on the undo stack (the undo stack skips what its own undo does).</summary>
         private void RecordUndo(NotifyCollectionChangedEventArgs e)
         {
+            if (_isLoading)
+            {
+                return;
+            }
             if (e.Action == NotifyCollectionChangedAction.Add)
             {
                 var macro = (ProPresenterMacro)e.NewItems[0];
