@@ -29,6 +29,15 @@ namespace ProPresenter.Controller
             ProCore.SetLayerContent(ProLayerIndex.Slide, slide);
         }
 
+        /// <summary>Sends a device action's MIDI command to its device.</summary>
+        public void SendDeviceCommand(CommunicationAction action)
+        {
+            if (action.Command != null)
+            {
+                MidiPorts.Send(action.DeviceID, action.Command.Kind, action.Command.Channel, action.Command.Note, action.Command.Velocity);
+            }
+        }
+
         public void OnMacroTriggerCompleted(ProPresenterMacro macro) => MacroTriggerCompleted?.Invoke(macro);
     }
 }

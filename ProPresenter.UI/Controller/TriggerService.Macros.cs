@@ -92,8 +92,11 @@ namespace ProPresenter.Controller
                         _manager.OutputConfiguration.LiveLook = look;
                     }
                     break;
+                case CommunicationAction communication:
+                    _manager.SendDeviceCommand(communication);
+                    break;
                 default:
-                    throw new NotImplementedException(action?.ActionType.ToString());
+                    throw new NotSupportedException(action?.ActionType.ToString());
             }
         }
     }

@@ -134,10 +134,12 @@ namespace ProPresenter.Tests
             var stage = (StageAction)screen.ToAction();
             stage.ScreenAssignments[0].Layout = new DocumentReference { ID = Guid.NewGuid(), Name = "New" };
 
+            var midi = new CommunicationAction { DeviceID = Guid.NewGuid(), Command = new ProPresenter.DO.Communication.MIDICommand { Kind = "NoteOn", Note = 60 } };
+
             var macro = Add("All");
             var slide = new SlideCue { Name = "Slide" };
             new ActionBase[] { new MediaAction(MediaHelper.CreateMedia(file)), slide.ToAction(), ClearType.Prop.ToAction(), timer.ToAction(), message.ToAction(), look.ToAction(),
-                inner.ToAction(), playlist.ToAction(), group.ToAction(), stage, macro.ToAction() }.ToList().ForEach(macro.AddAction);
+                inner.ToAction(), playlist.ToAction(), group.ToAction(), stage, midi, macro.ToAction() }.ToList().ForEach(macro.AddAction);
             var completed = new System.Collections.Generic.List<ProPresenterMacro>();
             _manager.MacroTriggerCompleted += completed.Add;
 
@@ -153,6 +155,7 @@ namespace ProPresenter.Tests
             Assert.Equal(TimerState.Running, timer.Active.State);
             Assert.Contains(message, _manager.ActiveMessages);
             Assert.Same(look, _manager.OutputConfiguration.LiveLook);
+            Assert.Contains(MidiPorts.Sent, m => m.Device == midi.DeviceID && m.Note == 60);
             Assert.Equal(new[] { inner, macro }, completed);
         }
 
