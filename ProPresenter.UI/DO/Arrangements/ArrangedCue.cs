@@ -15,7 +15,7 @@ namespace ProPresenter.DO.Arrangements
             Group = group;
         }
 
-        public SlideCue Source { get; }
+        public SlideCue Source { get; set; }
 
         public CueGroup Group { get; }
 

@@ -13,8 +13,12 @@ namespace ProPresenter.DO.Cues
         public MediaCue(MediaAction mediaAction)
         {
             MediaAction = mediaAction;
+            Name = mediaAction?.Name;
         }
 
         public MediaAction MediaAction { get; set; }
+
+        /// <summary>What plays when this item ends.</summary>
+        public CompletionTarget CompletionTarget { get; set; } = new CompletionTarget();
     }
 }

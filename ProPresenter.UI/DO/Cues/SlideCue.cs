@@ -1,5 +1,6 @@
 using System;
 using System.Text.Json;
+using Pro.DO.Triggering;
 using ProPresenter.DO.Actions;
 
 namespace ProPresenter.DO.Cues
@@ -16,6 +17,14 @@ namespace ProPresenter.DO.Cues
             clone.ID = Guid.NewGuid();
             clone.SlideAction.Slide.ID = Guid.NewGuid();
             return clone;
+        }
+
+        /// <summary>An action that puts this slide live.</summary>
+        public ActionBase ToAction() => new SlideAction { Name = Name, Slide = SlideAction.Slide };
+
+        public void ConvertMediaActionToSlideElement()
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -9,11 +9,13 @@ namespace ProPresenter.DO.Import
     /// <summary>Imports a batch of files, one after another; a file that fails is logged and skipped.</summary>
     public class ImportProcess
     {
-        private readonly List<FileImportRequest> _requests;
+        private readonly List<IImportRequest> _requests;
+        private readonly Action _onCompleted;
 
-        public ImportProcess(IEnumerable<FileImportRequest> requests)
+        public ImportProcess(IEnumerable<IImportRequest> requests, Action onCompleted = null, object owner = null)
         {
             _requests = requests.ToList();
+            _onCompleted = onCompleted;
         }
 
         public void StartImport()
@@ -26,9 +28,10 @@ namespace ProPresenter.DO.Import
                 }
                 catch (Exception ex)
                 {
-                    Log.Warning("Could not import {0}: {1}", request.Path, ex.Message);
+                    Log.Warning("Could not import {0}: {1}", request, ex.Message);
                 }
             }
+            _onCompleted?.Invoke();
         }
     }
 }

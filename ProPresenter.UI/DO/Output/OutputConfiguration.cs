@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 namespace ProPresenter.DO.Output
 {
     /// <summary>The screens the controller renders to.</summary>
-    public class OutputConfiguration
+    public partial class OutputConfiguration
     {
         public ObservableCollection<ScreenArrangement> AudienceArrangementScreens => OutputVault.AudienceScreenArrangementCollection;
 

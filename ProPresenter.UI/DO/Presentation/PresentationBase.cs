@@ -1,4 +1,6 @@
 using System;
+using ProPresenter.DO.Actions;
+using ProPresenter.DO.Media;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -204,6 +206,16 @@ namespace ProPresenter.DO.Presentation
                 custom.Elements.ForEach(e => e.UndoStack = UndoStack);
             }
             group.Cues.Add(cue);
+        }
+
+        public IEnumerable<MediaBase> FindMedia()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void AddSlideAction(IEnumerable<SlideCue> cues, MediaAction action)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -4,7 +4,7 @@ using Pro.DO.Storage;
 namespace ProPresenter.DO.Import.Requests
 {
     /// <summary>A file to import: copied into the target folder when there is one, then handed on by (old path, new path).</summary>
-    public class FileImportRequest
+    public class FileImportRequest : IImportRequest
     {
         private readonly Action<string, string> _imported;
 
@@ -24,5 +24,7 @@ namespace ProPresenter.DO.Import.Requests
             var newPath = inFolder ? Path : FileStorage.CopyInto(Path, TargetFolder);
             _imported?.Invoke(Path, newPath);
         }
+
+        public override string ToString() => Path;
     }
 }
