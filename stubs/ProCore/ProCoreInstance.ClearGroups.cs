@@ -14,7 +14,9 @@ namespace ProPresenterCore.ProCore.Interop
         Music,
         AudioEffects,
         Props,
-        Messages
+        Messages,
+        MediaAudio,
+        Audio2
     }
 
     public enum ProResourceState

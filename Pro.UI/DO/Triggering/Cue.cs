@@ -1,5 +1,6 @@
 using System;
 using Pro.Common.Components.Reversibility;
+using Pro.DO.Triggering.CompletionTargets;
 
 namespace Pro.DO.Triggering
 {
@@ -14,6 +15,15 @@ namespace Pro.DO.Triggering
         {
             get => _name;
             set => Change(ref _name, value ?? string.Empty, v => Name = v);
+        }
+
+        private CompletionTarget _completionTarget = new NoTarget();
+
+        /// <summary>What follows when the cue ends.</summary>
+        public CompletionTarget CompletionTarget
+        {
+            get => _completionTarget;
+            set => Change(ref _completionTarget, value ?? new NoTarget(), v => CompletionTarget = v);
         }
     }
 }

@@ -6,5 +6,10 @@ namespace ProPresenter.DO.Actions
     public class MediaAction
     {
         public MediaBase Media { get; set; }
+
+        public System.Guid ID { get; set; } = System.Guid.NewGuid();
+
+        [System.Text.Json.Serialization.JsonIgnore]
+        public AudioMedia AudioMedia => Media as AudioMedia;
     }
 }

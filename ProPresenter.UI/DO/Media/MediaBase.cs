@@ -48,5 +48,18 @@ namespace ProPresenter.DO.Media
             clone.MetadataLoadFailed = null;
             return clone;
         }
+
+        /// <summary>The media's file; null before it has one.</summary>
+        [JsonIgnore]
+        public FileReference SourceFile => Path == null ? null : new FileReference { FullPath = Path };
+
+        /// <summary>Whether the file was there when last looked at (UpdateValidity).</summary>
+        [JsonIgnore]
+        public bool IsValid { get; private set; }
+
+        public void UpdateValidity()
+        {
+            IsValid = File.Exists(Path);
+        }
     }
 }

@@ -8,5 +8,10 @@ namespace ProPresenter.DO.Playlists
         Guid ID { get; }
 
         string Name { get; set; }
+
+        /// <summary>The folder that holds it; null at the top.</summary>
+        IPlaylist<T> Parent { get; set; }
+
+        PlaylistType Type { get; }
     }
 }

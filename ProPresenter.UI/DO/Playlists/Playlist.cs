@@ -24,5 +24,11 @@ namespace ProPresenter.DO.Playlists
         public IEnumerator<T> GetEnumerator() => Items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        [System.Text.Json.Serialization.JsonIgnore]
+        public IPlaylist<T> Parent { get; set; }
+
+        [System.Text.Json.Serialization.JsonIgnore]
+        public virtual PlaylistType Type => PlaylistType.Playlist;
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 
@@ -24,6 +25,22 @@ namespace ProPresenter.DO.Playlists
                         yield return inner;
                     }
                 }
+            }
+        }
+
+        /// <summary>Puts a copy of each playlist (with copies of its items, under new IDs) after it, in its folder or in the list.</summary>
+        public static void Duplicate<T>(IList<IPlaylist<T>> playlists, IEnumerable<IPlaylist<T>> selected) where T : class
+        {
+            foreach (var playlist in selected.ToArray())
+            {
+                if (playlist is not IDuplicable<T> original)
+                {
+                    continue;
+                }
+                var copy = original.Duplicate();
+                copy.Parent = playlist.Parent;
+                var siblings = playlist.Parent as IList<IPlaylist<T>> ?? playlists;
+                siblings.Insert(siblings.IndexOf(playlist) + 1, copy);
             }
         }
     }

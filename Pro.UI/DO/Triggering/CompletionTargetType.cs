@@ -1,0 +1,10 @@
+namespace Pro.DO.Triggering
+{
+    /// <summary>What plays when a cue reaches its end.</summary>
+    public enum CompletionTargetType
+    {
+        None,
+        NoTarget = None,
+        Next
+    }
+}

@@ -1,0 +1,13 @@
+using System.Text.Json.Serialization;
+
+namespace Pro.DO.Triggering.CompletionTargets
+{
+    /// <summary>What a cue hands on to when it ends.</summary>
+    [JsonDerivedType(typeof(NoTarget), "none")]
+    [JsonDerivedType(typeof(NextTarget), "next")]
+    public abstract class CompletionTarget
+    {
+        [JsonIgnore]
+        public abstract CompletionTargetType Type { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ProPresenter.DO.Playlists
+{
+    public enum PlaylistType
+    {
+        None,
+        Playlist,
+        Group
+    }
+}

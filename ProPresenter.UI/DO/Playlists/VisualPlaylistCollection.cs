@@ -1,0 +1,6 @@
+namespace ProPresenter.DO.Playlists
+{
+    public class VisualPlaylistCollection : MediaPlaylistCollection
+    {
+    }
+}
