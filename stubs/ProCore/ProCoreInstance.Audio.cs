@@ -167,6 +167,12 @@ namespace ProPresenterCore.ProCore.Interop
             {
                 elapsed = _clock.Elapsed.TotalSeconds;
                 _clock.Restart();
+                if (!_audio.Any(a => a.IsPlaying))
+                {
+                    _timer?.Dispose();
+                    _timer = null;
+                    return;
+                }
             }
             if (_context != null)
             {
