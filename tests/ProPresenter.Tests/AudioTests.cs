@@ -252,7 +252,7 @@ namespace ProPresenter.Tests
         {
             var cues = Tracks("a", "b");
             Assert.Equal("2 Items", _vm.PlaylistVM.ItemCountLabel);
-            Assert.Equal("2:30", _vm.PlaylistVM.TotalPlayLength);
+            Assert.Equal("00:02:30", _vm.PlaylistVM.TotalPlayLength);
 
             Select(cues[0]);
             Assert.Equal(cues[0].MediaAction.Media.Path, cues[0].MediaAction.AudioMedia.SourceFile.FullPath);

@@ -19,8 +19,8 @@ namespace Pro.Common.Components
 
         public string Filename => Path.GetFileName(Uri.UnescapeDataString(Source.AbsolutePath));
 
-        /// <summary>Fetches the file into the download folder; the callback gets it once it is there.</summary>
-        public void DownloadFile(Action<FileInfo> onDownloaded)
+        /// <summary>Fetches the file into the download folder; the callback gets it (a FileInfo) once it is there.</summary>
+        public void DownloadFile(Action<object> onDownloaded)
         {
             Directory.CreateDirectory(DownloadFolder);
             var target = Path.Combine(DownloadFolder, Filename);
@@ -35,7 +35,5 @@ namespace Pro.Common.Components
             }
             onDownloaded(new FileInfo(target));
         }
-
-        void IRemoteFile.DownloadFile(Action<object> onDownloaded) => DownloadFile(f => onDownloaded(f));
     }
 }

@@ -2,13 +2,10 @@ namespace Pro.Common.Time
 {
     public static class TimeHelper
     {
-        /// <summary>A total play length as h:mm:ss, or m:ss under an hour.</summary>
+        /// <summary>A total play length as hh:mm:ss; empty when there is none.</summary>
         public static string GetFormattedTotalLength(TimeSlice length)
         {
-            var span = length.ToTimeSpan();
-            return span.TotalHours >= 1
-                ? string.Format("{0}:{1:00}:{2:00}", (int)span.TotalHours, span.Minutes, span.Seconds)
-                : string.Format("{0}:{1:00}", span.Minutes, span.Seconds);
+            return length.TotalSeconds <= 0 ? string.Empty : TimeSliceHelper.TimeSliceToString(length);
         }
     }
 }

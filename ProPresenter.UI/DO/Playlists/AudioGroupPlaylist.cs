@@ -9,9 +9,9 @@ namespace ProPresenter.DO.Playlists
         public IPlaylist<MediaCue> Duplicate()
         {
             var copy = new AudioGroupPlaylist { Name = Name };
-            foreach (var child in this.OfType<IDuplicable<MediaCue>>())
+            foreach (var child in Children.OfType<IDuplicable<MediaCue>>())
             {
-                copy.Add(child.Duplicate());
+                copy.InsertChild(copy.Count, child.Duplicate());
             }
             return copy;
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -15,15 +14,8 @@ using ProPresenter.DO.Media;
 namespace ProPresenter.DO.Playlists
 {
     /// <summary>A playlist of the audio bin: audio tracks in order.</summary>
-    public class AudioPlaylist : Playlist<MediaCue>, INotifyCollectionChanged, IDuplicable<MediaCue>
+    public class AudioPlaylist : Playlist<MediaCue>, IDuplicable<MediaCue>
     {
-        public AudioPlaylist()
-        {
-            Items.CollectionChanged += (s, e) => CollectionChanged?.Invoke(this, e);
-        }
-
-        public event NotifyCollectionChangedEventHandler CollectionChanged;
-
         /// <summary>The undo stack of the audio playlists; set by the collection.</summary>
         [JsonIgnore]
         public UndoStack UndoStack { get; set; }

@@ -73,7 +73,8 @@ namespace ProPresenter.DO.Playlists
 
         private void Insert(IPlaylist<MediaCue> playlist, AudioGroupPlaylist group, int index)
         {
-            IList<IPlaylist<MediaCue>> list = group ?? (IList<IPlaylist<MediaCue>>)this;
+            IList<IPlaylist<MediaCue>> list = group?.Children ?? (IList<IPlaylist<MediaCue>>)this;
+            playlist.Parent = group;
             list.InsertReversibly(index < 0 || index > list.Count ? list.Count : index, playlist, UndoStack);
         }
 
@@ -99,9 +100,9 @@ namespace ProPresenter.DO.Playlists
             switch (item)
             {
                 case AudioGroupPlaylist folder:
-                    folder.CollectionChanged += OnChildrenChanged;
-                    ((INotifyPropertyChanged)folder).PropertyChanged += OnItemChanged;
-                    folder.ToList().ForEach(Attach);
+                    folder.Children.CollectionChanged += OnChildrenChanged;
+                    folder.PropertyChanged += OnItemChanged;
+                    folder.Children.ToList().ForEach(Attach);
                     break;
                 case AudioPlaylist playlist:
                     playlist.UndoStack = UndoStack;
@@ -165,7 +166,7 @@ namespace ProPresenter.DO.Playlists
             if (node.Children != null)
             {
                 var folder = new AudioGroupPlaylist { ID = node.ID, Name = node.Name };
-                node.Children.ForEach(c => folder.Add(FromNode(c)));
+                node.Children.ForEach(c => folder.InsertChild(folder.Count, FromNode(c)));
                 return folder;
             }
             var playlist = new AudioPlaylist { ID = node.ID, Name = node.Name };

@@ -1,11 +1,13 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
+using Pro.Common.Components;
 
 namespace ProPresenter.DO.Playlists
 {
-    /// <summary>A folder of playlists (and folders).</summary>
-    public class GroupPlaylist<T> : ObservableCollection<IPlaylist<T>>, IPlaylist<T> where T : class
+    /// <summary>A folder of playlists (and of folders).</summary>
+    public class GroupPlaylist<T> : NotifyPropertyChangedBase, IPlaylist<T>, IEnumerable<IPlaylist<T>> where T : class
     {
         private string _name;
 
@@ -14,35 +16,35 @@ namespace ProPresenter.DO.Playlists
         public string Name
         {
             get => _name;
-            set
-            {
-                if (_name != value)
-                {
-                    _name = value;
-                    OnPropertyChanged(new PropertyChangedEventArgs(nameof(Name)));
-                }
-            }
+            set => SetValue(nameof(Name), ref _name, value);
         }
+
+        public PlaylistType Type => PlaylistType.Folder;
 
         public IPlaylist<T> Parent { get; set; }
 
-        public PlaylistType Type => PlaylistType.Group;
+        public ObservableCollection<IPlaylist<T>> Children { get; } = new ObservableCollection<IPlaylist<T>>();
 
-        public void RemoveChild(IPlaylist<T> child)
+        public int Count => Children.Count;
+
+        public int IndexOf(IPlaylist<T> playlist) => Children.IndexOf(playlist);
+
+        public void InsertChild(int index, IPlaylist<T> playlist)
         {
-            Remove(child);
+            playlist.Parent = this;
+            Children.Insert(Math.Max(0, Math.Min(index, Children.Count)), playlist);
         }
 
-        protected override void InsertItem(int index, IPlaylist<T> item)
+        public void RemoveChild(IPlaylist<T> playlist)
         {
-            item.Parent = this;
-            base.InsertItem(index, item);
+            if (Children.Remove(playlist))
+            {
+                playlist.Parent = null;
+            }
         }
 
-        protected override void RemoveItem(int index)
-        {
-            this[index].Parent = null;
-            base.RemoveItem(index);
-        }
+        public IEnumerator<IPlaylist<T>> GetEnumerator() => Children.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

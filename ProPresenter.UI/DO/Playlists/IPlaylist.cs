@@ -9,9 +9,9 @@ namespace ProPresenter.DO.Playlists
 
         string Name { get; set; }
 
-        /// <summary>The folder that holds it; null at the top.</summary>
-        IPlaylist<T> Parent { get; set; }
-
         PlaylistType Type { get; }
+
+        /// <summary>The folder the playlist is in; null at the top.</summary>
+        IPlaylist<T> Parent { get; set; }
     }
 }

@@ -39,7 +39,7 @@ namespace ProPresenter.DO.Playlists
                 }
                 var copy = original.Duplicate();
                 copy.Parent = playlist.Parent;
-                var siblings = playlist.Parent as IList<IPlaylist<T>> ?? playlists;
+                var siblings = (playlist.Parent as GroupPlaylist<T>)?.Children ?? playlists;
                 siblings.Insert(siblings.IndexOf(playlist) + 1, copy);
             }
         }

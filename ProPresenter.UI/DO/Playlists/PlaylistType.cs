@@ -2,8 +2,10 @@ namespace ProPresenter.DO.Playlists
 {
     public enum PlaylistType
     {
-        None,
         Playlist,
-        Group
+        Folder,
+        Shared,
+        Library,
+        Group = Folder
     }
 }

@@ -9,7 +9,7 @@ namespace ProPresenter.UI.AudioLibrary
     {
         public IEnumerable<string> Filenames { get; set; } = new string[0];
 
-        public RemoteFile RemoteFile { get; set; }
+        public IRemoteFile RemoteFile { get; set; }
 
         /// <summary>The playlist dropped on; null for the first one.</summary>
         public AudioPlaylist TargetPlaylist { get; set; }
