@@ -10,6 +10,7 @@ using Pro.Common.Components.Reversibility;
 using Pro.Common.Logging;
 using Pro.UI.Components.Reversibility;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Media;
 
 namespace ProPresenter.DO.Playlists
 {
@@ -94,32 +95,40 @@ namespace ProPresenter.DO.Playlists
             Save();
         }
 
-        /// <summary>Follows the changes of a playlist, folder or track, to save them.</summary>
+        /// <summary>Follows the changes of a playlist, folder or track, to save them (once, however often it comes in).</summary>
         private void Attach(object item)
         {
             switch (item)
             {
                 case AudioGroupPlaylist folder:
+                    folder.Children.CollectionChanged -= OnChildrenChanged;
                     folder.Children.CollectionChanged += OnChildrenChanged;
+                    folder.PropertyChanged -= OnItemChanged;
                     folder.PropertyChanged += OnItemChanged;
                     folder.Children.ToList().ForEach(Attach);
                     break;
                 case AudioPlaylist playlist:
                     playlist.UndoStack = UndoStack;
+                    playlist.CollectionChanged -= OnChildrenChanged;
                     playlist.CollectionChanged += OnChildrenChanged;
+                    playlist.PropertyChanged -= OnItemChanged;
                     playlist.PropertyChanged += OnItemChanged;
                     playlist.Items.ToList().ForEach(Attach);
                     break;
                 case MediaCue cue:
                     cue.UndoStack = UndoStack;
+                    cue.PropertyChanged -= OnItemChanged;
                     cue.PropertyChanged += OnItemChanged;
                     if (cue.MediaAction?.AudioMedia != null)
                     {
-                        cue.MediaAction.AudioMedia.AudioTypeChanged += m => Save();
+                        cue.MediaAction.AudioMedia.AudioTypeChanged -= OnAudioTypeChanged;
+                        cue.MediaAction.AudioMedia.AudioTypeChanged += OnAudioTypeChanged;
                     }
                     break;
             }
         }
+
+        private void OnAudioTypeChanged(AudioMedia media) => Save();
 
         private void OnItemChanged(object sender, PropertyChangedEventArgs e) => Save();
 
