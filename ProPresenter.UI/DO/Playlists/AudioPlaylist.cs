@@ -20,8 +20,6 @@ namespace ProPresenter.DO.Playlists
         [JsonIgnore]
         public UndoStack UndoStack { get; set; }
 
-        public int IndexOf(MediaCue cue) => Items.IndexOf(cue);
-
         public void AddAudioFiles(string[] files)
         {
             InsertAudioFiles(files, Items.Count);
