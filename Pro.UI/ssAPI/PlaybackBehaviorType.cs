@@ -6,6 +6,8 @@ namespace Pro.ssAPI
         Stop,
         Loop,
         LoopOrPause,
-        Pause
+        Pause,
+        SetMark,
+        PlayThru
     }
 }

@@ -32,8 +32,6 @@ namespace ProPresenter.UI
 
         public void OnToggleBibleViewCommand() => throw new NotImplementedException("Bible view: issue 13");
 
-        public void OnOpenAudioCommand() => throw new NotImplementedException("Audio bin: issue 11");
-
         public void OnOpenStageDisplayControlCommand() => throw new NotImplementedException("Stage display: issue 28");
 
         public void OnOpenMacrosCommand() => throw new NotImplementedException("Macros window: issue 6");

@@ -11,6 +11,7 @@ namespace ProPresenter.UI
         private Lazy<MessagesWindow> _messagesWindow;
         private Lazy<PropsWindow> _propsWindow;
         private Lazy<ClearGroupsWindow> _clearGroupsWindow;
+        private Lazy<AudioWindow> _audioWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -19,6 +20,8 @@ namespace ProPresenter.UI
         public void OnOpenPropsCommand() => Show(ref _propsWindow, () => new PropsWindow(VM.PropsVM));
 
         public void OpenClearGroupWindow(ClearGroupShownSource source) => Show(ref _clearGroupsWindow, () => new ClearGroupsWindow(VM.ClearGroupsVM));
+
+        public void OnOpenAudioCommand() => Show(ref _audioWindow, () => new AudioWindow(VM.AudioLibraryVM));
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

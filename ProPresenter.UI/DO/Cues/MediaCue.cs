@@ -17,8 +17,5 @@ namespace ProPresenter.DO.Cues
         }
 
         public MediaAction MediaAction { get; set; }
-
-        /// <summary>What plays when this item ends.</summary>
-        public CompletionTarget CompletionTarget { get; set; } = new CompletionTarget();
     }
 }

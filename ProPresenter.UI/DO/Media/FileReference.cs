@@ -8,5 +8,9 @@ namespace ProPresenter.DO.Media
         public string FullPath { get; set; }
 
         public string Filename => Path.GetFileName(FullPath);
+
+        /// <summary>Whether the file is there.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public bool IsValid => File.Exists(FullPath);
     }
 }

@@ -69,5 +69,14 @@ namespace ProPresenter.DO.Media
             clone.MetadataLoadFailed = null;
             return clone;
         }
+
+        /// <summary>Whether the file was there when last looked at (UpdateValidity).</summary>
+        [JsonIgnore]
+        public bool IsValid { get; private set; }
+
+        public void UpdateValidity()
+        {
+            IsValid = File.Exists(Path);
+        }
     }
 }

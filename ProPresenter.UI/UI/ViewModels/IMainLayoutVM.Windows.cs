@@ -5,5 +5,7 @@ namespace ProPresenter.UI.ViewModels
         ITimerCollectionVM TimerVM { get; }
 
         IMessagesVM MessagesVM { get; }
+
+        IAudioLibraryVM AudioLibraryVM { get; }
     }
 }

@@ -1,5 +1,6 @@
-namespace ProPresenter.DO.Cues
+namespace Pro.DO.Triggering
 {
+    /// <summary>What plays when a cue reaches its end.</summary>
     public enum CompletionTargetType
     {
         None,

@@ -1,7 +1,0 @@
-namespace ProPresenter.DO.Cues
-{
-    public class CompletionTarget
-    {
-        public CompletionTargetType Type { get; set; }
-    }
-}

@@ -1,0 +1,11 @@
+namespace ProPresenter.DO.Playlists
+{
+    public enum PlaylistType
+    {
+        Playlist,
+        Folder,
+        Shared,
+        Library,
+        Group = Folder
+    }
+}
