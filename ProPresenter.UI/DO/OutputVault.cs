@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using ProPresenter.DO.Output;
+using ProPresenter.DO.OutputConfiguration;
 
 namespace ProPresenter.DO
 {
@@ -8,6 +9,6 @@ namespace ProPresenter.DO
     {
         public static ObservableCollection<ScreenArrangement> AudienceScreenArrangementCollection { get; } = new ObservableCollection<ScreenArrangement>();
 
-        public static ObservableCollection<ScreenArrangement> StageScreenArrangementCollection { get; } = new ObservableCollection<ScreenArrangement>();
+        public static StageScreenArrangementCollection StageScreenArrangementCollection { get; } = new StageScreenArrangementCollection();
     }
 }

@@ -9,7 +9,8 @@ namespace ProPresenter.DO.Analytics
     public enum MainViewSource
     {
         PrimaryMenu,
-        StageLayout
+        StageLayout,
+        StagePresenter
     }
 
     public static class PropsCreateEvent

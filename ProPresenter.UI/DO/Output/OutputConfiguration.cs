@@ -1,12 +1,13 @@
 using System.Collections.ObjectModel;
+using ProPresenter.DO.OutputConfiguration;
 
 namespace ProPresenter.DO.Output
 {
     /// <summary>The screens the controller renders to.</summary>
-    public class OutputConfiguration
+    public partial class OutputConfiguration
     {
         public ObservableCollection<ScreenArrangement> AudienceArrangementScreens => OutputVault.AudienceScreenArrangementCollection;
 
-        public ObservableCollection<ScreenArrangement> StageArrangementScreens => OutputVault.StageScreenArrangementCollection;
+        public StageScreenArrangementCollection StageArrangementScreens => OutputVault.StageScreenArrangementCollection;
     }
 }

@@ -31,7 +31,7 @@ namespace ProPresenter.DO.Presentation
 
         public string Name { get; set; } = string.Empty;
 
-        public ObservableCollection<CueGroup> ArrangementGroups { get; set; } = new ObservableCollection<CueGroup>();
+        public CueGroupCollection ArrangementGroups { get; set; } = new CueGroupCollection();
 
         [JsonIgnore]
         public Arrangement DefaultArrangement { get; } = new Arrangement();

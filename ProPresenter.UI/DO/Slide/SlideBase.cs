@@ -50,5 +50,31 @@ namespace ProPresenter.DO.Slide
         {
             Size = size;
         }
+
+        /// <summary>
+        /// Ends a colour picker's change of the background, which started at oldColor: the picker's
+        /// steps, each recorded on its own, are taken back and made again as one undo commit.
+        /// </summary>
+        public void CompleteColorChange(ColorValue oldColor)
+        {
+            var newColor = BackgroundColor;
+            if (UndoStack == null || newColor == oldColor)
+            {
+                return;
+            }
+            while (BackgroundColor != oldColor && UndoStack.CanUndo)
+            {
+                var before = BackgroundColor;
+                UndoStack.Undo();
+                if (BackgroundColor == before)
+                {
+                    UndoStack.Redo();
+                    break;
+                }
+            }
+            UndoStack.BeginCommit(UndoActionTypes.PropertiesChanged.ToAction());
+            BackgroundColor = newColor;
+            UndoStack.EndCommit();
+        }
     }
 }

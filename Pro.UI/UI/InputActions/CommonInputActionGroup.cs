@@ -1,0 +1,32 @@
+using System.Windows.Input;
+
+namespace Pro.UI.InputActions
+{
+    /// <summary>The actions every list and editor shares.</summary>
+    public class CommonInputActionGroup : InputActionGroupBase
+    {
+        public CommonInputActionGroup()
+            : base("Common")
+        {
+            Open = Create("Open", VirtualKey.O, ModifierKeys.Control);
+            Find = Create("Find", VirtualKey.F, ModifierKeys.Control);
+            Undo = Create("Undo", VirtualKey.Z, ModifierKeys.Control);
+            Redo = Create("Redo", VirtualKey.Y, ModifierKeys.Control);
+            Rename = Create("Rename", VirtualKey.F2);
+            DeselectAll = Create("Deselect All", VirtualKey.A, ModifierKeys.Control | ModifierKeys.Shift);
+            NavigateUp = Create("Navigate Up", VirtualKey.Up, ModifierKeys.Control);
+            NavigateDown = Create("Navigate Down", VirtualKey.Down, ModifierKeys.Control);
+            Submit = Create("Submit", VirtualKey.Return);
+        }
+
+        public InputAction Open { get; }
+        public InputAction Find { get; }
+        public InputAction Undo { get; }
+        public InputAction Redo { get; }
+        public InputAction Rename { get; }
+        public InputAction DeselectAll { get; }
+        public InputAction NavigateUp { get; }
+        public InputAction NavigateDown { get; }
+        public InputAction Submit { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pro.UI.InputActions
+{
+    public enum InputActionType
+    {
+        Keyboard,
+        MIDI
+    }
+}

@@ -1,0 +1,7 @@
+namespace ProPresenter.DO.Events
+{
+    public interface IApplicationEventHandler
+    {
+        void Handle(IApplicationEvent @event);
+    }
+}

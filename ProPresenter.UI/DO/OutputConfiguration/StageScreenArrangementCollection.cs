@@ -1,0 +1,9 @@
+using System.Collections.ObjectModel;
+
+namespace ProPresenter.DO.OutputConfiguration
+{
+    /// <summary>The screens of the stage output.</summary>
+    public class StageScreenArrangementCollection : ObservableCollection<ScreenArrangementBase>
+    {
+    }
+}
