@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.OutputConfiguration;
+using ProPresenter.UI.Stage;
+using ProPresenter.UI.ViewModels;
+
+namespace ProPresenter.UI
+{
+    /// <summary>The stage window, bound to the stage VM; it hides on close and shows again.</summary>
+    public partial class StageWindow : Window
+    {
+        public StageWindow(IStageVM viewModel)
+        {
+            InitializeComponent();
+            DataContext = viewModel;
+            viewModel.ScreenLayoutMap.Changed += () => Dispatcher.BeginInvoke(new System.Action(ScreenList.Items.Refresh));
+            ((INotifyPropertyChanged)viewModel).PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(IStageVM.StageLayouts))
+                {
+                    Dispatcher.BeginInvoke(new System.Action(ScreenList.Items.Refresh));
+                }
+            };
+        }
+
+        private IStageVM ViewModel => (IStageVM)DataContext;
+
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            e.Cancel = true;
+            Hide();
+        }
+
+        private void OnLayoutSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var combo = (ComboBox)sender;
+            if (combo.DataContext is KeyValuePair<ScreenArrangementBase, SlideCue> entry && combo.SelectedItem is SlideCue layout && layout != entry.Value)
+            {
+                ViewModel.ChangeLayoutCommand.Execute(new StageCueAssignmentParameter(entry.Key, layout));
+            }
+        }
+    }
+}
