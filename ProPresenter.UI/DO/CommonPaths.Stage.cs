@@ -4,9 +4,7 @@ namespace ProPresenter.DO
 {
     public static partial class CommonPaths
     {
+        /// <summary>The folder of the stage layouts.</summary>
         public static string Stage => Path.Combine(Base, "Stage");
-
-        /// <summary>Where the output configuration (screens and what they show) is kept.</summary>
-        public static string Configuration => Path.Combine(Base, "Configuration");
     }
 }
