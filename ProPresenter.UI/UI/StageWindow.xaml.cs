@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ProPresenter.DO.Cues;
@@ -34,12 +34,22 @@ namespace ProPresenter.UI
             Hide();
         }
 
+        /// <summary>Shows the layout the map gives the row's screen.</summary>
+        private void OnLayoutComboLoaded(object sender, RoutedEventArgs e)
+        {
+            var combo = (ComboBox)sender;
+            var screen = (ScreenArrangementBase)combo.DataContext;
+            combo.SelectedItem = ViewModel.ScreenLayoutMap.FirstOrDefault(p => p.Key.ID == screen.ID).Value;
+        }
+
         private void OnLayoutSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var combo = (ComboBox)sender;
-            if (combo.DataContext is KeyValuePair<ScreenArrangementBase, SlideCue> entry && combo.SelectedItem is SlideCue layout && layout != entry.Value)
+            var screen = (ScreenArrangementBase)combo.DataContext;
+            var current = ViewModel.ScreenLayoutMap.FirstOrDefault(p => p.Key.ID == screen.ID).Value;
+            if (combo.IsLoaded && combo.SelectedItem is SlideCue layout && layout != current)
             {
-                ViewModel.ChangeLayoutCommand.Execute(new StageCueAssignmentParameter(entry.Key, layout));
+                ViewModel.ChangeLayoutCommand.Execute(new StageCueAssignmentParameter(screen, layout));
             }
         }
     }
