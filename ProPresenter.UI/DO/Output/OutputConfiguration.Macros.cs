@@ -16,6 +16,5 @@ namespace ProPresenter.DO.Output
             set => _liveLook = value;
         }
 
-        public StageScreenLayoutMap StageScreenLayoutMap { get; } = new StageScreenLayoutMap();
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using ProPresenter.DO.OutputConfiguration;
 
 namespace ProPresenter.DO.Output
 {
@@ -7,6 +8,6 @@ namespace ProPresenter.DO.Output
     {
         public ObservableCollection<ScreenArrangement> AudienceArrangementScreens => OutputVault.AudienceScreenArrangementCollection;
 
-        public ObservableCollection<ScreenArrangement> StageArrangementScreens => OutputVault.StageScreenArrangementCollection;
+        public StageScreenArrangementCollection StageArrangementScreens => OutputVault.StageScreenArrangementCollection;
     }
 }
