@@ -32,10 +32,6 @@ namespace ProPresenter.UI
 
         public void OnToggleBibleViewCommand() => throw new NotImplementedException("Bible view: issue 13");
 
-        public void OnOpenStageDisplayControlCommand() => throw new NotImplementedException("Stage display: issue 28");
-
-        public void OnOpenMacrosCommand() => throw new NotImplementedException("Macros window: issue 6");
-
         public void OnOpenPCOLiveCommand() => throw new NotImplementedException("Planning Center: issue 19");
 
         public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");

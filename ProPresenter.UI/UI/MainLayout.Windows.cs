@@ -12,6 +12,8 @@ namespace ProPresenter.UI
         private Lazy<PropsWindow> _propsWindow;
         private Lazy<ClearGroupsWindow> _clearGroupsWindow;
         private Lazy<AudioWindow> _audioWindow;
+        private Lazy<StageWindow> _stageWindow;
+        private Lazy<MacrosWindow> _macrosWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -22,6 +24,10 @@ namespace ProPresenter.UI
         public void OpenClearGroupWindow(ClearGroupShownSource source) => Show(ref _clearGroupsWindow, () => new ClearGroupsWindow(VM.ClearGroupsVM));
 
         public void OnOpenAudioCommand() => Show(ref _audioWindow, () => new AudioWindow(VM.AudioLibraryVM));
+
+        public void OnOpenStageDisplayControlCommand() => Show(ref _stageWindow, () => new StageWindow(VM.StageVM));
+
+        public void OnOpenMacrosCommand() => Show(ref _macrosWindow, () => new MacrosWindow(VM.MacrosVM));
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {
