@@ -6,7 +6,7 @@ namespace ProPresenter.DO
     /// <summary>The program's output setup: its audience and stage screen arrangements.</summary>
     public static partial class OutputVault
     {
-        public static ObservableCollection<ScreenArrangement> AudienceScreenArrangementCollection { get; } = new ObservableCollection<ScreenArrangement>();
+        public static OutputConfiguration.AudienceScreenArrangementCollection AudienceScreenArrangementCollection { get; } = new OutputConfiguration.AudienceScreenArrangementCollection();
 
         public static ObservableCollection<ScreenArrangement> StageScreenArrangementCollection { get; } = new ObservableCollection<ScreenArrangement>();
     }

@@ -72,5 +72,12 @@ namespace Pro.DO.Transitions
             get => ActiveTransition?.Duration ?? 0.0;
             set => ChangeDuration(value);
         }
+
+        /// <summary>A handler whose finalized choice the store keeps.</summary>
+        public TransitionHandler(TransitionSet set, ITransitionStore store)
+            : this(set)
+        {
+            TransitionFinalized += store.StoreTransition;
+        }
     }
 }

@@ -50,5 +50,13 @@ namespace ProPresenter.DO.Slide
         {
             Size = size;
         }
+
+        /// <summary>Raised when the slide's look changed (any of its properties).</summary>
+        public event Action VisualInvalidated;
+
+        protected SlideBase()
+        {
+            PropertyChanged += (s, e) => VisualInvalidated?.Invoke();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Text.Json.Serialization;
 using ProPresenter.DO.Slide.Custom;
 
 namespace ProPresenter.DO.Themes
@@ -6,5 +7,9 @@ namespace ProPresenter.DO.Themes
     public class TemplateSlide : CustomSlide
     {
         public string Name { get; set; }
+
+        /// <summary>The template's slide (the template itself).</summary>
+        [JsonIgnore]
+        public CustomSlide Slide => this;
     }
 }

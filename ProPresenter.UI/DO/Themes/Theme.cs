@@ -16,5 +16,7 @@ namespace ProPresenter.DO.Themes
         public IEnumerator<TemplateSlide> GetEnumerator() => Slides.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public TemplateSlide this[int index] => Slides[index];
     }
 }

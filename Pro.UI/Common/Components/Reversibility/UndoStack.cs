@@ -142,5 +142,20 @@ namespace Pro.Common.Components.Reversibility
             public Action OnUndo;
             public Action OnRedo;
         }
+
+        private int _ignoreDepth;
+
+        /// <summary>Records nothing until StopIgnoring (changes of a scratch document).</summary>
+        public void StartIgnoring()
+        {
+            _ignoreDepth++;
+            _isApplying = true;
+        }
+
+        public void StopIgnoring()
+        {
+            _ignoreDepth = System.Math.Max(0, _ignoreDepth - 1);
+            _isApplying = _ignoreDepth > 0;
+        }
     }
 }

@@ -8,6 +8,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
 {
     /// <summary>An element of a slide, placed by its top-left corner.</summary>
     [JsonDerivedType(typeof(RectangleShape), "rectangle")]
+    [JsonDerivedType(typeof(ClosedBezierPath), "path")]
     public abstract class SlideElement : ReversibleObject
     {
         private Vector2<double> _size;

@@ -1,0 +1,12 @@
+namespace Pro.Registration
+{
+    public enum RegistrationResult
+    {
+        Uninitialized,
+        Success,
+        InvalidRegistration,
+        SeatAccessFailure,
+        ServerError,
+        Unregistered
+    }
+}

@@ -1,0 +1,6 @@
+namespace ProPresenter.DO.Bibles
+{
+    public class AvailableFreeBible : AvailableBibleBase
+    {
+    }
+}

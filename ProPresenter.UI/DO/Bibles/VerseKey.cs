@@ -1,0 +1,4 @@
+namespace ProPresenter.DO.Bibles
+{
+    public record VerseKey(Book Book, Chapter Chapter, Verse Verse);
+}

@@ -1,0 +1,13 @@
+using System.IO;
+
+namespace ProPresenter.DO
+{
+    public static partial class CommonPaths
+    {
+        /// <summary>The installed Bibles, one file each.</summary>
+        public static string Bibles => Path.Combine(Base, "Bibles");
+
+        /// <summary>The libraries, one folder each.</summary>
+        public static string Libraries => Path.Combine(Base, "Libraries");
+    }
+}

@@ -1,0 +1,13 @@
+using Pro.DO.Label;
+
+namespace ProPresenter.DO.Label
+{
+    /// <summary>The label a group of cues is given.</summary>
+    public class GroupLabel : LabelBase
+    {
+        public GroupLabel(string text)
+            : base(text)
+        {
+        }
+    }
+}

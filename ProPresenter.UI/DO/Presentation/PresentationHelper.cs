@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Label;
+
+namespace ProPresenter.DO.Presentation
+{
+    public static class PresentationHelper
+    {
+        /// <summary>The cues as clipboard data.</summary>
+        public static IEnumerable<SlidesCopyData> GetSlidesData(IEnumerable<SlideCue> cues) => cues.GetSlidesData();
+
+        /// <summary>Adds a group named by the label at the end of the groups; returns it.</summary>
+        public static CueGroup AddArrangementGroup(this ObservableCollection<CueGroup> groups, GroupLabel label)
+        {
+            var group = new CueGroup { Name = label.Text };
+            groups.Add(group);
+            return group;
+        }
+
+        public static void AddCues(this ObservableCollection<SlideCue> cues, IEnumerable<SlideCue> items)
+        {
+            foreach (var cue in items)
+            {
+                cues.Add(cue);
+            }
+        }
+
+        /// <summary>Copies of the cues, with IDs of their own.</summary>
+        public static IEnumerable<SlideCue> CloneItems(this IEnumerable<SlideCue> cues) => cues.Select(c => c.Clone()).ToList();
+    }
+}

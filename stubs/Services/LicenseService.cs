@@ -1,0 +1,42 @@
+// Stand-in for the licence and registration server: it takes each request and always refuses it,
+// so the program stays unregistered and keeps its watermark.
+using System;
+using System.Collections.Generic;
+
+namespace Stubs.Services
+{
+    public class LicenseResponse
+    {
+        public bool Accepted { get; set; }
+
+        public string Error { get; set; }
+
+        public DateTime ServerTimeUtc { get; set; }
+    }
+
+    public static class LicenseService
+    {
+        private static readonly List<(string Name, string UnlockCode)> ReceivedRequests = new List<(string, string)>();
+
+        /// <summary>The registration requests received, oldest first.</summary>
+        public static IReadOnlyList<(string Name, string UnlockCode)> Requests
+        {
+            get
+            {
+                lock (ReceivedRequests)
+                {
+                    return ReceivedRequests.ToArray();
+                }
+            }
+        }
+
+        public static LicenseResponse Register(string name, string unlockCode)
+        {
+            lock (ReceivedRequests)
+            {
+                ReceivedRequests.Add((name, unlockCode));
+            }
+            return new LicenseResponse { Accepted = false, Error = "The licence server refused the unlock code.", ServerTimeUtc = DateTime.UtcNow };
+        }
+    }
+}
