@@ -28,9 +28,9 @@ namespace ProPresenter.DO.Bibles
         /// Makes the slides of the passage from start to end: a slide per verse (BreakOnNewVerse) or one for all,
         /// each translation of the Bible settings in its template elements (the primary one in the Verse and
         /// Reference elements when it has none). Reports progress; when cancelled the old slides stay.
-        /// The new slides are set on the dispatcher's thread (at once without one).
+        /// The new slides are set on the thread of the dispatcher (a WPF Dispatcher; at once without one).
         /// </summary>
-        public void UpdateSlides(Dispatcher dispatcher, BibleReference start, BibleReference end, string referenceText, LoadedBibleCollection bibles,
+        public void UpdateSlides(object dispatcher, BibleReference start, BibleReference end, string referenceText, LoadedBibleCollection bibles,
             BibleSlideDisplayOptions options, string primaryAbbreviation, Action<bool, double> progress, Func<bool> isCancelled)
         {
             var primary = bibles.GetLoadedBible(primaryAbbreviation);
@@ -178,6 +178,6 @@ namespace ProPresenter.DO.Bibles
         }
 
         /// <summary>Kept apart so that a path without a dispatcher never loads the WPF types.</summary>
-        private static void InvokeOn(Dispatcher dispatcher, Action action) => dispatcher.Invoke(action);
+        private static void InvokeOn(object dispatcher, Action action) => ((Dispatcher)dispatcher).Invoke(action);
     }
 }
