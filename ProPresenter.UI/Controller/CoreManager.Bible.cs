@@ -1,24 +1,17 @@
 using Pro.DO.Transitions;
-using ProPresenter.Controller.Playback;
-using ProPresenter.DO.Cues;
 using ProPresenter.DO.Presentation;
 
 namespace ProPresenter.Controller
 {
     public partial class CoreManager
     {
-        private ProPresenterCue _activePlaylistItem;
         private PresentationBase _activePresentation;
         private TransitionParameters _bibleTransition;
 
-        public ActiveCueCollection ActiveSlides { get; } = new ActiveCueCollection();
+        private ActiveCueCollection _activeSlides;
 
-        /// <summary>The library or playlist item whose presentation is open.</summary>
-        public ProPresenterCue ActivePlaylistItem
-        {
-            get => _activePlaylistItem;
-            set => SetValue(nameof(ActivePlaylistItem), ref _activePlaylistItem, value);
-        }
+        /// <summary>The slides on the outputs now (the primary one is ActiveSlide).</summary>
+        public ActiveCueCollection ActiveSlides => _activeSlides ??= new ActiveCueCollection(this);
 
         /// <summary>The presentation the slide on the outputs came from.</summary>
         public PresentationBase ActiveSlidePresentation

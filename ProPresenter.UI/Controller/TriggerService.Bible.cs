@@ -1,24 +1,22 @@
+using ProPresenter.Controller.Playback;
 using ProPresenter.Controller.Triggering;
 using ProPresenter.DO.Arrangements;
-using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Bibles;
 
 namespace ProPresenter.Controller
 {
     public partial class TriggerService
     {
-        /// <summary>Shows the slide of the options' presentation on the slide layer, with the presentation's transition (the Bible's for Bible slides).</summary>
+        /// <summary>Shows the slide of the options' presentation with the presentation's transition (the Bible's for Bible slides).</summary>
         public void TriggerSlide(ArrangedCue slide, SlideTriggerOptions options, int index)
         {
             if (slide == null)
             {
                 return;
             }
-            var transition = options.Presentation?.SelectedTransition ?? (options.Presentation is DO.Bibles.BiblePresentation ? _manager.BibleTransition : null);
-            _manager.ProCore.ShowSlide(slide.Source.SlideAction.Slide.ID, index, transition?.Name, transition?.Duration ?? 0.0);
+            var transition = options.Presentation?.SelectedTransition ?? (options.Presentation is BiblePresentation ? _manager.BibleTransition : null);
             _manager.ActiveSlidePresentation = options.Presentation;
-            _manager.ActiveSlides.Clear();
-            _manager.ActiveSlides.Add(slide);
-            _manager.ActiveSlide = slide;
+            SlidePlayback.Show(_manager, slide, transition, index);
         }
     }
 }

@@ -6,8 +6,5 @@ namespace ProPresenter.DO
     {
         /// <summary>The installed Bibles, one file each.</summary>
         public static string Bibles => Path.Combine(Base, "Bibles");
-
-        /// <summary>The libraries, one folder each.</summary>
-        public static string Libraries => Path.Combine(Base, "Libraries");
     }
 }

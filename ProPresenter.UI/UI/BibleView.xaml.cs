@@ -4,9 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Pro.DO.Transitions;
 using ProPresenter.DO;
-using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Bibles;
-using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Themes;
 using ProPresenter.UI.ViewModels;
@@ -21,7 +19,6 @@ namespace ProPresenter.UI
             InitializeComponent();
             ReferenceTypes.ItemsSource = Enum.GetValues(typeof(ReferenceType));
             Templates.ItemsSource = DataVault.Themes.SelectMany(t => t.Slides).ToList();
-            Libraries.ItemsSource = DataVault.LibraryCollection;
         }
 
         private IBiblesVM ViewModel => DataContext as IBiblesVM;
@@ -50,14 +47,6 @@ namespace ProPresenter.UI
             }
         }
 
-        private void OnLibrarySelected(object sender, SelectionChangedEventArgs e)
-        {
-            if (Libraries.SelectedItem is Library library)
-            {
-                ViewModel?.SelectLibraryCommand.Execute(library);
-            }
-        }
-
         private void OnElementSelected(object sender, SelectionChangedEventArgs e)
         {
             var box = (ComboBox)sender;
@@ -69,23 +58,6 @@ namespace ProPresenter.UI
             if (command.CanExecute((element, translation)))
             {
                 command.Execute((element, translation));
-            }
-        }
-
-        private void OnSlidesSelected(object sender, SelectionChangedEventArgs e)
-        {
-            ViewModel?.SelectedItems.Clear();
-            foreach (var cue in Slides.SelectedItems.OfType<ArrangedCue>())
-            {
-                ViewModel?.SelectedItems.Add(cue);
-            }
-        }
-
-        private void OnSlideDoubleClick(object sender, MouseButtonEventArgs e)
-        {
-            if (Slides.SelectedItem is ArrangedCue cue)
-            {
-                ViewModel?.TriggerSlideCommand.Execute(cue);
             }
         }
     }

@@ -12,7 +12,6 @@ using ProPresenter.DO;
 using ProPresenter.DO.Bibles;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Label;
-using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Preferences;
 using ProPresenter.DO.Presentation;
@@ -20,7 +19,6 @@ using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Themes;
 using ProPresenter.DO.Transitions;
 using ProPresenter.UI;
-using ProPresenter.UI.Workspace;
 using ProPresenterCore.ProCore.Interop;
 using Xunit;
 
@@ -192,12 +190,11 @@ namespace ProPresenter.Tests
             var slides = Slides("John 1:1-2", true);
             var copy = slides.Clone();
             copy.Name = "John 1_1-2 (KJV)";
-            var library = new Library(Path.Combine(CommonPaths.Libraries, "Default"));
-            Assert.Same(copy, library.Add(copy));
-            Assert.True(File.Exists(Path.Combine(library.Folder, "John 1_1-2 (KJV).json")));
+            var item = DataVault.LibraryCollection.Single().Add(copy);
+            Assert.True(File.Exists(Path.Combine(CommonPaths.Libraries, "Default", "John 1_1-2 (KJV).json")));
 
             var playlist = new GeneralPlaylist();
-            playlist.AddPresentationItem(copy);
+            playlist.AddPresentationItem(item);
             Assert.Same(copy, ((IDocumentCue)playlist.Items.Single()).DocumentAction.Presentation);
 
             var current = new BiblePresentation(null);

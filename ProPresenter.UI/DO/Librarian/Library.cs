@@ -3,38 +3,37 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Pro.Common.FileSystem;
+using ProPresenter.DO.Cues;
 using ProPresenter.DO.Presentation;
 
 namespace ProPresenter.DO.Librarian
 {
-    /// <summary>A library: a folder of presentation files.</summary>
-    public class Library
+    /// <summary>A library: a folder of presentation files under CommonPaths.Libraries, one item per file.</summary>
+    public class Library : ObservableCollection<DocumentCue>
     {
-        public Library(string folder)
+        public Library(string name)
         {
-            Folder = folder;
+            Name = name;
         }
 
-        public string Folder { get; }
+        public string Name { get; }
 
-        public string Name => Path.GetFileName(Folder);
+        public string Folder => Path.Combine(CommonPaths.Libraries, Name);
 
-        public ObservableCollection<PresentationBase> Presentations { get; } = new ObservableCollection<PresentationBase>();
-
-        /// <summary>Saves the presentation into the library's folder under a name of its own; returns it.</summary>
-        public PresentationBase Add(PresentationBase presentation)
+        /// <summary>Writes the presentation into the library (under a free name when its name is taken) and adds its item.</summary>
+        public DocumentCue Add(PresentationBase presentation)
         {
             var name = FileHelper.SanitizeFilename(presentation.Name, "_");
-            var taken = Presentations.Select(p => p.Name).ToList();
-            for (var i = 2; taken.Contains(name) || File.Exists(PathOf(name)); i++)
+            for (var i = 2; this.Any(d => d.Name == name) || File.Exists(PathOf(name)); i++)
             {
                 name = $"{FileHelper.SanitizeFilename(presentation.Name, "_")} {i}";
             }
             presentation.Name = name;
             Directory.CreateDirectory(Folder);
             File.WriteAllText(PathOf(name), JsonSerializer.Serialize(presentation, presentation.GetType()));
-            Presentations.Add(presentation);
-            return presentation;
+            var item = new DocumentCue(presentation);
+            Add(item);
+            return item;
         }
 
         private string PathOf(string name) => Path.Combine(Folder, name + ".json");

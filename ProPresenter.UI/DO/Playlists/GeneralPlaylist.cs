@@ -6,10 +6,10 @@ namespace ProPresenter.DO.Playlists
     public class GeneralPlaylist : Playlist<ProPresenterCue>
     {
 
-        /// <summary>Adds the presentation as an item of the playlist.</summary>
-        public void AddPresentationItem(ProPresenter.DO.Presentation.PresentationBase presentation)
+        /// <summary>Adds a presentation's item (a library's) to the playlist.</summary>
+        public void AddPresentationItem(DocumentCue item)
         {
-            Items.Add(new ProPresenter.UI.Workspace.DocumentCue(presentation, true, false));
+            Items.Add(new DocumentCue(item.DocumentAction.Presentation, true, false));
         }
     }
 }

@@ -1,6 +1,4 @@
-using ProPresenter.DO.PanelViewSettings;
-
-namespace ProPresenter.UI.Views
+namespace ProPresenter.DO.PanelViewSettings
 {
     /// <summary>Slides shown as a grid of thumbnails.</summary>
     public class ThumbnailViewSettings : IPanelViewSettings

@@ -1,0 +1,21 @@
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+
+namespace ProPresenter.DO.Librarian
+{
+    /// <summary>The libraries: one per folder under CommonPaths.Libraries; there is always at least one.</summary>
+    public class LibraryCollection : ObservableCollection<Library>
+    {
+        public const string DefaultLibraryName = "Default";
+
+        public LibraryCollection()
+        {
+            Directory.CreateDirectory(Path.Combine(CommonPaths.Libraries, DefaultLibraryName));
+            foreach (var folder in Directory.GetDirectories(CommonPaths.Libraries).OrderBy(f => f))
+            {
+                Add(new Library(Path.GetFileName(folder)));
+            }
+        }
+    }
+}
