@@ -6,6 +6,7 @@ namespace Pro.Registration
         Success,
         InvalidRegistration,
         SeatAccessFailure,
-        ServerError
+        ServerError,
+        Unregistered
     }
 }

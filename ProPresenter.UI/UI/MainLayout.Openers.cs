@@ -28,10 +28,6 @@ namespace ProPresenter.UI
 
         public void OnOpenTestPatternsCommand() => throw new NotImplementedException("Test patterns: issue 29");
 
-        public void OnShowBibleViewCommand() => throw new NotImplementedException("Bible view: issue 13");
-
-        public void OnToggleBibleViewCommand() => throw new NotImplementedException("Bible view: issue 13");
-
         public void OnOpenPCOLiveCommand() => throw new NotImplementedException("Planning Center: issue 19");
 
         public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");

@@ -17,7 +17,7 @@ namespace ProPresenter.UI
     /// </summary>
     public partial class MainLayout
     {
-        public static readonly DependencyProperty ActiveInlineViewProperty = DependencyProperty.Register(nameof(ActiveInlineView), typeof(InlineType), typeof(MainLayout), new PropertyMetadata(InlineType.MainView));
+        public static readonly DependencyProperty ActiveInlineViewProperty = DependencyProperty.Register(nameof(ActiveInlineView), typeof(InlineType), typeof(MainLayout), new PropertyMetadata(InlineType.MainView, (d, e) => ((MainLayout)d).ShowInlineView()));
 
         private readonly ssAPIOutput _outputController;
 
@@ -25,7 +25,7 @@ namespace ProPresenter.UI
         {
             _outputController = outputController;
             InitializeComponent();
-            SetBinding(ActiveInlineViewProperty, new Binding(nameof(ActiveInlineView)));
+            SetBinding(ActiveInlineViewProperty, new Binding(nameof(ActiveInlineView)) { Mode = BindingMode.TwoWay });
             PreviewKeyDown += (s, e) => HoldHotkey(e);
         }
 

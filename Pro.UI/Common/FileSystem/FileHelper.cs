@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 
 namespace Pro.Common.FileSystem
 {
@@ -25,6 +26,13 @@ namespace Pro.Common.FileSystem
             {
                 CopyAll(folder, Path.Combine(targetFolder, Path.GetFileName(folder)), overwrite);
             }
+        }
+
+        /// <summary>The name with each character a file name can't hold replaced.</summary>
+        public static string SanitizeFilename(string name, string replacement)
+        {
+            var invalid = Path.GetInvalidFileNameChars().Concat(new[] { '<', '>', ':', '"', '/', '\\', '|', '?', '*' }).ToArray();
+            return string.Concat(name.Select(c => invalid.Contains(c) ? replacement : c.ToString()));
         }
     }
 }

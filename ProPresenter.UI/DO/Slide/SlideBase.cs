@@ -76,5 +76,13 @@ namespace ProPresenter.DO.Slide
             BackgroundColor = newColor;
             UndoStack.EndCommit();
         }
+
+        /// <summary>Raised when the slide's look changed (any of its properties).</summary>
+        public event Action VisualInvalidated;
+
+        protected SlideBase()
+        {
+            PropertyChanged += (s, e) => VisualInvalidated?.Invoke();
+        }
     }
 }

@@ -7,5 +7,7 @@ namespace ProPresenter.UI.ViewModels
         IMessagesVM MessagesVM { get; }
 
         IAudioLibraryVM AudioLibraryVM { get; }
+
+        IBiblesVM BibleVM { get; }
     }
 }

@@ -1,0 +1,8 @@
+namespace ProPresenter.DO.PanelViewSettings
+{
+    /// <summary>Slides shown as a grid of thumbnails.</summary>
+    public class ThumbnailViewSettings : IPanelViewSettings
+    {
+        public string Name => "Thumbnails";
+    }
+}
