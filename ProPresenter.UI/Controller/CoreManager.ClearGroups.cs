@@ -36,6 +36,7 @@ namespace ProPresenter.Controller
             {
                 ProCore.ClearLayer(ProLayerIndex.RemoteAudio);
             }
+            OnLayerCleared(layer);
         }
 
         /// <summary>The core's layer of a clear target (the announcement layer is the core's audio layer).</summary>

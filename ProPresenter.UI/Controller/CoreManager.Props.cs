@@ -3,7 +3,6 @@ using System.Linq;
 using Pro.DO.Transitions;
 using ProPresenter.DO;
 using ProPresenter.DO.Arrangements;
-using ProPresenter.DO.Output;
 
 namespace ProPresenter.Controller
 {
@@ -20,8 +19,6 @@ namespace ProPresenter.Controller
             get => _propsTransition;
             set => SetValue(ref _propsTransition, value, nameof(PropsTransition));
         }
-
-        public OutputConfiguration OutputConfiguration { get; } = new OutputConfiguration();
 
         public void ShowProp(ArrangedCue prop)
         {

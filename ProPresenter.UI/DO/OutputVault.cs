@@ -1,13 +1,12 @@
-using System.Collections.ObjectModel;
-using ProPresenter.DO.Output;
+using ProPresenter.DO.OutputConfiguration;
 
 namespace ProPresenter.DO
 {
     /// <summary>The program's output setup: its audience and stage screen arrangements.</summary>
     public static partial class OutputVault
     {
-        public static ObservableCollection<ScreenArrangement> AudienceScreenArrangementCollection { get; } = new ObservableCollection<ScreenArrangement>();
+        public static AudienceScreenArrangementCollection AudienceScreenArrangementCollection { get; } = new AudienceScreenArrangementCollection();
 
-        public static ObservableCollection<ScreenArrangement> StageScreenArrangementCollection { get; } = new ObservableCollection<ScreenArrangement>();
+        public static StageScreenArrangementCollection StageScreenArrangementCollection { get; } = new StageScreenArrangementCollection();
     }
 }

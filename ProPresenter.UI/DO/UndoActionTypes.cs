@@ -15,6 +15,7 @@ namespace ProPresenter.DO
         CopyCueGroup = 32,
         ModifyPresentation = 64,
         DocumentTextChanged = 128,
-        DocumentTokensChanged = 256
+        DocumentTokensChanged = 256,
+        SelectScreen = 2048
     }
 }

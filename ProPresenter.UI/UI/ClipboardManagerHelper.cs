@@ -44,5 +44,16 @@ namespace ProPresenter.UI
         }
 
         private static T Copy<T>(T item) => item is ICloneable cloneable ? (T)cloneable.Clone() : JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(item));
+
+        /// <summary>Copies the items, then takes them out of the collection.</summary>
+        public static void CutFromCollection<T>(IList<T> collection, IEnumerable<T> items)
+        {
+            var cut = items.ToList();
+            CopyFromCollection(cut);
+            cut.ForEach(i => collection.Remove(i));
+        }
+
+        /// <summary>Pastes copies of the copied items into the list at the index; returns them.</summary>
+        public static IEnumerable<T> PasteIntoCollection<T>(IList<T> collection, int index) => PasteIntoCollection<IList<T>, T>(collection, index);
     }
 }

@@ -11,7 +11,7 @@ using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Media;
-using ProPresenter.DO.Output;
+using ProPresenter.DO.OutputConfiguration;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements.Fills;
@@ -39,8 +39,8 @@ namespace ProPresenter.Tests
             var outputController = new ssAPIOutput(_manager);
             _vm = new PropsVM(_manager, outputController);
             _vm.Presentation.RemoveCues(_vm.Presentation.ArrangementGroups.SelectMany(g => g.Cues).ToList());
-            OutputVault.AudienceScreenArrangementCollection.Clear();
-            OutputVault.AudienceScreenArrangementCollection.Add(new ScreenArrangement { TotalSize = new Vector2<double>(1280, 720) });
+            _manager.OutputConfiguration.AudienceArrangementScreens.Clear();
+            _manager.OutputConfiguration.AudienceArrangementScreens.Add(new SingleScreenArrangement(ScreenTargetType.Audience, new PhysicalDevice { Width = 1280, Height = 720 }));
         }
 
         private string[] Names => _vm.FilteredProps.Select(p => p.Name).ToArray();

@@ -24,5 +24,13 @@ namespace Pro.Common.Collections
             var index = list.IndexOf(item);
             return index > 0 ? list[index - 1] : default;
         }
+
+        /// <summary>The item after the given one; the default when it is last or not there.</summary>
+        public static T GetNext<T>(this IEnumerable<T> items, T item)
+        {
+            var list = items.ToList();
+            var index = list.IndexOf(item);
+            return index >= 0 && index < list.Count - 1 ? list[index + 1] : default;
+        }
     }
 }

@@ -9,7 +9,9 @@ namespace ProPresenter.DO.Analytics
     public enum MainViewSource
     {
         PrimaryMenu,
-        StageLayout
+        StageLayout,
+        AudienceEditContext,
+        AudienceViewButton
     }
 
     public static class PropsCreateEvent

@@ -5,6 +5,8 @@ namespace ProPresenter.UI.Commands
     {
         PrimaryMenu,
         StageLayout,
-        Other
+        Other,
+        ContextMenu,
+        Output
     }
 }

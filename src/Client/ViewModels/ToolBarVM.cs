@@ -2,7 +2,7 @@
 using Pro.Common.Components;
 using ProPresenter.Controller;
 using ProPresenter.DO.Looks;
-using ProPresenter.DO.MotionLooks;
+using ProPresenter.DO.Looks;
 using ProPresenter.UI.ViewModels;
 using System.ComponentModel;
 using System.Windows.Input;
@@ -83,7 +83,7 @@ namespace ProPresenter.ViewModels
 
         private void OutputConfigurationOnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(DO.Controller.OutputConfiguration.LiveLook))
+            if (e.PropertyName == nameof(Controller.OutputConfiguration.LiveLook))
             {
                 this.OnPropertyChanged(nameof(this.LiveLook));
             }

@@ -9,7 +9,7 @@ using ProPresenter.Controller;
 using ProPresenter.DO.TestPattern;
 using ProPresenter.Rendering;
 using ProPresenter.UI.ViewModels;
-using DscPrefs = ProPresenter.DO.Preferences.Display.Settings;
+using DscPrefs = ProPresenter.DO.Preferences.Display;
 
 namespace ProPresenter.ViewModels
 {

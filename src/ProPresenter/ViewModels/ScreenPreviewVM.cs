@@ -152,7 +152,7 @@ namespace ProPresenter.ViewModels
         private void UpdateClearGroups()
         {
             OnPropertyChanged(nameof(ClearGroups));
-            Analytics.PreviewAreaClearGroupChangedEvent.Publish(ClearGroups.Length);
+            DO.Analytics.PreviewAreaClearGroupChangedEvent.Publish(ClearGroups.Length);
         }
         #endregion
 

@@ -13,7 +13,7 @@ using ProPresenter.UI.ViewModels;
 
 namespace ProPresenter.ViewModels
 {
-    public class OutputVM : LinkedNotifyPropertyChangedBase, IOutputVM, System.ComponentModel.INotifyPropertyChanged
+    public partial class OutputVM : LinkedNotifyPropertyChangedBase, IOutputVM, System.ComponentModel.INotifyPropertyChanged
     {
         #region Public Properties
 

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.OutputConfiguration
+{
+    public class AudienceScreenArrangementCollection : ScreenArrangementCollectionBase
+    {
+        public AudienceScreenArrangementCollection()
+            : base(ScreenTargetType.Audience)
+        {
+        }
+    }
+}

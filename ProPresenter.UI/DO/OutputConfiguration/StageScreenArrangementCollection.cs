@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.OutputConfiguration
+{
+    public class StageScreenArrangementCollection : ScreenArrangementCollectionBase
+    {
+        public StageScreenArrangementCollection()
+            : base(ScreenTargetType.Stage)
+        {
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using Pro.Common.Components;
+using Pro.Common.Components.Reversibility;
+
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>The link of a shape's fill to live content; its changes go on the shape's undo stack.</summary>
+    public class FillLink : NotifyPropertyChangedBase
+    {
+        private readonly ReversibleObject _owner;
+        private LinkedObjectBase _linkedObject;
+
+        public FillLink(ReversibleObject owner)
+        {
+            _owner = owner;
+        }
+
+        /// <summary>The content the fill shows; null when the fill is the shape's own.</summary>
+        public LinkedObjectBase LinkedObject
+        {
+            get => _linkedObject;
+            set
+            {
+                var old = _linkedObject;
+                if (value != null)
+                {
+                    value.UndoStack = _owner.UndoStack;
+                }
+                if (SetValue(nameof(LinkedObject), ref _linkedObject, value))
+                {
+                    OnPropertyChanged(nameof(IsEnabled));
+                    _owner.UndoStack?.Record(() => LinkedObject = old, () => LinkedObject = value);
+                }
+            }
+        }
+
+        public bool IsEnabled => LinkedObject != null;
+    }
+}

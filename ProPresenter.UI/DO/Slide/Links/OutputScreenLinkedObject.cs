@@ -1,0 +1,21 @@
+using ProPresenter.DO.OutputConfiguration;
+
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>A fill that shows what an output screen shows.</summary>
+    public class OutputScreenLinkedObject : LinkedObjectBase
+    {
+        private ScreenArrangementBase _screen;
+
+        public OutputScreenLinkedObject(ScreenArrangementBase screen)
+        {
+            _screen = screen;
+        }
+
+        public ScreenArrangementBase Screen
+        {
+            get => _screen;
+            set => Change(ref _screen, value, v => Screen = v);
+        }
+    }
+}

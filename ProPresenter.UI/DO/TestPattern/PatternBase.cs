@@ -1,0 +1,11 @@
+using Pro.Common.Components;
+
+namespace ProPresenter.DO.TestPattern
+{
+    /// <summary>A test pattern the outputs can show to line up and calibrate screens and projectors.</summary>
+    public abstract class PatternBase : NotifyPropertyChangedBase
+    {
+        /// <summary>The localized-string key of its name.</summary>
+        public abstract string NameKey { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ProPresenter.UI.ViewModels
+{
+    public partial interface IScreenPreviewVM
+    {
+        ICaptureVM CaptureVM { get; }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Windows.Input;
+using Pro.UI.Components;
+
+namespace ProPresenter.ViewModels
+{
+    public partial class OutputVM
+    {
+        public ICommand ClearSlideCommand => new RelayCommand(_manager.ClearSlide);
+
+        public ICommand ClearBackgroundCommand => new RelayCommand(_manager.ClearBackground);
+
+        public ICommand ClearPropsCommand => new RelayCommand(_manager.ClearProps);
+
+        public ICommand ClearAudioCommand => new RelayCommand(_manager.ClearAudio);
+
+        public ICommand ClearMessagesCommand => new RelayCommand(_manager.ClearMessages);
+
+        public ICommand ClearAnnouncementCommand => new RelayCommand(_manager.ClearAnnouncements);
+    }
+}
