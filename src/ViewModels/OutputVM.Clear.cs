@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using Pro.UI.Components;
+using ProPresenter.DO.Actions;
 
 namespace ProPresenter.ViewModels
 {
@@ -13,7 +14,7 @@ namespace ProPresenter.ViewModels
 
         public ICommand ClearAudioCommand => new RelayCommand(_manager.ClearAudio);
 
-        public ICommand ClearMessagesCommand => new RelayCommand(_manager.ClearMessages);
+        public ICommand ClearMessagesCommand => new RelayCommand(() => _manager.ClearLayer(ClearType.Messages));
 
         public ICommand ClearAnnouncementCommand => new RelayCommand(_manager.ClearAnnouncements);
     }
