@@ -16,7 +16,7 @@ namespace ProPresenter.Controller
     /// The output configuration: the audience and stage screens and their devices, the looks and the masks.
     /// Kept in &lt;CommonPaths.Configuration&gt;/OutputConfiguration.json, saved on every change.
     /// </summary>
-    public class OutputConfiguration : NotifyPropertyChangedBase
+    public partial class OutputConfiguration : NotifyPropertyChangedBase
     {
         private bool _isLoading;
 

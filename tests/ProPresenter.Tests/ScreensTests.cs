@@ -157,6 +157,8 @@ namespace ProPresenter.Tests
             Assert.True(_core.IdentifyScreens && _core.IdentifiedDevices.Contains("display-2"));
 
             Configuration.UndoStack.Undo();
+            Assert.Null(edge.Screens[0].OutputDevice);
+            Configuration.UndoStack.Undo();
             Configuration.UndoStack.Undo();
             Assert.Equal(ScreenArrangementType.Single, audience.Single().ArrangementType);
         }

@@ -1,9 +1,9 @@
-using Pro.Common.Components;
+using Pro.Common.Components.Reversibility;
 
 namespace ProPresenter.DO.OutputConfiguration
 {
-    /// <summary>One device's part of a screen arrangement.</summary>
-    public class Screen : NotifyPropertyChangedBase
+    /// <summary>One device's part of a screen arrangement; device changes go on the configuration's undo stack.</summary>
+    public class Screen : ReversibleObject
     {
         private DeviceBase _outputDevice;
 
@@ -16,7 +16,7 @@ namespace ProPresenter.DO.OutputConfiguration
         public DeviceBase OutputDevice
         {
             get => _outputDevice;
-            set => SetValue(nameof(OutputDevice), ref _outputDevice, value);
+            set => Change(ref _outputDevice, value, v => OutputDevice = v);
         }
     }
 }

@@ -96,18 +96,28 @@ namespace ProPresenter.DO.OutputConfiguration
         private void Watch(ScreenArrangementBase screen, bool watch)
         {
             screen.Screens.CollectionChanged -= OnScreensChanged;
-            screen.Screens.ToList().ForEach(s => s.PropertyChanged -= OnScreenChanged);
+            screen.Screens.ToList().ForEach(s => Watch(s, false));
             if (watch)
             {
                 screen.Screens.CollectionChanged += OnScreensChanged;
-                screen.Screens.ToList().ForEach(s => s.PropertyChanged += OnScreenChanged);
+                screen.Screens.ToList().ForEach(s => Watch(s, true));
+            }
+        }
+
+        private void Watch(Screen screen, bool watch)
+        {
+            screen.PropertyChanged -= OnScreenChanged;
+            screen.UndoStack = watch ? UndoStack : null;
+            if (watch)
+            {
+                screen.PropertyChanged += OnScreenChanged;
             }
         }
 
         private void OnScreensChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            e.OldItems?.Cast<Screen>().ToList().ForEach(s => s.PropertyChanged -= OnScreenChanged);
-            e.NewItems?.Cast<Screen>().ToList().ForEach(s => s.PropertyChanged += OnScreenChanged);
+            e.OldItems?.Cast<Screen>().ToList().ForEach(s => Watch(s, false));
+            e.NewItems?.Cast<Screen>().ToList().ForEach(s => Watch(s, true));
             Changed?.Invoke();
         }
 
