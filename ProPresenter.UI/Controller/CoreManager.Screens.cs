@@ -184,7 +184,7 @@ namespace ProPresenter.Controller
             SlideOnStageDisplayOnly = slideOnStageDisplayOnly;
         }
 
-        /// <summary>Clears every layer, the telestrator drawing and the test pattern.</summary>
+        /// <summary>Clears every layer and the telestrator drawing.</summary>
         public void ClearAll()
         {
             foreach (var layer in Enum.GetValues(typeof(ClearType)).Cast<ClearType>().Distinct())
@@ -192,7 +192,6 @@ namespace ProPresenter.Controller
                 ClearLayer(layer);
             }
             ClearTelestrator();
-            ClearTestPattern();
         }
 
         public void ClearSlide() => ClearLayer(ClearType.Presentation);

@@ -28,10 +28,17 @@ namespace ProPresenter.Controller
             Load();
             AudienceArrangementScreens.Changed += Save;
             StageArrangementScreens.Changed += Save;
-            AudienceLooks.CollectionChanged += (s, e) => Save();
+            AudienceLooks.ToList().ForEach(Watch);
+            Watch(LiveLook.Live);
+            AudienceLooks.CollectionChanged += (s, e) =>
+            {
+                e.NewItems?.Cast<AudienceLook>().ToList().ForEach(Watch);
+                Save();
+            };
             Masks.CollectionChanged += (s, e) => Save();
             LiveLook.Changed += () =>
             {
+                Watch(LiveLook.Live);
                 OnPropertyChanged(nameof(LiveLook));
                 Save();
             };
@@ -63,6 +70,18 @@ namespace ProPresenter.Controller
             return device == null
                 ? Enumerable.Empty<Screen>()
                 : ArrangementScreens.SelectMany(a => a.Screens).Where(s => s.OutputDevice?.ID == device.ID).ToList();
+        }
+
+        /// <summary>Saves when the look's name or one of its screen looks changes.</summary>
+        private void Watch(AudienceLook look)
+        {
+            look.PropertyChanged += (s, e) => Save();
+            look.ScreenLooks.ToList().ForEach(l => l.PropertyChanged += (s, e) => Save());
+            look.ScreenLooks.CollectionChanged += (s, e) =>
+            {
+                e.NewItems?.Cast<ScreenLook>().ToList().ForEach(l => l.PropertyChanged += (o, a) => Save());
+                Save();
+            };
         }
 
         public void Save()

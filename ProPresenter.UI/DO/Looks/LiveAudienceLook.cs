@@ -53,7 +53,8 @@ namespace ProPresenter.DO.Looks
             var source = _looks?.FirstOrDefault(IsLive);
             if (source != null)
             {
-                source.ScreenLooks = Live.Clone().ScreenLooks;
+                source.ScreenLooks.Clear();
+                Live.Clone().ScreenLooks.ToList().ForEach(source.ScreenLooks.Add);
             }
             Changed?.Invoke();
         }
