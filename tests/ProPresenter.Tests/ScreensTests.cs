@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Pro.Editor;
 using Pro.Interprocess;
-using Pro.UI.DialogService;
 using Pro.UI.Utility;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
@@ -163,31 +162,31 @@ namespace ProPresenter.Tests
             Assert.Equal(ScreenArrangementType.Single, audience.Single().ArrangementType);
         }
 
+        /// <summary>The validator's answer (CaptureVM, which RemoveRecordingScreenValidator asks, holds a WPF window).</summary>
+        private class Validator : IRemoveScreenValidator
+        {
+            public bool Answer;
+
+            public bool CanRemoveScreen(ScreenArrangementBase target) => Answer;
+        }
+
         [Fact]
-        public void TheLastScreenCantBeRemovedAndTheRecordedOneAsksFirst()
+        public void TheLastScreenCantBeRemovedAndARefusedOneStays()
         {
             var audience = Configuration.AudienceArrangementScreens;
-            var capture = new CaptureVM { IsLive = true };
-            var operation = new RemoveScreenOperation(new RemoveRecordingScreenValidator(capture));
+            var validator = new Validator { Answer = true };
+            var operation = new RemoveScreenOperation(validator);
             Assert.False(operation.Execute(audience[0], audience, out _));
             Assert.Single(audience);
 
             var second = audience.AddScreenArrangement(new SingleScreenArrangement(ScreenTargetType.Audience));
-            capture.ScreenID = second.ID;
-            var asked = 0;
-            MessageDialogService.Presenter = r => { asked++; return RemoveScreenButtons.CANCEL; };
-            try
-            {
-                Assert.False(operation.Execute(second, audience, out _));
-                MessageDialogService.Presenter = r => { asked++; return RemoveScreenButtons.DELETE; };
-                Assert.True(operation.Execute(second, audience, out var selection));
-                Assert.Same(audience[0], selection);
-                Assert.Equal(2, asked);
-            }
-            finally
-            {
-                MessageDialogService.Presenter = null;
-            }
+            validator.Answer = false;
+            Assert.False(operation.Execute(second, audience, out _));
+            validator.Answer = true;
+            Assert.True(operation.Execute(second, audience, out var selection));
+            Assert.Same(audience[0], selection);
+            Configuration.UndoStack.Undo();
+            Assert.Equal(2, audience.Count);
         }
 
         [Fact]
@@ -253,7 +252,11 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { ClearType.Background }, preview.ActiveLayers);
             _manager.ClearAll();
             Assert.False(preview.IsClearAllAvailable);
-            Assert.True(preview.ClearGroups.Length <= 5);
+
+            Enumerable.Range(0, 6).ToList().ForEach(_ => DataVault.ClearGroups.AddClearGroup());
+            var hidden = DataVault.ClearGroups.First();
+            hidden.IsHiddenInPreview = true;
+            Assert.Equal(DataVault.ClearGroups.Where(c => c != hidden).Take(5), preview.ClearGroups);
         }
 
         [Fact]
