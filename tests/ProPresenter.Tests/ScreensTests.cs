@@ -28,11 +28,7 @@ using Preferences = ProPresenter.DO.Preferences;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>
-    /// The screens, looks and outputs jobs, through the VMs as MainLayoutVM builds them. ScreenConfigVM (its
-    /// identify timer), TestPatternVM (its colour) and AudienceLookVM (its window) hold WPF types: for them
-    /// the parts beneath their commands are driven.
-    /// </summary>
+    /// <summary>ScreenConfigVM, TestPatternVM and AudienceLookVM hold WPF types: the parts beneath their commands are driven.</summary>
     public class ScreensTests
     {
         private readonly CoreManager _manager;
@@ -162,7 +158,7 @@ namespace ProPresenter.Tests
             Assert.Equal(ScreenArrangementType.Single, audience.Single().ArrangementType);
         }
 
-        /// <summary>The validator's answer (CaptureVM, which RemoveRecordingScreenValidator asks, holds a WPF window).</summary>
+        // RemoveRecordingScreenValidator asks CaptureVM, which holds a WPF window.
         private class Validator : IRemoveScreenValidator
         {
             public bool Answer;
