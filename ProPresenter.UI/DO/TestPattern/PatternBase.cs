@@ -1,4 +1,5 @@
 using Pro.Common.Components;
+using Pro.Localization;
 
 namespace ProPresenter.DO.TestPattern
 {
@@ -7,5 +8,7 @@ namespace ProPresenter.DO.TestPattern
     {
         /// <summary>The localized-string key of its name.</summary>
         public abstract string NameKey { get; }
+
+        public string Name => LocalizedStrings.Get(NameKey);
     }
 }

@@ -39,6 +39,11 @@ namespace ProPresenter.UI.OutputConfiguration
             ViewModel.IdentifyScreenCommand.Invoke(DevicesList.SelectedItem as PhysicalDevice);
         }
 
+        private void OnUnassign(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AssignDeviceCommand.Invoke(new DeviceCommandParameter { Mode = AssignDeviceMode.Unassign, TargetScreen = (Screen)((FrameworkElement)sender).DataContext });
+        }
+
         private void OnDeviceChosen(object sender, SelectionChangedEventArgs e)
         {
             if (e.AddedItems.Count == 1 && ((FrameworkElement)sender).DataContext is Screen screen && e.AddedItems[0] is DeviceBase device && screen.OutputDevice != device)
