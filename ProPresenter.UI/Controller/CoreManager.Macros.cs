@@ -4,7 +4,7 @@ using ProPresenter.DO.Actions;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Macros;
 using ProPresenter.DO.Media;
-using ProPresenter.DO.Output;
+
 using ProPresenterCore.ProCore.Interop;
 
 namespace ProPresenter.Controller

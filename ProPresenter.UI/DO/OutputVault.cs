@@ -1,5 +1,3 @@
-using System.Collections.ObjectModel;
-using ProPresenter.DO.Output;
 using ProPresenter.DO.OutputConfiguration;
 
 namespace ProPresenter.DO
@@ -7,7 +5,7 @@ namespace ProPresenter.DO
     /// <summary>The program's output setup: its audience and stage screen arrangements.</summary>
     public static partial class OutputVault
     {
-        public static OutputConfiguration.AudienceScreenArrangementCollection AudienceScreenArrangementCollection { get; } = new OutputConfiguration.AudienceScreenArrangementCollection();
+        public static AudienceScreenArrangementCollection AudienceScreenArrangementCollection { get; } = new AudienceScreenArrangementCollection();
 
         public static StageScreenArrangementCollection StageScreenArrangementCollection { get; } = new StageScreenArrangementCollection();
     }

@@ -16,6 +16,7 @@ namespace ProPresenter.DO
         ModifyPresentation = 64,
         DocumentTextChanged = 128,
         DocumentTokensChanged = 256,
-        ActionInsertModify = 512
+        ActionInsertModify = 512,
+        SelectScreen = 2048
     }
 }

@@ -93,7 +93,7 @@ namespace ProPresenter.Tests
             var reloaded = new CoreManager(new ProCoreInstance(null));
             Assert.Same(second, LayoutOf(reloaded, right));
 
-            OutputVault.StageScreenArrangementCollection.Remove(left);
+            OutputVault.StageScreenArrangementCollection.Remove(OutputVault.StageScreenArrangementCollection.First(s => s.ID == left.ID));
             Assert.DoesNotContain(_manager.OutputConfiguration.StageScreenLayoutMap, p => p.Key.ID == left.ID);
         }
 

@@ -10,7 +10,9 @@ namespace ProPresenter.DO.Analytics
     {
         PrimaryMenu,
         StageLayout,
-        StagePresenter
+        StagePresenter,
+        AudienceEditContext,
+        AudienceViewButton
     }
 
     public static class PropsCreateEvent

@@ -1,9 +1,10 @@
-using System.Collections.ObjectModel;
-
 namespace ProPresenter.DO.OutputConfiguration
 {
-    /// <summary>The screens of the stage output.</summary>
-    public class StageScreenArrangementCollection : ObservableCollection<ScreenArrangementBase>
+    public class StageScreenArrangementCollection : ScreenArrangementCollectionBase
     {
+        public StageScreenArrangementCollection()
+            : base(ScreenTargetType.Stage)
+        {
+        }
     }
 }

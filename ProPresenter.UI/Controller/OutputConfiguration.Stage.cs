@@ -1,6 +1,6 @@
 using ProPresenter.DO.OutputConfiguration;
 
-namespace ProPresenter.DO.Output
+namespace ProPresenter.Controller
 {
     public partial class OutputConfiguration
     {
