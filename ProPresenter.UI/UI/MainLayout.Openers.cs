@@ -24,10 +24,6 @@ namespace ProPresenter.UI
 
         public void ConfigureGroupLabelHotkey() => throw new NotImplementedException("Group label hotkeys: issue 18");
 
-        public void OnOpenOutputConfigurationCommand() => throw new NotImplementedException("Screen configuration: issue 29");
-
-        public void OnOpenTestPatternsCommand() => throw new NotImplementedException("Test patterns: issue 29");
-
         public void OnOpenPCOLiveCommand() => throw new NotImplementedException("Planning Center: issue 19");
 
         public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");

@@ -14,6 +14,8 @@ namespace ProPresenter.UI
         private Lazy<AudioWindow> _audioWindow;
         private Lazy<StageWindow> _stageWindow;
         private Lazy<MacrosWindow> _macrosWindow;
+        private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
+        private Lazy<TestPatternWindow> _testPatternWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -28,6 +30,10 @@ namespace ProPresenter.UI
         public void OnOpenStageDisplayControlCommand() => Show(ref _stageWindow, () => new StageWindow(VM.StageVM));
 
         public void OnOpenMacrosCommand() => Show(ref _macrosWindow, () => new MacrosWindow(VM.MacrosVM));
+
+        public void OnOpenOutputConfigurationCommand() => Show(ref _screenConfigurationWindow, () => new OutputConfiguration.ScreenConfigurationWindow(VM.ScreenConfigVM));
+
+        public void OnOpenTestPatternsCommand() => Show(ref _testPatternWindow, () => new TestPatternWindow(VM.TestPatternVM));
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

@@ -9,5 +9,9 @@ namespace ProPresenter.UI.ViewModels
         IAudioLibraryVM AudioLibraryVM { get; }
 
         IBiblesVM BibleVM { get; }
+
+        IScreenConfigVM ScreenConfigVM { get; }
+
+        ITestPatternVM TestPatternVM { get; }
     }
 }
