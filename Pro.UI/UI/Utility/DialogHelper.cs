@@ -12,5 +12,14 @@ namespace Pro.UI.Utility
             selectedFile = ok ? dialog.FileName : null;
             return ok;
         }
+
+        /// <summary>Asks the user for a folder; false when cancelled.</summary>
+        public static bool SelectFolderPath(out string folder, bool multiselect = false)
+        {
+            var dialog = new OpenFolderDialog { Multiselect = multiselect };
+            var ok = dialog.ShowDialog() == true;
+            folder = ok ? dialog.FolderName : null;
+            return ok;
+        }
     }
 }
