@@ -38,5 +38,8 @@ namespace Pro.Common.Time
         public static bool operator <=(TimeSlice a, TimeSlice b) => a.TotalSeconds <= b.TotalSeconds;
 
         public static bool operator >=(TimeSlice a, TimeSlice b) => a.TotalSeconds >= b.TotalSeconds;
+
+        /// <summary>The whole hours.</summary>
+        public int Hours => (int)(TotalSeconds / 3600);
     }
 }

@@ -8,6 +8,10 @@ namespace ProPresenter.DO.Timer
         /// <summary>No padding ("5").</summary>
         Short,
         /// <summary>Left out.</summary>
-        Hidden
+        Hidden,
+        Hours = Hidden,
+        MinutesHoursOnly = Short,
+        SecondsMinutesHoursOnly = Long,
+        DisplayAll = Long
     }
 }

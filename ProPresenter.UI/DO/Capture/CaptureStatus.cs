@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Capture
+{
+    public enum CaptureStatus
+    {
+        NotCapturing,
+        Starting,
+        Capturing,
+        Stopping
+    }
+}

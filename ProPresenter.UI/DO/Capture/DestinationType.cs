@@ -1,0 +1,11 @@
+namespace ProPresenter.DO.Capture
+{
+    public enum DestinationType
+    {
+        None,
+        Disk,
+        RTMP,
+        Resi,
+        ResolumeDependent = Resi
+    }
+}

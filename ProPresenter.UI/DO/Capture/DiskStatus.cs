@@ -1,0 +1,9 @@
+namespace ProPresenter.DO.Capture
+{
+    public enum DiskStatus
+    {
+        Ok,
+        Low,
+        Critical
+    }
+}

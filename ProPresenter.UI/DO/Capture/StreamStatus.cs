@@ -1,0 +1,11 @@
+namespace ProPresenter.DO.Capture
+{
+    public enum StreamStatus
+    {
+        None,
+        Connected,
+        RemoteError,
+        RemoteReconnecting,
+        RemoteConnectionLost
+    }
+}

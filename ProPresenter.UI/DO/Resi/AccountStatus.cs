@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Resi
+{
+    public enum AccountStatus
+    {
+        Unknown,
+        Valid,
+        Expired,
+        UploadForbidden
+    }
+}

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Resi
+{
+    public enum PluginStatus
+    {
+        NotInstalled,
+        Installed,
+        Running,
+        Removed
+    }
+}

@@ -1,0 +1,15 @@
+namespace ProPresenter.DO.Resi
+{
+    public enum ResiStreamStatus
+    {
+        None,
+        Idle,
+        Stopped,
+        Starting,
+        Streaming,
+        Stopping,
+        Mirroring,
+        Uploading,
+        TransferComplete
+    }
+}

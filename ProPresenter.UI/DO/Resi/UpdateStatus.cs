@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Resi
+{
+    public enum UpdateStatus
+    {
+        Available,
+        Downloading,
+        Installing,
+        UpToDate
+    }
+}

@@ -1,0 +1,9 @@
+namespace ProPresenter.DO.Resi
+{
+    public enum UploadHealth
+    {
+        Good,
+        Warning,
+        Cutoff
+    }
+}
