@@ -27,7 +27,7 @@ using P = ProPresenter.DO.Capture;
 
 namespace ProPresenter.ViewModels.Capture
 {
-    public class CaptureController : Pro.Common.Components.LinkedNotifyPropertyChangedBase,
+    public partial class CaptureController : Pro.Common.Components.LinkedNotifyPropertyChangedBase,
         P.ICaptureService, P.IResiService, IResiRemote
     {
         #region Private Fields
@@ -139,7 +139,7 @@ namespace ProPresenter.ViewModels.Capture
         public StreamStatus StreamStatus
         {
             get => _streamStatus;
-            private set => SetValue(nameof(StreamStatus), ref _streamStatus, value, () =>
+            private set => SetValue(nameof(StreamStatus), ref _streamStatus, value, (o, n) =>
             {
                 CheckLive();
                 OnPropertyChanged(nameof(StreamStatusText));
