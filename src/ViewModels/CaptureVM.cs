@@ -33,7 +33,6 @@ namespace ProPresenter.ViewModels
             LinkProperties(nameof(ICaptureService.StatusText), nameof(StatusText));
             LinkProperties(nameof(ICaptureService.StartStopButtonLabel), nameof(StartStopButtonLabel));
             LinkProperties(nameof(ICaptureService.CaptureTimeLapse), nameof(CaptureTimeLapse));
-            LinkProperties(nameof(ICaptureService.StateColor), nameof(StateColor));
             _captureService.PropertyChanged += RaiseLinkedValues;
             _captureService.StreamPropertyChanged += () =>
             {
@@ -60,8 +59,6 @@ namespace ProPresenter.ViewModels
         public string StartStopButtonLabel => _captureService.StartStopButtonLabel;
 
         public string CaptureTimeLapse => _captureService.CaptureTimeLapse;
-
-        public System.Windows.Media.SolidColorBrush StateColor => _captureService.StateColor;
 
         /// <summary>The screens that can be captured: audience, then stage.</summary>
         public IEnumerable<ScreenArrangementBase> Screens => _captureService.AudienceScreens.Concat(_captureService.StageScreens);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Windows.Media;
 using Pro.Common.OAuth;
 using Pro.DO.Storage;
 using ProPresenter.DO.OutputConfiguration;
@@ -29,8 +28,6 @@ namespace ProPresenter.DO.Capture
         bool IsLive { get; }
 
         State State { get; }
-
-        SolidColorBrush StateColor { get; }
 
         string StatusText { get; }
 
