@@ -193,6 +193,116 @@ namespace ProPresenter.Tests
             Assert.Equal(State.Idle, reports.Last().State.ToState());
             Assert.True(_recovery.CaptureStopped);
         }
+
+        [Fact]
+        public void EngineReportsGiveTheStateAndLowDiskAsksWhatToDo()
+        {
+            var reports = new List<ProScreenCaptureStatus>();
+            _manager.ScreenCaptureStatusChanged += reports.Add;
+            _manager.ProCore.ReportScreenCaptureStatus(new ProScreenCaptureStatus
+            {
+                StreamID = new ProUUID(Stream.ID),
+                State = ProScreenCaptureState.kProScreenCaptureState_Error,
+                StreamStatus = ProStreamStatus.RemoteReconnecting,
+                DiskStatus = ProDiskStatus.Low
+            });
+            var report = Assert.Single(reports);
+            Assert.Equal((State.Error, StreamStatus.RemoteReconnecting, DiskStatus.Low), (report.State.ToState(), report.StreamStatus.ToStatus(), report.DiskStatus.ToStatus()));
+
+            MessageDialogRequest asked = null;
+            MessageDialogService.Presenter = request =>
+            {
+                asked = request;
+                return DiskWarningButtons.StopBackupOnly;
+            };
+            Assert.Equal(DiskWarningButtons.StopBackupOnly, new CapturePrompt().ShowLowSpace(true));
+            Assert.Equal(new Enum[] { DiskWarningButtons.Stop, DiskWarningButtons.StopBackupOnly, DiskWarningButtons.Continue }, asked.Buttons);
+            new CapturePrompt().ShowLowSpace(false);
+            Assert.Equal(new Enum[] { DiskWarningButtons.Stop, DiskWarningButtons.Continue }, asked.Buttons);
+        }
+
+        [Fact]
+        public void ResumeAfterACrashPutsBackTheSettingsAndStarts()
+        {
+            Stream.DestinationType = DestinationType.RTMP;
+            Stream.FirstOf<RTMPDestination>().Address = "rtmp://live.example.com/app";
+            _recovery.SaveLastCaptureInfo();
+            Stream.DestinationType = DestinationType.Disk;
+
+            var afterCrash = new CrashRecovery(() => Stream);
+            var started = 0;
+            afterCrash.StartCapture += () => started++;
+            Assert.Equal((false, DestinationType.RTMP), (afterCrash.CanStart, afterCrash.LastCaptureDestinationType));
+            afterCrash.CheckResumeCapture();
+            Assert.Equal((1, "rtmp://live.example.com/app", true), (started, Stream.FirstOf<RTMPDestination>()?.Address, afterCrash.CanStart));
+        }
+
+        [Fact]
+        public void ResiSignsInOnlyWhenAskedAndSignsOutAForbiddenAccount()
+        {
+            ResiData();
+            Assert.Equal(CredentialState.NotAuthorized, _resi.AuthorizationState);
+            Assert.False(_login.CanExecute);
+            Assert.False(_web.Authorize("me@church.org", "pw"));
+            _resi.Download();
+            Assert.Equal(InternetAccessCheck.IsInternetAvailable(), _login.CanExecute);
+            Assert.False(_web.Authorize("me@church.org", "wrong"));
+            Assert.True(_web.Authorize("me@church.org", "pw"));
+            Assert.Equal((CredentialState.Ok, "Church", "PP1", AccountStatus.Valid), (_resi.AuthorizationState, _resi.UserName, _resi.EncoderName, _resi.AccountStatus));
+            Assert.Equal("Web", Assert.Single(_resi.DestinationGroups).Name);
+            Assert.Equal((new Vector2<uint>(1280, 720), FrameRate.FPS60), (_resi.EncoderProfiles.Single().Resolution, _resi.EncoderProfiles.Single().FrameRate));
+
+            Assert.EndsWith("/unregisteruploader/success", WebPages.Submit(_web.GetDeauthorizationResource()));
+            _web.Deauthorize();
+            Assert.Equal(CredentialState.NotAuthorized, _resi.AuthorizationState);
+            Assert.Empty(_resi.DestinationGroups);
+
+            ResiData("UploadForbidden");
+            _web.Authorize("me@church.org", "pw");
+            Assert.Equal(CredentialState.NotAuthorized, _resi.AuthorizationState);
+        }
+
+        [Fact]
+        public void PluginUpdateIsFoundDownloadedAndInstalled()
+        {
+            ResiData();
+            Assert.Equal((null, false), (_resi.PluginVersion, _resi.PluginInstalled));
+            Assert.Equal(new Version(1, 2), _resi.CheckUpdate());
+            Assert.True(_resi.UpdateAvailable);
+            _resi.Download();
+            Assert.Equal((new Version(1, 2), true, UpdateStatus.UpToDate, 1.0), (_resi.PluginVersion, _resi.PluginStarted, _resi.UpdateStatus, _resi.DownloadProgress));
+
+            Write(Path.Combine(Services.Settings.ResiServiceFolder, "plugin", "version.txt"), "1.3");
+            Assert.True(_resi.CanCheckForUpdate);
+            Assert.Equal(new Version(1, 3), _resi.CheckUpdate());
+            Assert.True(_resi.UpdateAvailable);
+            _resi.Download();
+            Assert.Equal((new Version(1, 3), false), (_resi.PluginVersion, _resi.UpdateAvailable));
+        }
+
+        [Fact]
+        public void WebPortalStartsAndStopsTheResiStreamAndShutdownWaitsForTheUpload()
+        {
+            var (group, profile) = ResiData();
+            InstallAndLogIn();
+            Stream.DestinationType = DestinationType.Resi;
+            Stream.FirstOf<ResiDestination>().Group = group;
+            Stream.FirstOf<ResiDestination>().Profile = profile;
+            var requests = new List<string>();
+            _resi.StartCaptureRequested += () => requests.Add("start");
+            _resi.StopCaptureRequested += () => requests.Add("stop");
+
+            ResiService.RequestRemoteCapture(true);
+            Assert.Equal(ResiStreamStatus.Streaming, _resi.RequestedStatus);
+            Assert.Equal(ProResult.NoError, Start(new List<ProScreenCaptureStatus>()));
+            Assert.Equal(ResiStreamStatus.Streaming, _resi.CurrentStatus);
+
+            ResiService.RequestRemoteCapture(false);
+            _resi.PrepareForShutdown();
+            _manager.StopScreenCapture(Stream.ID);
+            Assert.Equal(new[] { "start", "stop" }, requests);
+            Assert.Equal((1.0, false), (_resi.UploadInfo.Progress, _resi.PluginStarted));
+        }
     }
 
     /// <summary>A capture service that has only the stream (CaptureController needs WPF here).</summary>
