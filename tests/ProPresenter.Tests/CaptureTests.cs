@@ -28,9 +28,8 @@ using Stream = ProPresenter.DO.Capture.Stream;
 namespace ProPresenter.Tests
 {
     /// <summary>
-    /// CaptureController, CaptureVM, ResiCaptureVM, ResiVM and ResiWebStartVM can't be built here (a Dispatcher,
-    /// WPF brushes, Lazy windows), so the jobs go through the parts beneath them, built as MainLayoutVM builds
-    /// them; DiskCaptureVM and RtmpCaptureVM get a capture service that hands them the real stream.
+    /// CaptureController, CaptureVM and the Resi VMs can't be built here (a Dispatcher, WPF brushes, Lazy windows):
+    /// the jobs go through the parts beneath, built as MainLayoutVM builds them.
     /// </summary>
     public class CaptureTests : IDisposable
     {
@@ -179,14 +178,18 @@ namespace ProPresenter.Tests
         [Fact]
         public void StartThenStopWritesTheCaptureAndClearsTheRecoveryInfo()
         {
-            Stream.FirstOf<DiskDestination>().Location = new RelativePath(Folder("Captures"), true);
+            Stream.DestinationType = DestinationType.RTMP;
+            Stream.FirstOf<RTMPDestination>().Address = "rtmp://live.example.com/app";
+            Stream.AddDestination(new DiskDestination { Location = new RelativePath(Folder("Captures"), true) });
             var reports = new List<ProScreenCaptureStatus>();
 
             Assert.Equal(ProResult.NoError, Start(reports));
             Assert.False(_recovery.CaptureStopped);
             var report = Assert.Single(reports);
-            Assert.Equal((State.Good, Stream.ID), (report.State.ToState(), new Guid(report.StreamID.Bytes)));
+            Assert.Equal((State.Good, StreamStatus.Connected, Stream.ID), (report.State.ToState(), report.StreamStatus.ToStatus(), new Guid(report.StreamID.Bytes)));
             Assert.StartsWith("ProPresenter capture", File.ReadAllText(report.FileName));
+            _manager.StopLocalScreenCapture(Stream.ID);
+            Assert.Equal((State.Good, ""), (report.State.ToState(), report.FileName));
 
             _recovery.RemoveLastCaptureInfo();
             _manager.StopScreenCapture(Stream.ID);
