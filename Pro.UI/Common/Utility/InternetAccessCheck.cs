@@ -4,7 +4,7 @@ namespace Pro.Common.Utility
 {
     public static class InternetAccessCheck
     {
-        /// <summary>Whether a network connection other than the loopback is up.</summary>
+        /// <summary>Whether a network connection is up.</summary>
         public static bool IsInternetAvailable() => NetworkInterface.GetIsNetworkAvailable();
     }
 }
