@@ -92,9 +92,8 @@ namespace ProPresenter.Tests
             Assert.True(_web.Authorize("me@church.org", "pw"));
         }
 
-        private string Refusal(bool busy = false) => CaptureStartCheck.GetRefusalReason(_manager, _resi, busy);
-
-        private static string Text(string reason) => Pro.Localization.LocalizedStrings.Get($"RECORDING_START_REFUSED_{reason}_label");
+        private void Refused(string reason, bool busy = false) => Assert.Equal(
+            reason == null ? null : Pro.Localization.LocalizedStrings.Get($"RECORDING_START_REFUSED_{reason}_label"), CaptureStartCheck.GetRefusalReason(_manager, _resi, busy));
 
         /// <summary>What CaptureController.StartScreenCapture sends the engine.</summary>
         private ProResult Start(List<ProScreenCaptureStatus> reports)
@@ -138,41 +137,41 @@ namespace ProPresenter.Tests
         [Fact]
         public void StartIsRefusedWithTheReasonUntilTheChecksPass()
         {
-            Assert.Equal(Text("BUSY"), Refusal(busy: true));
+            Refused("BUSY", busy: true);
             Stream.ScreenID = Guid.NewGuid();
             Stream.ScreenName = "Gone";
-            Assert.Equal(Text("NO_SCREEN"), Refusal());
+            Refused("NO_SCREEN");
             Stream.ScreenID = _screen.ID;
             Stream.FirstOf<DiskDestination>().Location = new RelativePath(Path.Combine(_base, "missing"), true);
-            Assert.Equal(Text("NO_LOCATION"), Refusal());
+            Refused("NO_LOCATION");
             Stream.FirstOf<DiskDestination>().Location = new RelativePath(Folder("Captures"), true);
-            Assert.Null(Refusal());
+            Refused(null);
 
             Stream.DestinationType = DestinationType.RTMP;
             Stream.FirstOf<RTMPDestination>().Address = "http://example.com";
-            Assert.Equal(Text("BAD_ADDRESS"), Refusal());
+            Refused("BAD_ADDRESS");
             Stream.FirstOf<RTMPDestination>().Address = "rtmp://live.example.com/app";
             if (!InternetAccessCheck.IsInternetAvailable())
             {
-                Assert.Equal(Text("NO_INTERNET"), Refusal());
+                Refused("NO_INTERNET");
                 return;
             }
-            Assert.Null(Refusal());
+            Refused(null);
 
             Stream.DestinationType = DestinationType.Resi;
-            Assert.Equal(Text("NOT_LOGGED_IN"), Refusal());
+            Refused("NOT_LOGGED_IN");
             ResiData("Expired");
             InstallAndLogIn();
-            Assert.Equal(Text("ACCOUNT"), Refusal());
+            Refused("ACCOUNT");
             var (group, profile) = ResiData();
             Assert.True(_web.Authorize("me@church.org", "pw"));
-            Assert.Equal(Text("NO_GROUP"), Refusal());
+            Refused("NO_GROUP");
             Stream.FirstOf<ResiDestination>().Group = group;
-            Assert.Equal(Text("NO_PROFILE"), Refusal());
+            Refused("NO_PROFILE");
             Stream.FirstOf<ResiDestination>().Profile = profile;
-            Assert.Null(Refusal());
+            Refused(null);
             _plugin.Remove();
-            Assert.Equal(Text("NO_PLUGIN"), Refusal());
+            Refused("NO_PLUGIN");
         }
 
         [Fact]
