@@ -2,16 +2,16 @@ using System;
 
 namespace Pro.UI.Windows
 {
-    /// <summary>The answers to quitting while a stream runs or files still upload.</summary>
+    /// <summary>The answers to quitting while a stream runs or files still upload, and the sets of them each case offers.</summary>
     [Flags]
     public enum ForceQuitButton
     {
         Cancel = 1,
-        WaitForQuitResiStream = 2,
-        WaitForQuitResiFile = 4,
-        QuitAfterResiStream = 8,
-        QuitAfterResiFile = 16,
-        QuitImmediately = 32,
-        Abort = 64
+        QuitAfterResiStream = 2,
+        QuitAfterResiFile = 4,
+        QuitImmediately = 8,
+        Abort = 16,
+        WaitForQuitResiStream = Cancel | QuitAfterResiStream | QuitImmediately,
+        WaitForQuitResiFile = Cancel | QuitAfterResiFile | QuitImmediately
     }
 }
