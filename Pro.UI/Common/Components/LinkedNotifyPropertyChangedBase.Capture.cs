@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 
 namespace Pro.Common.Components
@@ -9,12 +8,6 @@ namespace Pro.Common.Components
         public void LinkProperties<TName>(string sourceProperty, string targetProperty, TName otherTarget, params TName[] moreTargets)
         {
             LinkProperties(new[] { sourceProperty }, new[] { otherTarget }.Concat(moreTargets).Select(t => t.ToString()).Prepend(targetProperty).ToArray(), null);
-        }
-
-        /// <summary>Runs the action when any of the source properties changes on a linked object.</summary>
-        public void LinkAction(string[] sourceProperties, Action action)
-        {
-            LinkProperties(sourceProperties, new string[0], action);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Win32;
 
 namespace Pro.UI.Utility
@@ -13,13 +14,45 @@ namespace Pro.UI.Utility
             return ok;
         }
 
-        /// <summary>Asks the user for a folder; false when cancelled.</summary>
-        public static bool SelectFolderPath(out string folder, bool multiselect = false)
+        /// <summary>Answers the save and folder questions instead of the dialogs when set: (filter or null for a folder, default name) to a path, null for cancel.</summary>
+        public static Func<string, string, string> PathPresenter { get; set; }
+
+        /// <summary>Asks where to save a file; false when cancelled.</summary>
+        public static bool SaveFile(string filter, string defaultName, out string path)
         {
-            var dialog = new OpenFolderDialog { Multiselect = multiselect };
-            var ok = dialog.ShowDialog() == true;
-            folder = ok ? dialog.FolderName : null;
-            return ok;
+            path = PathPresenter != null ? PathPresenter(filter, defaultName) : ShowSaveDialog(filter, defaultName);
+            return path != null;
+        }
+
+        /// <summary>Asks for a folder; false when cancelled.</summary>
+        public static bool SelectFolderPath(out string folderPath)
+        {
+            folderPath = PathPresenter != null ? PathPresenter(null, null) : ShowFolderDialog();
+            return folderPath != null;
+        }
+
+        private static string ShowSaveDialog(string filter, string defaultName)
+        {
+            var dialog = new SaveFileDialog { Filter = filter, FileName = defaultName };
+            return dialog.ShowDialog() == true ? dialog.FileName : null;
+        }
+
+        private static string ShowFolderDialog()
+        {
+            var dialog = new OpenFolderDialog();
+            return dialog.ShowDialog() == true ? dialog.FolderName : null;
+        }
+
+        /// <summary>Asks for a folder, letting the dialog take several when multiselect is set (the first is returned); false when cancelled.</summary>
+        public static bool SelectFolderPath(out string folderPath, bool multiselect)
+        {
+            if (!multiselect || PathPresenter != null)
+            {
+                return SelectFolderPath(out folderPath);
+            }
+            var dialog = new OpenFolderDialog { Multiselect = true };
+            folderPath = dialog.ShowDialog() == true ? dialog.FolderName : null;
+            return folderPath != null;
         }
     }
 }
