@@ -40,5 +40,7 @@ namespace Pro.Common.Time
         public static bool operator >=(TimeSlice a, TimeSlice b) => a.TotalSeconds >= b.TotalSeconds;
 
         public static TimeSlice FromMinutes(double minutes) => FromSeconds(minutes * 60.0);
+        /// <summary>The whole hours.</summary>
+        public int Hours => (int)(TotalSeconds / 3600);
     }
 }

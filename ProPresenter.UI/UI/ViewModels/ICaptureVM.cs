@@ -1,13 +1,20 @@
+using System;
 using System.Windows.Input;
-using ProPresenter.UI.ViewModels.Preferences;
 
 namespace ProPresenter.UI.ViewModels
 {
     public partial interface ICaptureVM
     {
-        IResiVM ResiVM { get; }
+        IResiCaptureVM ResiVM { get; }
+
+        bool IsLive { get; }
+
+        Guid ScreenID { get; }
+
         ICommand StartCaptureCommand { get; }
+
         ICommand StopCaptureCommand { get; }
+
         ICommand OpenCaptureSettingsCommand { get; }
 
         /// <summary>Starts again the capture that was running when the program last quit.</summary>

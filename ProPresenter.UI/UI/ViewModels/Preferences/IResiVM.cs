@@ -1,15 +1,22 @@
-using System;
+using System.Windows.Input;
 
 namespace ProPresenter.UI.ViewModels.Preferences
 {
+    /// <summary>The Resi tab of the preferences.</summary>
     public partial interface IResiVM
     {
-        bool ResiStreaming { get; }
+        string UserName { get; }
 
-        /// <summary>Raised when the program must quit without asking.</summary>
-        event Action QuitImmediately;
+        string AccountStatus { get; }
 
-        /// <summary>Asks to stop the Resi stream to quit; true when the user agrees.</summary>
-        bool QuitResiStreaming();
+        string PluginVersion { get; }
+
+        ICommand LoginCommand { get; }
+
+        ICommand LogoutCommand { get; }
+
+        ICommand DownloadCommand { get; }
+
+        ICommand CheckUpdateCommand { get; }
     }
 }
