@@ -6,6 +6,8 @@ namespace Pro.Registration
         Success,
         InvalidRegistration,
         SeatAccessFailure,
-        ServerError
+        ServerError,
+        Unregistered,
+        LicenseExpired
     }
 }

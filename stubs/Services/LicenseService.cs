@@ -12,6 +12,20 @@ namespace Stubs.Services
         public string Error { get; set; }
 
         public DateTime ServerTimeUtc { get; set; }
+
+        public string DisplayKey { get; set; }
+
+        public bool IsMaintenanceLicense { get; set; }
+
+        public DateTime ExpirationDate { get; set; }
+
+        public DateTime MaintenanceExpirationDate { get; set; }
+
+        public int AvailableSeats { get; set; }
+
+        public int TotalSeats { get; set; }
+
+        public bool IsActiveSeat { get; set; }
     }
 
     public static class LicenseService
@@ -37,6 +51,12 @@ namespace Stubs.Services
                 ReceivedRequests.Add((name, unlockCode));
             }
             return new LicenseResponse { Accepted = false, Error = "The licence server refused the unlock code.", ServerTimeUtc = DateTime.UtcNow };
+        }
+
+        /// <summary>Any other request about a licence (activate, unregister, refresh, change seat): refused, as there is none.</summary>
+        public static LicenseResponse Ask(string request, string name)
+        {
+            return new LicenseResponse { Accepted = false, Error = $"The licence server has no licence for {name}.", ServerTimeUtc = DateTime.UtcNow };
         }
     }
 }
