@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Threading;
 using Pro.Common.Versioning;
+using Pro.Localization;
 using Pro.Registration;
 using Pro.Registration.InteropData;
 using Pro.UI.DialogService;
@@ -197,6 +199,7 @@ namespace ProPresenter.Tests
         [Fact]
         public void WellFormedCodeIsRefusedAndStaysUnregistered()
         {
+            LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.GetCultureInfo("en"), out _);
             var vm = new RegistrationVM(_client);
             vm.RegistrationName = "Jane Doe ";
             vm.FullUnlockCode = WellFormedCode;
@@ -204,7 +207,7 @@ namespace ProPresenter.Tests
 
             Assert.Contains(("Jane Doe", WellFormedCode), LicenseService.Requests);
             Assert.Equal(RegistrationResult.InvalidRegistration, vm.RegistrationStatus);
-            Assert.Equal("REGISTRATION_ERROR_InvalidRegistration_message", Assert.Single(_dialogs).Message);
+            Assert.Equal("The licence server refused the registration name and unlock code.", Assert.Single(_dialogs).Message);
             Assert.False(vm.IsRegistered);
             Assert.False(_client.IsRegistered);
         }
