@@ -44,6 +44,7 @@ namespace ProPresenter.UI
         {
             Log.Info("Main layout rendered");
             Keyboard.Focus(this);
+            StartUpdatesAndRegistration();
         }
 
         /// <summary>Holding Alt hides the slides' backgrounds; holding Ctrl+Shift shows the flip view.</summary>
