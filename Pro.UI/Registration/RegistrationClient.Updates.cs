@@ -61,7 +61,7 @@ namespace Pro.Registration
         }
 
         /// <summary>Whether the licence covers the release: any release while unregistered, else those out before its maintenance ends.</summary>
-        public bool Covers(Release release) => !IsRegistered || !IsMaintenanceLicense || release.Date <= MaintenanceExpirationDate;
+        private bool Covers(Release release) => !IsRegistered || !IsMaintenanceLicense || release.Date <= MaintenanceExpirationDate;
 
         public void TryActivate(string name, string unlockCode, string displayName, bool activeSeat, Action<RegistrationResult> callback)
         {
@@ -165,7 +165,10 @@ namespace Pro.Registration
                     _licence = response;
                     _licenceTimeUtc = DateTime.UtcNow;
                     accepted(response);
-                    LicenceProperties.ToList().ForEach(p => OnPropertyChanged(p));
+                    foreach (var property in LicenceProperties)
+                    {
+                        OnPropertyChanged(property);
+                    }
                     result = RegistrationResult.Success;
                 }
                 else

@@ -16,7 +16,8 @@ namespace ProPresenter.UI.Updates
         private void OnInstall(object sender, RoutedEventArgs e)
         {
             Hide();
-            Application.Current.MainWindow?.Close();
+            // Once this dialog's loop has ended: quitting hands the installer to Entry, which runs it.
+            Dispatcher.BeginInvoke(() => Application.Current.MainWindow?.Close());
         }
 
         protected override void OnClosing(CancelEventArgs e)
