@@ -41,6 +41,7 @@ namespace ProPresenter.Tests
             App.Settings.UpdateServerFolder = Path.Combine(_folder, "Server");
             App.Settings.SkippedVersion = string.Empty;
             App.Settings.ReleaseChannel = ReleaseChannel.Production;
+            App.Settings.NotifyUpdates = true;
             MessageDialogService.Presenter = r =>
             {
                 _dialogs.Add(r);
@@ -181,7 +182,6 @@ namespace ProPresenter.Tests
             var saved = App.Load();
             Assert.False(saved.NotifyUpdates);
             Assert.Equal(Version(1), Check(saved.ReleaseChannel).AvailableReleases.Single().Version);
-            App.Settings.NotifyUpdates = true;
         }
 
         [Fact]
@@ -201,6 +201,8 @@ namespace ProPresenter.Tests
         {
             LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.GetCultureInfo("en"), out _);
             var vm = new RegistrationVM(_client);
+            var changed = false;
+            _client.RegistrationChanged += e => changed = true; // what the watermark follows (Entry.Run)
             vm.RegistrationName = "Jane Doe ";
             vm.FullUnlockCode = WellFormedCode;
             vm.RegisterCommand.Invoke();
@@ -208,8 +210,7 @@ namespace ProPresenter.Tests
             Assert.Contains(("Jane Doe", WellFormedCode), LicenseService.Requests);
             Assert.Equal(RegistrationResult.InvalidRegistration, vm.RegistrationStatus);
             Assert.Equal("The licence server refused the registration name and unlock code.", Assert.Single(_dialogs).Message);
-            Assert.False(vm.IsRegistered);
-            Assert.False(_client.IsRegistered);
+            Assert.False(vm.IsRegistered || _client.IsRegistered || changed);
         }
 
         [Fact]
