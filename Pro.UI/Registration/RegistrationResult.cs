@@ -4,10 +4,10 @@ namespace Pro.Registration
     {
         Uninitialized,
         Success,
+        LicenseExpired,
         InvalidRegistration,
         SeatAccessFailure,
         ServerError,
-        Unregistered,
-        LicenseExpired
+        Unregistered
     }
 }
