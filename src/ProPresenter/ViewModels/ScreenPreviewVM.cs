@@ -40,7 +40,7 @@ namespace ProPresenter.ViewModels
             OutputVault.AudienceScreenArrangementCollection.Concat<ScreenArrangementBase>(OutputVault.StageScreenArrangementCollection);
 
         public ScreenArrangementBase SelectedPreviewScreen =>
-            AvailableScreenPreviews.FirstOrDefault(p => p.ID == Preferences.App.Settings.SelectedPreviewScreenID) ?? AvailableScreenPreviews.FirstOrDefault<ScreenArrangementBase>();
+            AvailableScreenPreviews.FirstOrDefault(p => p.ID == DO.Preferences.App.Settings.SelectedPreviewScreenID) ?? AvailableScreenPreviews.FirstOrDefault<ScreenArrangementBase>();
 
         public AudienceScreenArrangementCollection AudienceScreens => OutputVault.AudienceScreenArrangementCollection;
 
@@ -128,13 +128,13 @@ namespace ProPresenter.ViewModels
             LinkProperties(nameof(AudienceEnable), new[] { nameof(AudienceEnable), nameof(IsOutputOn) });
             LinkProperties(nameof(StageEnable), nameof(StageEnable));
             LinkProperties(nameof(Logo), nameof(Logo));
-            LinkProperties(nameof(Preferences.App.Settings.SelectedPreviewScreenID), nameof(SelectedPreviewScreen));
+            LinkProperties(nameof(DO.Preferences.App.Settings.SelectedPreviewScreenID), nameof(SelectedPreviewScreen));
             LinkAction(nameof(ClearGroup.IsHiddenInPreview), UpdateClearGroups);
 
             OutputVault.AudienceScreenArrangementCollection.CollectionChanged += ScreenCollectionUpdated;
             OutputVault.StageScreenArrangementCollection.CollectionChanged += ScreenCollectionUpdated;
             _manager.PropertyChanged += RaiseLinkedValues;
-            Preferences.App.Settings.PropertyChanged += RaiseLinkedValues;
+            DO.Preferences.App.Settings.PropertyChanged += RaiseLinkedValues;
 
             InitializePreviewScreen();
             DataVault.ClearGroups.CollectionChanged += ClearGroups_CollectionChanged;
@@ -183,7 +183,7 @@ namespace ProPresenter.ViewModels
         {
             var id = screen?.ID ?? Guid.Empty;
             _manager.SetPreviewScreenID(id);
-            Preferences.App.Settings.SelectedPreviewScreenID = id;
+            DO.Preferences.App.Settings.SelectedPreviewScreenID = id;
         }
 
         private void OnToggleOutputCommand()
