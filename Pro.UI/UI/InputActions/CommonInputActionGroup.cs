@@ -1,4 +1,3 @@
-using System.Windows.Input;
 
 namespace Pro.UI.InputActions
 {
@@ -8,14 +7,14 @@ namespace Pro.UI.InputActions
         public CommonInputActionGroup()
             : base("Common")
         {
-            Open = Create("Open", VirtualKey.O, ModifierKeys.Control);
-            Find = Create("Find", VirtualKey.F, ModifierKeys.Control);
-            Undo = Create("Undo", VirtualKey.Z, ModifierKeys.Control);
-            Redo = Create("Redo", VirtualKey.Y, ModifierKeys.Control);
+            Open = Create("Open", VirtualKey.O, KeyModifiers.Control);
+            Find = Create("Find", VirtualKey.F, KeyModifiers.Control);
+            Undo = Create("Undo", VirtualKey.Z, KeyModifiers.Control);
+            Redo = Create("Redo", VirtualKey.Y, KeyModifiers.Control);
             Rename = Create("Rename", VirtualKey.F2);
-            DeselectAll = Create("Deselect All", VirtualKey.A, ModifierKeys.Control | ModifierKeys.Shift);
-            NavigateUp = Create("Navigate Up", VirtualKey.Up, ModifierKeys.Control);
-            NavigateDown = Create("Navigate Down", VirtualKey.Down, ModifierKeys.Control);
+            DeselectAll = Create("Deselect All", VirtualKey.A, KeyModifiers.Control | KeyModifiers.Shift);
+            NavigateUp = Create("Navigate Up", VirtualKey.Up, KeyModifiers.Control);
+            NavigateDown = Create("Navigate Down", VirtualKey.Down, KeyModifiers.Control);
             Submit = Create("Submit", VirtualKey.Return);
         }
 

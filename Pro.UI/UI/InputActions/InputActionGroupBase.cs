@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Windows.Input;
 
 namespace Pro.UI.InputActions
 {
@@ -13,8 +12,10 @@ namespace Pro.UI.InputActions
 
         public string Name { get; }
 
+        public string Label => Name;
+
         /// <summary>Adds an action under this group's name and returns it.</summary>
-        protected InputAction Create(string label, VirtualKey key = VirtualKey.None, ModifierKeys modifiers = ModifierKeys.None)
+        protected InputAction Create(string label, VirtualKey key = VirtualKey.None, KeyModifiers modifiers = KeyModifiers.None)
         {
             var action = new InputAction($"{Name}/{label}", key == VirtualKey.None ? null : new VirtualKeyGesture(key, modifiers));
             Add(action);

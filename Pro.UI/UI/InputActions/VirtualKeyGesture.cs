@@ -3,9 +3,9 @@ using System.Windows.Input;
 namespace Pro.UI.InputActions
 {
     /// <summary>A keyboard shortcut: a key with modifiers. Unlike KeyGesture it takes letter keys without modifiers.</summary>
-    public class VirtualKeyGesture : InputGesture
+    public class VirtualKeyGesture
     {
-        public VirtualKeyGesture(VirtualKey key, ModifierKeys modifiers = ModifierKeys.None)
+        public VirtualKeyGesture(VirtualKey key, KeyModifiers modifiers = KeyModifiers.None)
         {
             Key = key;
             Modifiers = modifiers;
@@ -13,31 +13,21 @@ namespace Pro.UI.InputActions
 
         public VirtualKey Key { get; }
 
-        public ModifierKeys Modifiers { get; }
+        public KeyModifiers Modifiers { get; }
 
         public string GestureText
         {
             get
             {
                 var text = string.Empty;
-                if (Modifiers.HasFlag(ModifierKeys.Control)) { text += "Ctrl+"; }
-                if (Modifiers.HasFlag(ModifierKeys.Alt)) { text += "Alt+"; }
-                if (Modifiers.HasFlag(ModifierKeys.Shift)) { text += "Shift+"; }
-                return text + Key.GetData().DisplayName;
+                if (Modifiers.HasFlag(KeyModifiers.Control)) { text += "Ctrl+"; }
+                if (Modifiers.HasFlag(KeyModifiers.Alt)) { text += "Alt+"; }
+                if (Modifiers.HasFlag(KeyModifiers.Shift)) { text += "Shift+"; }
+                return text + Key.GetDisplayName();
             }
         }
 
-        public static VirtualKeyGesture CreateKeyGesture(VirtualKey key, ModifierKeys modifiers) => new VirtualKeyGesture(key, modifiers);
-
-        public override bool Matches(object targetElement, InputEventArgs inputEventArgs)
-        {
-            if (!(inputEventArgs is KeyEventArgs e))
-            {
-                return false;
-            }
-            var key = e.Key == System.Windows.Input.Key.System ? e.SystemKey : e.Key;
-            return key == Key.GetData().Key && Keyboard.Modifiers == Modifiers;
-        }
+        public static VirtualKeyGesture CreateKeyGesture(VirtualKey key, ModifierKeys modifiers) => new VirtualKeyGesture(key, (KeyModifiers)modifiers);
 
         public override bool Equals(object obj) => obj is VirtualKeyGesture other && other.Key == Key && other.Modifiers == Modifiers;
 

@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -9,8 +8,8 @@ namespace ProPresenter.DO.InputActionMap
         public EditMenuGroup()
             : base("Edit")
         {
-            CopyTextStyle = Create("Copy Text Style", VirtualKey.C, ModifierKeys.Control | ModifierKeys.Alt);
-            PasteTextStyle = Create("Paste Text Style", VirtualKey.V, ModifierKeys.Control | ModifierKeys.Alt);
+            CopyTextStyle = Create("Copy Text Style", VirtualKey.C, KeyModifiers.Control | KeyModifiers.Alt);
+            PasteTextStyle = Create("Paste Text Style", VirtualKey.V, KeyModifiers.Control | KeyModifiers.Alt);
             KeyMapping = Create("Key Mapping");
         }
 

@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -10,7 +9,7 @@ namespace ProPresenter.DO.InputActionMap
             : base("Editor")
         {
             TextApplyTextStyleToAllSlides = Create("Text Apply Text Style To All Slides");
-            ShowRulers = Create("Show Rulers", VirtualKey.R, ModifierKeys.Control | ModifierKeys.Alt);
+            ShowRulers = Create("Show Rulers", VirtualKey.R, KeyModifiers.Control | KeyModifiers.Alt);
             ShowTemplateGuides = Create("Show Template Guides");
             ShowSlideGuides = Create("Show Slide Guides");
         }

@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -9,15 +8,15 @@ namespace ProPresenter.DO.InputActionMap
         public FileMenuGroup()
             : base("File")
         {
-            NewPresentation = Create("New Presentation", VirtualKey.N, ModifierKeys.Control);
-            NewPlaylist = Create("New Playlist", VirtualKey.N, ModifierKeys.Control | ModifierKeys.Shift);
+            NewPresentation = Create("New Presentation", VirtualKey.N, KeyModifiers.Control);
+            NewPlaylist = Create("New Playlist", VirtualKey.N, KeyModifiers.Control | KeyModifiers.Shift);
             NewLibrary = Create("New Library");
-            ImportFile = Create("Import File", VirtualKey.I, ModifierKeys.Control);
+            ImportFile = Create("Import File", VirtualKey.I, KeyModifiers.Control);
             ImportTextFromClipboard = Create("Import Text From Clipboard");
             ImportPowerPoint = Create("Import Power Point");
             ImportMultiTracks = Create("Import Multi Tracks");
             ImportSongSelect = Create("Import Song Select");
-            ImportMedia = Create("Import Media", VirtualKey.I, ModifierKeys.Control | ModifierKeys.Shift);
+            ImportMedia = Create("Import Media", VirtualKey.I, KeyModifiers.Control | KeyModifiers.Shift);
             ImportProLibrary = Create("Import Pro Library");
             ExportPresentation = Create("Export Presentation");
             ExportPresentationBundle = Create("Export Presentation Bundle");
@@ -25,7 +24,7 @@ namespace ProPresenter.DO.InputActionMap
             ExportSlideImages = Create("Export Slide Images");
             ExportPlaylist = Create("Export Playlist");
             ExportThemes = Create("Export Themes");
-            Print = Create("Print", VirtualKey.P, ModifierKeys.Control);
+            Print = Create("Print", VirtualKey.P, KeyModifiers.Control);
         }
 
         public InputAction NewPresentation { get; }

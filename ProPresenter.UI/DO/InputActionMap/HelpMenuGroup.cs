@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -13,7 +12,7 @@ namespace ProPresenter.DO.InputActionMap
             Feedback = Create("Feedback");
             WhatsNew = Create("Whats New");
             FindMyMouse = Create("Find My Mouse");
-            AdvancedOnScreenStats = Create("Advanced On Screen Stats", VirtualKey.S, ModifierKeys.Control | ModifierKeys.Alt | ModifierKeys.Shift);
+            AdvancedOnScreenStats = Create("Advanced On Screen Stats", VirtualKey.S, KeyModifiers.Control | KeyModifiers.Alt | KeyModifiers.Shift);
         }
 
         public InputAction ProHelp { get; }

@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -9,11 +8,11 @@ namespace ProPresenter.DO.InputActionMap
         public PresentationMenuGroup()
             : base("Presentation")
         {
-            NewSlide = Create("New Slide", VirtualKey.Return, ModifierKeys.Control | ModifierKeys.Shift);
+            NewSlide = Create("New Slide", VirtualKey.Return, KeyModifiers.Control | KeyModifiers.Shift);
             NextSlide = Create("Next Slide", VirtualKey.Right);
             PreviousSlide = Create("Previous Slide", VirtualKey.Left);
-            NextBackground = Create("Next Background", VirtualKey.Right, ModifierKeys.Control | ModifierKeys.Shift);
-            PreviousBackground = Create("Previous Background", VirtualKey.Left, ModifierKeys.Control | ModifierKeys.Shift);
+            NextBackground = Create("Next Background", VirtualKey.Right, KeyModifiers.Control | KeyModifiers.Shift);
+            PreviousBackground = Create("Previous Background", VirtualKey.Left, KeyModifiers.Control | KeyModifiers.Shift);
             OpenClearGroups = Create("Open Clear Groups");
             ClearSlide = Create("Clear Slide", VirtualKey.F3);
             ClearMedia = Create("Clear Media", VirtualKey.F4);
@@ -22,7 +21,7 @@ namespace ProPresenter.DO.InputActionMap
             ClearMessages = Create("Clear Messages", VirtualKey.F7);
             ClearAnnouncements = Create("Clear Announcements", VirtualKey.F8);
             ClearToLogo = Create("Clear To Logo", VirtualKey.F9);
-            ShowTriggeredPresentation = Create("Show Triggered Presentation", VirtualKey.T, ModifierKeys.Control | ModifierKeys.Shift);
+            ShowTriggeredPresentation = Create("Show Triggered Presentation", VirtualKey.T, KeyModifiers.Control | KeyModifiers.Shift);
             ShowTriggeredAnnouncement = Create("Show Triggered Announcement");
             RevealInLibrary = Create("Reveal In Library");
             SlideOnStageScreen = Create("Slide On Stage Screen");

@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -11,7 +10,7 @@ namespace ProPresenter.DO.InputActionMap
         {
             About = Create("About");
             Registration = Create("Registration");
-            OpenPreferences = Create("Open Preferences", VirtualKey.OemComma, ModifierKeys.Control);
+            OpenPreferences = Create("Open Preferences", VirtualKey.OemComma, KeyModifiers.Control);
             General = Create("General");
             Screens = Create("Screens");
             Import = Create("Import");
@@ -26,7 +25,7 @@ namespace ProPresenter.DO.InputActionMap
             Devices = Create("Devices");
             Updates = Create("Updates");
             CheckForUpdates = Create("Check For Updates");
-            Quit = Create("Quit", VirtualKey.Q, ModifierKeys.Control);
+            Quit = Create("Quit", VirtualKey.Q, KeyModifiers.Control);
         }
 
         public InputAction About { get; }

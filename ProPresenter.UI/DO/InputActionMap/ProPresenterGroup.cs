@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -10,7 +9,7 @@ namespace ProPresenter.DO.InputActionMap
             : base("ProPresenter Actions")
         {
             ConfigureGroupHotkey = Create("Configure Group Hotkey");
-            NextSlideWithSuppression = Create("Next Slide With Suppression", VirtualKey.Right, ModifierKeys.Shift);
+            NextSlideWithSuppression = Create("Next Slide With Suppression", VirtualKey.Right, KeyModifiers.Shift);
             RefreshPCOPlaylist = Create("Refresh PCOPlaylist");
             ConvertPCOPlaylist = Create("Convert PCOPlaylist");
             NewPCOPlaylist = Create("New PCOPlaylist");
@@ -21,7 +20,7 @@ namespace ProPresenter.DO.InputActionMap
             AddSelectionToNewTheme = Create("Add Selection To New Theme");
             AddSelectionToTheme = Create("Add Selection To Theme");
             OpenMediaInspector = Create("Open Media Inspector");
-            AddSelectedCuesToPlaylist = Create("Add Selected Cues To Playlist", VirtualKey.Return, ModifierKeys.Control);
+            AddSelectedCuesToPlaylist = Create("Add Selected Cues To Playlist", VirtualKey.Return, KeyModifiers.Control);
         }
 
         public InputAction ConfigureGroupHotkey { get; }

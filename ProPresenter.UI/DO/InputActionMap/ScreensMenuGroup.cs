@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -9,11 +8,11 @@ namespace ProPresenter.DO.InputActionMap
         public ScreensMenuGroup()
             : base("Screens")
         {
-            AudienceEnable = Create("Audience Enable", VirtualKey.F1, ModifierKeys.Control);
-            EditLooks = Create("Edit Looks", VirtualKey.L, ModifierKeys.Control | ModifierKeys.Alt);
-            StageEnable = Create("Stage Enable", VirtualKey.F2, ModifierKeys.Control);
+            AudienceEnable = Create("Audience Enable", VirtualKey.F1, KeyModifiers.Control);
+            EditLooks = Create("Edit Looks", VirtualKey.L, KeyModifiers.Control | KeyModifiers.Alt);
+            StageEnable = Create("Stage Enable", VirtualKey.F2, KeyModifiers.Control);
             EditLayouts = Create("Edit Layouts");
-            ConfigureScreens = Create("Configure Screens", VirtualKey.F1, ModifierKeys.Control | ModifierKeys.Alt);
+            ConfigureScreens = Create("Configure Screens", VirtualKey.F1, KeyModifiers.Control | KeyModifiers.Alt);
             StartCapture = Create("Start Capture");
             StopCapture = Create("Stop Capture");
             CaptureSettings = Create("Capture Settings");

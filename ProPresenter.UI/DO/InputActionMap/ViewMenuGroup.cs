@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -9,22 +8,22 @@ namespace ProPresenter.DO.InputActionMap
         public ViewMenuGroup()
             : base("View")
         {
-            Show = Create("Show", VirtualKey.D1, ModifierKeys.Control);
-            ShowPresentationEditor = Create("Show Presentation Editor", VirtualKey.D2, ModifierKeys.Control);
-            ShowReflowEditor = Create("Show Reflow Editor", VirtualKey.D3, ModifierKeys.Control);
-            ShowBibles = Create("Show Bibles", VirtualKey.B, ModifierKeys.Control);
-            TogglePresentationEditor = Create("Toggle Presentation Editor", VirtualKey.E, ModifierKeys.Control);
-            ToggleReflowEditor = Create("Toggle Reflow Editor", VirtualKey.E, ModifierKeys.Control | ModifierKeys.Shift);
-            ToggleBibles = Create("Toggle Bibles", VirtualKey.B, ModifierKeys.Control | ModifierKeys.Shift);
+            Show = Create("Show", VirtualKey.D1, KeyModifiers.Control);
+            ShowPresentationEditor = Create("Show Presentation Editor", VirtualKey.D2, KeyModifiers.Control);
+            ShowReflowEditor = Create("Show Reflow Editor", VirtualKey.D3, KeyModifiers.Control);
+            ShowBibles = Create("Show Bibles", VirtualKey.B, KeyModifiers.Control);
+            TogglePresentationEditor = Create("Toggle Presentation Editor", VirtualKey.E, KeyModifiers.Control);
+            ToggleReflowEditor = Create("Toggle Reflow Editor", VirtualKey.E, KeyModifiers.Control | KeyModifiers.Shift);
+            ToggleBibles = Create("Toggle Bibles", VirtualKey.B, KeyModifiers.Control | KeyModifiers.Shift);
             ContinuousPlaylist = Create("Continuous Playlist");
-            AudioBin = Create("Audio Bin", VirtualKey.A, ModifierKeys.Control | ModifierKeys.Alt);
-            Stage = Create("Stage", VirtualKey.S, ModifierKeys.Control | ModifierKeys.Alt);
-            Timers = Create("Timers", VirtualKey.T, ModifierKeys.Control | ModifierKeys.Alt);
-            Messages = Create("Messages", VirtualKey.M, ModifierKeys.Control | ModifierKeys.Alt);
-            Props = Create("Props", VirtualKey.P, ModifierKeys.Control | ModifierKeys.Alt);
-            Macros = Create("Macros", VirtualKey.K, ModifierKeys.Control | ModifierKeys.Alt);
+            AudioBin = Create("Audio Bin", VirtualKey.A, KeyModifiers.Control | KeyModifiers.Alt);
+            Stage = Create("Stage", VirtualKey.S, KeyModifiers.Control | KeyModifiers.Alt);
+            Timers = Create("Timers", VirtualKey.T, KeyModifiers.Control | KeyModifiers.Alt);
+            Messages = Create("Messages", VirtualKey.M, KeyModifiers.Control | KeyModifiers.Alt);
+            Props = Create("Props", VirtualKey.P, KeyModifiers.Control | KeyModifiers.Alt);
+            Macros = Create("Macros", VirtualKey.K, KeyModifiers.Control | KeyModifiers.Alt);
             PlanningCenter = Create("Planning Center");
-            ToggleMediaBin = Create("Toggle Media Bin", VirtualKey.D, ModifierKeys.Control | ModifierKeys.Alt);
+            ToggleMediaBin = Create("Toggle Media Bin", VirtualKey.D, KeyModifiers.Control | KeyModifiers.Alt);
             MediaStore = Create("Media Store");
             Calendar = Create("Calendar");
             ActionPalette = Create("Action Palette");

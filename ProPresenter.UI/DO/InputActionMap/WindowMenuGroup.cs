@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Pro.UI.InputActions;
 
 namespace ProPresenter.DO.InputActionMap
@@ -9,7 +8,7 @@ namespace ProPresenter.DO.InputActionMap
         public WindowMenuGroup()
             : base("Window")
         {
-            Minimize = Create("Minimize", VirtualKey.M, ModifierKeys.Control);
+            Minimize = Create("Minimize", VirtualKey.M, KeyModifiers.Control);
             Maximize = Create("Maximize");
             Restore = Create("Restore");
             WelcomeToPro = Create("Welcome To Pro");

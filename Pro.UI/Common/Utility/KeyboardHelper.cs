@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Windows.Input;
 
-namespace Pro.UI.Utility
+namespace Pro.Common.Utility
 {
     public static class KeyboardHelper
     {
