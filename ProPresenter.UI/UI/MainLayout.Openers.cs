@@ -20,10 +20,6 @@ namespace ProPresenter.UI
 
         public void OnPrintCommand() => throw new NotImplementedException("Print: issue 23");
 
-        public void OpenKeyMappingWindow() => throw new NotImplementedException("Key mapping: issue 18");
-
-        public void ConfigureGroupLabelHotkey() => throw new NotImplementedException("Group label hotkeys: issue 18");
-
         public void OnOpenPCOLiveCommand() => throw new NotImplementedException("Planning Center: issue 19");
 
         public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");

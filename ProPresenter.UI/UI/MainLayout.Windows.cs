@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using ProPresenter.DO.Analytics;
+using ProPresenter.DO.InputActionMap;
 
 namespace ProPresenter.UI
 {
@@ -16,6 +17,7 @@ namespace ProPresenter.UI
         private Lazy<MacrosWindow> _macrosWindow;
         private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
         private Lazy<TestPatternWindow> _testPatternWindow;
+        private Lazy<KeyMappingWindow> _keyMappingWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -34,6 +36,15 @@ namespace ProPresenter.UI
         public void OnOpenOutputConfigurationCommand() => Show(ref _screenConfigurationWindow, () => new OutputConfiguration.ScreenConfigurationWindow(VM.ScreenConfigVM));
 
         public void OnOpenTestPatternsCommand() => Show(ref _testPatternWindow, () => new TestPatternWindow(VM.TestPatternVM));
+
+        public void OpenKeyMappingWindow() => Show(ref _keyMappingWindow, () => new KeyMappingWindow(VM.KeyMappingVM));
+
+        /// <summary>Opens the key mapping at the group labels' shortcuts.</summary>
+        public void ConfigureGroupLabelHotkey()
+        {
+            VM.KeyMappingVM.FilterText = InputActions.Instance.GroupLabels.Label;
+            OpenKeyMappingWindow();
+        }
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {
