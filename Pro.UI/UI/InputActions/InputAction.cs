@@ -13,6 +13,7 @@ namespace Pro.UI.InputActions
     {
         private VirtualKeyGesture _keyboardGesture;
         private RoutedUICommand _bindCommand;
+        private bool _hasBindCommand; // kept apart so that changing a shortcut touches no WPF type before a view asked for the command
         private IReadOnlyList<InputAction> _conflicts = Array.Empty<InputAction>();
 
         public InputAction(string accessPath, VirtualKeyGesture defaultKeyboardGesture = null)
@@ -43,12 +44,12 @@ namespace Pro.UI.InputActions
             get => _keyboardGesture;
             set
             {
-                var accepted = value == null || value.Modifiers != KeyModifiers.None || !value.Key.TypesText() || Type == InputActionType.MIDI;
+                var accepted = value == null || (value.Modifiers & (KeyModifiers.Control | KeyModifiers.Alt)) != 0 || !value.Key.TypesText() || Type == InputActionType.MIDI;
                 if (accepted)
                 {
                     SetValue(nameof(KeyboardGesture), ref _keyboardGesture, value, (o, n) =>
                     {
-                        if (_bindCommand != null)
+                        if (_hasBindCommand)
                         {
                             UpdateBindGestures();
                         }
@@ -82,6 +83,7 @@ namespace Pro.UI.InputActions
         private RoutedUICommand CreateBindCommand()
         {
             var command = new RoutedUICommand(Label, AccessPath.Replace(" ", string.Empty).Replace("/", "_"), typeof(InputAction));
+            _hasBindCommand = true;
             if (KeyboardGesture != null)
             {
                 command.InputGestures.Add(new VirtualKeyInputGesture(KeyboardGesture));
