@@ -26,7 +26,7 @@ namespace ProPresenter.DO
 
         public static string MessagesPath => Path.Combine(CommonPaths.Base, "Configuration", "Messages.json");
 
-        public static ThemeCollection Themes => _themes ??= new ThemeCollection(CommonPaths.Themes);
+        public static ThemeCollection Themes => _themes ??= LoadThemes();
 
         /// <summary>The transitions there are to choose from.</summary>
         public static TransitionSet Transitions { get; } = new TransitionSet(new[]

@@ -6,7 +6,13 @@ namespace ProPresenter.DO.Themes
     /// <summary>A slide of a theme, that new slides are made from.</summary>
     public class TemplateSlide : CustomSlide
     {
-        public string Name { get; set; }
+        private string _name;
+
+        public string Name
+        {
+            get => _name;
+            set => Change(ref _name, value, v => Name = v);
+        }
 
         /// <summary>The template's slide (the template itself).</summary>
         [JsonIgnore]

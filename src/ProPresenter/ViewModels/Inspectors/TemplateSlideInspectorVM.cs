@@ -8,7 +8,7 @@ using ProPresenter.DO.Macros;
 using ProPresenter.DO.Slide;
 using ProPresenter.DO.Themes;
 using ProPresenter.UI;
-using ICommand = Pro.UI.Components.ICommand;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace ProPresenter.ViewModels {
 	public class TemplateSlideInspectorVM : LinkedNotifyPropertyChangedBase, UI.ViewModels.ITemplateSlideInspectorVM {

@@ -1,0 +1,10 @@
+namespace Pro.Common.IO
+{
+    public enum IOValidationError
+    {
+        Success,
+        NoName,
+        InvalidCharacters,
+        TooLong
+    }
+}

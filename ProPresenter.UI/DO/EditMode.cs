@@ -1,0 +1,18 @@
+namespace ProPresenter.DO
+{
+    /// <summary>What the slide editor edits.</summary>
+    public enum EditMode
+    {
+        Slides,
+        Presentation,
+        Props,
+        Prop = Props,
+        Stage,
+        StageLayout = Stage,
+        Mask,
+        TemplateEditor,
+        TextureEditor,
+        DefaultTemplates,
+        CCLILicence
+    }
+}
