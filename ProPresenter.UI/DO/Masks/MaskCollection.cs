@@ -1,10 +1,30 @@
-using System.Collections.ObjectModel;
+using System;
+using System.Linq;
+using System.Text.Json;
+using Pro.Common.Collections;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Themes;
 
 namespace ProPresenter.DO.Masks
 {
-    /// <summary>The masks a screen look can lay over a screen, each a slide.</summary>
-    public class MaskCollection : ObservableCollection<SlideCue>
+    /// <summary>The masks a screen look can lay over a screen, each a slide; changes go on its undo stack.</summary>
+    public class MaskCollection : ReversibleObservableCollection<SlideCue>
     {
+        /// <summary>Adds a blank mask at the end.</summary>
+        public SlideCue Add() => Insert(Count, null);
+
+        /// <summary>Inserts a mask at the index: a copy of the template's slide, or a blank slide.</summary>
+        public SlideCue Insert(int index, TemplateSlide template)
+        {
+            var slide = template == null
+                ? new CustomSlide()
+                : JsonSerializer.Deserialize<CustomSlide>(JsonSerializer.Serialize<CustomSlide>(template));
+            slide.ID = Guid.NewGuid();
+            var mask = new SlideCue { Name = Pro.Common.Strings.StringExtensions.DuplicateName("Mask", this, m => m.Name) };
+            mask.SlideAction.Slide = slide;
+            Insert(Math.Max(0, Math.Min(index, Count)), mask);
+            return mask;
+        }
     }
 }

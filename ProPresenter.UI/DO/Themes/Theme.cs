@@ -1,15 +1,15 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using Pro.Common.Collections;
 using ProPresenter.DO.Slide.Custom;
 
 namespace ProPresenter.DO.Themes
 {
-    /// <summary>A named set of template slides, kept as a folder (its slides in Theme.json, its media in Assets).</summary>
-    public class Theme : IEnumerable<TemplateSlide>
+    /// <summary>A named set of template slides, kept as a folder (its slides in Theme.json, its media in Assets), saved on each change.</summary>
+    public class Theme : ReversibleObservableCollection<TemplateSlide>
     {
         public const string FileName = "Theme.json";
 
@@ -28,6 +28,7 @@ namespace ProPresenter.DO.Themes
                     return;
                 }
                 _name = value;
+                OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(nameof(Name)));
                 if (Folder == null)
                 {
                     return;
@@ -42,16 +43,16 @@ namespace ProPresenter.DO.Themes
             }
         }
 
-        public List<TemplateSlide> Slides { get; set; } = new List<TemplateSlide>();
+        public IList<TemplateSlide> Slides => this;
 
         /// <summary>The theme's folder; null while the theme belongs to no collection.</summary>
         public string Folder { get; set; }
 
-        public IEnumerator<TemplateSlide> GetEnumerator() => Slides.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-        public TemplateSlide this[int index] => Slides[index];
+        public Theme()
+        {
+            CollectionChanged += (s, e) => Save();
+            UndoStack.Changed += Save;
+        }
 
         /// <summary>The folder of the media the theme's slides fill with.</summary>
         public string GetAssetPath() => Path.Combine(Folder, "Assets");
@@ -59,8 +60,7 @@ namespace ProPresenter.DO.Themes
         /// <summary>Adds a blank template slide.</summary>
         public void Add()
         {
-            Slides.Add(new TemplateSlide { Name = NextSlideName() });
-            Save();
+            Add(new TemplateSlide { Name = NextSlideName() });
         }
 
         /// <summary>Adds template slides made from copies of the slides.</summary>
@@ -71,35 +71,51 @@ namespace ProPresenter.DO.Themes
                 var template = JsonSerializer.Deserialize<TemplateSlide>(JsonSerializer.Serialize(slide, slide.GetType()));
                 template.ID = Guid.NewGuid();
                 template.Name = (slide as TemplateSlide)?.Name ?? NextSlideName();
-                Slides.Add(template);
+                Add(template);
             }
-            Save();
         }
 
-        public void Clear()
+        public void Remove(IEnumerable<TemplateSlide> templates)
         {
-            Slides.Clear();
-            Save();
+            foreach (var template in templates.ToList())
+            {
+                Remove(template);
+            }
         }
 
-        /// <summary>Writes the theme's slides into its folder.</summary>
+        /// <summary>Writes the theme's slides into its folder, once it has one.</summary>
         public void Save()
         {
+            if (Folder == null)
+            {
+                return;
+            }
             Directory.CreateDirectory(Folder);
             File.WriteAllText(Path.Combine(Folder, FileName), ToJson());
         }
 
         /// <summary>The theme's document (its ID and slides; the name is the folder's).</summary>
-        public string ToJson() => JsonSerializer.Serialize(new Document { ID = ID, Slides = Slides });
+        public string ToJson() => JsonSerializer.Serialize(new Document { ID = ID, Slides = this.ToList() });
 
         /// <summary>Reads the theme of a folder.</summary>
         public static Theme Load(string folder)
         {
             var document = JsonSerializer.Deserialize<Document>(File.ReadAllText(Path.Combine(folder, FileName)));
-            return new Theme { ID = document.ID, Name = Path.GetFileName(folder), Slides = document.Slides ?? new List<TemplateSlide>(), Folder = folder };
+            var theme = new Theme { ID = document.ID, Name = Path.GetFileName(folder) };
+            theme.Load(document.Slides);
+            theme.Folder = folder;
+            return theme;
         }
 
-        private string NextSlideName() => "Slide " + (Slides.Count + 1);
+        /// <summary>Takes the slides in without recording them.</summary>
+        public void Load(IEnumerable<TemplateSlide> slides)
+        {
+            UndoStack.StartIgnoring();
+            slides?.ToList().ForEach(Add);
+            UndoStack.StopIgnoring();
+        }
+
+        private string NextSlideName() => "Slide " + (Count + 1);
 
         private class Document
         {

@@ -85,8 +85,13 @@ namespace ProPresenter.DO.Themes
             }
         }
 
-        private Theme Create(string name, params TemplateSlide[] slides) =>
-            new Theme { Name = name, Folder = Path.Combine(_folder, name), Slides = slides.ToList() };
+        private Theme Create(string name, params TemplateSlide[] slides)
+        {
+            var theme = new Theme { Name = name };
+            theme.Load(slides);
+            theme.Folder = Path.Combine(_folder, name);
+            return theme;
+        }
 
         /// <summary>The theme named Default, or else the first.</summary>
         public Theme DefaultTheme => this.FirstOrDefault(t => t.Name == DefaultThemeName) ?? this.First();
