@@ -4,15 +4,19 @@ using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using Pro.Common.Components.Reversibility;
 using Pro.Localization;
 using Pro.UI.Components;
 using Pro.UI.DialogService;
 using Pro.UI.Templates;
+using ProPresenter.Controller;
+using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Themes;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels;
+using ProPresenterCore.ProCore.Interop;
 using Xunit;
 
 namespace ProPresenter.Tests
@@ -144,6 +148,54 @@ namespace ProPresenter.Tests
             Assert.Equal("Lower third", template.Name);
             Assert.True(template.UseBackgroundColor);
         }
+
+        [Fact]
+        public void ThemeSlidesAddMoveDeleteAreOneUndoCommitEachAndSaved()
+        {
+            var theme = NewTheme("Edit", _vm.NewThemeCommand);
+            var first = theme[0];
+            Commit(theme.UndoStack, () => theme.Add());
+            Commit(theme.UndoStack, () => theme.MoveTo(new[] { first }, 2));
+            Assert.Equal(new[] { "Slide 2", "Slide 1" }, Reloaded("Edit").Select(s => s.Name));
+
+            Commit(theme.UndoStack, () => theme.Remove(new[] { first }));
+            Assert.Single(Reloaded("Edit"));
+            theme.UndoStack.Undo();
+            theme.UndoStack.Undo();
+            Assert.Equal(new[] { "Slide 1", "Slide 2" }, Reloaded("Edit").Select(s => s.Name));
+            Assert.Equal(Path.Combine(CommonPaths.Themes, "Edit", "Assets"), theme.GetAssetPath());
+        }
+
+        [Fact]
+        public void MasksAreTheOutputsOnesAddedFromTemplatesMovedRemovedUndoneAndSaved()
+        {
+            var manager = new CoreManager(new ProCoreInstance(null));
+            var masks = manager.OutputConfiguration.Masks;
+            Assert.Same(masks, new ssAPIOutput(manager).OutputConfiguration.Masks);
+            var template = DataVault.Themes.DefaultTheme[0];
+            template.UseBackgroundColor = true;
+
+            var blank = masks.Add();
+            var fromTemplate = Commit(masks.UndoStack, () => masks.Insert(0, template));
+            Commit(masks.UndoStack, () => masks.MoveTo(new[] { fromTemplate }, 2));
+            Assert.Equal(new[] { blank, fromTemplate }, masks);
+            Assert.True(fromTemplate.SlideAction.Slide.UseBackgroundColor);
+            Assert.NotEqual(template.ID, fromTemplate.SlideAction.Slide.ID);
+
+            Commit(masks.UndoStack, () => masks.Remove(blank));
+            masks.UndoStack.Undo();
+            Assert.Equal(new[] { "Mask", "Mask 2" }, new CoreManager(new ProCoreInstance(null)).OutputConfiguration.Masks.Select(m => m.Name));
+        }
+
+        private static T Commit<T>(UndoStack stack, Func<T> change)
+        {
+            stack.BeginCommit(UndoActionTypes.PropertiesChanged.ToAction());
+            var result = change();
+            stack.EndCommit();
+            return result;
+        }
+
+        private static void Commit(UndoStack stack, Action change) => Commit(stack, () => { change(); return 0; });
 
         private class Selection : ISlideSelectorStrategy
         {
