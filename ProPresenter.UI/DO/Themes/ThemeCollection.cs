@@ -63,6 +63,7 @@ namespace ProPresenter.DO.Themes
         public void Add(string name, IEnumerable<CustomSlide> slides = null)
         {
             var theme = Create(name);
+            theme.UndoStack.StartIgnoring();
             if (slides != null && slides.Any())
             {
                 theme.Add(slides);
@@ -71,6 +72,7 @@ namespace ProPresenter.DO.Themes
             {
                 theme.Add();
             }
+            theme.UndoStack.StopIgnoring();
             Add(theme);
         }
 
