@@ -163,7 +163,9 @@ namespace ProPresenter.Tests
             theme.UndoStack.Undo();
             theme.UndoStack.Undo();
             Assert.Equal(new[] { "Slide 1", "Slide 2" }, Reloaded("Edit").Select(s => s.Name));
-            Assert.Equal(Path.Combine(CommonPaths.Themes, "Edit", "Assets"), theme.GetAssetPath());
+            theme.Name = "Edited";
+            Assert.Equal(Path.Combine(CommonPaths.Themes, "Edited", "Assets"), theme.GetAssetPath());
+            Assert.Equal(2, Reloaded("Edited").Count);
         }
 
         [Fact]

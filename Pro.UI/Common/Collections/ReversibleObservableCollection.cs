@@ -6,7 +6,7 @@ using Pro.Common.Components.Reversibility;
 
 namespace Pro.Common.Collections
 {
-    /// <summary>A list whose inserts, removes and moves are recorded on its undo stack, which its items share.</summary>
+    /// <summary>A list whose inserts, removes and moves made within a commit are recorded on its undo stack, which its items share.</summary>
     public class ReversibleObservableCollection<T> : ObservableCollection<T>
     {
         public UndoStack UndoStack { get; } = new UndoStack();
@@ -40,27 +40,36 @@ namespace Pro.Common.Collections
                 reversible.UndoStack = UndoStack;
             }
             base.InsertItem(index, item);
-            UndoStack.Record(() => Remove(item), () => Insert(Math.Min(index, Count), item));
+            Record(() => Remove(item), () => Insert(Math.Min(index, Count), item));
         }
 
         protected override void RemoveItem(int index)
         {
             var item = this[index];
             base.RemoveItem(index);
-            UndoStack.Record(() => Insert(Math.Min(index, Count), item), () => Remove(item));
+            Record(() => Insert(Math.Min(index, Count), item), () => Remove(item));
         }
 
         protected override void MoveItem(int oldIndex, int newIndex)
         {
             base.MoveItem(oldIndex, newIndex);
-            UndoStack.Record(() => Move(newIndex, oldIndex), () => Move(oldIndex, newIndex));
+            Record(() => Move(newIndex, oldIndex), () => Move(oldIndex, newIndex));
         }
 
         protected override void ClearItems()
         {
             var items = this.ToList();
             base.ClearItems();
-            UndoStack.Record(() => PasteInto(items, 0), Clear);
+            Record(() => PasteInto(items, 0), Clear);
+        }
+
+        /// <summary>Changes outside a commit (loading, a document's own setup) are not undo steps.</summary>
+        private void Record(Action undo, Action redo)
+        {
+            if (UndoStack.IsRecording)
+            {
+                UndoStack.Record(undo, redo);
+            }
         }
     }
 }

@@ -102,17 +102,9 @@ namespace ProPresenter.DO.Themes
         {
             var document = JsonSerializer.Deserialize<Document>(File.ReadAllText(Path.Combine(folder, FileName)));
             var theme = new Theme { ID = document.ID, Name = Path.GetFileName(folder) };
-            theme.Load(document.Slides);
+            document.Slides?.ForEach(theme.Add);
             theme.Folder = folder;
             return theme;
-        }
-
-        /// <summary>Takes the slides in without recording them.</summary>
-        public void Load(IEnumerable<TemplateSlide> slides)
-        {
-            UndoStack.StartIgnoring();
-            slides?.ToList().ForEach(Add);
-            UndoStack.StopIgnoring();
         }
 
         private string NextSlideName() => "Slide " + (Count + 1);

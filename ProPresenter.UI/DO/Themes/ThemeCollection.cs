@@ -63,7 +63,6 @@ namespace ProPresenter.DO.Themes
         public void Add(string name, IEnumerable<CustomSlide> slides = null)
         {
             var theme = Create(name);
-            theme.UndoStack.StartIgnoring();
             if (slides != null && slides.Any())
             {
                 theme.Add(slides);
@@ -72,7 +71,6 @@ namespace ProPresenter.DO.Themes
             {
                 theme.Add();
             }
-            theme.UndoStack.StopIgnoring();
             Add(theme);
         }
 
@@ -90,7 +88,7 @@ namespace ProPresenter.DO.Themes
         private Theme Create(string name, params TemplateSlide[] slides)
         {
             var theme = new Theme { Name = name };
-            theme.Load(slides);
+            slides.ToList().ForEach(theme.Add);
             theme.Folder = Path.Combine(_folder, name);
             return theme;
         }
