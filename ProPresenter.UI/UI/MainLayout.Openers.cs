@@ -18,8 +18,6 @@ namespace ProPresenter.UI
 
         public void OnOpenSongSelectCommand() => throw new NotImplementedException("SongSelect import: issue 20");
 
-        public void OnPrintCommand() => throw new NotImplementedException("Print: issue 23");
-
         public void OpenKeyMappingWindow() => throw new NotImplementedException("Key mapping: issue 18");
 
         public void ConfigureGroupLabelHotkey() => throw new NotImplementedException("Group label hotkeys: issue 18");

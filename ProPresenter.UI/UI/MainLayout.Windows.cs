@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using ProPresenter.DO.Analytics;
 
@@ -16,6 +17,7 @@ namespace ProPresenter.UI
         private Lazy<MacrosWindow> _macrosWindow;
         private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
         private Lazy<TestPatternWindow> _testPatternWindow;
+        private Lazy<Print.PrintWindow> _printWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -34,6 +36,17 @@ namespace ProPresenter.UI
         public void OnOpenOutputConfigurationCommand() => Show(ref _screenConfigurationWindow, () => new OutputConfiguration.ScreenConfigurationWindow(VM.ScreenConfigVM));
 
         public void OnOpenTestPatternsCommand() => Show(ref _testPatternWindow, () => new TestPatternWindow(VM.TestPatternVM));
+
+        /// <summary>Opens the print window for the selected item; a blank one only prompts.</summary>
+        public void OnPrintCommand()
+        {
+            var target = new[] { VM.PresentationVM.ActivePlaylistItem }.OfType<ProPresenter.DO.Cues.IDocumentCue>().ToList();
+            if (VM.PrintVM.SetPrintTargetCommmand.CanExecute(target))
+            {
+                VM.PrintVM.SetPrintTargetCommmand.Execute(target);
+                Show(ref _printWindow, () => new Print.PrintWindow(VM.PrintVM));
+            }
+        }
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

@@ -1,8 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text.Json;
 using Pro.Common.Logging;
+using ProPresenter.DO.Cues;
 using ProPresenter.DO.Import.Requests;
+using ProPresenter.DO.Librarian;
+using ProPresenter.DO.Playlists;
+using ProPresenter.DO.Presentation;
+using ProPresenterCore.ProCore.Interop;
 
 namespace ProPresenter.DO.Import
 {
@@ -32,6 +40,142 @@ namespace ProPresenter.DO.Import
                 }
             }
             _onCompleted?.Invoke();
+        }
+
+        public const string TextExtension = ".txt";
+        public const string PresentationExtension = ".pro";
+        public const string BundleExtension = ".proBundle";
+
+        private readonly List<FileImportRequest> _fileRequests = new List<FileImportRequest>();
+        private readonly List<DocumentOptions> _documents = new List<DocumentOptions>();
+
+        /// <summary>Imports the files: text documents as the import options say, presentations and bundles into the library, the rest as their requests say.</summary>
+        public ImportProcess(IEnumerable<string> files, ProCoreInstance proCore)
+            : this(files.Select(f => new FileImportRequest(f)).ToArray(), proCore)
+        {
+        }
+
+        public ImportProcess(FileImportRequest request, ProCoreInstance proCore)
+            : this(new[] { request }, proCore)
+        {
+        }
+
+        public ImportProcess(IEnumerable<FileImportRequest> requests, ProCoreInstance proCore)
+            : this(Enumerable.Empty<IImportRequest>())
+        {
+            ProCore = proCore;
+            _fileRequests.AddRange(requests);
+            _requests.AddRange(_fileRequests.Select(r => IsDocumentFile(r.Path) ? new DocumentFileRequest(r, ImportDocumentFile) : (IImportRequest)r));
+            _onCompleted = ImportTextDocuments;
+        }
+
+        public ProCoreInstance ProCore { get; }
+
+        /// <summary>The library presentations go into; the first library when null.</summary>
+        public Library SelectedLibrary { get; set; }
+
+        public IPlaylist<ProPresenterCue> SelectedPlaylist { get; set; }
+
+        /// <summary>The file requests of the import, as they were given.</summary>
+        public IEnumerable<FileImportRequest> Requests => _fileRequests;
+
+        private static bool IsDocumentFile(string path)
+        {
+            var extension = Path.GetExtension(path);
+            return new[] { TextExtension, PresentationExtension, BundleExtension }.Any(e => string.Equals(e, extension, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private void ImportDocumentFile(FileImportRequest request)
+        {
+            var extension = Path.GetExtension(request.Path);
+            if (string.Equals(extension, TextExtension, StringComparison.OrdinalIgnoreCase))
+            {
+                if (request is MemoryImportRequest memory)
+                {
+                    SelectedLibrary ??= memory.Library;
+                    SelectedPlaylist ??= memory.Playlist;
+                }
+                _documents.Add(new DocumentOptions(request.Name, File.ReadAllText(request.Path)));
+            }
+            else if (string.Equals(extension, PresentationExtension, StringComparison.OrdinalIgnoreCase))
+            {
+                AddPresentation(ReadPresentation(File.ReadAllText(request.Path), request.Name));
+            }
+            else
+            {
+                using var zip = ZipFile.OpenRead(request.Path);
+                var mediaFolder = Path.Combine(CommonPaths.Base, "Media", "Imported");
+                foreach (var entry in zip.Entries.Where(e => e.Name.Length > 0 && !e.Name.EndsWith(PresentationExtension, StringComparison.OrdinalIgnoreCase)))
+                {
+                    Directory.CreateDirectory(mediaFolder);
+                    entry.ExtractToFile(Path.Combine(mediaFolder, entry.Name), true);
+                }
+                var document = zip.Entries.First(e => e.Name.EndsWith(PresentationExtension, StringComparison.OrdinalIgnoreCase));
+                using var reader = new StreamReader(document.Open());
+                AddPresentation(ReadPresentation(reader.ReadToEnd(), Path.GetFileNameWithoutExtension(document.Name)));
+            }
+        }
+
+        private static PresentationBase ReadPresentation(string json, string name)
+        {
+            var presentation = JsonSerializer.Deserialize<CustomPresentation>(json);
+            if (string.IsNullOrEmpty(presentation.Name))
+            {
+                presentation.Name = name;
+            }
+            return presentation;
+        }
+
+        /// <summary>Asks how the text documents become presentations, then imports those not yet imported unless aborted.</summary>
+        private void ImportTextDocuments()
+        {
+            if (_documents.Count == 0)
+            {
+                return;
+            }
+            var imported = new List<DocumentOptions>();
+            Action<DocumentOptions> single = d =>
+            {
+                AddPresentation(d.Presentation);
+                imported.Add(d);
+            };
+            ImportPrompt.HandleOptions(this, _documents.ToArray(), single, out var importRemaining, out var abort);
+            if (!abort && importRemaining)
+            {
+                _documents.Except(imported).ToList().ForEach(single);
+            }
+        }
+
+        /// <summary>Writes the presentation into the selected library and adds it to the selected playlist.</summary>
+        private void AddPresentation(PresentationBase presentation)
+        {
+            var library = SelectedLibrary ?? ImportPrompt.SelectLibrary();
+            var item = library.Add(presentation);
+            if (SelectedPlaylist is Playlist<ProPresenterCue> playlist)
+            {
+                playlist.Items.Add(new DocumentCue(item.DocumentAction.Presentation));
+            }
+        }
+
+        /// <summary>A document file of the import, read by the process.</summary>
+        private sealed class DocumentFileRequest : IImportRequest
+        {
+            private readonly FileImportRequest _request;
+            private readonly Action<FileImportRequest> _import;
+
+            public DocumentFileRequest(FileImportRequest request, Action<FileImportRequest> import)
+            {
+                _request = request;
+                _import = import;
+            }
+
+            public void Import()
+            {
+                _request.Import();
+                _import(_request);
+            }
+
+            public override string ToString() => _request.Path;
         }
     }
 }

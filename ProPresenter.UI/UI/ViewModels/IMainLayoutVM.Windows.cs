@@ -13,5 +13,7 @@ namespace ProPresenter.UI.ViewModels
         IScreenConfigVM ScreenConfigVM { get; }
 
         ITestPatternVM TestPatternVM { get; }
+
+        IPrintVM PrintVM { get; }
     }
 }

@@ -26,5 +26,16 @@ namespace ProPresenter.DO.Import.Requests
         }
 
         public override string ToString() => Path;
+
+        public FileImportRequest(string path)
+            : this(path, (Action<string, string>)null)
+        {
+        }
+
+        /// <summary>Where the data came from.</summary>
+        public ImportSource Source { get; protected set; } = ImportSource.File;
+
+        /// <summary>The name the imported document gets.</summary>
+        public virtual string Name => System.IO.Path.GetFileNameWithoutExtension(Path);
     }
 }

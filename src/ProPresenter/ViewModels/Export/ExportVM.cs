@@ -8,7 +8,7 @@ using System.IO;
 
 namespace ProPresenter.ViewModels
 {
-    public class ExportVM : LinkedNotifyPropertyChangedBase, IExportVM
+    public partial class ExportVM : LinkedNotifyPropertyChangedBase, IExportVM
     {
         private string _exportName;
         private readonly IExportImagesInteractor _exportImagesInteractor;

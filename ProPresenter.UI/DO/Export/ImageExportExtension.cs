@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Export
+{
+    /// <summary>The file type of exported slide images.</summary>
+    public enum ImageExportExtension
+    {
+        JPEG,
+        PNG,
+        TIFF
+    }
+}
