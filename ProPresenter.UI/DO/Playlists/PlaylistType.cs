@@ -6,6 +6,9 @@ namespace ProPresenter.DO.Playlists
         Folder,
         Shared,
         Library,
-        Group = Folder
+        Group = Folder,
+        Smart,
+        Planner,
+        ProPlaylist = Playlist
     }
 }

@@ -18,7 +18,7 @@ using ProPresenter.DO.Import.Requests;
 using ProPresenter.DO.Migration;
 using ProPresenter.DO.OutputConfiguration;
 using ProPresenter.DO.PowerPoint;
-using ProPresenter.DO.Preferences.App;
+using static ProPresenter.DO.Preferences.App;
 using ProPresenter.DO.Playlists;
 using ProPresenter.UI.Import;
 using ProPresenter.UI.Migration;
@@ -185,7 +185,7 @@ namespace ProPresenter.ViewModels
                     this.MigrateLibraries && this.MigratePlaylists,
                     this.MigrateMedia,
                     this.MigrateMedia,
-                    this.MigrateSettings, this._proCore, this._outputConfiguration, true);
+                    this.MigrateSettings, this._proCore, this._outputConfiguration);
                 }
             }
             else

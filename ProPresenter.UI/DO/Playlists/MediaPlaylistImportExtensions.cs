@@ -1,0 +1,18 @@
+using ProPresenter.DO.Actions;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Media;
+
+namespace ProPresenter.DO.Playlists
+{
+    public static class MediaPlaylistImportExtensions
+    {
+        /// <summary>Adds an item for the media file at the end of the playlist.</summary>
+        public static MediaCue ImportMedia(this Playlist<MediaCue> playlist, string path)
+        {
+            var media = MediaHelper.CreateMedia(path);
+            var cue = new MediaCue(new MediaAction { Media = media }) { Name = media.Name };
+            playlist.Items.Add(cue);
+            return cue;
+        }
+    }
+}
