@@ -65,5 +65,8 @@ namespace ProPresenter.DO.Themes
             var slides = this.SelectMany(t => t.Slides).ToList();
             return slides.FirstOrDefault(s => s.ID == id) ?? (string.IsNullOrEmpty(name) ? null : slides.FirstOrDefault(s => s.Name == name));
         }
+
+        /// <summary>The template slide of the ID; null when none has it.</summary>
+        public TemplateSlide FindTemplate(Guid id) => FindTemplate(id, null);
     }
 }
