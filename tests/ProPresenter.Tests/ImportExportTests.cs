@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Pro.Localization;
+using Pro.PPTViewer;
+using Pro.UI.Utility;
+using ProPresenter.Controller;
+using ProPresenter.DO;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Export;
+using ProPresenter.DO.Import;
+using ProPresenter.DO.Import.Requests;
+using ProPresenter.DO.Librarian;
+using ProPresenter.DO.Migration;
+using ProPresenter.DO.Playlists;
+using ProPresenter.DO.PowerPoint;
+using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.UI.Print;
+using ProPresenter.UI.ViewModels;
+using ProPresenter.ViewModels;
+using ProPresenterCore.ProCore.Interop;
+using Xunit;
+using AppSettings = ProPresenter.DO.Preferences.App;
+
+namespace ProPresenter.Tests
+{
+    /// <summary>
+    /// The import commands of MigrationVM and ImportDocumentVM open WPF dialogs (file, options, clipboard), so
+    /// their tests drive the parts beneath as the VMs build them: ImportProcess with its requests and the
+    /// options handler that ImportDocumentVM sets. ExportVM and PrintVM run as MainLayoutVM builds them.
+    /// </summary>
+    public class ImportExportTests
+    {
+        private readonly CoreManager _manager = new CoreManager(new ProCoreInstance(null));
+        private readonly string _folder;
+        private readonly Library _library = new Library("Import " + Guid.NewGuid());
+        private readonly Playlist<ProPresenterCue> _playlist = new Playlist<ProPresenterCue> { Name = "Sunday" };
+
+        public ImportExportTests()
+        {
+            _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pp-import-" + Guid.NewGuid())).FullName;
+            CommonPaths.ChangeBaseFolder(_folder);
+            LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.InvariantCulture, out _);
+        }
+
+        private string WriteFile(string name, string text)
+        {
+            var path = Path.Combine(_folder, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        private static string[] SlideTexts(PresentationBase presentation) =>
+            presentation.DefaultArrangement.ArrangedCues.Select(c => ((ProPresenter.DO.Slide.Custom.CustomSlide)c.Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().First().Text).ToArray();
+
+        private static DocumentCue Presentation(string name, params string[] slides)
+        {
+            var options = new DocumentOptions(name, string.Join("\n\n", slides));
+            return new DocumentCue(options.Presentation);
+        }
+
+        [Theory]
+        [InlineData(BreakMode.DoubleLine, new[] { "A\nB", "C//D\nE" })]
+        [InlineData(BreakMode.SingleLine, new[] { "A\nB\nC//D", "E" })]
+        [InlineData(BreakMode.Custom, new[] { "A\nB\n\nC", "D\nE" })]
+        [InlineData(BreakMode.None, new[] { "A\nB\n\nC//D\nE" })]
+        public void TextFileImportSplitsSlidesByBreakMode(BreakMode mode, string[] expected)
+        {
+            var path = WriteFile("Song.txt", "A\r\nB\r\n\r\nC//D\r\nE\r\n");
+            DocumentOptions[] asked = null;
+            ImportPrompt.SetHandleOptions((ImportProcess p, DocumentOptions[] options, Action<DocumentOptions> single, out bool remaining, out bool abort) =>
+            {
+                asked = options;
+                foreach (var d in options)
+                {
+                    (d.BreakMode, d.CustomDelimiter, d.LinesPerSlide) = (mode, "//", 3);
+                }
+                remaining = true;
+                abort = false;
+            });
+
+            new ImportProcess(new[] { path }, _manager.ProCore) { SelectedLibrary = _library, SelectedPlaylist = _playlist }.StartImport();
+
+            Assert.Single(asked);
+            var item = Assert.Single(_library);
+            Assert.Equal("Song", item.Name);
+            Assert.Equal(expected, SlideTexts(item.DocumentAction.Presentation));
+            Assert.True(File.Exists(Path.Combine(_library.Folder, "Song.json")));
+            Assert.Equal("Song", Assert.Single(_playlist).Name);
+        }
+
+        [Fact]
+        public void ImportOptionsImportOneThenAbortLeavesTheRest()
+        {
+            var files = new[] { WriteFile("One.txt", "1"), WriteFile("Two.txt", "2") };
+            ImportPrompt.SetHandleOptions((ImportProcess p, DocumentOptions[] options, Action<DocumentOptions> single, out bool remaining, out bool abort) =>
+            {
+                single(options[1]);
+                remaining = false;
+                abort = true;
+            });
+
+            new ImportProcess(files, _manager.ProCore) { SelectedLibrary = _library }.StartImport();
+
+            Assert.Equal(new[] { "Two" }, _library.Select(d => d.Name));
+        }
+
+        [Fact]
+        public void PresentationFilesAndBundlesGoIntoTheLibrary()
+        {
+            var pro = WriteFile("Hymn.pro", System.Text.Json.JsonSerializer.Serialize(Presentation("Hymn", "Verse").DocumentAction.Presentation, typeof(CustomPresentation)));
+            var bundle = Path.Combine(_folder, "Carol.proBundle");
+            using (var zip = ZipFile.Open(bundle, ZipArchiveMode.Create))
+            {
+                zip.CreateEntryFromFile(pro, "Carol.pro");
+                zip.CreateEntry("Media/back.png").Open().Dispose();
+            }
+
+            new ImportProcess(new[] { pro, bundle }, _manager.ProCore) { SelectedLibrary = _library }.StartImport();
+
+            Assert.Equal(new[] { "Hymn", "Hymn 2" }, _library.Select(d => d.Name));
+            Assert.Equal(new[] { "Verse" }, SlideTexts(_library[1].DocumentAction.Presentation));
+            Assert.True(File.Exists(Path.Combine(CommonPaths.Base, "Media", "Imported", "back.png")));
+        }
+
+        [Fact]
+        public void ClipboardTextImportsAsAPresentationAndEmptyHasItsAlert()
+        {
+            ImportPrompt.SetHandleOptions(null);
+            var request = new MemoryImportRequest("Amazing Grace", "Amazing Grace\nhow sweet\n\nthe sound", null, _library, null, ImportSource.Clipboard);
+
+            new ImportProcess(request, _manager.ProCore).StartImport();
+
+            Assert.Equal(ImportSource.Clipboard, request.Source);
+            Assert.Equal(new[] { "Amazing Grace\nhow sweet", "the sound" }, SlideTexts(Assert.Single(_library).DocumentAction.Presentation));
+            Assert.Equal("The clipboard does not contain any text to import.", LocalizedStrings.Get("IMPORT_ERROR_CLIPBOARD_DOES_NOT_CONTAIN_TEXT_info"));
+        }
+
+        [Fact]
+        public void PowerPointNeedsPowerPointOrAValidViewer()
+        {
+            Assert.False(PowerPointHelper.IsPowerPointInstalled());
+            Assert.False(ViewerFinder.IsValidViewer(Path.Combine(_folder, "nothing.exe")));
+            var viewer = WriteFile(ViewerFinder.ViewerExecutable, "MZ");
+            AppSettings.Settings.PPTViewerInstallPath = viewer;
+            Assert.True(ViewerFinder.IsValidViewer(AppSettings.Settings.PPTViewerInstallPath));
+            Assert.True(ViewerFinder.IsValidViewer(_folder));
+        }
+
+        [Fact]
+        public void MediaImportGoesIntoTheActiveMediaPlaylist()
+        {
+            var vm = new MigrationVM(_manager);
+            Assert.False(vm.ImportMediaCommand.CanExecute(null));
+            _manager.ActiveVisualPlaylist = new Playlist<MediaCue> { Name = "Backgrounds" };
+            Assert.True(vm.ImportMediaCommand.CanExecute(null));
+
+            var target = _manager.ActiveVisualPlaylist;
+            var files = new[] { WriteFile("a.png", ""), WriteFile("b.mp4", "") };
+            new ImportProcess(files.Select(f => new FileImportRequest(f, (o, n) => target.ImportMedia(n))).ToArray(), _manager.ProCore).StartImport();
+
+            Assert.Equal(new[] { "a", "b" }, target.Select(c => Path.GetFileNameWithoutExtension(c.MediaAction.Media.SourceFile.FullPath)));
+        }
+
+        [Fact]
+        public void Pro6MigrationFindsLibrariesAndReplacesAFolder()
+        {
+            ProPresenter.DO.Preferences.Import.Settings.ProPresenter6Folder = Path.Combine(_folder, "none");
+            var process = new MigrationProcess();
+            process.RefreshFolders();
+            Assert.False(process.Pro6Available);
+
+            var vm = new MigrationVM(_manager);
+            var old = new MigrationLibrary("Songs", Path.Combine(_folder, "old"));
+            vm.Libraries.Add(old);
+            DialogHelper.PathPresenter = (filter, name) => Path.Combine(_folder, "new");
+            try
+            {
+                Assert.False(vm.ReplaceLibraryCommand.CanExecute(null));
+                vm.ReplaceLibraryCommand.Execute(old);
+            }
+            finally
+            {
+                DialogHelper.PathPresenter = null;
+            }
+            var replaced = Assert.Single(vm.Libraries);
+            Assert.Equal(("Songs", Path.Combine(_folder, "new")), (replaced.Name, replaced.Folder));
+        }
+
+        private class Confirmed : IExportImagesPrompt
+        {
+            public bool Confirm() => true;
+        }
+
+        [Fact]
+        public void ExportWritesOneImagePerSlideAndKeepsItsSettings()
+        {
+            var selected = new List<IDocumentCue> { Presentation("Hymn", "1", "2", "3") };
+            var vm = new ExportVM(new ExportImagesInteractor(() => selected), new Confirmed());
+            var output = Path.Combine(_folder, "Export");
+            vm.Directory = output;
+            vm.ImageExportExtension = ImageExportExtension.PNG;
+            vm.IncludeMedia = false;
+
+            vm.ExportToImagesCommand.Execute(null);
+
+            Assert.Equal("Hymn", vm.ExportName);
+            var files = Directory.GetFiles(output).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+            Assert.Equal(new[] { "Hymn 1.png", "Hymn 2.png", "Hymn 3.png" }, files);
+            var png = File.ReadAllBytes(Path.Combine(output, files[0]));
+            Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
+            Assert.Equal(1920, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
+            Assert.Equal(1080, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
+            var saved = AppSettings.Load();
+            Assert.Equal((output, ImageExportExtension.PNG, false), (saved.ExportDirectory, saved.ExportImageExtension, saved.ExportIncludeMedia));
+        }
+
+        private class BlankPrompt : IPrintPrompt
+        {
+            public int Shown;
+
+            public void ConfirmPrintingBlank() => Shown++;
+        }
+
+        [Fact]
+        public void PrintTakesPresentationsWithSlidesAndPromptsOnBlank()
+        {
+            var prompt = new BlankPrompt();
+            var vm = new PrintVM(prompt);
+            var blank = new DocumentCue(new CustomPresentation { Name = "Empty" });
+            var hymn = Presentation("Hymn", "Verse one", "Chorus");
+
+            Assert.False(vm.SetPrintTargetCommmand.CanExecute(new[] { blank }));
+            Assert.Equal(1, prompt.Shown);
+            Assert.True(vm.SetPrintTargetCommmand.CanExecute(new IDocumentCue[] { blank, hymn }));
+            vm.SetPrintTargetCommmand.Execute(new IDocumentCue[] { blank, hymn });
+
+            Assert.Equal(new[] { "Verse one", "Chorus" }, PrintManager.GetSlideTexts(hymn));
+            Assert.Equal(1, prompt.Shown);
+        }
+    }
+}
