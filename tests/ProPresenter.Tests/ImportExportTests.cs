@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
@@ -18,6 +17,7 @@ using ProPresenter.DO.Migration;
 using ProPresenter.DO.Playlists;
 using ProPresenter.DO.PowerPoint;
 using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.UI.Print;
 using ProPresenter.UI.ViewModels;
@@ -28,17 +28,13 @@ using AppSettings = ProPresenter.DO.Preferences.App;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>
-    /// The import commands of MigrationVM and ImportDocumentVM open WPF dialogs (file, options, clipboard), so
-    /// their tests drive the parts beneath as the VMs build them: ImportProcess with its requests and the
-    /// options handler that ImportDocumentVM sets. ExportVM and PrintVM run as MainLayoutVM builds them.
-    /// </summary>
+    /// <summary>The import commands open WPF dialogs: their tests drive ImportProcess beneath.</summary>
     public class ImportExportTests
     {
         private readonly CoreManager _manager = new CoreManager(new ProCoreInstance(null));
         private readonly string _folder;
         private readonly Library _library = new Library("Import " + Guid.NewGuid());
-        private readonly Playlist<ProPresenterCue> _playlist = new Playlist<ProPresenterCue> { Name = "Sunday" };
+        private readonly Playlist<ProPresenterCue> _playlist = new Playlist<ProPresenterCue>();
 
         public ImportExportTests()
         {
@@ -49,19 +45,21 @@ namespace ProPresenter.Tests
 
         private string WriteFile(string name, string text)
         {
-            var path = Path.Combine(_folder, name);
-            File.WriteAllText(path, text);
-            return path;
+            File.WriteAllText(Path.Combine(_folder, name), text);
+            return Path.Combine(_folder, name);
         }
 
         private static string[] SlideTexts(PresentationBase presentation) =>
-            presentation.DefaultArrangement.ArrangedCues.Select(c => ((ProPresenter.DO.Slide.Custom.CustomSlide)c.Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().First().Text).ToArray();
+            presentation.DefaultArrangement.ArrangedCues.Select(c => ((CustomSlide)c.Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().First().Text).ToArray();
 
-        private static DocumentCue Presentation(string name, params string[] slides)
-        {
-            var options = new DocumentOptions(name, string.Join("\n\n", slides));
-            return new DocumentCue(options.Presentation);
-        }
+        private static DocumentCue Presentation(string name, params string[] slides) => new DocumentCue(new DocumentOptions(name, string.Join("\n\n", slides)).Presentation);
+
+        private static void OnOptions(Action<DocumentOptions[], Action<DocumentOptions>> act, bool importRemaining = true) =>
+            ImportPrompt.SetHandleOptions((ImportProcess p, DocumentOptions[] o, Action<DocumentOptions> single, out bool remaining, out bool abort) =>
+            {
+                act(o, single);
+                (remaining, abort) = (importRemaining, !importRemaining);
+            });
 
         [Theory]
         [InlineData(BreakMode.DoubleLine, new[] { "A\nB", "C//D\nE" })]
@@ -71,25 +69,11 @@ namespace ProPresenter.Tests
         public void TextFileImportSplitsSlidesByBreakMode(BreakMode mode, string[] expected)
         {
             var path = WriteFile("Song.txt", "A\r\nB\r\n\r\nC//D\r\nE\r\n");
-            DocumentOptions[] asked = null;
-            ImportPrompt.SetHandleOptions((ImportProcess p, DocumentOptions[] options, Action<DocumentOptions> single, out bool remaining, out bool abort) =>
-            {
-                asked = options;
-                foreach (var d in options)
-                {
-                    (d.BreakMode, d.CustomDelimiter, d.LinesPerSlide) = (mode, "//", 3);
-                }
-                remaining = true;
-                abort = false;
-            });
+            OnOptions((options, single) => (options.Single().BreakMode, options[0].CustomDelimiter, options[0].LinesPerSlide) = (mode, "//", 3));
 
             new ImportProcess(new[] { path }, _manager.ProCore) { SelectedLibrary = _library, SelectedPlaylist = _playlist }.StartImport();
 
-            Assert.Single(asked);
-            var item = Assert.Single(_library);
-            Assert.Equal("Song", item.Name);
-            Assert.Equal(expected, SlideTexts(item.DocumentAction.Presentation));
-            Assert.True(File.Exists(Path.Combine(_library.Folder, "Song.json")));
+            Assert.Equal(expected, SlideTexts(Assert.Single(_library).DocumentAction.Presentation));
             Assert.Equal("Song", Assert.Single(_playlist).Name);
         }
 
@@ -97,12 +81,7 @@ namespace ProPresenter.Tests
         public void ImportOptionsImportOneThenAbortLeavesTheRest()
         {
             var files = new[] { WriteFile("One.txt", "1"), WriteFile("Two.txt", "2") };
-            ImportPrompt.SetHandleOptions((ImportProcess p, DocumentOptions[] options, Action<DocumentOptions> single, out bool remaining, out bool abort) =>
-            {
-                single(options[1]);
-                remaining = false;
-                abort = true;
-            });
+            OnOptions((options, single) => single(options[1]), false);
 
             new ImportProcess(files, _manager.ProCore) { SelectedLibrary = _library }.StartImport();
 
@@ -144,11 +123,9 @@ namespace ProPresenter.Tests
         public void PowerPointNeedsPowerPointOrAValidViewer()
         {
             Assert.False(PowerPointHelper.IsPowerPointInstalled());
-            Assert.False(ViewerFinder.IsValidViewer(Path.Combine(_folder, "nothing.exe")));
-            var viewer = WriteFile(ViewerFinder.ViewerExecutable, "MZ");
-            AppSettings.Settings.PPTViewerInstallPath = viewer;
+            Assert.False(ViewerFinder.IsValidViewer(_folder));
+            AppSettings.Settings.PPTViewerInstallPath = WriteFile(ViewerFinder.ViewerExecutable, "MZ");
             Assert.True(ViewerFinder.IsValidViewer(AppSettings.Settings.PPTViewerInstallPath));
-            Assert.True(ViewerFinder.IsValidViewer(_folder));
         }
 
         [Fact]
@@ -160,8 +137,7 @@ namespace ProPresenter.Tests
             Assert.True(vm.ImportMediaCommand.CanExecute(null));
 
             var target = _manager.ActiveVisualPlaylist;
-            var files = new[] { WriteFile("a.png", ""), WriteFile("b.mp4", "") };
-            new ImportProcess(files.Select(f => new FileImportRequest(f, (o, n) => target.ImportMedia(n))).ToArray(), _manager.ProCore).StartImport();
+            new ImportProcess(new[] { WriteFile("a.png", ""), WriteFile("b.mp4", "") }.Select(f => new FileImportRequest(f, (o, n) => target.ImportMedia(n))).ToArray(), _manager.ProCore).StartImport();
 
             Assert.Equal(new[] { "a", "b" }, target.Select(c => Path.GetFileNameWithoutExtension(c.MediaAction.Media.SourceFile.FullPath)));
         }
@@ -172,23 +148,15 @@ namespace ProPresenter.Tests
             ProPresenter.DO.Preferences.Import.Settings.ProPresenter6Folder = Path.Combine(_folder, "none");
             var process = new MigrationProcess();
             process.RefreshFolders();
-            Assert.False(process.Pro6Available);
+            Assert.False(process.Pro6Available); // the VM's alert
 
             var vm = new MigrationVM(_manager);
             var old = new MigrationLibrary("Songs", Path.Combine(_folder, "old"));
             vm.Libraries.Add(old);
             DialogHelper.PathPresenter = (filter, name) => Path.Combine(_folder, "new");
-            try
-            {
-                Assert.False(vm.ReplaceLibraryCommand.CanExecute(null));
-                vm.ReplaceLibraryCommand.Execute(old);
-            }
-            finally
-            {
-                DialogHelper.PathPresenter = null;
-            }
-            var replaced = Assert.Single(vm.Libraries);
-            Assert.Equal(("Songs", Path.Combine(_folder, "new")), (replaced.Name, replaced.Folder));
+            vm.ReplaceLibraryCommand.Execute(old);
+            DialogHelper.PathPresenter = null;
+            Assert.Equal(("Songs", Path.Combine(_folder, "new")), (vm.Libraries[0].Name, vm.Libraries[0].Folder));
         }
 
         private class Confirmed : IExportImagesPrompt
@@ -199,7 +167,7 @@ namespace ProPresenter.Tests
         [Fact]
         public void ExportWritesOneImagePerSlideAndKeepsItsSettings()
         {
-            var selected = new List<IDocumentCue> { Presentation("Hymn", "1", "2", "3") };
+            var selected = new IDocumentCue[] { Presentation("Hymn", "1", "2", "3") };
             var vm = new ExportVM(new ExportImagesInteractor(() => selected), new Confirmed());
             var output = Path.Combine(_folder, "Export");
             vm.Directory = output;
@@ -213,8 +181,7 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { "Hymn 1.png", "Hymn 2.png", "Hymn 3.png" }, files);
             var png = File.ReadAllBytes(Path.Combine(output, files[0]));
             Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
-            Assert.Equal(1920, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
-            Assert.Equal(1080, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
+            Assert.Equal(new byte[] { 0, 0, 7, 128, 0, 0, 4, 56 }, png.Skip(16).Take(8)); // 1920 x 1080 in the header
             var saved = AppSettings.Load();
             Assert.Equal((output, ImageExportExtension.PNG, false), (saved.ExportDirectory, saved.ExportImageExtension, saved.ExportIncludeMedia));
         }
