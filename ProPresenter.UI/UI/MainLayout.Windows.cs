@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using ProPresenter.DO.Analytics;
 using ProPresenter.DO.InputActionMap;
@@ -18,6 +19,7 @@ namespace ProPresenter.UI
         private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
         private Lazy<TestPatternWindow> _testPatternWindow;
         private Lazy<KeyMappingWindow> _keyMappingWindow;
+        private Lazy<Print.PrintWindow> _printWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -44,6 +46,17 @@ namespace ProPresenter.UI
         {
             VM.KeyMappingVM.FilterText = InputActions.Instance.GroupLabels.Label;
             OpenKeyMappingWindow();
+        }
+
+        /// <summary>Opens the print window for the selected item; a blank one only prompts.</summary>
+        public void OnPrintCommand()
+        {
+            var target = new[] { VM.PresentationVM.ActivePlaylistItem }.OfType<ProPresenter.DO.Cues.IDocumentCue>().ToList();
+            if (VM.PrintVM.SetPrintTargetCommmand.CanExecute(target))
+            {
+                VM.PrintVM.SetPrintTargetCommmand.Execute(target);
+                Show(ref _printWindow, () => new Print.PrintWindow(VM.PrintVM));
+            }
         }
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
