@@ -10,6 +10,7 @@ namespace Pro.ssAPI
         SetMark,
         PlayThru,
         LoopTime,
-        Normal = Stop
+        Normal = Stop,
+        LoopTimer = Stop
     }
 }

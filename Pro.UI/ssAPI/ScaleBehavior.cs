@@ -6,6 +6,7 @@ namespace Pro.ssAPI
         Fit,
         Fill,
         Stretch,
-        Center
+        Center,
+        FillWithoutCropping = Fit
     }
 }

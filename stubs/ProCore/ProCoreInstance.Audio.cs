@@ -39,7 +39,12 @@ namespace ProPresenterCore.ProCore.Interop
 
         public double TimeElapsed => Position;
 
-        public double TimeRemaining => Math.Max(0, Duration - Position);
+        /// <summary>The marked in and out points in seconds (an out point of 0: the end).</summary>
+        public double InPoint { get; set; }
+
+        public double OutPoint { get; set; }
+
+        public double TimeRemaining => Math.Max(0, (OutPoint > 0 ? OutPoint : Duration) - Position);
 
         /// <summary>Frames per second; 0 where the engine doesn't know.</summary>
         public double Fps { get; set; }
@@ -210,8 +215,10 @@ namespace ProPresenterCore.ProCore.Interop
             public double Position;
             public bool IsPlaying;
             public bool Ended;
+            public double InPoint;
+            public double OutPoint;
 
-            public ProTransportStatus Status => new ProTransportStatus { IsPlaying = IsPlaying, Position = Position, Duration = Duration, IsAtEnd = Ended };
+            public ProTransportStatus Status => new ProTransportStatus { IsPlaying = IsPlaying, Position = Position, Duration = Duration, IsAtEnd = Ended, InPoint = InPoint, OutPoint = OutPoint };
         }
     }
 }

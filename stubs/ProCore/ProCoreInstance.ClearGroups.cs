@@ -23,7 +23,8 @@ namespace ProPresenterCore.ProCore.Interop
         ProLayerProps2 = RemoteAudio,
         ProLayerAudio = MediaAudio,
         ProLayerError = 100,
-        ProGraphics
+        ProGraphics,
+        VisualCueInspectorMedia
     }
 
     public enum ProResourceState

@@ -67,5 +67,35 @@ namespace ProPresenter.DO.Actions
             message = LocalizedStrings.Get("ACTION_MEDIA_MISSING", Media.SourceFile?.FullPath);
             return false;
         }
+    
+
+        private Pro.Common.Time.TimeSlice _duration;
+        private Pro.Common.Time.TimeSlice _delayTime;
+        private Pro.DO.Transitions.TransitionParameters _selectedTransition;
+
+        /// <summary>The length of the media file.</summary>
+        [JsonIgnore]
+        public Pro.Common.Time.TimeSlice MediaDuration => Pro.Common.Time.TimeSlice.FromSeconds(Media?.Metadata?.Duration.TotalSeconds ?? 0);
+
+        /// <summary>How long media without a timeline (an image, a live input) stays up.</summary>
+        public Pro.Common.Time.TimeSlice Duration
+        {
+            get => _duration;
+            set => SetValue(ref _duration, value, nameof(Duration));
+        }
+
+        /// <summary>How long after its trigger the media comes up.</summary>
+        public Pro.Common.Time.TimeSlice DelayTime
+        {
+            get => _delayTime;
+            set => SetValue(ref _delayTime, value, nameof(DelayTime));
+        }
+
+        /// <summary>The transition the media comes up with (null: the layer's own).</summary>
+        public Pro.DO.Transitions.TransitionParameters SelectedTransition
+        {
+            get => _selectedTransition;
+            set => SetValue(ref _selectedTransition, value, nameof(SelectedTransition));
+        }
     }
 }

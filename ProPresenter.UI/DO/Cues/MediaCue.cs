@@ -23,5 +23,9 @@ namespace ProPresenter.DO.Cues
             : this(new MediaAction(media))
         {
         }
+    
+
+        /// <summary>The input a live video cue shows.</summary>
+        public ProPresenter.DO.LiveVideo.LiveVideoInput LiveVideoInput => MediaAction?.LiveVideo?.LiveVideo.Input;
     }
 }

@@ -3,7 +3,7 @@ using ProPresenterCore.ProCore.Interop;
 
 namespace ProPresenter.DO.Media
 {
-    public class AudioMedia : MediaBase, ITransportMedia
+    public class AudioMedia : MediaBase, ITransportMedia, IAudioMedia
     {
         public AudioMedia()
         {
@@ -31,13 +31,14 @@ namespace ProPresenter.DO.Media
             }
         }
 
-        public MediaMetadata Metadata { get; set; } = new MediaMetadata();
-
         /// <summary>Points the media at the file and has the media engine read its length.</summary>
         public void LoadMetadata(string path)
         {
             UpdateSource(path);
             Metadata = new MediaMetadata { Duration = TimeSpan.FromSeconds(ProMediaInfo.GetDuration(path)) };
         }
+    
+
+        public AudioProperties Audio { get; set; } = new AudioProperties();
     }
 }

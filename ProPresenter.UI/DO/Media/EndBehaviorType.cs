@@ -7,6 +7,7 @@ namespace ProPresenter.DO.Media
         StopOnBlack,
         StopOnClear,
         FadeToBlack,
-        FadeToClear
+        FadeToClear,
+        Rewind
     }
 }

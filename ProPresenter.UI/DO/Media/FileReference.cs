@@ -3,7 +3,7 @@ using System.IO;
 namespace ProPresenter.DO.Media
 {
     /// <summary>Where a media file is.</summary>
-    public class FileReference
+    public class FileReference : Pro.Common.Components.NotifyPropertyChangedBase
     {
         public string FullPath { get; set; }
 
@@ -12,5 +12,10 @@ namespace ProPresenter.DO.Media
         /// <summary>Whether the file is there.</summary>
         [System.Text.Json.Serialization.JsonIgnore]
         public bool IsValid => File.Exists(FullPath);
+    
+
+        public string Extension => Path.GetExtension(FullPath ?? string.Empty);
+
+        public static explicit operator string(FileReference file) => file?.FullPath;
     }
 }

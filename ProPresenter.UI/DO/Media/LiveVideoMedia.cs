@@ -1,7 +1,7 @@
 namespace ProPresenter.DO.Media
 {
     /// <summary>A live video input shown as media.</summary>
-    public class LiveVideoMedia : MediaBase
+    public class LiveVideoMedia : MediaBase, IDrawMedia, ILiveVideoMedia
     {
         public LiveVideoMedia()
         {
@@ -11,5 +11,8 @@ namespace ProPresenter.DO.Media
         public LiveVideoProperties LiveVideo { get; set; } = new LiveVideoProperties();
 
         public DrawingProperties Drawing { get; set; } = new DrawingProperties();
+    
+
+        public bool SupportsCustomScale => false;
     }
 }

@@ -80,5 +80,35 @@ namespace ProPresenter.DO.Media
         {
             IsValid = File.Exists(Path);
         }
+    
+
+        private MediaMetadata _metadata = new MediaMetadata();
+
+        /// <summary>What was read of the file; its length and size become the media's end point and drawn size.</summary>
+        public MediaMetadata Metadata
+        {
+            get => _metadata;
+            set => SetValue(nameof(Metadata), ref _metadata, value, (o, n) =>
+            {
+                if (this is ITransportMedia transport)
+                {
+                    transport.Transport.EndPoint = Pro.Common.Time.TimeSlice.FromSeconds(n.Duration.TotalSeconds);
+                }
+                if (this is IDrawMedia draw)
+                {
+                    draw.Drawing.EffectiveSize = new Pro.Common.Mathematics.Vector2<double>(n.Width, n.Height);
+                    draw.Drawing.CropPosition = Pro.Common.Mathematics.Vector2<double>.Zero;
+                    draw.Drawing.CropSize = draw.Drawing.EffectiveSize;
+                }
+            });
+        }
+
+        /// <summary>Points the media at another file, reads its metadata through the media engine, then says whether it loaded.</summary>
+        public void UpdateSource(Pro.DO.Storage.RelativePath path, bool reload)
+        {
+            var info = ProPresenterCore.ProCore.Interop.ProCoreInstance.GetMediaInfo(path);
+            Metadata = new MediaMetadata { FileSize = info.Size, Duration = TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height };
+            UpdateSource((string)path);
+        }
     }
 }

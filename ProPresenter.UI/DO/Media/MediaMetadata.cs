@@ -14,5 +14,10 @@ namespace ProPresenter.DO.Media
         public int Width { get; set; }
 
         public int Height { get; set; }
+    
+
+        public double FPS { get; set; }
+
+        public Pro.Common.Mathematics.Vector2<int> Size => new Pro.Common.Mathematics.Vector2<int>(Width, Height);
     }
 }

@@ -28,5 +28,67 @@ namespace ProPresenter.DO.Media
             get => _loopTime;
             set => SetValue(nameof(LoopTime), ref _loopTime, value);
         }
+    
+
+        private double _playRate = 1;
+        private TimeSlice _inPoint;
+        private TimeSlice _outPoint;
+        private TimeSlice _endPoint;
+        private bool _shouldFadeIn;
+        private bool _shouldFadeOut;
+        private TimeSlice _fadeIn;
+        private TimeSlice _fadeOut;
+
+        public double PlayRate
+        {
+            get => _playRate;
+            set => SetValue(nameof(PlayRate), ref _playRate, value);
+        }
+
+        /// <summary>The media's length (set when its metadata is read).</summary>
+        public TimeSlice EndPoint
+        {
+            get => _endPoint;
+            set => SetValue(nameof(EndPoint), ref _endPoint, value, null, true, nameof(OutPoint), nameof(InOutDuration));
+        }
+
+        public TimeSlice InPoint
+        {
+            get => _inPoint;
+            set => SetValue(nameof(InPoint), ref _inPoint, value, null, true, nameof(InOutDuration));
+        }
+
+        /// <summary>Where play ends: the end point unless one was marked.</summary>
+        public TimeSlice OutPoint
+        {
+            get => _outPoint == TimeSlice.Zero ? EndPoint : _outPoint;
+            set => SetValue(nameof(OutPoint), ref _outPoint, value, null, true, nameof(InOutDuration));
+        }
+
+        public TimeSlice InOutDuration => OutPoint - InPoint;
+
+        public bool ShouldFadeIn
+        {
+            get => _shouldFadeIn;
+            set => SetValue(nameof(ShouldFadeIn), ref _shouldFadeIn, value);
+        }
+
+        public bool ShouldFadeOut
+        {
+            get => _shouldFadeOut;
+            set => SetValue(nameof(ShouldFadeOut), ref _shouldFadeOut, value);
+        }
+
+        public TimeSlice FadeIn
+        {
+            get => _fadeIn;
+            set => SetValue(nameof(FadeIn), ref _fadeIn, value);
+        }
+
+        public TimeSlice FadeOut
+        {
+            get => _fadeOut;
+            set => SetValue(nameof(FadeOut), ref _fadeOut, value);
+        }
     }
 }

@@ -1,7 +1,7 @@
 namespace ProPresenter.DO.Media
 {
     /// <summary>A video file.</summary>
-    public class VideoMedia : VisualMedia, IVideoMedia
+    public class VideoMedia : VisualMedia, IVideoMedia, IAudioMedia
     {
         public VideoMedia()
         {
@@ -9,5 +9,8 @@ namespace ProPresenter.DO.Media
         }
 
         public VideoProperties Video { get; set; } = new VideoProperties();
+    
+
+        public AudioProperties Audio { get; set; } = new AudioProperties();
     }
 }

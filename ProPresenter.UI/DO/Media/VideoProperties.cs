@@ -28,5 +28,14 @@ namespace ProPresenter.DO.Media
             get => _endBehavior;
             set => SetValue(nameof(EndBehavior), ref _endBehavior, value);
         }
+    
+
+        private double _thumbnailPosition;
+
+        public double ThumbnailPosition
+        {
+            get => _thumbnailPosition;
+            set => SetValue(nameof(ThumbnailPosition), ref _thumbnailPosition, value);
+        }
     }
 }

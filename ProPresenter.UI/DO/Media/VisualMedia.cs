@@ -1,9 +1,10 @@
+using System;
 using Pro.Common.FileSystem;
 
 namespace ProPresenter.DO.Media
 {
     /// <summary>An image or a video.</summary>
-    public class VisualMedia : MediaBase, ITransportMedia
+    public class VisualMedia : MediaBase, ITransportMedia, IDrawMedia
     {
         public MediaTransport Transport { get; set; } = new MediaTransport();
 
@@ -28,14 +29,33 @@ namespace ProPresenter.DO.Media
 
         public DrawingProperties Drawing { get; set; } = new DrawingProperties();
 
-        public MediaMetadata Metadata { get; set; } = new MediaMetadata();
-
         /// <summary>Points the media at the file and has the media engine read its size and length.</summary>
         public void LoadMetadata(string path)
         {
             UpdateSource(path);
             var info = ProPresenterCore.ProCore.Interop.ProCoreInstance.GetMediaInfo(path);
             Metadata = new MediaMetadata { FileSize = info.Size, Duration = System.TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height };
+        }
+    
+
+        public bool SupportsCustomScale => true;
+
+        /// <summary>The time in seconds its thumbnail shows.</summary>
+        public double ThumbnailTime { get; private set; }
+
+        /// <summary>Raised when its thumbnail is to be made again.</summary>
+        public event Action<VisualMedia> ThumbnailChanged;
+
+        public void RefreshThumbnail()
+        {
+            ThumbnailChanged?.Invoke(this);
+        }
+
+        /// <summary>Makes the thumbnail from the frame the video's thumbnail position names.</summary>
+        public void SetThumbnailToCurrentFrame()
+        {
+            ThumbnailTime = (this as IVideoMedia)?.Video.ThumbnailPosition ?? 0;
+            RefreshThumbnail();
         }
     }
 }

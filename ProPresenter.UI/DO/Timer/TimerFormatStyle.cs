@@ -15,6 +15,9 @@ namespace ProPresenter.DO.Timer
         DisplayAll = Long,
         Clock24 = Long,
         Clock60 = Long,
-        None = Hidden
+        None = Hidden,
+        LongPadded = Long,
+        Padded = Long,
+        Omitted = Hidden
     }
 }

@@ -10,6 +10,9 @@ namespace ProPresenter.UI.AudioLibrary
         [LocalizationKey("AUDIO_BEHAVIOR_PLAY_THROUGH_title")]
         PlayThrough,
         [LocalizationKey("AUDIO_BEHAVIOR_PLAY_NEXT_title")]
-        PlayNext
+        PlayNext,
+        PlayOnce = PlayOver,
+        AutoAdvance = PlayNext,
+        RepeatLoop
     }
 }

@@ -1,0 +1,11 @@
+using System.Linq;
+
+namespace Pro.Common.FileSystem
+{
+    public static partial class FileFilters
+    {
+        public static string ImageFilter => "Images|" + string.Join(";", ImageExtensions.Select(e => "*" + e));
+
+        public static string VideoFilter => "Videos|" + string.Join(";", VideoExtensions.Select(e => "*" + e));
+    }
+}

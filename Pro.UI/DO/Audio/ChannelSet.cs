@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Pro.DO.Audio
+{
+    /// <summary>The channels a source has, in order.</summary>
+    public class ChannelSet<T> : List<T>
+    {
+        public ChannelSet(params T[] channels)
+            : base(channels)
+        {
+        }
+    }
+}

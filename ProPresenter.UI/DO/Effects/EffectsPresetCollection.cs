@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Pro.DO.Effects;
+
+namespace ProPresenter.DO.Effects
+{
+    /// <summary>The saved effects presets, kept in Effects.json under CommonPaths.Base.</summary>
+    public class EffectsPresetCollection : ObservableCollection<EffectsCollection>
+    {
+        public static string FilePath => Path.Combine(CommonPaths.Base, "Effects.json");
+
+        public EffectsPresetCollection()
+        {
+            if (File.Exists(FilePath))
+            {
+                foreach (var data in JsonSerializer.Deserialize<List<PresetData>>(File.ReadAllText(FilePath)))
+                {
+                    var preset = new EffectsCollection(data.Name) { ID = data.ID };
+                    data.Effects.ForEach(preset.AddEffect);
+                    preset.HasChanges = false;
+                    preset.Lock();
+                    Add(preset);
+                }
+            }
+        }
+
+        public void AddNewEffectsPreset(EffectsCollection preset)
+        {
+            Add(preset);
+            Save();
+        }
+
+        public void RemoveEffectsPreset(EffectsCollection preset)
+        {
+            Remove(preset);
+            Save();
+        }
+
+        public void Save()
+        {
+            Directory.CreateDirectory(CommonPaths.Base);
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Select(p => new PresetData(p.Name, p.ID, p.ToList())).ToList()));
+        }
+
+        private record PresetData(string Name, Guid? ID, List<EffectParameters> Effects);
+    }
+}

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Media
+{
+    /// <summary>Media drawn on the output.</summary>
+    public interface IDrawMedia
+    {
+        DrawingProperties Drawing { get; }
+
+        bool SupportsCustomScale { get; }
+    }
+}

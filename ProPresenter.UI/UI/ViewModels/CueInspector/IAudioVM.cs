@@ -1,0 +1,13 @@
+using ProPresenter.DO.Cues;
+
+namespace ProPresenter.UI.ViewModels.CueInspector
+{
+    public interface IAudioVM
+    {
+        MediaCue ActiveMediaCue { get; set; }
+
+        bool ShouldFadeIn { get; set; }
+
+        bool ShouldFadeOut { get; set; }
+    }
+}
