@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ProPresenter.DO.Analytics;
@@ -20,6 +21,7 @@ namespace ProPresenter.UI
         private Lazy<TestPatternWindow> _testPatternWindow;
         private Lazy<KeyMappingWindow> _keyMappingWindow;
         private Lazy<Print.PrintWindow> _printWindow;
+        private Lazy<CueInspectorWindow> _cueInspectorWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -38,6 +40,20 @@ namespace ProPresenter.UI
         public void OnOpenOutputConfigurationCommand() => Show(ref _screenConfigurationWindow, () => new OutputConfiguration.ScreenConfigurationWindow(VM.ScreenConfigVM));
 
         public void OnOpenTestPatternsCommand() => Show(ref _testPatternWindow, () => new TestPatternWindow(VM.TestPatternVM));
+
+        /// <summary>Opens the media inspector on the parameter's cue (or cues: the first is inspected).</summary>
+        public void OnOpenMediaInspectorCommand(CueInspector.InspectorParameter parameter)
+        {
+            var vm = VM.CueInspectorVM;
+            var cues = parameter.Target as IEnumerable<ProPresenter.DO.Cues.MediaCue> ?? new[] { parameter.Target }.OfType<ProPresenter.DO.Cues.MediaCue>();
+            vm.Items.Clear();
+            foreach (var cue in cues)
+            {
+                vm.Items.Add(cue);
+            }
+            vm.ActiveMediaCue = vm.Items.FirstOrDefault();
+            Show(ref _cueInspectorWindow, () => new CueInspectorWindow(vm));
+        }
 
         public void OpenKeyMappingWindow() => Show(ref _keyMappingWindow, () => new KeyMappingWindow(VM.KeyMappingVM));
 

@@ -8,6 +8,6 @@ namespace ProPresenter.DO.Media
         Audio,
         ImageSequence,
         LiveVideo,
-        CameraFeed
+        CameraFeed = LiveVideo
     }
 }

@@ -26,5 +26,9 @@ namespace ProPresenter.UI.ViewModels.CueInspector
         ICommand CloseCICommand { get; }
 
         ICommand RelinkMediaCommand { get; }
+
+        Pro.UI.Components.ICommand<Pro.Interprocess.CreateRenderViewParameters> LoadCIOutputCommand { get; }
+
+        Pro.UI.Components.ICommand<Pro.Interprocess.DestroyRenderViewParameters> UnloadCIOutputCommand { get; }
     }
 }
