@@ -70,7 +70,7 @@ namespace ProPresenter.Controller
             ProCore.SetPosition(InspectorLayer, status.Position + frames / (status.Fps > 0 ? status.Fps : 30));
         }
 
-        /// <summary>Pauses while the position is dragged; EndCIScrub plays on if it played.</summary>
+        /// <summary>Pauses while the position is dragged; EndCIScrub plays on if it played (and the engine reports where it is).</summary>
         public void BeginCIScrub()
         {
             _ciWasPlaying = ProCore.GetTransportStatus(InspectorLayer).IsPlaying;
@@ -79,10 +79,7 @@ namespace ProPresenter.Controller
 
         public void EndCIScrub()
         {
-            if (_ciWasPlaying)
-            {
-                ProCore.SetPlaying(InspectorLayer, true);
-            }
+            ProCore.SetPlaying(InspectorLayer, _ciWasPlaying);
             _ciWasPlaying = false;
         }
 

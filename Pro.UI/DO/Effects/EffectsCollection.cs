@@ -8,6 +8,9 @@ using Pro.Common.Components;
 
 namespace Pro.DO.Effects
 {
+    /// <summary>An effects collection as saved: its name, its preset's id and the effects.</summary>
+    public record EffectsData(string Name, Guid? ID, List<EffectParameters> Effects);
+
     /// <summary>The effects of a media, in order; a preset is one with a name, locked against edits other than UpdateEffects.</summary>
     public class EffectsCollection : NotifyPropertyChangedBase, IEnumerable<EffectParameters>, INotifyCollectionChanged
     {
@@ -100,6 +103,15 @@ namespace Pro.DO.Effects
             _effects.Clear();
             list.ForEach(_effects.Add);
             HasChanges = false;
+        }
+
+        public EffectsData ToData() => new EffectsData(Name, ID, _effects.ToList());
+
+        public static EffectsCollection FromData(EffectsData data)
+        {
+            var effects = new EffectsCollection(data.Name) { ID = data.ID };
+            effects.UpdateEffects(data.Effects ?? new List<EffectParameters>());
+            return effects;
         }
 
         public IEnumerator<EffectParameters> GetEnumerator() => _effects.GetEnumerator();

@@ -73,11 +73,14 @@ namespace Pro.DO.Transitions
             set => ChangeDuration(value);
         }
 
-        /// <summary>A handler whose finalized choice the store keeps.</summary>
+        /// <summary>A handler whose finalized choice the store keeps (none when null).</summary>
         public TransitionHandler(TransitionSet set, ITransitionStore store)
             : this(set)
         {
-            TransitionFinalized += store.StoreTransition;
+            if (store != null)
+            {
+                TransitionFinalized += store.StoreTransition;
+            }
         }
     }
 }

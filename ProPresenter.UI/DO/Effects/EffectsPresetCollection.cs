@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -17,11 +16,9 @@ namespace ProPresenter.DO.Effects
         {
             if (File.Exists(FilePath))
             {
-                foreach (var data in JsonSerializer.Deserialize<List<PresetData>>(File.ReadAllText(FilePath)))
+                foreach (var data in JsonSerializer.Deserialize<List<EffectsData>>(File.ReadAllText(FilePath)))
                 {
-                    var preset = new EffectsCollection(data.Name) { ID = data.ID };
-                    data.Effects.ForEach(preset.AddEffect);
-                    preset.HasChanges = false;
+                    var preset = EffectsCollection.FromData(data);
                     preset.Lock();
                     Add(preset);
                 }
@@ -43,9 +40,7 @@ namespace ProPresenter.DO.Effects
         public void Save()
         {
             Directory.CreateDirectory(CommonPaths.Base);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Select(p => new PresetData(p.Name, p.ID, p.ToList())).ToList()));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Select(p => p.ToData()).ToList()));
         }
-
-        private record PresetData(string Name, Guid? ID, List<EffectParameters> Effects);
     }
 }

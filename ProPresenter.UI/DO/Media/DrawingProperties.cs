@@ -80,6 +80,14 @@ namespace ProPresenter.DO.Media
             set => SetValue(nameof(EffectiveSize), ref _effectiveSize, value);
         }
 
+        [System.Text.Json.Serialization.JsonIgnore]
         public Pro.DO.Effects.EffectsCollection Effects { get; set; } = new Pro.DO.Effects.EffectsCollection();
+
+        /// <summary>The effects as saved with the media.</summary>
+        public Pro.DO.Effects.EffectsData SavedEffects
+        {
+            get => Effects.ToData();
+            set => Effects = Pro.DO.Effects.EffectsCollection.FromData(value);
+        }
     }
 }

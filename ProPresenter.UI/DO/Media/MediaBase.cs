@@ -96,9 +96,13 @@ namespace ProPresenter.DO.Media
                 }
                 if (this is IDrawMedia draw)
                 {
-                    draw.Drawing.EffectiveSize = new Pro.Common.Mathematics.Vector2<double>(n.Width, n.Height);
-                    draw.Drawing.CropPosition = Pro.Common.Mathematics.Vector2<double>.Zero;
-                    draw.Drawing.CropSize = draw.Drawing.EffectiveSize;
+                    var size = new Pro.Common.Mathematics.Vector2<double>(n.Width, n.Height);
+                    if (draw.Drawing.EffectiveSize != size)
+                    {
+                        draw.Drawing.EffectiveSize = size;
+                        draw.Drawing.CropPosition = Pro.Common.Mathematics.Vector2<double>.Zero;
+                        draw.Drawing.CropSize = size;
+                    }
                 }
             });
         }
