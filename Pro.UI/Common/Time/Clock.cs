@@ -5,7 +5,7 @@ namespace Pro.Common.Time
     /// <summary>
     /// The time the program runs on; tests set <see cref="Now"/> to move it.
     /// </summary>
-    public static class Clock
+    public partial class Clock
     {
         public static Func<DateTime> Now { get; set; } = () => DateTime.Now;
     }

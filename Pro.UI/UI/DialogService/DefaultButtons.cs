@@ -9,6 +9,7 @@ namespace Pro.UI.DialogService
         OK = Ok,
         Cancel = 2,
         Ignore = 16,
-        Destructive = 32
+        Destructive = 32,
+        Try = 64
     }
 }

@@ -17,5 +17,7 @@ namespace ProPresenter.DO.OutputConfiguration
         public bool IsPrimaryMonitor { get; set; }
 
         public override string ToString() => Name;
+
+        public DeviceType DeviceType { get; set; }
     }
 }

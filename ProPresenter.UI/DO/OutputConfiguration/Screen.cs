@@ -18,5 +18,10 @@ namespace ProPresenter.DO.OutputConfiguration
             get => _outputDevice;
             set => Change(ref _outputDevice, value, v => OutputDevice = v);
         }
+
+        /// <summary>Whether its device is also on a screen of the other output.</summary>
+        public bool HasConflict { get; set; }
+
+        public bool IsConfigured => OutputDevice != null;
     }
 }

@@ -31,5 +31,38 @@ namespace ProPresenter.DO.OutputConfiguration
 
         /// <summary>The pixels neighbouring devices share (edge blend only).</summary>
         public virtual int Overlap => 0;
+
+        /// <summary>A copy of its name, kind and devices.</summary>
+        public Pro.SerializationInterop.RVProtoData.ProPresenterScreen Serialize()
+        {
+            return new Pro.SerializationInterop.RVProtoData.ProPresenterScreen
+            {
+                Name = Name,
+                Devices = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(Screens, s => (object)s.OutputDevice))
+            };
+        }
+
+        /// <summary>Takes the name and devices of the copy (its first devices, as many as it has parts); null leaves it as it is.</summary>
+        public void Deserialize(Pro.SerializationInterop.RVProtoData.ProPresenterScreen screen)
+        {
+            if (screen == null)
+            {
+                return;
+            }
+            Name = screen.Name;
+            for (var i = 0; i < Screens.Count; i++)
+            {
+                Screens[i].OutputDevice = i < screen.Devices.Count ? screen.Devices[i] as DeviceBase : null;
+            }
+        }
+
+        /// <summary>Marks its parts whose device one of the other screens shows on too.</summary>
+        public void CheckForConflicts(System.Collections.Generic.IEnumerable<Screen> others)
+        {
+            foreach (var screen in Screens)
+            {
+                screen.HasConflict = screen.OutputDevice != null && others != null && System.Linq.Enumerable.Any(others, o => o.OutputDevice?.ID == screen.OutputDevice.ID);
+            }
+        }
     }
 }

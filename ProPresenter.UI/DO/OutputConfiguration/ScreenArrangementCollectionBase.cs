@@ -129,5 +129,11 @@ namespace ProPresenter.DO.OutputConfiguration
             Changed?.Invoke();
             CollectionModified?.Invoke(this.FirstOrDefault(a => a.Screens.Contains((Screen)sender)));
         }
+
+        /// <summary>The first screen; a new single screen (not yet added) while there is none.</summary>
+        public ScreenArrangementBase GetDefaultScreen()
+        {
+            return Count > 0 ? this[0] : new SingleScreenArrangement(TargetType) { Name = TargetType.ToString() };
+        }
     }
 }

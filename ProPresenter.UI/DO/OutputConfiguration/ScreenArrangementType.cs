@@ -5,6 +5,7 @@ namespace ProPresenter.DO.OutputConfiguration
     {
         Single,
         Combined,
-        EdgeBlend
+        EdgeBlend,
+        SingleScreen = Single
     }
 }

@@ -11,6 +11,7 @@ namespace ProPresenter.UI.OutputConfiguration
         /// <summary>Take the device from the other screens.</summary>
         AssignScreenNone = 2,
         /// <summary>Leave it on the other screens too: they show on it alike.</summary>
-        Mirror = 4
+        Mirror = 4,
+        Accept = AssignScreenNone
     }
 }

@@ -71,5 +71,11 @@ namespace ProPresenter.UI.OutputConfiguration
             }
             targetScreen.OutputDevice = device;
         }
+
+        /// <summary>As above, for the screens being set up (some may be null); defaultConflict is the answer first offered.</summary>
+        public static void AssignDevice(IEnumerable<ScreenArrangementBase> arrangements, IEnumerable<DeviceBase> reserved, ScreenTargetType? targetType, Screen targetScreen, DeviceBase device, AssignDeviceMode mode, Action<DeviceBase> addScreen, AssignOutputButtons defaultConflict)
+        {
+            AssignDevice(arrangements.Where(a => a != null), reserved.ToArray(), targetType, targetScreen, device, mode, addScreen);
+        }
     }
 }

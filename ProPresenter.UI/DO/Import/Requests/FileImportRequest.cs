@@ -26,5 +26,10 @@ namespace ProPresenter.DO.Import.Requests
         }
 
         public override string ToString() => Path;
+
+        public FileImportRequest(string path)
+            : this(path, (Action<string, string>)null)
+        {
+        }
     }
 }

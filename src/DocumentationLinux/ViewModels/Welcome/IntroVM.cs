@@ -3,7 +3,7 @@ using ProPresenter.UI.ViewModels.Welcome;
 using ProPresenter.ViewModels.Welcome;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Pro.UI;
+using DialogService = Pro.UI.DialogService;
 using Pro.UI.Components;
 using Pro.Common.Components;
 using Pro.Localization;

@@ -10,7 +10,7 @@ using Pro.UI.Components;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO.Cues;
-using ProPresenter.DO.DataVault;
+using DataVault = ProPresenter.DO.DataVault;
 using ProPresenter.DO.OutputConfiguration;
 using ProPresenter.DO.Web;
 using ProPresenter.UI.OutputConfiguration;
@@ -127,7 +127,7 @@ namespace ProPresenter.ViewModels.Welcome
         /// <param name="defaultConflict">Initial state for the assignment conflict UI. Only used for Pro and Console conflicts.</param>
         protected void OnAssignStageDevice(DeviceCommandParameter parameter, AssignOutputButtons defaultConflict = AssignOutputButtons.Accept)
         {
-            ScreenConfigHelper.AssignDevice(ScreenArrangements, AudienceTemporaryDevices, parameter.ScreenTargetType ?? ScreenTargetType.Stage, parameter.TargetScreen,
+            ScreenConfigHelper.AssignDevice(ScreenArrangements, StageTemporaryDevices, parameter.ScreenTargetType ?? ScreenTargetType.Stage, parameter.TargetScreen,
                                             parameter.Device, parameter.Mode, d =>
                                             {
                                                 if (SelectedStageScreen == null)

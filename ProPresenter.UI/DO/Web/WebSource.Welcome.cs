@@ -1,0 +1,18 @@
+namespace ProPresenter.DO.Web
+{
+    public static partial class WebSource
+    {
+        public const string WhatsNew = "https://renewedvision.com/propresenter/whats-new/";
+
+        public const string Tutorials = "https://learn.renewedvision.com/propresenter";
+
+        public const string Forums = "https://forums.renewedvision.com/";
+
+        public const string ScreenConfiguration = "https://renewedvision.com/support/propresenter/screen-configuration/";
+
+        public const string MigrationHelp = "https://renewedvision.com/support/propresenter/migrating-from-propresenter-6/";
+
+        /// <summary>The address of a sample-content file on the content server.</summary>
+        public static string GenerateSampleContentDownloadLink(string fileName) => "https://content.renewedvision.com/sample/" + fileName;
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Input;
+
+namespace ProPresenter.UI.ViewModels.Welcome
+{
+    public interface IAppendixVM
+    {
+        double DownloadProgress { get; }
+
+        ICommand GetSampleContentCommand { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ProPresenter.UI.WhatsNew
+{
+    public enum WhatsNewPage
+    {
+        Content
+    }
+}
