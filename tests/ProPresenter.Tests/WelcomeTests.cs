@@ -25,7 +25,7 @@ namespace ProPresenter.Tests
     /// WelcomeVM, ScreenSetupVM and IntroVM keep DispatcherTimers (WPF), so the wizard's pages are driven
     /// through the VMs beneath them (settings, migration) and the parts beneath the others.
     /// </summary>
-    public class WelcomeTests
+    public class WelcomeTests : IDisposable
     {
         private readonly string _base = Path.Combine(Path.GetTempPath(), "welcome-" + Guid.NewGuid());
         private readonly CoreManager _manager;
@@ -37,6 +37,11 @@ namespace ProPresenter.Tests
             SynchronizationContext.SetSynchronizationContext(null);
             _manager = new CoreManager(new ProCoreInstance(null));
             _outputController = new ssAPIOutput(_manager);
+        }
+
+        public void Dispose()
+        {
+            DataVault.LibraryCollection.Where(l => l.Name == "Sunday" || l.Name == "Archive").ToList().ForEach(l => DataVault.LibraryCollection.Remove(l));
         }
 
         private static void WritePro6(string folder, string name, params string[] labels)
@@ -117,6 +122,8 @@ namespace ProPresenter.Tests
         [Fact]
         public void SettingsPageSetsTheGeneralSettings()
         {
+            var settings = Preferences.General.Settings;
+            settings.ShowHoW = settings.EnableCrashReporting = settings.EnableAnalytics = true;
             var vm = new SettingsVM();
             var changed = 0;
             vm.PropertyChanged += (s, e) => changed++;
@@ -125,7 +132,6 @@ namespace ProPresenter.Tests
             vm.EnableCrashReporting = false;
             vm.EnableAnalytics = false;
 
-            var settings = Preferences.General.Settings;
             Assert.False(settings.ShowHoW || settings.EnableCrashReporting || settings.EnableAnalytics);
             Assert.True(changed >= 3);
             settings.EnableAnalytics = true;
