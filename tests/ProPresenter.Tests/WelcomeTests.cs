@@ -8,6 +8,7 @@ using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Import;
 using ProPresenter.DO.Import.Requests;
+using ProPresenter.DO.Media.Sample;
 using ProPresenter.DO.OutputConfiguration;
 using ProPresenter.DO.Web;
 using ProPresenter.UI.OutputConfiguration;
@@ -141,7 +142,6 @@ namespace ProPresenter.Tests
         [Fact]
         public void ScreenSetupPutsTheChosenDevicesIntoTheConfiguration()
         {
-            // Beneath ScreenSetupVM: the displays, the assignment, and FinalizeSetup's writing and mapping.
             var display = PhysicalDevice.AttachedPhysicalDevices.Single(d => d.IsPrimaryMonitor);
             var configuration = _outputController.OutputConfiguration;
             var audience = new SingleScreenArrangement(ScreenTargetType.Audience);
@@ -169,7 +169,6 @@ namespace ProPresenter.Tests
         [Fact]
         public void IntroThemeDownloadsIntoTheThemes()
         {
-            // Beneath IntroVM's DownloadThemeCommand: the download from the content server and the theme import.
             var file = ImportHelper.GetTempFile(".proTheme");
             var success = false;
             new WebFileDownload(WebSource.GenerateSampleContentDownloadLink("united.proTheme"), file, null, null, (f, ok) => success = ok).StartDownload();
@@ -187,6 +186,25 @@ namespace ProPresenter.Tests
 
             new WebFileDownload(WebSource.GenerateSampleContentDownloadLink("none.proTheme"), file, null, null, (f, ok) => success = ok).StartDownload();
             Assert.False(success);
+        }
+
+        [Fact]
+        public void AppendixGetsTheSampleContent()
+        {
+            // Beneath AppendixVM (it waits on RegistrationVM): the sample content from the content server.
+            SampleContents contents = null;
+            var client = new SampleContentClient();
+            client.GetSampleData(c => contents = c);
+            var still = contents.MediaData.Single().Children.Single();
+            Assert.Equal(SampleType.PLAYLIST, still.Type);
+
+            var progress = 0.0;
+            DownloadData[] downloads = null;
+            client.DownloadContents(contents, p => progress = p, null, d => downloads = d.ToArray());
+            Assert.Equal(1, progress);
+            Assert.All(downloads, d => Assert.True(d.Success && File.Exists(d.FileDestination)));
+            Assert.Equal(PlaylistLocation.PRESENTATION, downloads[0].Location);
+            Assert.Equal(new[] { still, still }, downloads.Where(d => d.Location == PlaylistLocation.VISUAL).Select(d => d.Data));
         }
 
         private class Prompt : IWhatsNewPrompt
