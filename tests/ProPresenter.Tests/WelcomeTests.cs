@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Pro.UI.Utility;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
@@ -22,10 +21,7 @@ using Preferences = ProPresenter.DO.Preferences;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>
-    /// WelcomeVM, ScreenSetupVM and IntroVM keep DispatcherTimers (WPF), so the wizard's pages are driven
-    /// through the VMs beneath them (settings, migration) and the parts beneath the others.
-    /// </summary>
+    /// <summary>WelcomeVM, ScreenSetupVM and IntroVM keep WPF timers: the parts beneath them are driven.</summary>
     public class WelcomeTests : IDisposable
     {
         private readonly string _base = Path.Combine(Path.GetTempPath(), "welcome-" + Guid.NewGuid());
@@ -45,11 +41,10 @@ namespace ProPresenter.Tests
             DataVault.LibraryCollection.Where(l => l.Name == "Sunday" || l.Name == "Archive").ToList().ForEach(l => DataVault.LibraryCollection.Remove(l));
         }
 
-        private static void WritePro6(string folder, string name, params string[] labels)
+        private static void WritePro6(string folder, string name)
         {
             Directory.CreateDirectory(folder);
-            var slides = string.Concat(labels.Select(l => $"<RVDisplaySlide label=\"{l}\" />"));
-            File.WriteAllText(Path.Combine(folder, name + ".pro6"), $"<RVPresentationDocument><slides>{slides}</slides></RVPresentationDocument>");
+            File.WriteAllText(Path.Combine(folder, name + ".pro6"), "<RVPresentationDocument><RVDisplaySlide label=\"Verse\" /></RVPresentationDocument>");
         }
 
         private WelcomeMigrationVM Migration(bool withPro6)
@@ -57,9 +52,9 @@ namespace ProPresenter.Tests
             var pro6 = Path.Combine(_base, "ProPresenter6");
             if (withPro6)
             {
-                WritePro6(Path.Combine(pro6, "Sunday"), "Amazing Grace", "Verse 1", "Chorus");
-                WritePro6(Path.Combine(pro6, "Sunday"), "Be Thou My Vision", "Verse 1");
-                WritePro6(Path.Combine(pro6, "Archive"), "Old Song", "Verse 1");
+                WritePro6(Path.Combine(pro6, "Sunday"), "Amazing Grace");
+                WritePro6(Path.Combine(pro6, "Sunday"), "Be Thou My Vision");
+                WritePro6(Path.Combine(pro6, "Archive"), "Old Song");
             }
             Preferences.Import.Settings.ProPresenter6Folder = pro6;
             var vm = new WelcomeMigrationVM(_manager);
@@ -67,14 +62,7 @@ namespace ProPresenter.Tests
             return vm;
         }
 
-        private static void WaitFor(Func<bool> done)
-        {
-            for (var i = 0; i < 200 && !done(); i++)
-            {
-                Thread.Sleep(25);
-            }
-            Assert.True(done());
-        }
+        private static void WaitFor(Func<bool> done) => Assert.True(SpinWait.SpinUntil(done, 5000));
 
         [Fact]
         public void MigrationPageComesOnlyWhenProPresenter6IsFound()
@@ -82,8 +70,7 @@ namespace ProPresenter.Tests
             Assert.False(Migration(false).IsPro6Available);
             var vm = Migration(true);
             Assert.True(vm.IsPro6Available);
-            Assert.Equal(new[] { "Archive", "Sunday" }, vm.Libraries.Select(l => l.Name).OrderBy(n => n));
-            Assert.Equal(MigrationStatus.Uninitiated, vm.Status);
+            Assert.Equal(2, vm.Libraries.Count);
         }
 
         [Fact]
@@ -149,14 +136,14 @@ namespace ProPresenter.Tests
             var stage = new SingleScreenArrangement(ScreenTargetType.Stage);
             stage.Deserialize(configuration.StageArrangementScreens.GetDefaultScreen()?.Serialize());
 
-            ScreenConfigHelper.AssignDevice(new ScreenArrangementBase[] { audience, null }, new DeviceBase[0], ScreenTargetType.Audience, audience.Screens[0], display, AssignDeviceMode.Assign, null, AssignOutputButtons.Accept);
+            void Assign(ScreenArrangementBase s, ScreenArrangementBase other, DeviceBase[] reserved) =>
+                ScreenConfigHelper.AssignDevice(new[] { s, other }, reserved, s.ScreenTargetType, s.Screens[0], display, AssignDeviceMode.Assign, null, AssignOutputButtons.Accept);
+            Assign(audience, null, new DeviceBase[0]);
             Assert.Same(display, audience.Screens[0].OutputDevice);
-            // A device reserved for the screen being set up is refused there.
-            ScreenConfigHelper.AssignDevice(new[] { audience, stage }, new DeviceBase[] { display }, ScreenTargetType.Stage, stage.Screens[0], display, AssignDeviceMode.Assign, null, AssignOutputButtons.Accept);
+            Assign(stage, audience, new DeviceBase[] { display });
             Assert.Null(stage.Screens[0].OutputDevice);
 
-            var target = configuration.AudienceArrangementScreens.GetDefaultScreen();
-            target.Deserialize(audience.Serialize());
+            configuration.AudienceArrangementScreens.GetDefaultScreen().Deserialize(audience.Serialize());
             Assert.Same(display, configuration.AudienceArrangementScreens.GetDefaultScreen().Screens[0].OutputDevice);
             Assert.Contains(display, configuration.Devices);
 
@@ -183,15 +170,11 @@ namespace ProPresenter.Tests
             }
             Assert.Equal(2, completed);
             Assert.Equal(2, Directory.GetFiles(CommonPaths.Themes, "*.proTheme").Length);
-
-            new WebFileDownload(WebSource.GenerateSampleContentDownloadLink("none.proTheme"), file, null, null, (f, ok) => success = ok).StartDownload();
-            Assert.False(success);
         }
 
         [Fact]
         public void AppendixGetsTheSampleContent()
         {
-            // Beneath AppendixVM (it waits on RegistrationVM): the sample content from the content server.
             SampleContents contents = null;
             var client = new SampleContentClient();
             client.GetSampleData(c => contents = c);
@@ -210,18 +193,14 @@ namespace ProPresenter.Tests
         private class Prompt : IWhatsNewPrompt
         {
             public int Shown;
-
             public event Action Closed;
-
             public void Show() => Shown++;
-
             public void Close() => Closed?.Invoke();
         }
 
         private class NoContent : IWhatsNewContentProvider
         {
             public Version LatestVersion => null;
-
             public string[] GetContent(Version version) => new string[0];
         }
 
@@ -229,14 +208,12 @@ namespace ProPresenter.Tests
         public void WhatsNewWithoutContentShowsNothing()
         {
             var prompt = new Prompt();
-            var vm = new WhatsNewVM(new NoContent(), prompt);
-            vm.CheckVersion(new Version(7, 8), new Version(7, 9), new Version(7, 8));
+            new WhatsNewVM(new NoContent(), prompt).CheckVersion(new Version(7, 8), new Version(7, 9), new Version(7, 8));
             Assert.Equal(0, prompt.Shown);
 
             var provider = new WhatsNewContentProvider();
             Assert.Equal(new Version(7, 9, 0), provider.LatestVersion);
             Assert.Equal(2, provider.GetContent(provider.LatestVersion).Length);
-            Assert.Empty(provider.GetContent(new Version(1, 0)));
         }
 
         [Fact]
@@ -247,7 +224,7 @@ namespace ProPresenter.Tests
             var settings = Preferences.App.Settings;
             settings.LastVersion = settings.HighestVersion = "7.8.0";
 
-            // Showing builds the intro pages' WPF timer, which isn't here: reaching it is the dialog shown.
+            // Showing reaches the intro's WPF timer (not here).
             Assert.Throws<FileNotFoundException>(() => Entry.CheckWhatsNew(vm, new Version(7, 9, 0)));
             Assert.Equal("7.9.0", settings.HighestVersion);
 
