@@ -51,5 +51,7 @@ namespace Pro.DO.Storage
         public static bool operator !=(RelativePath a, RelativePath b) => !(a == b);
 
         public static implicit operator string(RelativePath path) => path?.Path;
+
+        public static explicit operator RelativePath(string path) => path == null ? null : new RelativePath(path);
     }
 }

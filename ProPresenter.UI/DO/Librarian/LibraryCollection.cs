@@ -17,5 +17,13 @@ namespace ProPresenter.DO.Librarian
                 Add(new Library(Path.GetFileName(folder)));
             }
         }
+
+        /// <summary>Adds a library of the name (its folder is made on its first presentation).</summary>
+        public Library Add(string name)
+        {
+            var library = new Library(name);
+            Add(library);
+            return library;
+        }
     }
 }

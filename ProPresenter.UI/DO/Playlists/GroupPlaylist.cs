@@ -46,5 +46,7 @@ namespace ProPresenter.DO.Playlists
         public IEnumerator<IPlaylist<T>> GetEnumerator() => Children.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public void AddChild(IPlaylist<T> playlist) => InsertChild(Count, playlist);
     }
 }

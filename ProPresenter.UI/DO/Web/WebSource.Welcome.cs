@@ -12,6 +12,14 @@ namespace ProPresenter.DO.Web
 
         public const string MigrationHelp = "https://renewedvision.com/support/propresenter/migrating-from-propresenter-6/";
 
+        /// <summary>Renewed Vision's page on the social network.</summary>
+        public static string GenerateLink(ResourceType type) => type switch
+        {
+            ResourceType.PPLINK_INSTAGRAM => "https://www.instagram.com/renewedvision/",
+            ResourceType.PPLINK_FACEBOOK => "https://www.facebook.com/renewedvision/",
+            _ => "https://twitter.com/renewedvision"
+        };
+
         /// <summary>The address of a sample-content file on the content server.</summary>
         public static string GenerateSampleContentDownloadLink(string fileName) => "https://content.renewedvision.com/sample/" + fileName;
     }
