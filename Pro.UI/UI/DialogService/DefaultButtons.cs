@@ -10,6 +10,7 @@ namespace Pro.UI.DialogService
         Cancel = 2,
         Ignore = 16,
         Destructive = 32,
-        Close = 4
+        Close = 4,
+        Try = 64
     }
 }

@@ -42,5 +42,11 @@ namespace ProPresenter.DO.Import
             abort = false;
             _handleOptions?.Invoke(process, options, singleImport, out importRemaining, out abort);
         }
+
+        /// <summary>Asks what to do with an imported item whose name is taken in its folder.</summary>
+        public static void ResolveConflict(RequestHandlerType handlerType, string name, out bool applyToAll, out bool skip, out bool overwrite, out bool abort)
+        {
+            ImportHelper.ResolveConflict(name, handlerType.ToString(), out applyToAll, out skip, out overwrite, out abort, FileExistsResult.ReplaceOrSkip);
+        }
     }
 }
