@@ -15,6 +15,8 @@ namespace ProPresenter.DO
         CopyCueGroup = 32,
         ModifyPresentation = 64,
         DocumentTextChanged = 128,
-        DocumentTokensChanged = 256
+        DocumentTokensChanged = 256,
+        PlaylistsRemove = 512,
+        LibraryPLaylistConvertPCOPlaylist = 1024
     }
 }

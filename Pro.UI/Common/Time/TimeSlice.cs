@@ -38,5 +38,7 @@ namespace Pro.Common.Time
         public static bool operator <=(TimeSlice a, TimeSlice b) => a.TotalSeconds <= b.TotalSeconds;
 
         public static bool operator >=(TimeSlice a, TimeSlice b) => a.TotalSeconds >= b.TotalSeconds;
+
+        public static TimeSlice FromMinutes(double minutes) => FromSeconds(minutes * 60.0);
     }
 }

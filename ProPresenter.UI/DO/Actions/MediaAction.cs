@@ -6,5 +6,8 @@ namespace ProPresenter.DO.Actions
     public class MediaAction
     {
         public MediaBase Media { get; set; }
+
+        /// <summary>How long the media plays.</summary>
+        public System.TimeSpan MediaDuration { get; set; }
     }
 }

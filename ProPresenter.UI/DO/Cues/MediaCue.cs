@@ -3,7 +3,7 @@ using ProPresenter.DO.Actions;
 namespace ProPresenter.DO.Cues
 {
     /// <summary>A playlist item that plays one media file, as the media bin holds them.</summary>
-    public class MediaCue : ProPresenterCue
+    public class MediaCue : ProPresenterCue, IMediaCue
     {
         public MediaCue()
             : this(new MediaAction())

@@ -1,3 +1,5 @@
+using System.Text.Json.Serialization;
+using ProPresenter.DO.Presentation;
 using System;
 using System.Text.Json;
 using ProPresenter.DO.Actions;
@@ -17,5 +19,9 @@ namespace ProPresenter.DO.Cues
             clone.SlideAction.Slide.ID = Guid.NewGuid();
             return clone;
         }
+
+        /// <summary>The presentation the cue is in.</summary>
+        [JsonIgnore]
+        public PresentationBase ParentPresentation { get; set; }
     }
 }

@@ -1,9 +1,7 @@
-using ProPresenter.DO.Cues;
-
 namespace ProPresenter.DO.Playlists
 {
     /// <summary>A playlist of the library: presentations and media.</summary>
-    public class GeneralPlaylist : Playlist<ProPresenterCue>
+    public class GeneralPlaylist : LibraryPlaylistBase
     {
     }
 }

@@ -8,5 +8,10 @@ namespace ProPresenter.DO.Playlists
         Guid ID { get; }
 
         string Name { get; set; }
+
+        PlaylistType Type { get; }
+
+        /// <summary>The folder the playlist is in; null at the top.</summary>
+        IPlaylist<T> Parent { get; set; }
     }
 }

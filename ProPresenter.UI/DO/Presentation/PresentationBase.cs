@@ -7,6 +7,7 @@ using System.Text.Json.Serialization;
 using Pro.Common.Collections;
 using Pro.Common.Components;
 using Pro.Common.Components.Reversibility;
+using Pro.Common.FileSystem;
 using Pro.Common.Mathematics;
 using Pro.DO.Transitions;
 using Pro.Editor;
@@ -22,7 +23,7 @@ namespace ProPresenter.DO.Presentation
     /// A document of slide cues in groups, played in the order of its arrangement.
     /// Every change goes on its undo stack.
     /// </summary>
-    public abstract class PresentationBase : NotifyPropertyChangedBase, IClipboardTarget<SlidesCopyData>, IJsonOnDeserialized
+    public abstract class PresentationBase : NotifyPropertyChangedBase, IClipboardTarget<SlidesCopyData>, IJsonOnDeserialized, ISizeableTarget
     {
         private TransitionParameters _selectedTransition;
         private Vector2<double> _size = new Vector2<double>(1920.0, 1080.0);
@@ -198,6 +199,7 @@ namespace ProPresenter.DO.Presentation
         private void Attach(SlideCue cue, CueGroup group)
         {
             cue.UndoStack = UndoStack;
+            cue.ParentPresentation = this;
             cue.SlideAction.Slide.UndoStack = UndoStack;
             if (cue.SlideAction.Slide is CustomSlide custom)
             {
@@ -205,5 +207,13 @@ namespace ProPresenter.DO.Presentation
             }
             group.Cues.Add(cue);
         }
+
+        /// <summary>The file the presentation is kept in; null while it is in none.</summary>
+        [JsonIgnore]
+        public RelativePath SourceFile { get; set; }
+
+        /// <summary>Whether the presentation can be shown (a MultiTracks one needs its subscription).</summary>
+        [JsonIgnore]
+        public virtual bool IsAvailable => true;
     }
 }

@@ -134,6 +134,24 @@ namespace Pro.Common.Components.Reversibility
             Changed?.Invoke();
         }
 
+        private readonly Stack<int> _ignoreFrom = new Stack<int>();
+
+        /// <summary>From here to StopIgnoring, the changes made are not kept (a new document's first steps).</summary>
+        public void StartIgnoring()
+        {
+            _ignoreFrom.Push(_undo.Count);
+        }
+
+        public void StopIgnoring()
+        {
+            var from = _ignoreFrom.Pop();
+            while (_undo.Count > from)
+            {
+                _undo.Pop();
+            }
+            RaiseState();
+        }
+
         private class Commit
         {
             public UndoAction Action;

@@ -1,0 +1,27 @@
+using System;
+using ProPresenter.DO.Presentation;
+
+namespace ProPresenter.DO.Cues
+{
+    /// <summary>A presentation as an item of a library or playlist.</summary>
+    public class DocumentCue : ProPresenterCue, IDocumentCue
+    {
+        public DocumentCue(PresentationBase presentation)
+        {
+            DocumentAction = new DocumentAction { Presentation = presentation };
+            Name = presentation.Name;
+        }
+
+        public DocumentAction DocumentAction { get; private set; }
+
+        public override CueType Type => CueType.Document;
+
+        /// <summary>A playlist's copy: the same presentation, its own arrangement and destination.</summary>
+        public override object Clone()
+        {
+            var clone = (DocumentCue)base.Clone();
+            clone.DocumentAction = new DocumentAction { Presentation = DocumentAction.Presentation, ActiveArrangement = DocumentAction.ActiveArrangement, Destination = DocumentAction.Destination };
+            return clone;
+        }
+    }
+}

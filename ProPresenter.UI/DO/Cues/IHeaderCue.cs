@@ -1,0 +1,7 @@
+namespace ProPresenter.DO.Cues
+{
+    public interface IHeaderCue
+    {
+        HeaderAction HeaderAction { get; }
+    }
+}

@@ -1,0 +1,19 @@
+namespace ProPresenter.DO.Cues
+{
+    /// <summary>A named place in a playlist that a presentation is linked to later.</summary>
+    public class PlaceholderCue : ProPresenterCue, ILinkableCue
+    {
+        public PlaceholderAction PlaceholderAction { get; private set; } = new PlaceholderAction();
+
+        public bool IsLinked => PlaceholderAction.LinkedDocument != null;
+
+        public override CueType Type => CueType.Placeholder;
+
+        public override object Clone()
+        {
+            var clone = (PlaceholderCue)base.Clone();
+            clone.PlaceholderAction = new PlaceholderAction { LinkedDocument = PlaceholderAction.LinkedDocument };
+            return clone;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using ProPresenter.DO.Presentation;
+
+namespace ProPresenter.DO.MultiTracks
+{
+    /// <summary>The MultiTracks subscription: its presentations are available only while it is authorized (not signed in here).</summary>
+    public class MultiTracksConsumer
+    {
+        private bool _isAuthorized;
+
+        public event Action SubscriptionAuthorizationUpdated;
+
+        public bool IsAuthorized
+        {
+            get => _isAuthorized;
+            set
+            {
+                _isAuthorized = value;
+                SubscriptionAuthorizationUpdated?.Invoke();
+            }
+        }
+
+        public void RefreshAuthorization(MultiTracksPresentation presentation)
+        {
+            presentation.Authorized = IsAuthorized;
+        }
+    }
+}

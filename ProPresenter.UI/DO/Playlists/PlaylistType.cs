@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Playlists
+{
+    public enum PlaylistType
+    {
+        Playlist,
+        Folder,
+        Shared,
+        Library
+    }
+}

@@ -1,0 +1,8 @@
+namespace ProPresenter.DO.Presentation
+{
+    public enum PresentationType
+    {
+        Custom,
+        MultiTracks
+    }
+}
