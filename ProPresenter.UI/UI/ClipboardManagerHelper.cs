@@ -44,5 +44,11 @@ namespace ProPresenter.UI
         }
 
         private static T Copy<T>(T item) => item is ICloneable cloneable ? (T)cloneable.Clone() : JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(item));
+
+        /// <summary>Pastes copies of the copied items into the target by its own rule; returns them.</summary>
+        public static IEnumerable<T> PasteIntoCollection<T>(IClipboardTarget<T> target, int index)
+        {
+            return CanPasteIntoCollection<T>() ? target.Paste(ProgramClipboard.Content.Items.Cast<T>().ToList(), index).ToList() : Enumerable.Empty<T>();
+        }
     }
 }

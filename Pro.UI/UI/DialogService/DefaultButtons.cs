@@ -9,6 +9,9 @@ namespace Pro.UI.DialogService
         OK = Ok,
         Cancel = 2,
         Ignore = 16,
-        Destructive = 32
+        Destructive = 32,
+        Yes = 4,
+        No = 8,
+        YesNo = Yes | No
     }
 }

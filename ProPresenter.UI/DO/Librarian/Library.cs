@@ -27,7 +27,7 @@ namespace ProPresenter.DO.Librarian
             {
                 try
                 {
-                    Add(new DocumentCue(PresentationFile.Read(file)) { Name = Path.GetFileNameWithoutExtension(file) });
+                    AddFile(file);
                 }
                 catch (Exception ex)
                 {
@@ -67,6 +67,17 @@ namespace ProPresenter.DO.Librarian
             PresentationFile.Write(presentation, PathOf(presentation.Name));
             var item = new DocumentCue(presentation);
             Add(item);
+            Watch(item);
+            return item;
+        }
+
+        /// <summary>Adds the item of a presentation file already in the library's folder.</summary>
+        public DocumentCue AddFile(string path)
+        {
+            var item = new DocumentCue(PresentationFile.Read(path)) { Name = Path.GetFileNameWithoutExtension(path) };
+            item.DocumentAction.Presentation.Name = item.Name;
+            Add(item);
+            Watch(item);
             return item;
         }
 
@@ -107,7 +118,19 @@ namespace ProPresenter.DO.Librarian
             _writeQueue.Clear();
         }
 
-        internal string PathOf(string name) => Path.Combine(Folder, name + PresentationFile.Extension);
+        /// <summary>Writes the presentation's file again after each change of it.</summary>
+        private void Watch(DocumentCue item)
+        {
+            item.DocumentAction.Presentation.UndoStack.Changed += () =>
+            {
+                if (Contains(item))
+                {
+                    PresentationFile.Write(item.DocumentAction.Presentation, PathOf(item.Name));
+                }
+            };
+        }
+
+        public string PathOf(string name) => Path.Combine(Folder, name + PresentationFile.Extension);
 
         /// <summary>Copies the presentation's file into this library (replacing one of the same name when asked).</summary>
         internal DocumentCue CopyIn(DocumentCue item, bool overwrite)

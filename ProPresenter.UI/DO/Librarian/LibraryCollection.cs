@@ -72,6 +72,12 @@ namespace ProPresenter.DO.Librarian
             }
         }
 
+        /// <summary>Writes the presentations changed and not yet written.</summary>
+        public void CommitAllInWriteQueue()
+        {
+            this.ForEach(l => l.CommitAllInWriteQueue());
+        }
+
         protected override void InsertItem(int index, Library item)
         {
             base.InsertItem(index, item);

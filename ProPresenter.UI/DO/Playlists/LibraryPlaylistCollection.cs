@@ -133,6 +133,21 @@ namespace ProPresenter.DO.Playlists
             return converted;
         }
 
+        /// <summary>Adds an imported playlist: into the target folder, or after the target playlist, or at the end.</summary>
+        public void Import(IPlaylist<ProPresenterCue> playlist, IPlaylist<ProPresenterCue> target, int index)
+        {
+            if (target is GeneralGroupPlaylist folder)
+            {
+                Insert(playlist, folder, index < 0 ? folder.Count : index);
+            }
+            else
+            {
+                var parent = target?.Parent as GeneralGroupPlaylist;
+                var at = target == null ? _playlists.Count : (parent != null ? parent.IndexOf(target) : _playlists.IndexOf(target)) + 1;
+                Insert(playlist, parent, at);
+            }
+        }
+
         /// <summary>Writes the playlists to their file.</summary>
         public void Save()
         {

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 
@@ -25,6 +26,13 @@ namespace ProPresenter.DO.Playlists
                     }
                 }
             }
+        }
+
+        /// <summary>The first item of any playlist that matches.</summary>
+        public static bool TryFindPlaylistItem<T>(IEnumerable<IPlaylist<T>> playlists, Func<T, bool> match, out T item) where T : class
+        {
+            item = GetPlaylists(playlists).SelectMany(p => p).FirstOrDefault(match);
+            return item != null;
         }
     }
 }

@@ -83,7 +83,7 @@ namespace ProPresenter.DO.Playlists
             public string Attachment { get; set; }
         }
 
-        private static PlaylistRecord ToRecord(IPlaylist<ProPresenterCue> playlist)
+        internal static PlaylistRecord ToRecord(IPlaylist<ProPresenterCue> playlist)
         {
             return new PlaylistRecord
             {
@@ -115,7 +115,7 @@ namespace ProPresenter.DO.Playlists
             };
         }
 
-        private static IPlaylist<ProPresenterCue> FromRecord(PlaylistRecord record, bool keepIDs)
+        internal static IPlaylist<ProPresenterCue> FromRecord(PlaylistRecord record, bool keepIDs)
         {
             var id = keepIDs ? record.ID : Guid.NewGuid();
             if (record.Type == PlaylistType.Folder)

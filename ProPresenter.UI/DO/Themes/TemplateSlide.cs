@@ -6,5 +6,9 @@ namespace ProPresenter.DO.Themes
     public class TemplateSlide : CustomSlide
     {
         public string Name { get; set; }
+
+        /// <summary>The slide the template makes new slides from.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public TemplateSlide Slide => this;
     }
 }

@@ -36,5 +36,8 @@ namespace ProPresenter.DO.Themes
 
         /// <summary>The theme named Default, or else the first.</summary>
         public Theme DefaultTheme => this.FirstOrDefault(t => t.Name == DefaultThemeName) ?? this.First();
+
+        /// <summary>The template slide of the ID, in any theme; null when none has it.</summary>
+        public TemplateSlide FindTemplate(Guid id) => this.SelectMany(t => t).FirstOrDefault(s => s.ID == id);
     }
 }

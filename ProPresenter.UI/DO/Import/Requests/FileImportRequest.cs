@@ -1,5 +1,6 @@
 using System;
 using Pro.DO.Storage;
+using ProPresenter.DO.Librarian;
 
 namespace ProPresenter.DO.Import.Requests
 {
@@ -22,7 +23,34 @@ namespace ProPresenter.DO.Import.Requests
         {
             var inFolder = TargetFolder == null || string.Equals(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path)), System.IO.Path.GetFullPath(TargetFolder), StringComparison.OrdinalIgnoreCase);
             var newPath = inFolder ? Path : FileStorage.CopyInto(Path, TargetFolder);
+            FinalName = System.IO.Path.GetFileNameWithoutExtension(newPath);
             _imported?.Invoke(Path, newPath);
+            CompleteCallback?.Invoke(Path, newPath);
         }
+
+        public FileImportRequest(string path)
+            : this(path, (Action<string, string>)null)
+        {
+        }
+
+        /// <summary>A playlist file, to be added to the library's playlists as the data says.</summary>
+        public FileImportRequest(string path, PlaylistImportData playlistData)
+            : this(path, (Action<string, string>)null)
+        {
+            PlaylistData = playlistData;
+        }
+
+        /// <summary>Called with (old path, new path) once the file is in.</summary>
+        public Action<string, string> CompleteCallback { get; set; }
+
+        /// <summary>The imported item's name (without extension); null until imported.</summary>
+        public string FinalName { get; private set; }
+
+        /// <summary>The library a presentation goes into; the process's library when null.</summary>
+        public Library TargetLibrary { get; set; }
+
+        public PlaylistImportData PlaylistData { get; }
+
+        public string FileExtension => System.IO.Path.GetExtension(Path);
     }
 }

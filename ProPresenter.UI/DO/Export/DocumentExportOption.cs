@@ -1,0 +1,9 @@
+namespace ProPresenter.DO.Export
+{
+    public enum DocumentExportOption
+    {
+        ProPresentation,
+        ProBundle,
+        PlainText
+    }
+}

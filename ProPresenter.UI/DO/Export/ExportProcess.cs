@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using Pro.Common.Logging;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Librarian;
+using ProPresenter.DO.Playlists;
+using ProPresenter.DO.Presentation;
+
+namespace ProPresenter.DO.Export
+{
+    /// <summary>
+    /// Writes presentations (as .pro files into a folder, as one .proBundle, or as plain text) or playlists
+    /// (as a .proPlaylist, with or without their media).
+    /// </summary>
+    public class ExportProcess
+    {
+        private readonly List<PresentationBase> _presentations;
+        private readonly List<IPlaylist<ProPresenterCue>> _playlists;
+        private readonly DocumentExportOption _option;
+        private readonly bool _includeMedia;
+        private readonly string _path;
+
+        public ExportProcess(IEnumerable<IDocumentCue> presentations, DocumentExportOption option, string path)
+        {
+            _presentations = presentations.Select(d => d.DocumentAction?.Presentation).Where(p => p != null).ToList();
+            _option = option;
+            _path = path;
+        }
+
+        public ExportProcess(IEnumerable<IPlaylist<ProPresenterCue>> playlists, bool includeMedia, string path)
+        {
+            _playlists = playlists.ToList();
+            _includeMedia = includeMedia;
+            _path = path;
+        }
+
+        public void StartExport()
+        {
+            if (_playlists != null)
+            {
+                PlaylistArchive.Write(_playlists, _includeMedia, WithExtension(PlaylistArchive.Extension));
+                return;
+            }
+            switch (_option)
+            {
+                case DocumentExportOption.ProPresentation:
+                    Directory.CreateDirectory(_path);
+                    _presentations.ForEach(p => File.WriteAllText(Path.Combine(_path, p.Name + PresentationFile.Extension), Json(p)));
+                    break;
+                case DocumentExportOption.ProBundle:
+                    var bundle = WithExtension(".proBundle");
+                    File.Delete(bundle);
+                    using (var zip = ZipFile.Open(bundle, ZipArchiveMode.Create))
+                    {
+                        foreach (var presentation in _presentations)
+                        {
+                            using var writer = new StreamWriter(zip.CreateEntry(presentation.Name + PresentationFile.Extension).Open());
+                            writer.Write(Json(presentation));
+                        }
+                    }
+                    break;
+                case DocumentExportOption.PlainText:
+                    File.WriteAllText(WithExtension(".txt"), string.Join("\n", _presentations.Select(ToText)));
+                    break;
+            }
+            Log.Info("Exported {0} presentations to {1}", _presentations.Count, _path);
+        }
+
+        private string WithExtension(string extension) => Path.HasExtension(_path) ? _path : _path + extension;
+
+        private static string Json(PresentationBase presentation) => System.Text.Json.JsonSerializer.Serialize((object)presentation);
+
+        /// <summary>The presentation's name, then each group's name and its slides in order.</summary>
+        private static string ToText(PresentationBase presentation)
+        {
+            var text = new StringBuilder().AppendLine(presentation.Name);
+            foreach (var group in presentation.ArrangementGroups)
+            {
+                text.AppendLine().AppendLine(string.IsNullOrEmpty(group.Name) ? "-" : group.Name);
+                group.Cues.ToList().ForEach(c => text.AppendLine(c.Name));
+            }
+            return text.ToString();
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Librarian;
+using ProPresenter.DO.Playlists;
+
+namespace ProPresenter.DO.Import
+{
+    /// <summary>What imports ask of the library panel: which library, which playlist, and what to do once done.</summary>
+    public static class ImportPrompt
+    {
+        private static Func<Library> _selectLibrary;
+        private static Action<DocumentCue> _addToSelectedPlaylist;
+        private static Action<DocumentCue, IPlaylist<ProPresenterCue>> _addToPlaylist;
+        private static Action<ImportProcess> _importCompleted;
+
+        public static void SetSelectLibrary(Func<Library> selectLibrary) => _selectLibrary = selectLibrary;
+
+        public static void SetAddToSelectedPlaylist(Action<DocumentCue> add) => _addToSelectedPlaylist = add;
+
+        public static void SetAddToPlaylist(Action<DocumentCue, IPlaylist<ProPresenterCue>> add) => _addToPlaylist = add;
+
+        public static void SetImportCompleted(Action<ImportProcess> completed) => _importCompleted = completed;
+
+        /// <summary>The library the user picks for an import; the first one when nothing asks.</summary>
+        public static Library SelectLibrary() => _selectLibrary != null ? _selectLibrary() : DataVault.LibraryCollection.Count > 0 ? DataVault.LibraryCollection[0] : null;
+
+        public static void AddToSelectedPlaylist(DocumentCue cue) => _addToSelectedPlaylist?.Invoke(cue);
+
+        public static void AddToPlaylist(DocumentCue cue, IPlaylist<ProPresenterCue> playlist) => _addToPlaylist?.Invoke(cue, playlist);
+
+        public static void ImportCompleted(ImportProcess process) => _importCompleted?.Invoke(process);
+    }
+}

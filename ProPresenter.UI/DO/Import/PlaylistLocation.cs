@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Import
+{
+    /// <summary>Which playlists an imported playlist goes into.</summary>
+    public enum PlaylistLocation
+    {
+        Library,
+        Media,
+        Audio
+    }
+}
