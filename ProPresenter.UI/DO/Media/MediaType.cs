@@ -8,6 +8,7 @@ namespace ProPresenter.DO.Media
         Audio,
         ImageSequence,
         LiveVideo,
-        CameraFeed
+        CameraFeed,
+        Video2D
     }
 }

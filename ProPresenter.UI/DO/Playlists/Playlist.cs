@@ -5,11 +5,13 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
+using Pro.Editor;
+using Pro.UI.Controls;
 
 namespace ProPresenter.DO.Playlists
 {
     /// <summary>An ordered list of items.</summary>
-    public class Playlist<T> : NotifyPropertyChangedBase, IPlaylist<T>, IEnumerable<T>, INotifyCollectionChanged where T : class
+    public class Playlist<T> : NotifyPropertyChangedBase, IPlaylist<T>, IEnumerable<T>, INotifyCollectionChanged, IClipboardTarget<T>, IDragDropCollection<T> where T : class
     {
         private string _name;
 
@@ -46,6 +48,37 @@ namespace ProPresenter.DO.Playlists
             foreach (var item in items.ToList())
             {
                 Items.Remove(item);
+            }
+        }
+
+        /// <summary>Inserts copies of the items after the item at the index (at the end when below zero).</summary>
+        public IEnumerable<T> Paste(IEnumerable<T> data, int index)
+        {
+            var copies = data.Select(i => i is ICloneable c ? (T)c.Clone() : i).ToList();
+            DroppedInto(copies, index < 0 ? Items.Count : index + 1);
+            return copies;
+        }
+
+        public int IndexOf(T item) => Items.IndexOf(item);
+
+        /// <summary>Items dragged out of a playlist stay in it until they are dropped back (a move).</summary>
+        public void DraggedFrom(IEnumerable<T> items)
+        {
+        }
+
+        public void DroppedInto(IEnumerable<T> items, int index)
+        {
+            foreach (var item in items.ToList())
+            {
+                Items.Insert(Math.Max(0, Math.Min(index++, Items.Count)), item);
+            }
+        }
+
+        public void MoveTo(IEnumerable<T> items, int index)
+        {
+            foreach (var item in items.Where(Items.Contains).ToList())
+            {
+                Items.Move(Items.IndexOf(item), Math.Max(0, Math.Min(index++, Items.Count - 1)));
             }
         }
     }

@@ -179,7 +179,7 @@ namespace ProPresenter.ViewModels
             }
         }
 
-        public IDragDropCollection<ProPresenterCue> DropTarget => (IDragDropCollection<ProPresenterCue>)ActiveLibrary ?? (IDragDropCollection<ProPresenterCue>)ActivePlaylist;
+        public Pro.UI.Controls.IDragDropCollection<ProPresenterCue> DropTarget => (Pro.UI.Controls.IDragDropCollection<ProPresenterCue>)ActiveLibrary ?? (Pro.UI.Controls.IDragDropCollection<ProPresenterCue>)ActivePlaylist;
 
         public PCOConsumer PCOConsumer => _manager?.PCOConsumer;
 

@@ -10,7 +10,7 @@ using Pro.UI.Components;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Playlists;
-using ProPresenter.DO.Preferences.App;
+using static ProPresenter.DO.Preferences.App;
 using ProPresenter.DO.Themes;
 using ProPresenter.UI.ViewModels;
 using Pro.Localization;
