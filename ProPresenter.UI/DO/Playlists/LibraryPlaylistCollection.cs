@@ -46,7 +46,8 @@ namespace ProPresenter.DO.Playlists
         {
             CollectionModified += p => Changed();
             Load();
-            CommonPaths.BaseFolderChanged += f =>
+            // The libraries read again first: the playlists' items are found in them.
+            DataVault.LibraryCollection.LocationChanged += f =>
             {
                 Load();
                 LocationChanged?.Invoke(f);
