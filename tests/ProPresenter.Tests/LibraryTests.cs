@@ -32,10 +32,8 @@ using Xunit;
 namespace ProPresenter.Tests
 {
     /// <summary>
-    /// LibraryVM can't be built here: its constructor makes a Lazy of the WPF LibrarySelectionDialog, and selecting a
-    /// library or playlist makes WPF collection views. So the jobs are driven through what its commands call: the
-    /// libraries and playlists of DataVault, LibraryService (as LibraryVM makes it), NewPresentationVM, ExportService,
-    /// the import and export processes, the PCO client and TriggerService.
+    /// LibraryVM can't be built here (its constructor makes a Lazy of the WPF LibrarySelectionDialog; selecting makes
+    /// WPF collection views), so the jobs go through what its commands call, beneath it.
     /// </summary>
     public class LibraryTests : IDisposable
     {
@@ -148,7 +146,7 @@ namespace ProPresenter.Tests
             playlist.InsertMediaItem(Path.Combine(_base, "b.mp3"), -1).MediaAction.MediaDuration = TimeSpan.FromSeconds(45);
             var length = TimeSlice.FromMinutes(playlist.OfType<IMediaCue>().Sum(m => m.MediaAction.MediaDuration.TotalMinutes));
             Assert.Equal("00:02:15", TimeHelper.GetFormattedTotalLength(length));
-            Assert.Equal(MediaType.Audio, playlist.Items[1].As<MediaCue>().MediaAction.Media.MediaType);
+            Assert.Equal(MediaType.Audio, ((MediaCue)playlist.Items[1]).MediaAction.Media.MediaType);
         }
 
         [Fact]
@@ -322,15 +320,9 @@ namespace ProPresenter.Tests
             Assert.Same(cue.MediaAction, _manager.ActiveAudio.MediaAction);
         }
 
-        /// <summary>The library VM as NewPresentationVM sees it: nothing active.</summary>
         public class NullProxy : DispatchProxy
         {
             protected override object Invoke(MethodInfo targetMethod, object[] args) => null;
         }
-    }
-
-    internal static class CueTestExtensions
-    {
-        public static T As<T>(this ProPresenterCue cue) where T : ProPresenterCue => (T)cue;
     }
 }
