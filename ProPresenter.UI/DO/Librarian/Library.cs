@@ -88,23 +88,12 @@ namespace ProPresenter.DO.Librarian
             {
                 if (Remove(item))
                 {
-                    File.Delete(PathOf(item.Name));
+                    File.Delete(item.DocumentAction.Presentation.SourceFile?.FullPath ?? PathOf(item.Name));
                 }
             }
         }
 
         public bool DoesPresentationExist(string name) => File.Exists(PathOf(name));
-
-        /// <summary>Renames an item and its file.</summary>
-        public void Rename(DocumentCue item, string name)
-        {
-            name = name.DuplicateName(this.Where(d => d != item), d => d.Name);
-            File.Move(PathOf(item.Name), PathOf(name));
-            item.Name = name;
-            item.DocumentAction.Presentation.Name = name;
-            item.DocumentAction.Presentation.SourceFile = new RelativePath(PathOf(name));
-            PresentationNameChanged?.Invoke(item);
-        }
 
         /// <summary>Marks a presentation as changed; its file is written by <see cref="CommitAllInWriteQueue"/>.</summary>
         public void QueueWrite(DocumentCue item) => _writeQueue.Add(item);
@@ -113,19 +102,32 @@ namespace ProPresenter.DO.Librarian
         {
             foreach (var item in _writeQueue.Where(Contains).ToList())
             {
-                PresentationFile.Write(item.DocumentAction.Presentation, PathOf(item.Name));
+                PresentationFile.Write(item.DocumentAction.Presentation, item.DocumentAction.Presentation.SourceFile?.FullPath ?? PathOf(item.Name));
             }
             _writeQueue.Clear();
         }
 
-        /// <summary>Writes the presentation's file again after each change of it.</summary>
+        /// <summary>Writes the presentation's file again after each change of it; renaming the item renames its file.</summary>
         private void Watch(DocumentCue item)
         {
-            item.DocumentAction.Presentation.UndoStack.Changed += () =>
+            var presentation = item.DocumentAction.Presentation;
+            presentation.UndoStack.Changed += () =>
             {
                 if (Contains(item))
                 {
-                    PresentationFile.Write(item.DocumentAction.Presentation, PathOf(item.Name));
+                    PresentationFile.Write(presentation, presentation.SourceFile.FullPath);
+                }
+            };
+            item.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(DocumentCue.Name) && Contains(item) && !string.IsNullOrWhiteSpace(item.Name) && PathOf(item.Name) != presentation.SourceFile.Path)
+                {
+                    var name = item.Name.DuplicateName(this.Where(d => d != item), d => d.Name);
+                    File.Move(presentation.SourceFile.FullPath, PathOf(name));
+                    presentation.SourceFile = new RelativePath(PathOf(name));
+                    presentation.Name = name;
+                    item.Name = name;
+                    PresentationNameChanged?.Invoke(item);
                 }
             };
         }

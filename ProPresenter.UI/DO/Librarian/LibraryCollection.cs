@@ -62,13 +62,16 @@ namespace ProPresenter.DO.Librarian
         /// <summary>Copies the presentations' files into the target library; when moving, removes them from the source.</summary>
         public void MoveTo(Library source, Library target, IEnumerable<DocumentCue> items, ref bool overwrite, ref bool isCopying)
         {
-            foreach (var item in items.ToList())
+            // One by one: each answer to a name clash (overwrite) holds for the item it was given for.
+            var moved = new List<DocumentCue>();
+            foreach (var item in items)
             {
                 target.CopyIn(item, overwrite);
-                if (!isCopying && source != null && source != target)
-                {
-                    source.Remove(new[] { item });
-                }
+                moved.Add(item);
+            }
+            if (!isCopying && source != null && source != target)
+            {
+                source.Remove(moved);
             }
         }
 

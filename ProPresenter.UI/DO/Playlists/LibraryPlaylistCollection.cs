@@ -44,7 +44,11 @@ namespace ProPresenter.DO.Playlists
         /// <summary>The playlists saved in CommonPaths.Playlists; every change is saved there.</summary>
         public LibraryPlaylistCollection()
         {
-            CollectionModified += p => Changed();
+            CollectionModified += p =>
+            {
+                Changed();
+                CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            };
             Load();
             // The libraries read again first: the playlists' items are found in them.
             DataVault.LibraryCollection.LocationChanged += f =>
@@ -215,7 +219,6 @@ namespace ProPresenter.DO.Playlists
                 return;
             }
             Save();
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         private static IEnumerable<IPlaylist<ProPresenterCue>> All(IEnumerable<IPlaylist<ProPresenterCue>> playlists)
