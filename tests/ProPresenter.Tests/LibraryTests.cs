@@ -94,6 +94,12 @@ namespace ProPresenter.Tests
             Assert.Equal(1, submitted);
             Assert.True(closed);
             Assert.Null(vm.Name);
+            var folder = Playlists.AddNewGroupPlaylist(null, 0);
+            vm.SelectPlaylistCommand.Execute(folder);
+            Assert.Null(vm.SelectedPlaylist);
+            var playlist = Playlists.AddNewPlaylist("Sunday", folder, 0);
+            vm.SelectPlaylistCommand.Execute(playlist);
+            Assert.Same(playlist, vm.SelectedPlaylist);
 
             var library = vm.SelectedLibrary;
             Assert.True(LibraryHelper.ValidateName((string)library.Location, "Welcome", ".pro", null));
@@ -117,10 +123,10 @@ namespace ProPresenter.Tests
             var playlist = Playlists.AddNewPlaylist("Sunday", folder, 0);
             var song = NewPresentation(Libraries.First(), "Song");
             playlist.AddPresentationItem((DocumentCue)song.Clone());
-            var header = playlist.AddHeaderPlaylistItem("Worship", -1);
-            header.HeaderAction.Color = new Pro.Common.Utility.ColorValue(255, 200, 0, 0);
+            playlist.AddHeaderPlaylistItem("Worship", -1);
             playlist.AddPlaceholderPlaylistItem("Sermon", 1);
             playlist.Items[0].IsHidden = true;
+            ((HeaderCue)playlist.Items[1]).HeaderAction.Color = new Pro.Common.Utility.ColorValue(255, 200, 0, 0);
             Assert.Equal(new[] { "Worship", "Sermon" }, playlist.FilteredItems.Select(c => c.Name));
             Playlists.Duplicate(new[] { playlist });
 

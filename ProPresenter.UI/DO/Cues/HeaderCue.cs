@@ -3,7 +3,23 @@ namespace ProPresenter.DO.Cues
     /// <summary>A coloured title between the items of a playlist.</summary>
     public class HeaderCue : ProPresenterCue, IHeaderCue
     {
-        public HeaderAction HeaderAction { get; private set; } = new HeaderAction();
+        private HeaderAction _headerAction;
+
+        public HeaderCue()
+        {
+            HeaderAction = new HeaderAction();
+        }
+
+        /// <summary>Its colour; a change of it is a change of the header.</summary>
+        public HeaderAction HeaderAction
+        {
+            get => _headerAction;
+            private set
+            {
+                _headerAction = value;
+                _headerAction.PropertyChanged += (s, e) => OnPropertyChanged(nameof(HeaderAction));
+            }
+        }
 
         public override CueType Type => CueType.Header;
 
