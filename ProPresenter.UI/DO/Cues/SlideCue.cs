@@ -12,7 +12,7 @@ namespace ProPresenter.DO.Cues
         public SlideAction SlideAction { get; set; } = new SlideAction();
 
         /// <summary>A deep copy with IDs of its own, not yet in a document.</summary>
-        public SlideCue Clone()
+        public new SlideCue Clone()
         {
             var clone = JsonSerializer.Deserialize<SlideCue>(JsonSerializer.Serialize(this));
             clone.ID = Guid.NewGuid();
