@@ -206,7 +206,11 @@ namespace ProPresenter.Tests
             var playlist = Playlists.AddNewPlaylist("Sunday", null, 0);
             var requests = new[] { new FileImportRequest(file), new FileImportRequest(media) };
             requests[1].CompleteCallback = (o, n) => playlist.InsertMediaItem(n, 0);
+            ImportProcess done = null;
+            ImportPrompt.SetImportCompleted(p => done = p);
             new ImportProcess(requests, _manager.ProCore) { SelectedLibrary = target }.StartImport();
+            ImportPrompt.SetImportCompleted(null);
+            Assert.Equal(new[] { "Hymn", "clip" }, done.CompletedRequests.Select(r => r.FinalName));
             Assert.Single(target, d => d.Name == "Hymn");
             Assert.True(File.Exists(target.PathOf("Hymn")));
             Assert.Equal("clip", playlist.Single().Name);
