@@ -75,6 +75,9 @@ namespace ProPresenter.Tests
             Assert.False(Directory.Exists(Path.Combine(CommonPaths.Libraries, "Songs")));
             Reload();
             Assert.Equal(new[] { "Default", "Songs 2" }, Libraries.Select(l => l.Name));
+            Libraries.Remove(Libraries[1]);
+            Libraries.Remove(Libraries[0]);
+            Assert.Equal("Default", Libraries.Single().Name);
 
             DO.Preferences.App.Settings.SelectedLibraryName = "Songs 2";
             DO.Preferences.App.Settings.UpdateSettingsFile();

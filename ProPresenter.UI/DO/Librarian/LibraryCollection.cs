@@ -88,9 +88,13 @@ namespace ProPresenter.DO.Librarian
             ((INotifyPropertyChanged)item).PropertyChanged += OnLibraryPropertyChanged;
         }
 
-        /// <summary>Removing a library deletes its folder and presentations.</summary>
+        /// <summary>Removing a library deletes its folder and presentations; the last one stays.</summary>
         protected override void RemoveItem(int index)
         {
+            if (Count == 1)
+            {
+                return;
+            }
             var library = this[index];
             library.PresentationNameChanged -= OnPresentationNameChanged;
             ((INotifyPropertyChanged)library).PropertyChanged -= OnLibraryPropertyChanged;
