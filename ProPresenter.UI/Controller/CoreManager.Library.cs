@@ -13,7 +13,6 @@ namespace ProPresenter.Controller
         private Library _activeLibrary;
         private Playlist<ProPresenterCue> _activeLibraryPlaylist;
         private ProPresenterCue _activePlaylistItem;
-        private ActiveSlideCollection _activeSlides;
         private PCOConsumer _pcoConsumer;
         private MultiTracksConsumer _multiTracksConsumer;
 
@@ -44,8 +43,6 @@ namespace ProPresenter.Controller
             get => _activePlaylistItem;
             set => SetValue(nameof(ActivePlaylistItem), ref _activePlaylistItem, value, (o, n) => ActivePlaylistItemChanged?.Invoke(o, n));
         }
-
-        public ActiveSlideCollection ActiveSlides => _activeSlides ??= new ActiveSlideCollection(this);
 
         public PCOConsumer PCOConsumer => _pcoConsumer ??= new PCOConsumer(new PlanningCenterService(() => DO.Preferences.Services.Settings.PlanningCenterFolderPath));
 

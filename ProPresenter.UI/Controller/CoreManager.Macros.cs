@@ -1,13 +1,41 @@
 using System;
+using ProPresenter.DO.Slide;
+using ProPresenter.DO.Actions;
+using ProPresenter.DO.Cues;
 using ProPresenter.DO.Macros;
+using ProPresenter.DO.Media;
+using ProPresenter.DO.Output;
+using ProPresenterCore.ProCore.Interop;
 
 namespace ProPresenter.Controller
 {
-    // The part of the macros area's CoreManager.Macros.cs that the calendar uses; the merge keeps the macros area's file.
     public partial class CoreManager
     {
         /// <summary>A macro has run all its actions.</summary>
         public event Action<ProPresenterMacro> MacroTriggerCompleted;
+
+        /// <summary>Puts the media live on its layer: live video on the video layer, audio on the music layer, images and videos on the media layer.</summary>
+        public void PlayMedia(MediaAction action)
+        {
+            var layer = action.LiveVideo != null ? ProLayerIndex.Video : action.AudioMedia != null ? ProLayerIndex.Music : ProLayerIndex.Background;
+            ProCore.SetLayerContent(layer, action.Media);
+            ProCore.SetTimelinePlaying(layer, action.Media is ITransportMedia);
+        }
+
+        /// <summary>Puts the slide live on the slide layer.</summary>
+        public void ShowSlide(SlideBase slide)
+        {
+            ProCore.SetLayerContent(ProLayerIndex.Slide, slide);
+        }
+
+        /// <summary>Sends a device action's MIDI command to its device.</summary>
+        public void SendDeviceCommand(CommunicationAction action)
+        {
+            if (action.Command != null)
+            {
+                MidiPorts.Send(action.DeviceID, action.Command.Kind, action.Command.Channel, action.Command.Note, action.Command.Velocity);
+            }
+        }
 
         public void OnMacroTriggerCompleted(ProPresenterMacro macro) => MacroTriggerCompleted?.Invoke(macro);
     }

@@ -1,3 +1,4 @@
+using System.IO;
 using ProPresenter.DO.Macros;
 
 namespace ProPresenter.DO
@@ -6,6 +7,10 @@ namespace ProPresenter.DO
     {
         private static MacroCollection _macros;
 
-        public static MacroCollection Macros => _macros ??= new MacroCollection();
+        /// <summary>The file the macros are kept in.</summary>
+        public static string MacrosPath => Path.Combine(CommonPaths.Base, "Configuration", "Macros.json");
+
+        /// <summary>The macros, loaded from their file on first use.</summary>
+        public static MacroCollection Macros => _macros ??= MacroCollection.Load(MacrosPath);
     }
 }

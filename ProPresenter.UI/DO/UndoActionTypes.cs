@@ -16,7 +16,8 @@ namespace ProPresenter.DO
         ModifyPresentation = 64,
         DocumentTextChanged = 128,
         DocumentTokensChanged = 256,
-        PlaylistsRemove = 512,
-        LibraryPLaylistConvertPCOPlaylist = 1024
+        ActionInsertModify = 512,
+        PlaylistsRemove = 1024,
+        LibraryPLaylistConvertPCOPlaylist = 2048
     }
 }

@@ -51,6 +51,16 @@ namespace ProPresenter.Tests
             DialogHelper.PathPresenter = null;
         }
 
+        /// <summary>
+        /// Until a test names its own, the documents' base folder is a temporary one: the libraries and playlists
+        /// (read and saved from the first use of either) never land beside the test binaries.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void UseTemporaryBaseFolder()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "pp-tests-" + Guid.NewGuid()));
+        }
+
         private static LibraryCollection Libraries => DataVault.LibraryCollection;
 
         private static LibraryPlaylistCollection Playlists => DataVault.LibraryPlaylistCollection;
@@ -74,10 +84,9 @@ namespace ProPresenter.Tests
             Libraries.Remove(songs);
             Assert.False(Directory.Exists(Path.Combine(CommonPaths.Libraries, "Songs")));
             Reload();
-            Assert.Equal(new[] { "Default", "Songs 2" }, Libraries.Select(l => l.Name));
-            Libraries.Remove(Libraries[1]);
+            Assert.Equal(new[] { "Songs 2" }, Libraries.Select(l => l.Name));
             Libraries.Remove(Libraries[0]);
-            Assert.Equal("Default", Libraries.Single().Name);
+            Assert.Equal("Songs 2", Libraries.Single().Name);
 
             DO.Preferences.App.Settings.SelectedLibraryName = "Songs 2";
             DO.Preferences.App.Settings.UpdateSettingsFile();

@@ -6,11 +6,6 @@ namespace Pro.Common.Collections
 {
     public static partial class EnumerableExtensions
     {
-        public static IEnumerable<T> NonNull<T>(this IEnumerable<T> items) where T : class
-        {
-            return items.Where(i => i != null);
-        }
-
         public static bool ContainsAll<T>(this IEnumerable<T> items, IEnumerable<T> others)
         {
             var set = items.ToList();

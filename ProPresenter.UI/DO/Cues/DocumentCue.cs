@@ -23,5 +23,17 @@ namespace ProPresenter.DO.Cues
             clone.DocumentAction = new DocumentAction { Presentation = DocumentAction.Presentation, ActiveArrangement = DocumentAction.ActiveArrangement, Destination = DocumentAction.Destination };
             return clone;
         }
+
+        /// <summary>An item of a presentation kept in no library when temporary (the Bible's working one).</summary>
+        public DocumentCue(PresentationBase presentation, bool isPlaylistItem, bool isTemporary)
+            : this(presentation)
+        {
+            IsPlaylistItem = isPlaylistItem;
+            IsTemporary = isTemporary;
+        }
+
+        public bool IsPlaylistItem { get; }
+
+        public bool IsTemporary { get; }
     }
 }

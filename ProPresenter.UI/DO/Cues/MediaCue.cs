@@ -13,6 +13,7 @@ namespace ProPresenter.DO.Cues
         public MediaCue(MediaAction mediaAction)
         {
             MediaAction = mediaAction;
+            Name = mediaAction?.Name;
         }
 
         public MediaAction MediaAction { get; set; }

@@ -2,6 +2,7 @@ using System.Text.Json.Serialization;
 using ProPresenter.DO.Presentation;
 using System;
 using System.Text.Json;
+using Pro.DO.Triggering;
 using ProPresenter.DO.Actions;
 
 namespace ProPresenter.DO.Cues
@@ -23,5 +24,13 @@ namespace ProPresenter.DO.Cues
         /// <summary>The presentation the cue is in.</summary>
         [JsonIgnore]
         public PresentationBase ParentPresentation { get; set; }
+
+        /// <summary>An action that puts this slide live.</summary>
+        public ActionBase ToAction() => new SlideAction { Name = Name, Slide = SlideAction.Slide };
+
+        public void ConvertMediaActionToSlideElement()
+        {
+            throw new NotImplementedException();
+        }
     }
 }

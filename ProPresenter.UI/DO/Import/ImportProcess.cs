@@ -14,11 +14,13 @@ namespace ProPresenter.DO.Import
     /// <summary>Imports a batch of files, one after another; a file that fails is logged and skipped.</summary>
     public class ImportProcess
     {
-        private readonly List<FileImportRequest> _requests;
+        private readonly List<IImportRequest> _requests;
+        private readonly Action _onCompleted;
 
-        public ImportProcess(IEnumerable<FileImportRequest> requests)
+        public ImportProcess(IEnumerable<IImportRequest> requests, Action onCompleted = null, object owner = null)
         {
             _requests = requests.ToList();
+            _onCompleted = onCompleted;
         }
 
         public void StartImport()
@@ -27,16 +29,24 @@ namespace ProPresenter.DO.Import
             {
                 try
                 {
-                    Prepare(request);
+                    var file = request as FileImportRequest;
+                    if (file != null)
+                    {
+                        Prepare(file);
+                    }
                     request.Import();
-                    Finish(request);
-                    _completed.Add(request);
+                    if (file != null)
+                    {
+                        Finish(file);
+                        _completed.Add(file);
+                    }
                 }
                 catch (Exception ex)
                 {
-                    Log.Warning("Could not import {0}: {1}", request.Path, ex.Message);
+                    Log.Warning("Could not import {0}: {1}", request, ex.Message);
                 }
             }
+            _onCompleted?.Invoke();
             _completedCallback?.Invoke(this);
             ImportPrompt.ImportCompleted(this);
         }
@@ -46,7 +56,7 @@ namespace ProPresenter.DO.Import
 
         /// <summary>Imports presentations into a library, media where they are, and playlist files into the playlists.</summary>
         public ImportProcess(IEnumerable<FileImportRequest> requests, ProCoreInstance proCore, Action<ImportProcess> completed = null, object owner = null)
-            : this(requests)
+            : this(requests, (Action)null, owner)
         {
             ProCore = proCore;
             _completedCallback = completed;

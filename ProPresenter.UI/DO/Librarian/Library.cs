@@ -22,8 +22,8 @@ namespace ProPresenter.DO.Librarian
         public Library(string name)
         {
             _name = name;
-            Directory.CreateDirectory(Folder);
-            foreach (var file in Directory.GetFiles(Folder, "*" + PresentationFile.Extension).OrderBy(f => f))
+            var files = Directory.Exists(Folder) ? Directory.GetFiles(Folder, "*" + PresentationFile.Extension) : new string[0];
+            foreach (var file in files.OrderBy(f => f))
             {
                 try
                 {
@@ -50,7 +50,10 @@ namespace ProPresenter.DO.Librarian
                 }
                 var oldFolder = Folder;
                 _name = value;
-                Directory.Move(oldFolder, Folder);
+                if (Directory.Exists(oldFolder))
+                {
+                    Directory.Move(oldFolder, Folder);
+                }
                 this.ForEach(d => d.DocumentAction.Presentation.SourceFile = new RelativePath(PathOf(d.Name)));
                 OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(nameof(Name)));
             }
@@ -58,7 +61,7 @@ namespace ProPresenter.DO.Librarian
 
         public RelativePath Location => new RelativePath(Folder);
 
-        private string Folder => Path.Combine(CommonPaths.Libraries, _name);
+        public string Folder => Path.Combine(CommonPaths.Libraries, _name);
 
         /// <summary>Writes the presentation into the library (under a free name when its name is taken) and adds its item.</summary>
         public DocumentCue Add(PresentationBase presentation)

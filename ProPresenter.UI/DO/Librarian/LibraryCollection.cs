@@ -39,6 +39,7 @@ namespace ProPresenter.DO.Librarian
         public Library Add(string name)
         {
             var library = new Library(name.DuplicateName(this, l => l.Name));
+            Directory.CreateDirectory(library.Folder);
             Add(library);
             return library;
         }
@@ -108,14 +109,15 @@ namespace ProPresenter.DO.Librarian
         private void Load()
         {
             ClearItems();
-            Directory.CreateDirectory(CommonPaths.Libraries);
-            foreach (var folder in Directory.GetDirectories(CommonPaths.Libraries).OrderBy(f => f))
+            var folders = Directory.Exists(CommonPaths.Libraries) ? Directory.GetDirectories(CommonPaths.Libraries) : new string[0];
+            foreach (var folder in folders.OrderBy(f => f))
             {
                 Add(new Library(Path.GetFileName(folder)));
             }
             if (Count == 0)
             {
-                Add(DefaultLibraryName);
+                // Its folder is made with its first presentation.
+                Add(new Library(DefaultLibraryName));
             }
         }
 

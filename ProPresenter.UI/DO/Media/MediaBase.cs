@@ -1,32 +1,53 @@
 using System;
 using System.IO;
 using System.Text.Json.Serialization;
+using Pro.Common.Components;
 
 namespace ProPresenter.DO.Media
 {
-    /// <summary>A media file used by the program.</summary>
+    /// <summary>A media file: where it is and what kind it is.</summary>
     [JsonDerivedType(typeof(VisualMedia), "visual")]
     [JsonDerivedType(typeof(AudioMedia), "audio")]
-    public abstract class MediaBase
+    public abstract class MediaBase : NotifyPropertyChangedBase
     {
+        private FileReference _sourceFile;
+        private string _name;
+
         public event Action<MediaBase> MetadataLoadSuccessful;
 
         public event Action<MediaBase> MetadataLoadFailed;
 
         public Guid ID { get; set; } = Guid.NewGuid();
 
-        public string Name { get; set; }
+        public FileReference SourceFile
+        {
+            get => _sourceFile;
+            set => SetValue(ref _sourceFile, value, nameof(SourceFile));
+        }
 
-        public string Path { get; set; }
+        /// <summary>The file's full path.</summary>
+        [JsonIgnore]
+        public string Path
+        {
+            get => SourceFile?.FullPath;
+            set => SourceFile = new FileReference { FullPath = value };
+        }
+
+        public string Name
+        {
+            get => _name ?? System.IO.Path.GetFileNameWithoutExtension(SourceFile?.FullPath ?? string.Empty);
+            set => _name = value;
+        }
 
         public MediaType MediaType { get; set; }
 
+        [JsonIgnore]
         public bool IsMetadataLoaded { get; private set; }
 
-        /// <summary>Points the media at a file and reads what it needs to know of it.</summary>
+        /// <summary>Points the media at the file; tells whether the file could be read.</summary>
         public void UpdateSource(string path)
         {
-            Path = path;
+            SourceFile = new FileReference { FullPath = path };
             Name = System.IO.Path.GetFileNameWithoutExtension(path);
             IsMetadataLoaded = File.Exists(path);
             if (IsMetadataLoaded)
@@ -47,6 +68,15 @@ namespace ProPresenter.DO.Media
             clone.MetadataLoadSuccessful = null;
             clone.MetadataLoadFailed = null;
             return clone;
+        }
+
+        /// <summary>Whether the file was there when last looked at (UpdateValidity).</summary>
+        [JsonIgnore]
+        public bool IsValid { get; private set; }
+
+        public void UpdateValidity()
+        {
+            IsValid = File.Exists(Path);
         }
     }
 }

@@ -3,8 +3,10 @@ using Pro.Common.FileSystem;
 namespace ProPresenter.DO.Media
 {
     /// <summary>An image or a video.</summary>
-    public class VisualMedia : MediaBase
+    public class VisualMedia : MediaBase, ITransportMedia
     {
+        public MediaTransport Transport { get; set; } = new MediaTransport();
+
         public bool IsVideo => FileFilters.HasExtension(Path, FileFilters.VideoExtensions);
 
         /// <summary>Whether its thumbnail is made at the media's full size rather than scaled down.</summary>
@@ -13,6 +15,15 @@ namespace ProPresenter.DO.Media
         public void SetThumbnailToFullSize()
         {
             ThumbnailFullSize = true;
+        }
+
+        /// <summary>Reads the file again (its thumbnail and metadata).</summary>
+        public void UpdateSource(FileReference file, bool reload)
+        {
+            if (reload || SourceFile?.FullPath != file?.FullPath)
+            {
+                UpdateSource(file?.FullPath);
+            }
         }
     }
 }

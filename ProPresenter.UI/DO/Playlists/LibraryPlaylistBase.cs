@@ -17,9 +17,10 @@ namespace ProPresenter.DO.Playlists
             Items.Add(item);
         }
 
+        /// <summary>Adds a presentation's item; a library's item is added as a playlist item of its presentation.</summary>
         public void AddPresentationItem(DocumentCue item)
         {
-            Items.Add(item);
+            Items.Add(item.IsPlaylistItem ? item : new DocumentCue(item.DocumentAction.Presentation, true, false) { DocumentAction = { ActiveArrangement = item.DocumentAction.ActiveArrangement, Destination = item.DocumentAction.Destination } });
         }
 
         /// <summary>Inserts the items at the index (at the end when out of range).</summary>

@@ -5,6 +5,7 @@ namespace ProPresenter.DO.Playlists
         Playlist,
         Folder,
         Shared,
-        Library
+        Library,
+        Group = Folder
     }
 }

@@ -153,7 +153,7 @@ namespace ProPresenter.DO.Playlists
                     CueType.Header => new HeaderCue { HeaderAction = { Color = record.Color ?? default } },
                     CueType.Placeholder => new PlaceholderCue(),
                     CueType.Media => new MediaCue(new MediaAction { Media = Media(record) }),
-                    _ => document != null ? new DocumentCue(document.DocumentAction.Presentation) { DocumentAction = { Destination = record.Destination } } : new UnlinkedDocumentCue(new RelativePath(record.Path ?? string.Empty))
+                    _ => document != null ? new DocumentCue(document.DocumentAction.Presentation, true, false) { DocumentAction = { Destination = record.Destination } } : new UnlinkedDocumentCue(new RelativePath(record.Path ?? string.Empty))
                 };
             }
             cue.ID = keepIDs ? record.ID : Guid.NewGuid();

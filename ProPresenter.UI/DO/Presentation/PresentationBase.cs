@@ -1,4 +1,6 @@
 using System;
+using ProPresenter.DO.Actions;
+using ProPresenter.DO.Media;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -32,7 +34,7 @@ namespace ProPresenter.DO.Presentation
 
         public string Name { get; set; } = string.Empty;
 
-        public ObservableCollection<CueGroup> ArrangementGroups { get; set; } = new ObservableCollection<CueGroup>();
+        public CueGroupCollection ArrangementGroups { get; set; } = new CueGroupCollection();
 
         [JsonIgnore]
         public Arrangement DefaultArrangement { get; } = new Arrangement();
@@ -206,6 +208,16 @@ namespace ProPresenter.DO.Presentation
                 custom.Elements.ForEach(e => e.UndoStack = UndoStack);
             }
             group.Cues.Add(cue);
+        }
+
+        public IEnumerable<MediaBase> FindMedia()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void AddSlideAction(IEnumerable<SlideCue> cues, MediaAction action)
+        {
+            throw new NotImplementedException();
         }
 
         /// <summary>The file the presentation is kept in; null while it is in none.</summary>

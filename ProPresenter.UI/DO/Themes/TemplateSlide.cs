@@ -1,3 +1,4 @@
+using System.Text.Json.Serialization;
 using ProPresenter.DO.Slide.Custom;
 
 namespace ProPresenter.DO.Themes
@@ -7,8 +8,8 @@ namespace ProPresenter.DO.Themes
     {
         public string Name { get; set; }
 
-        /// <summary>The slide the template makes new slides from.</summary>
-        [System.Text.Json.Serialization.JsonIgnore]
-        public TemplateSlide Slide => this;
+        /// <summary>The template's slide (the template itself).</summary>
+        [JsonIgnore]
+        public CustomSlide Slide => this;
     }
 }

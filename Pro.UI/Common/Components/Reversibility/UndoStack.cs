@@ -134,24 +134,6 @@ namespace Pro.Common.Components.Reversibility
             Changed?.Invoke();
         }
 
-        private readonly Stack<int> _ignoreFrom = new Stack<int>();
-
-        /// <summary>From here to StopIgnoring, the changes made are not kept (a new document's first steps).</summary>
-        public void StartIgnoring()
-        {
-            _ignoreFrom.Push(_undo.Count);
-        }
-
-        public void StopIgnoring()
-        {
-            var from = _ignoreFrom.Pop();
-            while (_undo.Count > from)
-            {
-                _undo.Pop();
-            }
-            RaiseState();
-        }
-
         private class Commit
         {
             public UndoAction Action;
@@ -159,6 +141,21 @@ namespace Pro.Common.Components.Reversibility
             public readonly List<Action> Redo = new List<Action>();
             public Action OnUndo;
             public Action OnRedo;
+        }
+
+        private int _ignoreDepth;
+
+        /// <summary>Records nothing until StopIgnoring (changes of a scratch document).</summary>
+        public void StartIgnoring()
+        {
+            _ignoreDepth++;
+            _isApplying = true;
+        }
+
+        public void StopIgnoring()
+        {
+            _ignoreDepth = System.Math.Max(0, _ignoreDepth - 1);
+            _isApplying = _ignoreDepth > 0;
         }
     }
 }

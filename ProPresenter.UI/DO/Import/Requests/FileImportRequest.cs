@@ -5,7 +5,7 @@ using ProPresenter.DO.Librarian;
 namespace ProPresenter.DO.Import.Requests
 {
     /// <summary>A file to import: copied into the target folder when there is one, then handed on by (old path, new path).</summary>
-    public class FileImportRequest
+    public class FileImportRequest : IImportRequest
     {
         private readonly Action<string, string> _imported;
 
@@ -27,6 +27,8 @@ namespace ProPresenter.DO.Import.Requests
             _imported?.Invoke(Path, newPath);
             CompleteCallback?.Invoke(Path, newPath);
         }
+
+        public override string ToString() => Path;
 
         public FileImportRequest(string path)
             : this(path, (Action<string, string>)null)

@@ -1,16 +1,17 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using ProPresenter.DO;
 using ProPresenter.DO.Arrangements;
 
 namespace ProPresenter.Controller
 {
-    /// <summary>The slide live on each destination: the audience's (the manager's active slide) and the announcements'.</summary>
-    public class ActiveSlideCollection
+    /// <summary>The slides on the outputs now; by destination, the one each shows (the primary one is the manager's ActiveSlide).</summary>
+    public class ActiveCueCollection : ObservableCollection<ArrangedCue>
     {
         private readonly CoreManager _manager;
         private readonly Dictionary<OutputDestination, ArrangedCue> _others = new Dictionary<OutputDestination, ArrangedCue>();
 
-        public ActiveSlideCollection(CoreManager manager)
+        public ActiveCueCollection(CoreManager manager)
         {
             _manager = manager;
         }
@@ -20,6 +21,7 @@ namespace ProPresenter.Controller
             get => destination == OutputDestination.Primary ? _manager.ActiveSlide : _others.GetValueOrDefault(destination);
             set
             {
+                var old = this[destination];
                 if (destination == OutputDestination.Primary)
                 {
                     _manager.ActiveSlide = value;
@@ -27,6 +29,14 @@ namespace ProPresenter.Controller
                 else
                 {
                     _others[destination] = value;
+                }
+                if (old != null)
+                {
+                    Remove(old);
+                }
+                if (value != null && !Contains(value))
+                {
+                    Add(value);
                 }
             }
         }

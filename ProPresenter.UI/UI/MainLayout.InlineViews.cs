@@ -1,0 +1,25 @@
+namespace ProPresenter.UI
+{
+    // The view in the centre of the main layout, as ActiveInlineView names it.
+    public partial class MainLayout
+    {
+        private BibleView _bibleView;
+
+        public void OnShowBibleViewCommand() => ActiveInlineView = InlineType.Bible;
+
+        public void OnToggleBibleViewCommand() => ActiveInlineView = ActiveInlineView == InlineType.Bible ? InlineType.MainView : InlineType.Bible;
+
+        private void ShowInlineView()
+        {
+            if (ActiveInlineView == InlineType.Bible && VM != null)
+            {
+                _bibleView ??= new BibleView { DataContext = VM.BibleVM };
+                PanelHost.Content = _bibleView;
+            }
+            else
+            {
+                PanelHost.Content = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace ProPresenter.UI.ViewModels
+{
+    public partial interface IMainLayoutVM
+    {
+        ITimerCollectionVM TimerVM { get; }
+
+        IMessagesVM MessagesVM { get; }
+
+        IAudioLibraryVM AudioLibraryVM { get; }
+
+        IBiblesVM BibleVM { get; }
+    }
+}
