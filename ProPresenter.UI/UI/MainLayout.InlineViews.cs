@@ -1,9 +1,12 @@
+using ProPresenter.UI.LibraryView;
+
 namespace ProPresenter.UI
 {
     // The view in the centre of the main layout, as ActiveInlineView names it.
     public partial class MainLayout
     {
         private BibleView _bibleView;
+        private LibraryPanel _libraryPanel;
 
         public void OnShowBibleViewCommand() => ActiveInlineView = InlineType.Bible;
 
@@ -15,6 +18,11 @@ namespace ProPresenter.UI
             {
                 _bibleView ??= new BibleView { DataContext = VM.BibleVM };
                 PanelHost.Content = _bibleView;
+            }
+            else if (VM != null)
+            {
+                _libraryPanel ??= new LibraryPanel { DataContext = VM.LibraryVM };
+                PanelHost.Content = _libraryPanel;
             }
             else
             {

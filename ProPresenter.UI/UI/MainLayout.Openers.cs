@@ -12,8 +12,6 @@ namespace ProPresenter.UI
 
         public void OnOpenPreferencesByIndexCommand(PreferencesTab tab) => throw new NotImplementedException("Preferences window: issue 16");
 
-        public void OnNewCommand() => throw new NotImplementedException("New presentation dialog: issue 8");
-
         public void OnOpenMultiTracksCommand() => throw new NotImplementedException("MultiTracks import: issue 20");
 
         public void OnOpenSongSelectCommand() => throw new NotImplementedException("SongSelect import: issue 20");

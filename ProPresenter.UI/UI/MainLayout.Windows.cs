@@ -14,6 +14,7 @@ namespace ProPresenter.UI
         private Lazy<AudioWindow> _audioWindow;
         private Lazy<StageWindow> _stageWindow;
         private Lazy<MacrosWindow> _macrosWindow;
+        private Lazy<NewPresentationDialog> _newPresentationDialog;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -28,6 +29,8 @@ namespace ProPresenter.UI
         public void OnOpenStageDisplayControlCommand() => Show(ref _stageWindow, () => new StageWindow(VM.StageVM));
 
         public void OnOpenMacrosCommand() => Show(ref _macrosWindow, () => new MacrosWindow(VM.MacrosVM));
+
+        public void OnNewCommand() => Show(ref _newPresentationDialog, () => new NewPresentationDialog(VM.LibraryVM.NewPresentationVM));
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

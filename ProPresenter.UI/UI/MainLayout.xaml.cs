@@ -27,6 +27,7 @@ namespace ProPresenter.UI
             InitializeComponent();
             SetBinding(ActiveInlineViewProperty, new Binding(nameof(ActiveInlineView)) { Mode = BindingMode.TwoWay });
             PreviewKeyDown += (s, e) => HoldHotkey(e);
+            DataContextChanged += (s, e) => ShowInlineView();
         }
 
         /// <summary>The view in the centre, as the main layout VM sets it.</summary>
