@@ -125,6 +125,7 @@ namespace ProPresenter.Tests
 
             Reload();
             var loaded = Libraries.First().Single(d => d.Name == "Welcome 2");
+            Assert.Equal(second.ID, loaded.ID);
             Assert.Single(loaded.DocumentAction.Presentation.ArrangementGroups.SelectMany(g => g.Cues));
         }
 

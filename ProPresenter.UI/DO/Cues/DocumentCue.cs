@@ -6,10 +6,12 @@ namespace ProPresenter.DO.Cues
     /// <summary>A presentation as an item of a library or playlist.</summary>
     public class DocumentCue : ProPresenterCue, IDocumentCue
     {
+        /// <summary>A library's item: its ID is its presentation's, so that it is found again after a restart.</summary>
         public DocumentCue(PresentationBase presentation)
         {
             DocumentAction = new DocumentAction { Presentation = presentation };
             Name = presentation.Name;
+            ID = presentation.ID;
         }
 
         public DocumentAction DocumentAction { get; private set; }
@@ -30,6 +32,10 @@ namespace ProPresenter.DO.Cues
         {
             IsPlaylistItem = isPlaylistItem;
             IsTemporary = isTemporary;
+            if (isPlaylistItem)
+            {
+                ID = Guid.NewGuid();
+            }
         }
 
         public bool IsPlaylistItem { get; }
