@@ -4,6 +4,7 @@ namespace Pro.Registration
     {
         Uninitialized,
         Success,
+        LicenseExpired,
         InvalidRegistration,
         SeatAccessFailure,
         ServerError,

@@ -36,6 +36,12 @@ namespace ProPresenter.Controller
             {
                 ProCore.ClearLayer(ProLayerIndex.RemoteAudio);
             }
+            // The audio bin plays its tracks and sound effects on layers of their own.
+            if (layer == ClearType.Audio || layer == ClearType.AudioEffects)
+            {
+                ProCore.ClearLayer(layer == ClearType.Audio ? ProLayerIndex.MediaAudio : ProLayerIndex.Audio2);
+            }
+            OnLayerCleared(layer);
         }
 
         /// <summary>The core's layer of a clear target (the announcement layer is the core's audio layer).</summary>

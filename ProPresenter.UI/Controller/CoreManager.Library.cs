@@ -4,7 +4,7 @@ using ProPresenter.DO.Librarian;
 using ProPresenter.DO.MultiTracks;
 using ProPresenter.DO.PCO;
 using ProPresenter.DO.Playlists;
-using ProPresenter.Services.PlanningCenter;
+using Stubs.Services.PlanningCenter;
 
 namespace ProPresenter.Controller
 {

@@ -89,7 +89,7 @@ namespace ProPresenter.Controller
                     var look = _manager.OutputConfiguration.AudienceLooks.FirstOrDefault(l => l.ID == lookAction.LookID);
                     if (look != null)
                     {
-                        _manager.OutputConfiguration.LiveLook = look;
+                        TriggerAudienceLook(look);
                     }
                     break;
                 case CommunicationAction communication:

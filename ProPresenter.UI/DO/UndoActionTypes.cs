@@ -18,6 +18,7 @@ namespace ProPresenter.DO
         DocumentTokensChanged = 256,
         ActionInsertModify = 512,
         PlaylistsRemove = 1024,
-        LibraryPLaylistConvertPCOPlaylist = 2048
+        SelectScreen = 2048,
+        LibraryPLaylistConvertPCOPlaylist = 4096
     }
 }

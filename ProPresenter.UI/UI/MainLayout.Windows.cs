@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using ProPresenter.DO.Analytics;
+using ProPresenter.DO.InputActionMap;
 
 namespace ProPresenter.UI
 {
@@ -15,6 +16,9 @@ namespace ProPresenter.UI
         private Lazy<StageWindow> _stageWindow;
         private Lazy<MacrosWindow> _macrosWindow;
         private Lazy<NewPresentationDialog> _newPresentationDialog;
+        private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
+        private Lazy<TestPatternWindow> _testPatternWindow;
+        private Lazy<KeyMappingWindow> _keyMappingWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -31,6 +35,18 @@ namespace ProPresenter.UI
         public void OnOpenMacrosCommand() => Show(ref _macrosWindow, () => new MacrosWindow(VM.MacrosVM));
 
         public void OnNewCommand() => Show(ref _newPresentationDialog, () => new NewPresentationDialog(VM.LibraryVM.NewPresentationVM));
+        public void OnOpenOutputConfigurationCommand() => Show(ref _screenConfigurationWindow, () => new OutputConfiguration.ScreenConfigurationWindow(VM.ScreenConfigVM));
+
+        public void OnOpenTestPatternsCommand() => Show(ref _testPatternWindow, () => new TestPatternWindow(VM.TestPatternVM));
+
+        public void OpenKeyMappingWindow() => Show(ref _keyMappingWindow, () => new KeyMappingWindow(VM.KeyMappingVM));
+
+        /// <summary>Opens the key mapping at the group labels' shortcuts.</summary>
+        public void ConfigureGroupLabelHotkey()
+        {
+            VM.KeyMappingVM.FilterText = InputActions.Instance.GroupLabels.Label;
+            OpenKeyMappingWindow();
+        }
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text.Json;
 using ProPresenter.DO.PCO;
 
-namespace ProPresenter.Services.PlanningCenter
+namespace Stubs.Services.PlanningCenter
 {
     public class PlanningCenterService
     {

@@ -22,7 +22,7 @@ using ProPresenter.DO.PCO;
 using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Themes;
-using ProPresenter.Services.PlanningCenter;
+using Stubs.Services.PlanningCenter;
 using ProPresenter.UI;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels;

@@ -151,7 +151,7 @@ namespace ProPresenter.Tests
             Assert.Equal("New", _manager.OutputConfiguration.StageScreenLayoutMap.Single().Value.Name);
             Assert.Equal(TimerState.Running, timer.Active.State);
             Assert.Contains(message, _manager.ActiveMessages);
-            Assert.Same(look, _manager.OutputConfiguration.LiveLook);
+            Assert.Equal(look.ID, _manager.OutputConfiguration.LiveLook.SourceID);
             Assert.Contains(MidiPorts.Sent, m => m.Device == midi.DeviceID && m.Note == 60);
             Assert.Equal(new[] { inner, macro }, completed);
         }

@@ -85,7 +85,11 @@ namespace ProPresenter.Tests
         public void MissingFoldersAreCreatedAtStart()
         {
             CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTest" + Guid.NewGuid().ToString("N"), "Support"));
-            Assert.False(Directory.Exists(CommonPaths.Base));
+            // Documents that follow the base folder may have made it already.
+            if (Directory.Exists(CommonPaths.Base))
+            {
+                Directory.Delete(CommonPaths.Base, true);
+            }
 
             Entry.CheckPathPermissions(shouldExit: false);
 

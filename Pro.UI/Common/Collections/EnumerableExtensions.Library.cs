@@ -6,12 +6,6 @@ namespace Pro.Common.Collections
 {
     public static partial class EnumerableExtensions
     {
-        public static bool ContainsAll<T>(this IEnumerable<T> items, IEnumerable<T> others)
-        {
-            var set = items.ToList();
-            return others.All(set.Contains);
-        }
-
         public static bool Empty<T>(this IEnumerable<T> items) => !items.Any();
 
         /// <summary>The items, the first of each key only.</summary>

@@ -10,8 +10,9 @@ namespace Pro.UI.DialogService
         Cancel = 2,
         Ignore = 16,
         Destructive = 32,
-        Yes = 4,
-        No = 8,
+        Close = 4,
+        Yes = 64,
+        No = 128,
         YesNo = Yes | No
     }
 }

@@ -42,5 +42,17 @@ namespace Pro.UI.Utility
             var dialog = new OpenFolderDialog();
             return dialog.ShowDialog() == true ? dialog.FolderName : null;
         }
+
+        /// <summary>Asks for a folder, letting the dialog take several when multiselect is set (the first is returned); false when cancelled.</summary>
+        public static bool SelectFolderPath(out string folderPath, bool multiselect)
+        {
+            if (!multiselect || PathPresenter != null)
+            {
+                return SelectFolderPath(out folderPath);
+            }
+            var dialog = new OpenFolderDialog { Multiselect = true };
+            folderPath = dialog.ShowDialog() == true ? dialog.FolderName : null;
+            return folderPath != null;
+        }
     }
 }

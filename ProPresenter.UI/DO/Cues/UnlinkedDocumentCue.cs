@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Pro.Common.FileSystem;
+using Pro.DO.Storage;
 
 namespace ProPresenter.DO.Cues
 {
@@ -10,7 +11,7 @@ namespace ProPresenter.DO.Cues
         public UnlinkedDocumentCue(RelativePath documentPath)
         {
             DocumentPath = documentPath;
-            Name = System.IO.Path.GetFileNameWithoutExtension(documentPath.FullPath);
+            Name = System.IO.Path.GetFileNameWithoutExtension(documentPath.Path);
         }
 
         public event Action<UnlinkedDocumentCue, DocumentCue> Resolved;

@@ -1,27 +1,39 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using Pro.Common.FileSystem;
 using Pro.Common.Logging;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Themes;
 
 namespace ProPresenter.DO.Export
 {
     /// <summary>
-    /// Writes presentations (as .pro files into a folder, as one .proBundle, or as plain text) or playlists
-    /// (as a .proPlaylist, with or without their media).
+    /// Writes themes (as one .proTheme archive, a folder per theme), presentations (as .pro files into a folder,
+    /// as one .proBundle, or as plain text) or playlists (as a .proPlaylist, with or without their media).
     /// </summary>
     public class ExportProcess
     {
+        private readonly List<Theme> _themes;
+        private readonly string _path;
+        private readonly Action _completed;
         private readonly List<PresentationBase> _presentations;
         private readonly List<IPlaylist<ProPresenterCue>> _playlists;
         private readonly DocumentExportOption _option;
         private readonly bool _includeMedia;
-        private readonly string _path;
+
+        public ExportProcess(IEnumerable<Theme> themes, string path, Action completed)
+        {
+            _themes = themes.ToList();
+            _path = path;
+            _completed = completed;
+        }
 
         public ExportProcess(IEnumerable<IDocumentCue> presentations, DocumentExportOption option, string path)
         {
@@ -39,11 +51,48 @@ namespace ProPresenter.DO.Export
 
         public void StartExport()
         {
+            if (_themes != null)
+            {
+                ExportThemes();
+                return;
+            }
             if (_playlists != null)
             {
                 PlaylistArchive.Write(_playlists, _includeMedia, WithExtension(PlaylistArchive.Extension));
                 return;
             }
+            ExportPresentations();
+        }
+
+        /// <summary>Each theme as a folder of the archive: its Theme.json and its assets.</summary>
+        private void ExportThemes()
+        {
+            var file = Path.HasExtension(_path) ? _path : _path + FileFilters.ProThemeExtension;
+            File.Delete(file);
+            using (var zip = ZipFile.Open(file, ZipArchiveMode.Create))
+            {
+                foreach (var theme in _themes)
+                {
+                    using (var writer = new StreamWriter(zip.CreateEntry(theme.Name + "/" + Theme.FileName).Open()))
+                    {
+                        writer.Write(theme.ToJson());
+                    }
+                    var assets = theme.Folder == null ? null : theme.GetAssetPath();
+                    if (Directory.Exists(assets))
+                    {
+                        foreach (var asset in Directory.GetFiles(assets, "*", SearchOption.AllDirectories))
+                        {
+                            zip.CreateEntryFromFile(asset, theme.Name + "/Assets/" + Path.GetRelativePath(assets, asset).Replace('\\', '/'));
+                        }
+                    }
+                }
+            }
+            Log.Info("Exported {0} themes to {1}", _themes.Count, file);
+            _completed?.Invoke();
+        }
+
+        private void ExportPresentations()
+        {
             switch (_option)
             {
                 case DocumentExportOption.ProPresentation:

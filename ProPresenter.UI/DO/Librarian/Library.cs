@@ -10,6 +10,7 @@ using Pro.Editor;
 using Pro.UI.Controls;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Presentation;
+using Pro.DO.Storage;
 
 namespace ProPresenter.DO.Librarian
 {
@@ -91,7 +92,7 @@ namespace ProPresenter.DO.Librarian
             {
                 if (Remove(item))
                 {
-                    File.Delete(item.DocumentAction.Presentation.SourceFile?.FullPath ?? PathOf(item.Name));
+                    File.Delete(item.DocumentAction.Presentation.SourceFile?.Path ?? PathOf(item.Name));
                 }
             }
         }
@@ -105,7 +106,7 @@ namespace ProPresenter.DO.Librarian
         {
             foreach (var item in _writeQueue.Where(Contains).ToList())
             {
-                PresentationFile.Write(item.DocumentAction.Presentation, item.DocumentAction.Presentation.SourceFile?.FullPath ?? PathOf(item.Name));
+                PresentationFile.Write(item.DocumentAction.Presentation, item.DocumentAction.Presentation.SourceFile?.Path ?? PathOf(item.Name));
             }
             _writeQueue.Clear();
         }
@@ -118,7 +119,7 @@ namespace ProPresenter.DO.Librarian
             {
                 if (Contains(item))
                 {
-                    PresentationFile.Write(presentation, presentation.SourceFile.FullPath);
+                    PresentationFile.Write(presentation, presentation.SourceFile.Path);
                 }
             };
             item.PropertyChanged += (s, e) =>
@@ -126,7 +127,7 @@ namespace ProPresenter.DO.Librarian
                 if (e.PropertyName == nameof(DocumentCue.Name) && Contains(item) && !string.IsNullOrWhiteSpace(item.Name) && PathOf(item.Name) != presentation.SourceFile.Path)
                 {
                     var name = item.Name.DuplicateName(this.Where(d => d != item), d => d.Name);
-                    File.Move(presentation.SourceFile.FullPath, PathOf(name));
+                    File.Move(presentation.SourceFile.Path, PathOf(name));
                     presentation.SourceFile = new RelativePath(PathOf(name));
                     presentation.Name = name;
                     item.Name = name;
@@ -145,7 +146,7 @@ namespace ProPresenter.DO.Librarian
             {
                 Remove(new[] { existing });
             }
-            var copy = PresentationFile.Read(item.DocumentAction.Presentation.SourceFile.FullPath);
+            var copy = PresentationFile.Read(item.DocumentAction.Presentation.SourceFile.Path);
             copy.Name = item.Name;
             copy.ID = Guid.NewGuid();
             return Add(copy);

@@ -8,6 +8,7 @@ using Pro.Common.Collections;
 using Pro.Common.Components.Reversibility;
 using Pro.Common.FileSystem;
 using ProPresenter.DO.Cues;
+using Pro.DO.Storage;
 
 namespace ProPresenter.DO.Librarian
 {

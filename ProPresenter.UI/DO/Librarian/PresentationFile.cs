@@ -2,6 +2,7 @@ using System.IO;
 using System.Text.Json;
 using Pro.Common.FileSystem;
 using ProPresenter.DO.Presentation;
+using Pro.DO.Storage;
 
 namespace ProPresenter.DO.Librarian
 {

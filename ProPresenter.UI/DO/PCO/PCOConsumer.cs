@@ -1,7 +1,7 @@
 using System;
 using Pro.Common.Components;
 using ProPresenter.DO.Cues.PCO;
-using ProPresenter.Services.PlanningCenter;
+using Stubs.Services.PlanningCenter;
 
 namespace ProPresenter.DO.PCO
 {
@@ -41,7 +41,7 @@ namespace ProPresenter.DO.PCO
         /// <summary>Uploads the item's presentation as the plan item's attachment.</summary>
         public void Upload(PCOPlan plan, PCOCueBase cue)
         {
-            var file = cue.DocumentAction?.Presentation?.SourceFile?.FullPath;
+            var file = cue.DocumentAction?.Presentation?.SourceFile?.Path;
             if (plan == null || cue.PCOItemID == null || file == null)
             {
                 return;

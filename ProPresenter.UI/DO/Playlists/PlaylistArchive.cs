@@ -26,7 +26,7 @@ namespace ProPresenter.DO.Playlists
             File.Delete(path);
             using var zip = ZipFile.Open(path, ZipArchiveMode.Create);
             var records = list.Select(PlaylistsFile.ToRecord).ToList();
-            foreach (var file in items.Select(i => (i as IDocumentCue)?.DocumentAction?.Presentation?.SourceFile?.FullPath).Where(File.Exists).Distinct())
+            foreach (var file in items.Select(i => (i as IDocumentCue)?.DocumentAction?.Presentation?.SourceFile?.Path).Where(File.Exists).Distinct())
             {
                 zip.CreateEntryFromFile(file, "Presentations/" + Path.GetFileName(file));
             }

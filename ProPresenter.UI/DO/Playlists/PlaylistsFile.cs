@@ -11,6 +11,7 @@ using ProPresenter.DO.Cues;
 using ProPresenter.DO.Cues.PCO;
 using ProPresenter.DO.Media;
 using ProPresenter.DO.PCO;
+using Pro.DO.Storage;
 
 namespace ProPresenter.DO.Playlists
 {

@@ -18,6 +18,7 @@ using ProPresenter.DO.Cues;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Themes;
+using Pro.DO.Storage;
 
 namespace ProPresenter.DO.Presentation
 {

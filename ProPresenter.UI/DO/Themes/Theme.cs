@@ -1,22 +1,119 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Pro.Common.Collections;
+using ProPresenter.DO.Slide.Custom;
 
 namespace ProPresenter.DO.Themes
 {
-    /// <summary>A named set of template slides.</summary>
-    public class Theme : IEnumerable<TemplateSlide>
+    /// <summary>A named set of template slides, kept as a folder (its slides in Theme.json, its media in Assets), saved on each change.</summary>
+    public class Theme : ReversibleObservableCollection<TemplateSlide>
     {
+        public const string FileName = "Theme.json";
+
+        private string _name;
+
         public Guid ID { get; set; } = Guid.NewGuid();
 
-        public string Name { get; set; }
+        /// <summary>The theme's name; renaming moves its folder.</summary>
+        public string Name
+        {
+            get => _name;
+            set
+            {
+                if (_name == value)
+                {
+                    return;
+                }
+                _name = value;
+                OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(nameof(Name)));
+                if (Folder == null)
+                {
+                    return;
+                }
+                var folder = Path.Combine(Path.GetDirectoryName(Folder), value);
+                if (Directory.Exists(Folder) && !string.Equals(folder, Folder, StringComparison.OrdinalIgnoreCase))
+                {
+                    Directory.Move(Folder, folder);
+                }
+                Folder = folder;
+                Save();
+            }
+        }
 
-        public List<TemplateSlide> Slides { get; set; } = new List<TemplateSlide>();
+        public IList<TemplateSlide> Slides => this;
 
-        public IEnumerator<TemplateSlide> GetEnumerator() => Slides.GetEnumerator();
+        /// <summary>The theme's folder; null while the theme belongs to no collection.</summary>
+        public string Folder { get; set; }
 
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public Theme()
+        {
+            CollectionChanged += (s, e) => Save();
+            UndoStack.Changed += Save;
+        }
 
-        public TemplateSlide this[int index] => Slides[index];
+        /// <summary>The folder of the media the theme's slides fill with.</summary>
+        public string GetAssetPath() => Path.Combine(Folder, "Assets");
+
+        /// <summary>Adds a blank template slide.</summary>
+        public void Add()
+        {
+            Add(new TemplateSlide { Name = NextSlideName() });
+        }
+
+        /// <summary>Adds template slides made from copies of the slides.</summary>
+        public void Add(IEnumerable<CustomSlide> slides)
+        {
+            foreach (var slide in slides)
+            {
+                var template = JsonSerializer.Deserialize<TemplateSlide>(JsonSerializer.Serialize(slide, slide.GetType()));
+                template.ID = Guid.NewGuid();
+                template.Name = (slide as TemplateSlide)?.Name ?? NextSlideName();
+                Add(template);
+            }
+        }
+
+        public void Remove(IEnumerable<TemplateSlide> templates)
+        {
+            foreach (var template in templates.ToList())
+            {
+                Remove(template);
+            }
+        }
+
+        /// <summary>Writes the theme's slides into its folder, once it has one.</summary>
+        public void Save()
+        {
+            if (Folder == null)
+            {
+                return;
+            }
+            Directory.CreateDirectory(Folder);
+            File.WriteAllText(Path.Combine(Folder, FileName), ToJson());
+        }
+
+        /// <summary>The theme's document (its ID and slides; the name is the folder's).</summary>
+        public string ToJson() => JsonSerializer.Serialize(new Document { ID = ID, Slides = this.ToList() });
+
+        /// <summary>Reads the theme of a folder.</summary>
+        public static Theme Load(string folder)
+        {
+            var document = JsonSerializer.Deserialize<Document>(File.ReadAllText(Path.Combine(folder, FileName)));
+            var theme = new Theme { ID = document.ID, Name = Path.GetFileName(folder) };
+            document.Slides?.ForEach(theme.Add);
+            theme.Folder = folder;
+            return theme;
+        }
+
+        private string NextSlideName() => "Slide " + (Count + 1);
+
+        private class Document
+        {
+            public Guid ID { get; set; }
+
+            public List<TemplateSlide> Slides { get; set; }
+        }
     }
 }
