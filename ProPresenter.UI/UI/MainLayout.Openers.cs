@@ -16,8 +16,6 @@ namespace ProPresenter.UI
 
         public void OnOpenSongSelectCommand() => throw new NotImplementedException("SongSelect import: issue 20");
 
-        public void OnPrintCommand() => throw new NotImplementedException("Print: issue 23");
-
         public void OnOpenPCOLiveCommand() => throw new NotImplementedException("Planning Center: issue 19");
 
         public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");

@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
-using Pro.Common.FileSystem;
+using System.Text.Json;
 using Pro.Common.Logging;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Import.Requests;
 using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Playlists;
+using ProPresenter.DO.Presentation;
 using ProPresenterCore.ProCore.Interop;
 
 namespace ProPresenter.DO.Import
@@ -29,15 +32,11 @@ namespace ProPresenter.DO.Import
             {
                 try
                 {
-                    var file = request as FileImportRequest;
-                    if (file != null)
-                    {
-                        Prepare(file);
-                    }
                     request.Import();
+                    var file = (request as DocumentFileRequest)?.Request ?? request as FileImportRequest;
                     if (file != null)
                     {
-                        Finish(file);
+                        ImportPlaylistFile(file);
                         _completed.Add(file);
                     }
                 }
@@ -51,15 +50,66 @@ namespace ProPresenter.DO.Import
             ImportPrompt.ImportCompleted(this);
         }
 
+        public const string TextExtension = ".txt";
+        public const string PresentationExtension = ".pro";
+        public const string BundleExtension = ".proBundle";
+
+        private readonly List<FileImportRequest> _fileRequests = new List<FileImportRequest>();
+        private readonly List<DocumentOptions> _documents = new List<DocumentOptions>();
+
+        /// <summary>Imports the files: text documents as the import options say, presentations and bundles into the library, the rest as their requests say.</summary>
+        public ImportProcess(IEnumerable<string> files, ProCoreInstance proCore)
+            : this(files.Select(f => new FileImportRequest(f)).ToArray(), proCore)
+        {
+        }
+
+        public ImportProcess(FileImportRequest request, ProCoreInstance proCore)
+            : this(new[] { request }, proCore)
+        {
+        }
+
+        public ImportProcess(IEnumerable<FileImportRequest> requests, ProCoreInstance proCore)
+            : this(Enumerable.Empty<IImportRequest>())
+        {
+            ProCore = proCore;
+            _fileRequests.AddRange(requests);
+            _requests.AddRange(_fileRequests.Select(r => IsDocumentFile(r.Path) ? new DocumentFileRequest(r, ImportDocumentFile) : (IImportRequest)r));
+            _onCompleted = ImportTextDocuments;
+        }
+
         private readonly List<FileImportRequest> _completed = new List<FileImportRequest>();
         private readonly Action<ImportProcess> _completedCallback;
 
-        /// <summary>Imports presentations into a library, media where they are, and playlist files into the playlists.</summary>
-        public ImportProcess(IEnumerable<FileImportRequest> requests, ProCoreInstance proCore, Action<ImportProcess> completed = null, object owner = null)
-            : this(requests, (Action)null, owner)
+        /// <summary>As the file import, then the callback gets the process once it is done.</summary>
+        public ImportProcess(IEnumerable<FileImportRequest> requests, ProCoreInstance proCore, Action<ImportProcess> completed, object owner)
+            : this(requests, proCore)
         {
-            ProCore = proCore;
             _completedCallback = completed;
+        }
+
+        public bool ImportCanceled { get; private set; }
+
+        /// <summary>The file requests that were imported, in order; each with its final name.</summary>
+        public IEnumerable<FileImportRequest> CompletedRequests => _completed;
+
+        public void Cancel()
+        {
+            ImportCanceled = true;
+        }
+
+        /// <summary>A .proPlaylist: its presentations go into the library, its playlists where its data says.</summary>
+        private void ImportPlaylistFile(FileImportRequest request)
+        {
+            if (!PlaylistArchive.IsPlaylistFile(request.Path))
+            {
+                return;
+            }
+            var data = request.PlaylistData;
+            var library = request.TargetLibrary ?? SelectedLibrary ?? ImportPrompt.SelectLibrary();
+            foreach (var playlist in PlaylistArchive.Read(request.Path, library))
+            {
+                DataVault.LibraryPlaylistCollection.Import(playlist, data?.Target, data?.Index ?? -1);
+            }
         }
 
         public ProCoreInstance ProCore { get; }
@@ -69,39 +119,113 @@ namespace ProPresenter.DO.Import
 
         public IPlaylist<ProPresenterCue> SelectedPlaylist { get; set; }
 
-        public bool ImportCanceled { get; private set; }
+        /// <summary>The file requests of the import, as they were given.</summary>
+        public IEnumerable<FileImportRequest> Requests => _fileRequests;
 
-        public IEnumerable<FileImportRequest> CompletedRequests => _completed;
-
-        public void Cancel()
+        private static bool IsDocumentFile(string path)
         {
-            ImportCanceled = true;
+            var extension = Path.GetExtension(path);
+            return new[] { TextExtension, PresentationExtension, BundleExtension }.Any(e => string.Equals(e, extension, StringComparison.OrdinalIgnoreCase));
         }
 
-        private void Prepare(FileImportRequest request)
+        private void ImportDocumentFile(FileImportRequest request)
         {
-            if (request.Path.IsProPresentationFile())
+            var extension = Path.GetExtension(request.Path);
+            if (string.Equals(extension, TextExtension, StringComparison.OrdinalIgnoreCase))
             {
-                request.TargetLibrary ??= SelectedLibrary ?? DataVault.LibraryCollection.First();
-                request.TargetFolder = (string)request.TargetLibrary.Location;
-            }
-        }
-
-        private void Finish(FileImportRequest request)
-        {
-            if (request.Path.IsProPresentationFile())
-            {
-                request.TargetLibrary.AddFile(request.TargetLibrary.PathOf(request.FinalName));
-            }
-            else if (PlaylistArchive.IsPlaylistFile(request.Path))
-            {
-                var data = request.PlaylistData;
-                var library = request.TargetLibrary ?? SelectedLibrary ?? DataVault.LibraryCollection.First();
-                foreach (var playlist in PlaylistArchive.Read(request.Path, library))
+                if (request is MemoryImportRequest memory)
                 {
-                    DataVault.LibraryPlaylistCollection.Import(playlist, data?.Target, data?.Index ?? -1);
+                    SelectedLibrary ??= memory.Library;
+                    SelectedPlaylist ??= memory.Playlist;
                 }
+                _documents.Add(new DocumentOptions(request.Name, File.ReadAllText(request.Path)));
             }
+            else if (string.Equals(extension, PresentationExtension, StringComparison.OrdinalIgnoreCase))
+            {
+                AddPresentation(ReadPresentation(File.ReadAllText(request.Path), request.Name), request);
+            }
+            else
+            {
+                using var zip = ZipFile.OpenRead(request.Path);
+                var mediaFolder = Path.Combine(CommonPaths.Base, "Media", "Imported");
+                foreach (var entry in zip.Entries.Where(e => e.Name.Length > 0 && !e.Name.EndsWith(PresentationExtension, StringComparison.OrdinalIgnoreCase)))
+                {
+                    Directory.CreateDirectory(mediaFolder);
+                    entry.ExtractToFile(Path.Combine(mediaFolder, entry.Name), true);
+                }
+                var document = zip.Entries.First(e => e.Name.EndsWith(PresentationExtension, StringComparison.OrdinalIgnoreCase));
+                using var reader = new StreamReader(document.Open());
+                AddPresentation(ReadPresentation(reader.ReadToEnd(), Path.GetFileNameWithoutExtension(document.Name)), request);
+            }
+        }
+
+        private static PresentationBase ReadPresentation(string json, string name)
+        {
+            var presentation = JsonSerializer.Deserialize<CustomPresentation>(json);
+            if (string.IsNullOrEmpty(presentation.Name))
+            {
+                presentation.Name = name;
+            }
+            return presentation;
+        }
+
+        /// <summary>Asks how the text documents become presentations, then imports those not yet imported unless aborted.</summary>
+        private void ImportTextDocuments()
+        {
+            if (_documents.Count == 0)
+            {
+                return;
+            }
+            var imported = new List<DocumentOptions>();
+            Action<DocumentOptions> single = d =>
+            {
+                AddPresentation(d.Presentation);
+                imported.Add(d);
+            };
+            ImportPrompt.HandleOptions(this, _documents.ToArray(), single, out var importRemaining, out var abort);
+            if (!abort && importRemaining)
+            {
+                _documents.Except(imported).ToList().ForEach(single);
+            }
+        }
+
+        /// <summary>Writes the presentation into the selected library and adds it to the selected playlist.</summary>
+        private void AddPresentation(PresentationBase presentation, FileImportRequest request = null)
+        {
+            var library = request?.TargetLibrary ?? SelectedLibrary ?? ImportPrompt.SelectLibrary();
+            var item = library.Add(presentation);
+            if (request != null)
+            {
+                request.TargetLibrary = library;
+                request.FinalName = item.Name;
+            }
+            if (SelectedPlaylist is Playlist<ProPresenterCue> playlist)
+            {
+                playlist.Items.Add(new DocumentCue(item.DocumentAction.Presentation, true, false));
+            }
+        }
+
+        /// <summary>A document file of the import, read by the process.</summary>
+        private sealed class DocumentFileRequest : IImportRequest
+        {
+            private readonly FileImportRequest _request;
+            private readonly Action<FileImportRequest> _import;
+
+            public DocumentFileRequest(FileImportRequest request, Action<FileImportRequest> import)
+            {
+                _request = request;
+                _import = import;
+            }
+
+            public FileImportRequest Request => _request;
+
+            public void Import()
+            {
+                _request.Import();
+                _import(_request);
+            }
+
+            public override string ToString() => _request.Path;
         }
     }
 }

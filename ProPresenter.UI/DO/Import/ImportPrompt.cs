@@ -29,5 +29,18 @@ namespace ProPresenter.DO.Import
         public static void AddToPlaylist(DocumentCue cue, IPlaylist<ProPresenterCue> playlist) => _addToPlaylist?.Invoke(cue, playlist);
 
         public static void ImportCompleted(ImportProcess process) => _importCompleted?.Invoke(process);
+
+        private static ImportOptionsHandler _handleOptions;
+
+        /// <summary>Sets who asks how text documents are imported (the import options window).</summary>
+        public static void SetHandleOptions(ImportOptionsHandler handleOptions) => _handleOptions = handleOptions;
+
+        /// <summary>Asks how the documents are imported; with nobody to ask, all are imported as they are.</summary>
+        public static void HandleOptions(ImportProcess process, DocumentOptions[] options, Action<DocumentOptions> singleImport, out bool importRemaining, out bool abort)
+        {
+            importRemaining = true;
+            abort = false;
+            _handleOptions?.Invoke(process, options, singleImport, out importRemaining, out abort);
+        }
     }
 }

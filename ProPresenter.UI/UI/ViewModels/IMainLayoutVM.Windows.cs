@@ -15,5 +15,6 @@ namespace ProPresenter.UI.ViewModels
         ITestPatternVM TestPatternVM { get; }
 
         IKeyMappingVM KeyMappingVM { get; }
+        IPrintVM PrintVM { get; }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using Pro.DO.Storage;
-using ProPresenter.DO.Librarian;
 
 namespace ProPresenter.DO.Import.Requests
 {
@@ -35,6 +34,12 @@ namespace ProPresenter.DO.Import.Requests
         {
         }
 
+        /// <summary>Where the data came from.</summary>
+        public ImportSource Source { get; protected set; } = ImportSource.File;
+
+        /// <summary>The name the imported document gets.</summary>
+        public virtual string Name => System.IO.Path.GetFileNameWithoutExtension(Path);
+
         /// <summary>A playlist file, to be added to the library's playlists as the data says.</summary>
         public FileImportRequest(string path, PlaylistImportData playlistData)
             : this(path, (Action<string, string>)null)
@@ -46,10 +51,10 @@ namespace ProPresenter.DO.Import.Requests
         public Action<string, string> CompleteCallback { get; set; }
 
         /// <summary>The imported item's name (without extension); null until imported.</summary>
-        public string FinalName { get; private set; }
+        public string FinalName { get; internal set; }
 
-        /// <summary>The library a presentation goes into; the process's library when null.</summary>
-        public Library TargetLibrary { get; set; }
+        /// <summary>The library a presentation went (or goes) into; the process's library when null.</summary>
+        public Librarian.Library TargetLibrary { get; set; }
 
         public PlaylistImportData PlaylistData { get; }
 

@@ -18,5 +18,23 @@ namespace ProPresenter.DO.Import.Requests
             File.WriteAllBytes(path, data);
             return path;
         }
+
+        private readonly string _name;
+
+        /// <summary>Text held in memory (the clipboard's), imported as a text document of the given name into the given library and playlist (the process's when null).</summary>
+        public MemoryImportRequest(string name, string text, string extension, Librarian.Library library, Playlists.IPlaylist<Cues.ProPresenterCue> playlist, ImportSource source)
+            : base(WriteTemporary(Pro.Common.FileSystem.FileHelper.SanitizeFilename(name, "_") + (extension ?? ImportProcess.TextExtension), System.Text.Encoding.UTF8.GetBytes(text)))
+        {
+            _name = name;
+            Library = library;
+            Playlist = playlist;
+            Source = source;
+        }
+
+        public override string Name => _name ?? base.Name;
+
+        public Librarian.Library Library { get; }
+
+        public Playlists.IPlaylist<Cues.ProPresenterCue> Playlist { get; }
     }
 }
