@@ -17,6 +17,8 @@ namespace ProPresenter.DO
         DocumentTextChanged = 128,
         DocumentTokensChanged = 256,
         ActionInsertModify = 512,
-        SelectScreen = 2048
+        PlaylistsRemove = 1024,
+        SelectScreen = 2048,
+        LibraryPLaylistConvertPCOPlaylist = 4096
     }
 }

@@ -5,6 +5,8 @@ using System.Text.Json;
 using Pro.Editor;
 using Pro.Interprocess;
 using Pro.Interprocess.DataContracts;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Librarian;
 
 namespace ProPresenter.UI
 {
@@ -55,5 +57,14 @@ namespace ProPresenter.UI
 
         /// <summary>Pastes copies of the copied items into the list at the index; returns them.</summary>
         public static IEnumerable<T> PasteIntoCollection<T>(IList<T> collection, int index) => PasteIntoCollection<IList<T>, T>(collection, index);
+
+        /// <summary>Pastes copies of the copied items into the target by its own rule; returns them.</summary>
+        public static IEnumerable<T> PasteIntoCollection<T>(IClipboardTarget<T> target, int index)
+        {
+            return CanPasteIntoCollection<T>() ? target.Paste(ProgramClipboard.Content.Items.Cast<T>().ToList(), index).ToList() : Enumerable.Empty<T>();
+        }
+
+        /// <summary>Pastes copies of the copied items into the library as new presentation files; returns them.</summary>
+        public static IEnumerable<ProPresenterCue> PasteIntoCollection(Library library, int index) => PasteIntoCollection((IClipboardTarget<ProPresenterCue>)library, index);
     }
 }

@@ -16,6 +16,7 @@ namespace ProPresenter.UI
         private Lazy<AudioWindow> _audioWindow;
         private Lazy<StageWindow> _stageWindow;
         private Lazy<MacrosWindow> _macrosWindow;
+        private Lazy<NewPresentationDialog> _newPresentationDialog;
         private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
         private Lazy<TestPatternWindow> _testPatternWindow;
         private Lazy<KeyMappingWindow> _keyMappingWindow;
@@ -35,6 +36,7 @@ namespace ProPresenter.UI
 
         public void OnOpenMacrosCommand() => Show(ref _macrosWindow, () => new MacrosWindow(VM.MacrosVM));
 
+        public void OnNewCommand() => Show(ref _newPresentationDialog, () => new NewPresentationDialog(VM.LibraryVM.NewPresentationVM));
         public void OnOpenOutputConfigurationCommand() => Show(ref _screenConfigurationWindow, () => new OutputConfiguration.ScreenConfigurationWindow(VM.ScreenConfigVM));
 
         public void OnOpenTestPatternsCommand() => Show(ref _testPatternWindow, () => new TestPatternWindow(VM.TestPatternVM));

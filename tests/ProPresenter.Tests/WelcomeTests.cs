@@ -86,7 +86,7 @@ namespace ProPresenter.Tests
             Assert.Equal(100, vm.ImportProgress);
             var sunday = DataVault.LibraryCollection.Single(l => l.Name == "Sunday");
             Assert.Equal(new[] { "Amazing Grace", "Be Thou My Vision" }, sunday.Select(d => d.Name).OrderBy(n => n));
-            Assert.True(File.Exists(Path.Combine(sunday.Folder, "Amazing Grace.json")));
+            Assert.True(File.Exists(Path.Combine(sunday.Folder, "Amazing Grace.pro")));
             Assert.DoesNotContain(DataVault.LibraryCollection, l => l.Name == "Archive");
         }
 

@@ -11,6 +11,9 @@ namespace Pro.UI.DialogService
         Ignore = 16,
         Destructive = 32,
         Close = 4,
-        Try = 64
+        Try = 256,
+        Yes = 64,
+        No = 128,
+        YesNo = Yes | No
     }
 }

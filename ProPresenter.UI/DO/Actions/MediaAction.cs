@@ -61,5 +61,8 @@ namespace ProPresenter.DO.Actions
             message = LocalizedStrings.Get("ACTION_MEDIA_MISSING", Media.SourceFile?.FullPath);
             return false;
         }
+
+        /// <summary>How long the media plays.</summary>
+        public System.TimeSpan MediaDuration { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Text.Json.Serialization;
+using ProPresenter.DO.Presentation;
 using System;
 using System.Text.Json;
 using Pro.DO.Triggering;
@@ -11,13 +13,17 @@ namespace ProPresenter.DO.Cues
         public SlideAction SlideAction { get; set; } = new SlideAction();
 
         /// <summary>A deep copy with IDs of its own, not yet in a document.</summary>
-        public SlideCue Clone()
+        public new SlideCue Clone()
         {
             var clone = JsonSerializer.Deserialize<SlideCue>(JsonSerializer.Serialize(this));
             clone.ID = Guid.NewGuid();
             clone.SlideAction.Slide.ID = Guid.NewGuid();
             return clone;
         }
+
+        /// <summary>The presentation the cue is in.</summary>
+        [JsonIgnore]
+        public PresentationBase ParentPresentation { get; set; }
 
         /// <summary>An action that puts this slide live.</summary>
         public ActionBase ToAction() => new SlideAction { Name = Name, Slide = SlideAction.Slide };

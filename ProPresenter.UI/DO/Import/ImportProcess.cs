@@ -33,6 +33,12 @@ namespace ProPresenter.DO.Import
                 try
                 {
                     request.Import();
+                    var file = (request as DocumentFileRequest)?.Request ?? request as FileImportRequest;
+                    if (file != null)
+                    {
+                        ImportPlaylistFile(file);
+                        _completed.Add(file);
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -41,6 +47,8 @@ namespace ProPresenter.DO.Import
             }
             _onCompleted?.Invoke();
             ImportComplete?.Invoke(this);
+            _completedCallback?.Invoke(this);
+            ImportPrompt.ImportCompleted(this);
         }
 
         public delegate void ResolveConflictHandler(RequestHandlerType handlerType, string name, out bool applyToAll, out bool skip, out bool overwrite, out bool abort);
@@ -125,6 +133,41 @@ namespace ProPresenter.DO.Import
             _onCompleted = ImportTextDocuments;
         }
 
+        private readonly List<FileImportRequest> _completed = new List<FileImportRequest>();
+        private readonly Action<ImportProcess> _completedCallback;
+
+        /// <summary>As the file import, then the callback gets the process once it is done.</summary>
+        public ImportProcess(IEnumerable<FileImportRequest> requests, ProCoreInstance proCore, Action<ImportProcess> completed, object owner)
+            : this(requests, proCore)
+        {
+            _completedCallback = completed;
+        }
+
+        public bool ImportCanceled { get; private set; }
+
+        /// <summary>The file requests that were imported, in order; each with its final name.</summary>
+        public IEnumerable<FileImportRequest> CompletedRequests => _completed;
+
+        public void Cancel()
+        {
+            ImportCanceled = true;
+        }
+
+        /// <summary>A .proPlaylist: its presentations go into the library, its playlists where its data says.</summary>
+        private void ImportPlaylistFile(FileImportRequest request)
+        {
+            if (!PlaylistArchive.IsPlaylistFile(request.Path))
+            {
+                return;
+            }
+            var data = request.PlaylistData;
+            var library = request.TargetLibrary ?? SelectedLibrary ?? ImportPrompt.SelectLibrary();
+            foreach (var playlist in PlaylistArchive.Read(request.Path, library))
+            {
+                DataVault.LibraryPlaylistCollection.Import(playlist, data?.Target, data?.Index ?? -1);
+            }
+        }
+
         public ProCoreInstance ProCore { get; }
 
         /// <summary>The library presentations go into; the first library when null.</summary>
@@ -155,7 +198,7 @@ namespace ProPresenter.DO.Import
             }
             else if (string.Equals(extension, PresentationExtension, StringComparison.OrdinalIgnoreCase))
             {
-                AddPresentation(ReadPresentation(File.ReadAllText(request.Path), request.Name));
+                AddPresentation(ReadPresentation(File.ReadAllText(request.Path), request.Name), request);
             }
             else
             {
@@ -168,7 +211,7 @@ namespace ProPresenter.DO.Import
                 }
                 var document = zip.Entries.First(e => e.Name.EndsWith(PresentationExtension, StringComparison.OrdinalIgnoreCase));
                 using var reader = new StreamReader(document.Open());
-                AddPresentation(ReadPresentation(reader.ReadToEnd(), Path.GetFileNameWithoutExtension(document.Name)));
+                AddPresentation(ReadPresentation(reader.ReadToEnd(), Path.GetFileNameWithoutExtension(document.Name)), request);
             }
         }
 
@@ -203,13 +246,18 @@ namespace ProPresenter.DO.Import
         }
 
         /// <summary>Writes the presentation into the selected library and adds it to the selected playlist.</summary>
-        private void AddPresentation(PresentationBase presentation)
+        private void AddPresentation(PresentationBase presentation, FileImportRequest request = null)
         {
-            var library = SelectedLibrary ?? ImportPrompt.SelectLibrary();
+            var library = request?.TargetLibrary ?? SelectedLibrary ?? ImportPrompt.SelectLibrary();
             var item = library.Add(presentation);
+            if (request != null)
+            {
+                request.TargetLibrary = library;
+                request.FinalName = item.Name;
+            }
             if (SelectedPlaylist is Playlist<ProPresenterCue> playlist)
             {
-                playlist.Items.Add(new DocumentCue(item.DocumentAction.Presentation));
+                playlist.Items.Add(new DocumentCue(item.DocumentAction.Presentation, true, false));
             }
         }
 
@@ -224,6 +272,8 @@ namespace ProPresenter.DO.Import
                 _request = request;
                 _import = import;
             }
+
+            public FileImportRequest Request => _request;
 
             public void Import()
             {

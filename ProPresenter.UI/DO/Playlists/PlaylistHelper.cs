@@ -28,6 +28,13 @@ namespace ProPresenter.DO.Playlists
             }
         }
 
+        /// <summary>The first item of any playlist that matches.</summary>
+        public static bool TryFindPlaylistItem<T>(IEnumerable<IPlaylist<T>> playlists, Func<T, bool> match, out T item) where T : class
+        {
+            item = GetPlaylists(playlists).SelectMany(p => p).FirstOrDefault(match);
+            return item != null;
+        }
+
         /// <summary>Puts a copy of each playlist (with copies of its items, under new IDs) after it, in its folder or in the list.</summary>
         public static void Duplicate<T>(IList<IPlaylist<T>> playlists, IEnumerable<IPlaylist<T>> selected) where T : class
         {

@@ -2,9 +2,9 @@ namespace ProPresenter.DO.Preferences
 {
     public partial class General
     {
-        private bool _showHoW = true;
+        private bool _showHoW;
 
-        /// <summary>Whether the House of Worship integrations (Planning Center, SongSelect, ...) show.</summary>
+        /// <summary>Whether the playlist menus offer Planning Center (PCO) playlists.</summary>
         public bool ShowHoW
         {
             get => _showHoW;
