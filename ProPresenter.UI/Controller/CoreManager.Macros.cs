@@ -14,10 +14,10 @@ namespace ProPresenter.Controller
         /// <summary>A macro has run all its actions.</summary>
         public event Action<ProPresenterMacro> MacroTriggerCompleted;
 
-        /// <summary>Puts the media live on its layer: live video on the video layer, audio on the music layer, images and videos on the media layer.</summary>
+        /// <summary>Puts the media live on its layer: live video on the video layer, audio on the music layer, images and videos on the background layer (the foreground one, the video layer, when so set).</summary>
         public void PlayMedia(MediaAction action)
         {
-            var layer = action.LiveVideo != null ? ProLayerIndex.Video : action.AudioMedia != null ? ProLayerIndex.Music : ProLayerIndex.Background;
+            var layer = action.LiveVideo != null || action.TriggerLayer == TriggerLayer.Foreground ? ProLayerIndex.Video : action.AudioMedia != null ? ProLayerIndex.Music : ProLayerIndex.Background;
             ProCore.SetLayerContent(layer, action.Media);
             ProCore.SetTimelinePlaying(layer, action.Media is ITransportMedia);
         }

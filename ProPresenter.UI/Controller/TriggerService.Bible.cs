@@ -17,6 +17,7 @@ namespace ProPresenter.Controller
             var transition = options.Presentation?.SelectedTransition ?? (options.Presentation is BiblePresentation ? _manager.BibleTransition : null);
             _manager.ActiveSlidePresentation = options.Presentation;
             SlidePlayback.Show(_manager, slide, transition, index);
+            TriggerSlideActions(slide);
         }
     }
 }

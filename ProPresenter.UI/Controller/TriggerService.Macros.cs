@@ -96,7 +96,11 @@ namespace ProPresenter.Controller
                     _manager.SendDeviceCommand(communication);
                     break;
                 default:
-                    throw new NotSupportedException(action?.ActionType.ToString());
+                    if (!TriggerPropOrInputAction(action))
+                    {
+                        throw new NotSupportedException(action?.ActionType.ToString());
+                    }
+                    break;
             }
         }
     }

@@ -50,8 +50,14 @@ namespace Pro.DO.Triggering
         /// <summary>Sets the data the action targets, then hands the action on to be edited.</summary>
         public virtual void AssignData(object data, Action<ActionBase> edit)
         {
-            throw new NotImplementedException();
+            if (TakeData(data))
+            {
+                edit?.Invoke(this);
+            }
         }
+
+        /// <summary>Points the action at the data; false when the kind takes no such data.</summary>
+        protected virtual bool TakeData(object data) => false;
 
         /// <summary>A copy under a new ID.</summary>
         public virtual ActionBase Clone()

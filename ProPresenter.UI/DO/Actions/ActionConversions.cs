@@ -1,8 +1,12 @@
 using System.Linq;
 using Pro.DO.Triggering;
+using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Audio;
 using ProPresenter.DO.ClearGroups;
+using ProPresenter.DO.LiveVideo;
 using ProPresenter.DO.Looks;
 using ProPresenter.DO.Macros;
+using ProPresenter.DO.Media;
 using ProPresenter.DO.Messages;
 using ProPresenter.DO.OutputConfiguration;
 using ProPresenter.DO.Timer;
@@ -35,5 +39,12 @@ namespace ProPresenter.DO.Actions
             });
             return action;
         }
+
+        public static ActionBase ToAction(this ArrangedCue prop) => new PropAction { PropID = prop.Source.ID, Name = prop.Source.Name };
+
+        public static ActionBase ToAction(this AudioInput input) => new AudioInputAction { InputID = input.ID, Name = input.Name };
+
+        /// <summary>A media action that shows the live video input.</summary>
+        public static ActionBase ToAction(this LiveVideoInput input) => new MediaAction(new LiveVideoMedia { ID = input.ID, Name = input.Name });
     }
 }

@@ -25,6 +25,9 @@ namespace ProPresenter.DO.Actions
                 case ActionType.ClearGroup: return new ClearGroupAction();
                 case ActionType.AudioLook: return new LookAction();
                 case ActionType.Communication: return new CommunicationAction();
+                case ActionType.Prop: return new PropAction();
+                case ActionType.AudioInput: return new AudioInputAction();
+                case ActionType.SlideDestination: return new SlideDestinationAction();
                 default: throw new NotSupportedException(actionType.ToString());
             }
         }
@@ -43,6 +46,9 @@ namespace ProPresenter.DO.Actions
             PolymorphicJson.Register<ActionBase, StageAction>();
             PolymorphicJson.Register<ActionBase, LookAction>();
             PolymorphicJson.Register<ActionBase, CommunicationAction>();
+            PolymorphicJson.Register<ActionBase, PropAction>();
+            PolymorphicJson.Register<ActionBase, AudioInputAction>();
+            PolymorphicJson.Register<ActionBase, SlideDestinationAction>();
             PolymorphicJson.Register<Media.MediaBase, Media.VisualMedia>();
             PolymorphicJson.Register<Media.MediaBase, Media.AudioMedia>();
             PolymorphicJson.Register<Media.MediaBase, Media.LiveVideoMedia>();

@@ -23,5 +23,16 @@ namespace ProPresenter.DO.Actions
             message = valid ? null : LocalizedStrings.Get("ACTION_CLEAR_GROUP_MISSING", ClearGroupName);
             return valid;
         }
+
+        protected override bool TakeData(object data)
+        {
+            if (!(data is ClearGroups.ClearGroup clearGroup))
+            {
+                return false;
+            }
+            ClearGroupName = clearGroup.Name;
+            Name = clearGroup.Name;
+            return true;
+        }
     }
 }

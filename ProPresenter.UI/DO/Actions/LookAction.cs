@@ -18,5 +18,16 @@ namespace ProPresenter.DO.Actions
         public override ActionType ActionType => ActionType.AudioLook;
 
         public override bool IsActionEditable() => true;
+
+        protected override bool TakeData(object data)
+        {
+            if (!(data is Looks.AudienceLook look))
+            {
+                return false;
+            }
+            LookID = look.ID;
+            Name = look.Name;
+            return true;
+        }
     }
 }

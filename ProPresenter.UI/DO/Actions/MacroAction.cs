@@ -24,5 +24,16 @@ namespace ProPresenter.DO.Actions
             message = valid ? null : LocalizedStrings.Get("ACTION_MACRO_MISSING", Name);
             return valid;
         }
+
+        protected override bool TakeData(object data)
+        {
+            if (!(data is Macros.ProPresenterMacro macro))
+            {
+                return false;
+            }
+            MacroID = macro.ID;
+            Name = macro.Name;
+            return true;
+        }
     }
 }

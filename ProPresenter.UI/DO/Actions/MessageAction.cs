@@ -26,5 +26,16 @@ namespace ProPresenter.DO.Actions
             message = valid ? null : LocalizedStrings.Get("ACTION_MESSAGE_MISSING", Name);
             return valid;
         }
+
+        protected override bool TakeData(object data)
+        {
+            if (!(data is Messages.Message message))
+            {
+                return false;
+            }
+            MessageID = message.ID;
+            Name = message.Name;
+            return true;
+        }
     }
 }

@@ -25,5 +25,16 @@ namespace ProPresenter.DO.Actions
             message = valid ? null : LocalizedStrings.Get("ACTION_PLAYLIST_MISSING", Name);
             return valid;
         }
+
+        protected override bool TakeData(object data)
+        {
+            if (!(data is Playlists.IPlaylist<Cues.MediaCue> playlist))
+            {
+                return false;
+            }
+            PlaylistID = playlist.ID;
+            Name = playlist.Name;
+            return true;
+        }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using Pro.DO.Triggering;
 
 namespace ProPresenter.DO.Actions
@@ -8,9 +7,6 @@ namespace ProPresenter.DO.Actions
     {
         public SlideDestinationType Destination { get; set; }
 
-        public ActionBase ToAction()
-        {
-            throw new NotImplementedException();
-        }
+        public ActionBase ToAction() => new SlideDestinationAction { Destination = Destination, Name = Destination.ToString() };
     }
 }

@@ -35,5 +35,16 @@ namespace ProPresenter.DO.Actions
             message = valid ? null : LocalizedStrings.Get("ACTION_TIMER_MISSING", Name);
             return valid;
         }
+
+        protected override bool TakeData(object data)
+        {
+            if (!(data is Timer.TimerData timer))
+            {
+                return false;
+            }
+            TimerID = timer.ID;
+            Name = timer.Source?.Name;
+            return true;
+        }
     }
 }

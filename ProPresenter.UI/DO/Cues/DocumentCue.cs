@@ -3,7 +3,7 @@ using ProPresenter.DO.Presentation;
 namespace ProPresenter.DO.Cues
 {
     /// <summary>A presentation as an item of a library or playlist.</summary>
-    public class DocumentCue : ProPresenterCue, IDocumentCue
+    public partial class DocumentCue : ProPresenterCue, IDocumentCue
     {
         public DocumentCue(PresentationBase presentation)
         {

@@ -6,7 +6,7 @@ using ProPresenter.DO.Actions;
 namespace ProPresenter.DO.Cues
 {
     /// <summary>A cue that shows a slide.</summary>
-    public class SlideCue : ProPresenterCue
+    public partial class SlideCue : ProPresenterCue
     {
         public SlideAction SlideAction { get; set; } = new SlideAction();
 
@@ -21,10 +21,5 @@ namespace ProPresenter.DO.Cues
 
         /// <summary>An action that puts this slide live.</summary>
         public ActionBase ToAction() => new SlideAction { Name = Name, Slide = SlideAction.Slide };
-
-        public void ConvertMediaActionToSlideElement()
-        {
-            throw new NotImplementedException();
-        }
     }
 }

@@ -14,6 +14,8 @@ using Pro.DO.Transitions;
 using Pro.Editor;
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Label;
+using Pro.DO.Triggering;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Themes;
@@ -208,14 +210,66 @@ namespace ProPresenter.DO.Presentation
             group.Cues.Add(cue);
         }
 
+        /// <summary>The media of every slide's media actions.</summary>
         public IEnumerable<MediaBase> FindMedia()
         {
-            throw new NotImplementedException();
+            return AllCues.SelectMany(c => c.Actions).OfType<MediaAction>().Select(m => m.Media).Where(m => m != null).Distinct();
         }
 
         public void AddSlideAction(IEnumerable<SlideCue> cues, MediaAction action)
         {
-            throw new NotImplementedException();
+            AddSlideAction(cues, action, null);
+        }
+
+        /// <summary>Adds a copy of the action to each cue that can take it, as one undo step; returns the copy on the selected cue (else the first).</summary>
+        public ActionBase AddSlideAction(IEnumerable<SlideCue> cues, ActionBase action, ArrangedCue selected)
+        {
+            ActionBase result = null;
+            UndoStack.BeginCommit(UndoActionTypes.ActionInsertModify.ToAction());
+            foreach (var cue in cues.Where(c => c.CanReplace(action)))
+            {
+                var copy = action.Clone();
+                cue.AddAction(copy);
+                if (result == null || selected?.Source == cue)
+                {
+                    result = copy;
+                }
+            }
+            UndoStack.EndCommit();
+            return result;
+        }
+
+        /// <summary>Inserts the cues before or after the target cue; at the end without one.</summary>
+        public void InsertCues(IEnumerable<SlideCue> cues, SlideCue target, bool before)
+        {
+            MoveCuesTo(cues, target, before, false, null);
+        }
+
+        /// <summary>Puts the cues (following each other) into a group of their own with the label's name, the group they were in split around them.</summary>
+        public void AssignGroupLabel(GroupLabel label, IEnumerable<ArrangedCue> cues)
+        {
+            var moving = cues.Select(a => a.Source).Distinct().ToList();
+            var old = GroupOf(moving.FirstOrDefault());
+            if (old == null)
+            {
+                return;
+            }
+            ChangeStructure(UndoActionTypes.ActionInsertModify, () =>
+            {
+                var at = old.Cues.IndexOf(moving[0]);
+                var tail = old.Cues.Skip(at).Where(c => !moving.Contains(c)).ToList();
+                ArrangementGroups.ForEach(g => g.Cues.RemoveRange(moving.Concat(tail).ToList()));
+                var index = ArrangementGroups.IndexOf(old) + 1;
+                ArrangementGroups.Insert(index, new CueGroup { Name = label.Text, Cues = new ObservableCollection<SlideCue>(moving) });
+                if (tail.Any())
+                {
+                    ArrangementGroups.Insert(index + 1, new CueGroup { Name = old.Name, Cues = new ObservableCollection<SlideCue>(tail) });
+                }
+                if (!old.Cues.Any())
+                {
+                    ArrangementGroups.Remove(old);
+                }
+            });
         }
     }
 }

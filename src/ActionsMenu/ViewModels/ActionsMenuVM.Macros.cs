@@ -37,7 +37,11 @@ namespace ProPresenter.ViewModels
 
         private void OnAddPropActionCommand(ArrangedCue prop)
         {
-            throw new NotImplementedException();
+            prop = prop ?? Props?.FirstOrDefault();
+            if (prop != null)
+            {
+                AddAndEditAction(prop.ToAction());
+            }
         }
 
         /// <summary>Adds an action for the first playlist, made first when there is none.</summary>
@@ -49,12 +53,22 @@ namespace ProPresenter.ViewModels
 
         private void OnAddAudioInputActionCommand(AudioInput input)
         {
-            throw new NotImplementedException();
+            input = input ?? AvailableAudioInputs?.FirstOrDefault();
+            if (input != null)
+            {
+                AddAndEditAction(input.ToAction());
+            }
         }
 
+        /// <summary>Adds the live video as media on the layer the slide's live video goes to.</summary>
         private void OnAddVideoInputActionCommand(LiveVideoInput input)
         {
-            throw new NotImplementedException();
+            input = input ?? AvailableVideoInputs?.FirstOrDefault();
+            if (input?.ToAction() is MediaAction action)
+            {
+                action.TriggerLayer = LiveVideoTriggerLayer;
+                AddAction(action);
+            }
         }
 
         private void OnAddMacroActionCommand(ProPresenterMacro macro)
