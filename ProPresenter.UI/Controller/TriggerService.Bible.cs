@@ -17,7 +17,10 @@ namespace ProPresenter.Controller
             var transition = options.Presentation?.SelectedTransition ?? (options.Presentation is BiblePresentation ? _manager.BibleTransition : null);
             _manager.ActiveSlidePresentation = options.Presentation;
             SlidePlayback.Show(_manager, slide, transition, index);
-            TriggerSlideActions(slide);
+            if (!options.SkipActions)
+            {
+                TriggerSlideActions(slide);
+            }
         }
     }
 }

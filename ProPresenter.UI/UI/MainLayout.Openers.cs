@@ -34,8 +34,6 @@ namespace ProPresenter.UI
 
         public void OnShowStoreViewCommand() => throw new NotImplementedException("Media store: issue 10");
 
-        public void OnOpenActionPaletteCommand() => throw new NotImplementedException("Action palette: issue 30");
-
         public void OnOpenMediaInspectorCommand(InspectorParameter parameter) => throw new NotImplementedException("Media inspector: issue 12");
 
         public void OnFindCommand(bool fromMainWindow, SearchContext context) => throw new NotImplementedException("Quick search: issue 20");

@@ -210,10 +210,10 @@ namespace ProPresenter.DO.Presentation
             group.Cues.Add(cue);
         }
 
-        /// <summary>The media of every slide's media actions.</summary>
+        /// <summary>The media of every slide's media actions, each file once.</summary>
         public IEnumerable<MediaBase> FindMedia()
         {
-            return AllCues.SelectMany(c => c.Actions).OfType<MediaAction>().Select(m => m.Media).Where(m => m != null).Distinct();
+            return AllCues.SelectMany(c => c.Actions).OfType<MediaAction>().Select(m => m.Media).Where(m => m != null).DistinctBy(m => m.Path);
         }
 
         public void AddSlideAction(IEnumerable<SlideCue> cues, MediaAction action)
