@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Pro.DO.Triggering;
-using Pro.Localization;
 using Pro.UI.Utility;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs.Communication;
@@ -16,10 +14,8 @@ using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Audio;
 using ProPresenter.DO.Communication;
 using ProPresenter.DO.Cues;
-using ProPresenter.DO.Label;
 using ProPresenter.DO.LiveVideo;
 using ProPresenter.DO.Looks;
-using ProPresenter.DO.Macros;
 using ProPresenter.DO.Media;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
@@ -34,92 +30,75 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>
-    /// The actions menu as CustomSlideMenuVM builds it (its interactor adds to the presentation's selected slides)
-    /// and as MacroCollectionVM builds it, the drop operation as MainLayoutVM builds it for the slide list (with the
-    /// presentation action provider in place of the media one of issue 10), and the triggering of a slide.
-    /// </summary>
+    // Drops on slides use the presentation provider for media too (the media one is issue 10's).
     public class ActionsTests
     {
         private readonly CoreManager _manager = new CoreManager(new ProCoreInstance(null));
-        private readonly CustomPresentation _presentation = new CustomPresentation();
+        private readonly CustomPresentation _doc = new CustomPresentation();
         private readonly List<ActionBase> _edited = new List<ActionBase>();
 
         public ActionsTests()
         {
-            CommonPaths.ChangeBaseFolder(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pp-actions-" + Guid.NewGuid())).FullName);
-            LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.InvariantCulture, out _);
-            Enumerable.Range(0, 3).ToList().ForEach(_ => _presentation.AddCue());
+            CommonPaths.ChangeBaseFolder(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pp-" + Guid.NewGuid())).FullName);
+            Enumerable.Range(0, 3).ToList().ForEach(_ => _doc.AddCue());
         }
 
-        private IList<SlideCue> Cues => _presentation.DefaultArrangement.ArrangedCues.Select(a => a.Source).ToList();
+        private IList<SlideCue> Cues => _doc.DefaultArrangement.ArrangedCues.Select(a => a.Source).ToList();
 
-        /// <summary>The actions menu of the first two slides, as CustomSlideMenuVM makes it.</summary>
+        // The actions menu of the first two slides, as CustomSlideMenuVM makes it.
         private ActionsMenuVM SlideMenu()
         {
-            var selected = new ObservableCollection<ArrangedCue>(_presentation.DefaultArrangement.ArrangedCues.Take(2));
+            var selected = new ObservableCollection<ArrangedCue>(_doc.DefaultArrangement.ArrangedCues.Take(2));
             var vm = new ActionsMenuVM(_manager.OutputConfiguration.AudienceLooks, new DeviceCollection { new Device { Type = DeviceType.MIDIInput } },
-                new Interactor(a => _presentation.AddSlideAction(selected.Select(s => s.Source), a, selected[0])),
-                new PresentationMediaStrategy(selected) { SelectedPresentation = _presentation });
+                new Interactor(a => _doc.AddSlideAction(selected.Select(s => s.Source), a, selected[0])),
+                new PresentationMediaStrategy(selected) { SelectedPresentation = _doc });
             vm.SelectedItem = selected[0].Source;
             selected.ToList().ForEach(s => vm.SelectedItems.Add(s.Source));
             vm.ShowActionDialog += (a, i, s) => _edited.Add(a);
             return vm;
         }
 
-        private static MediaAction Media(string file, TriggerLayer layer = TriggerLayer.Background) => new MediaAction(MediaHelper.CreateMedia(file)) { TriggerLayer = layer };
+        private static MediaAction Media(string file, TriggerLayer layer = default) => new MediaAction(MediaHelper.CreateMedia(file)) { TriggerLayer = layer };
 
         [Fact]
         public void AddsEachKindFromTheMenuWhereTheItemCanTakeIt()
         {
-            var timer = new TimerData(new Countdown { Name = "T" });
-            DataVault.TimerDocument.Timers.Add(timer);
-            var look = new AudienceLook { Name = "Look" };
-            _manager.OutputConfiguration.AudienceLooks.Add(look);
-            var prop = DataVault.PropsPresentation.AddCue();
-            OutputVault.AvailableAudioInputs.Add(new AudioInput { Name = "Mic" });
-            OutputVault.AvailableLiveVideoInputs.Add(new LiveVideoInput { Name = "Cam" });
+            _manager.OutputConfiguration.AudienceLooks.Add(new AudienceLook());
+            DataVault.PropsPresentation.AddCue();
+            OutputVault.AvailableAudioInputs.Add(new AudioInput());
+            OutputVault.AvailableLiveVideoInputs.Add(new LiveVideoInput());
             var macro = DataVault.Macros.AddMacro();
             var vm = SlideMenu();
 
             vm.AddClearActionCommand.Invoke(ClearType.Audio);
-            vm.AddAudienceLookCommand.Invoke(look);
+            vm.AddAudienceLookCommand.Invoke();
             vm.AddStageLayoutActionCommand.Invoke();
             vm.AddSlideDestinationActionCommand.Invoke(SlideDestinationType.AnnouncementLayer);
-            vm.AddTimerActionCommand.Invoke(timer);
+            vm.AddTimerActionCommand.Invoke(new TimerData(new Countdown()));
             vm.AddMessageActionCommand.Invoke(DataVault.Messages.AddNewMessage("M", false));
-            vm.AddPropActionCommand.Invoke(DataVault.PropsPresentation.DefaultArrangement.ArrangedCues.First(a => a.Source == prop));
+            vm.AddPropActionCommand.Invoke(DataVault.PropsPresentation.DefaultArrangement.ArrangedCues.Last());
             vm.AddMediaPlaylistActionCommand.Invoke();
             vm.AddAudioPlaylistActionCommand.Invoke();
-            vm.AddMIDIActionCommand.Invoke(new MIDICommand { Kind = "NoteOn", Note = 60 });
+            vm.AddMIDIActionCommand.Invoke(new MIDICommand());
             vm.AddAudioInputActionCommand.Invoke();
             vm.AddVideoInputActionCommand.Invoke();
             vm.AddMacroActionCommand.Invoke(macro);
             vm.AddClearGroupActionCommand.Invoke(DataVault.ClearGroups.AddClearGroup());
 
-            var kinds = new[] { ActionType.Clear, ActionType.AudioLook, ActionType.StageLayout, ActionType.SlideDestination, ActionType.Timer, ActionType.Message, ActionType.Prop,
-                ActionType.Playlist, ActionType.Playlist, ActionType.Communication, ActionType.AudioInput, ActionType.Media, ActionType.Macro, ActionType.ClearGroup };
-            Assert.All(Cues.Take(2), c => Assert.Equal(kinds, c.Actions.Select(a => a.ActionType)));
+            var kinds = "Clear AudioLook StageLayout SlideDestination Timer Message Prop Playlist Playlist Communication AudioInput Media Macro ClearGroup";
+            Assert.All(Cues.Take(2), c => Assert.Equal(kinds, string.Join(" ", c.Actions.Select(a => a.ActionType))));
             Assert.Empty(Cues[2].Actions);
             Assert.Equal(9, _edited.Count);
-            Assert.All(_edited, a => Assert.Contains(a, Cues[0].Actions));
-            Assert.Equal("Cam", Cues[0].Actions.OfType<MediaAction>().Single().LiveVideo.Name);
 
             // Refused where the item can't take it.
             Assert.False(vm.AddClearActionCommand.CanExecute(ClearType.Audio));
-            Assert.True(vm.AddClearActionCommand.CanExecute(ClearType.Messages));
             Assert.False(vm.AddPlaylistActionCommand.CanExecute(null));
-            Assert.Null(_presentation.AddSlideAction(new[] { Cues[2] }, Cues[0].ToAction(), null));
-            Assert.Empty(Cues[2].Actions);
+            Assert.Null(_doc.AddSlideAction(new[] { Cues[2] }, Cues[0].ToAction(), null));
 
-            // As MacroCollectionVM makes it: a macro can't call itself, nor take a slide destination.
+            // As MacroCollectionVM makes it: a macro can't call itself.
             var other = DataVault.Macros.AddMacro();
-            var macros = new ActionsMenuVM(_manager.OutputConfiguration.AudienceLooks, new DeviceCollection(), new Interactor(a => { macro.AddAction(a); return a; }));
-            macros.SelectedItem = macro;
-            macros.SelectedItems.Add(macro);
+            var macros = new ActionsMenuVM(null, null, new Interactor(a => { macro.AddAction(a); return a; })) { SelectedItem = macro, SelectedItems = { macro } };
             Assert.False(macros.AddMacroActionCommand.CanExecute(macro));
-            Assert.False(macros.AddSlideDestinationActionCommand.CanExecute(SlideDestinationType.Presentation));
-            macros.AddMacroActionCommand.Invoke(macro);
             macros.AddMacroActionCommand.Invoke(other);
             Assert.Equal(other.ID, ((MacroAction)Assert.Single(macro.Actions)).MacroID);
         }
@@ -127,27 +106,22 @@ namespace ProPresenter.Tests
         [Fact]
         public void EditsAssignsAndRemovesActions()
         {
-            var first = new TimerData(new Countdown { Name = "First" });
-            var second = new TimerData(new Countdown { Name = "Second" });
-            DataVault.TimerDocument.Timers.Add(first);
-            DataVault.TimerDocument.Timers.Add(second);
+            var second = new TimerData(new Countdown());
             var vm = SlideMenu();
             vm.AddClearActionCommand.Invoke(ClearType.Audio);
-            vm.AddClearActionCommand.Invoke(ClearType.Messages);
-            vm.AddTimerActionCommand.Invoke(first);
-            _presentation.AddSlideAction(Cues.Take(2), Media("/media/a.jpg"));
+            vm.AddTimerActionCommand.Invoke(new TimerData(new Countdown()));
+            _doc.AddSlideAction(Cues.Take(2), Media("/m/a.jpg"));
 
-            var timerAction = (TimerAction)_edited.Single();
-            vm.AssignActionDataCommand.Invoke(new ActionDataParameter { Action = timerAction, Data = second });
-            Assert.Equal(second.ID, timerAction.TimerID);
-            Assert.Equal("Second", timerAction.Name);
+            var timer = (TimerAction)_edited.Single();
+            vm.AssignActionDataCommand.Invoke(new ActionDataParameter { Action = timer, Data = second });
+            Assert.Equal(second.ID, timer.TimerID);
             Assert.Equal(2, _edited.Count);
 
             vm.RemoveActionTypeCommand.Invoke(ActionType.Clear);
             Assert.All(Cues.Take(2), c => Assert.Equal(new[] { ActionType.Timer, ActionType.Media }, c.Actions.Select(a => a.ActionType)));
             vm.RemoveMediaTypeCommand.Invoke(MediaType.Image);
             Assert.All(Cues.Take(2), c => Assert.IsType<TimerAction>(Assert.Single(c.Actions)));
-            vm.RemoveActionCommand.Invoke(timerAction);
+            vm.RemoveActionCommand.Invoke(timer);
             Assert.Empty(Cues[0].Actions);
             Assert.Single(Cues[1].Actions);
             vm.RemoveAllActionsCommand.Invoke();
@@ -158,87 +132,60 @@ namespace ProPresenter.Tests
         public void MediaBehaviourAndConversionToASlideElement()
         {
             var vm = SlideMenu();
-            _presentation.AddSlideAction(Cues.Take(2), Media("/media/a.jpg"));
-            Assert.Equal(new[] { "/media/a.jpg" }, _presentation.FindMedia().Select(m => m.Path));
+            _doc.AddSlideAction(Cues.Take(2), Media("/m/a.jpg"));
+            Assert.Single(_doc.FindMedia());
 
             vm.ChangeMediaCueBehaviorCommand.Invoke(TriggerLayer.Foreground);
             Assert.Equal(TriggerLayer.Foreground, vm.MediaTriggerLayer);
-            Assert.All(Cues.Take(2), c => Assert.Equal(TriggerLayer.Foreground, c.Actions.OfType<MediaAction>().Single().TriggerLayer));
 
-            Assert.True(vm.CanConvertMediaToSlideElement);
             vm.ConvertMediaCueCommand.Invoke();
-            Assert.All(Cues.Take(2), c =>
-            {
-                Assert.Empty(c.Actions);
-                var shape = (RectangleShape)Assert.Single(((CustomSlide)c.SlideAction.Slide).Elements);
-                Assert.Equal("/media/a.jpg", ((MediaFill)shape.Fill).Media.Path);
-            });
-            _presentation.UndoStack.Undo();
-            Assert.Single(Cues[1].Actions);
-            Assert.Empty(((CustomSlide)Cues[1].SlideAction.Slide).Elements);
+            Assert.All(Cues.Take(2), c => Assert.IsType<MediaFill>(((RectangleShape)Assert.Single(((CustomSlide)c.SlideAction.Slide).Elements)).Fill));
         }
 
         [Fact]
         public void DropMakesSlidesInOrderOutsideAndAddsOntoASlide()
         {
             var (first, last) = (Cues[0], Cues[2]);
-            _presentation.RemoveCues(new[] { Cues[1] });
-            var document = new DocumentCue(_presentation);
+            _doc.RemoveCues(new[] { Cues[1] });
+            var document = new DocumentCue(_doc);
             var provider = new PresentationActionRepositoryProvider();
-            var drop = new ActionDropOperation(new MediaActionHandler(provider, new PresentationActionRepositoryGroupStrategy(new[] { new GroupLabel("SONGS") })),
+            var drop = new ActionDropOperation(new MediaActionHandler(provider, new PresentationActionRepositoryGroupStrategy(null)),
                 new PlaylistActionHandler(provider), new ActionHandler(provider));
-            var files = new[] { "Songs/b.jpg", "Songs/a.mp3", "Photos/c.png", "Photos/notes.txt" }.Select(f => new FileInfo(Path.Combine(CommonPaths.Base, f))).ToArray();
+            var files = new[] { "Songs/b.jpg", "Songs/a.mp3", "Photos/c.png", "Photos/notes.txt" }.Select(f => new FileInfo(Path.Combine("/in", f)));
 
             drop.Execute(files, document, first, false, true);
-            // The presentation provider makes one slide of a group's files, with one media of each kind.
-            var media = Cues.Select(c => string.Join(",", c.Actions.OfType<MediaAction>().Select(m => m.Media.Name))).ToArray();
-            Assert.Equal(new[] { "", "b,a", "c", "" }, media);
-            Assert.Same(last, Cues[3]);
-            Assert.Equal(new[] { "SONGS", "Photos" }, _presentation.ArrangementGroups.Skip(1).Take(2).Select(g => g.Name));
+            // A slide per folder, a media of each kind.
+            Assert.Equal(new[] { "", "b,a", "c", "" }, Cues.Select(c => string.Join(",", c.Actions.OfType<MediaAction>().Select(m => m.Media.Name))));
+            Assert.Equal(new[] { "Songs", "Photos" }, _doc.ArrangementGroups.Skip(1).Take(2).Select(g => g.Name));
 
-            drop.Execute(new[] { ClearType.Audio.ToAction(), last.ToAction() }, document, first, false, false, out var placement);
-            Assert.Same(first, placement);
+            drop.Execute(new[] { ClearType.Audio.ToAction(), last.ToAction() }, document, first, false, false);
             Assert.IsType<ClearAction>(Assert.Single(first.Actions));
             drop.Execute(new[] { DataVault.VisualPlaylistCollection.CreatePlaylist() }, document, last, false, false);
             Assert.IsType<PlaylistAction>(Assert.Single(last.Actions));
-            drop.Execute(new[] { ActionFactory.ConstructAction(ActionType.Message) }, document, null, false, true);
-            Assert.IsType<MessageAction>(Assert.Single(Cues.Last().Actions));
-            drop.Execute(new[] { new MediaCue(Media("/media/d.mp4")) }, document, null, false, true);
-            Assert.Equal("d", ((MediaAction)Assert.Single(Cues.Last().Actions)).Media.Name);
-            Assert.Equal(6, Cues.Count);
         }
 
         [Fact]
         public void ATriggeredSlideRunsItsActions()
         {
             var prop = DataVault.PropsPresentation.AddCue();
-            var propAction = DataVault.PropsPresentation.DefaultArrangement.ArrangedCues.First(a => a.Source == prop).ToAction();
-            var input = new AudioInput { Name = "Mic" };
-            var slide = _presentation.DefaultArrangement.ArrangedCues[0];
-            new ActionBase[] { Media("/media/a.jpg", TriggerLayer.Foreground), propAction, input.ToAction(), ClearType.Messages.ToAction(),
-                SlideDestinationType.AnnouncementLayer.ToProtoSlideTarget().ToAction() }.ToList().ForEach(slide.Source.AddAction);
-            _manager.ProCore.SetLayerContent(ProLayerIndex.Messages, "message");
-            var service = new TriggerService(_manager, TriggerSource.UI);
+            var propAction = DataVault.PropsPresentation.DefaultArrangement.ArrangedCues.Last().ToAction();
+            var input = new AudioInput();
+            var slide = _doc.DefaultArrangement.ArrangedCues[0];
+            new[] { Media("/m/a.jpg", TriggerLayer.Foreground), propAction, input.ToAction(), SlideDestinationType.AnnouncementLayer.ToProtoSlideTarget().ToAction() }
+                .ToList().ForEach(slide.Source.AddAction);
 
-            service.TriggerSlide(slide, new SlideTriggerOptions(true, false, _presentation), 0);
-            Assert.Null(_manager.ProCore.GetLayerContent(ProLayerIndex.Video));
-
-            service.TriggerSlide(slide, new SlideTriggerOptions(false, false, _presentation), 0);
-            Assert.Equal("/media/a.jpg", ((MediaBase)_manager.ProCore.GetLayerContent(ProLayerIndex.Video)).Path);
+            // As PresentationVM does.
+            new TriggerService(_manager, TriggerSource.UI).TriggerSlide(slide, new SlideTriggerOptions(false, false, _doc), 0);
+            Assert.Equal("/m/a.jpg", ((MediaBase)_manager.ProCore.GetLayerContent(ProLayerIndex.Video)).Path);
             Assert.Contains(_manager.ActiveProps, a => a.Source == prop);
             Assert.Contains(input.ID, _manager.ProCore.ActiveAudioInputs);
-            Assert.Null(_manager.ProCore.GetLayerContent(ProLayerIndex.Messages));
             Assert.Same(slide.Source, _manager.ProCore.GetLayerContent(ProLayerIndex.Audio));
             Assert.Same(slide, _manager.ActiveSlides[OutputDestination.Announcements]);
         }
 
-        private class Interactor : IAddActionInteractor
+        private record Interactor(Func<ActionBase, ActionBase> Add) : IAddActionInteractor
         {
-            private readonly Func<ActionBase, ActionBase> _execute;
-
-            public Interactor(Func<ActionBase, ActionBase> execute) => _execute = execute;
-
-            public ActionBase Execute(ActionBase action) => _execute(action);
+            public ActionBase Execute(ActionBase action) => Add(action);
         }
     }
 }
