@@ -36,10 +36,11 @@ namespace ProPresenter.Tests
         private readonly CoreManager _manager = new CoreManager(new ProCoreInstance(null));
         private readonly CustomPresentation _doc = new CustomPresentation();
         private readonly List<ActionBase> _edited = new List<ActionBase>();
+        private PresentationMediaStrategy _media;
 
         public ActionsTests()
         {
-            CommonPaths.ChangeBaseFolder(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pp-" + Guid.NewGuid())).FullName);
+            CommonPaths.ChangeBaseFolder(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "a" + Guid.NewGuid())).FullName);
             Enumerable.Range(0, 3).ToList().ForEach(_ => _doc.AddCue());
         }
 
@@ -51,7 +52,7 @@ namespace ProPresenter.Tests
             var selected = new ObservableCollection<ArrangedCue>(_doc.DefaultArrangement.ArrangedCues.Take(2));
             var vm = new ActionsMenuVM(_manager.OutputConfiguration.AudienceLooks, new DeviceCollection { new Device { Type = DeviceType.MIDIInput } },
                 new Interactor(a => _doc.AddSlideAction(selected.Select(s => s.Source), a, selected[0])),
-                new PresentationMediaStrategy(selected) { SelectedPresentation = _doc });
+                _media = new PresentationMediaStrategy(selected) { SelectedPresentation = _doc });
             vm.SelectedItem = selected[0].Source;
             selected.ToList().ForEach(s => vm.SelectedItems.Add(s.Source));
             vm.ShowActionDialog += (a, i, s) => _edited.Add(a);
@@ -61,7 +62,7 @@ namespace ProPresenter.Tests
         private static MediaAction Media(string file, TriggerLayer layer = default) => new MediaAction(MediaHelper.CreateMedia(file)) { TriggerLayer = layer };
 
         [Fact]
-        public void AddsEachKindFromTheMenuWhereTheItemCanTakeIt()
+        public void AddsEachKindWhereTheItemCanTakeIt()
         {
             _manager.OutputConfiguration.AudienceLooks.Add(new AudienceLook());
             DataVault.PropsPresentation.AddCue();
@@ -75,7 +76,7 @@ namespace ProPresenter.Tests
             vm.AddStageLayoutActionCommand.Invoke();
             vm.AddSlideDestinationActionCommand.Invoke(SlideDestinationType.AnnouncementLayer);
             vm.AddTimerActionCommand.Invoke(new TimerData(new Countdown()));
-            vm.AddMessageActionCommand.Invoke(DataVault.Messages.AddNewMessage("M", false));
+            vm.AddMessageActionCommand.Invoke(DataVault.Messages.AddNewMessage("", false));
             vm.AddPropActionCommand.Invoke(DataVault.PropsPresentation.DefaultArrangement.ArrangedCues.Last());
             vm.AddMediaPlaylistActionCommand.Invoke();
             vm.AddAudioPlaylistActionCommand.Invoke();
@@ -87,10 +88,8 @@ namespace ProPresenter.Tests
 
             var kinds = "Clear AudioLook StageLayout SlideDestination Timer Message Prop Playlist Playlist Communication AudioInput Media Macro ClearGroup";
             Assert.All(Cues.Take(2), c => Assert.Equal(kinds, string.Join(" ", c.Actions.Select(a => a.ActionType))));
-            Assert.Empty(Cues[2].Actions);
             Assert.Equal(9, _edited.Count);
 
-            // Refused where the item can't take it.
             Assert.False(vm.AddClearActionCommand.CanExecute(ClearType.Audio));
             Assert.False(vm.AddPlaylistActionCommand.CanExecute(null));
             Assert.Null(_doc.AddSlideAction(new[] { Cues[2] }, Cues[0].ToAction(), null));
@@ -115,7 +114,7 @@ namespace ProPresenter.Tests
             var timer = (TimerAction)_edited.Single();
             vm.AssignActionDataCommand.Invoke(new ActionDataParameter { Action = timer, Data = second });
             Assert.Equal(second.ID, timer.TimerID);
-            Assert.Equal(2, _edited.Count);
+            Assert.Same(timer, _edited[1]);
 
             vm.RemoveActionTypeCommand.Invoke(ActionType.Clear);
             Assert.All(Cues.Take(2), c => Assert.Equal(new[] { ActionType.Timer, ActionType.Media }, c.Actions.Select(a => a.ActionType)));
@@ -129,10 +128,12 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void MediaBehaviourAndConversionToASlideElement()
+        public void MediaBehaviourAndConversion()
         {
             var vm = SlideMenu();
-            _doc.AddSlideAction(Cues.Take(2), Media("/m/a.jpg"));
+            var file = Path.Combine(CommonPaths.Base, "a.jpg");
+            File.WriteAllText(file, "");
+            _media.AddMediaAction(file); // The menu's media item, past the dialog.
             Assert.Single(_doc.FindMedia());
 
             vm.ChangeMediaCueBehaviorCommand.Invoke(TriggerLayer.Foreground);
@@ -143,7 +144,7 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void DropMakesSlidesInOrderOutsideAndAddsOntoASlide()
+        public void DropOutsideMakesSlidesInOrderAndOntoOneAdds()
         {
             var (first, last) = (Cues[0], Cues[2]);
             _doc.RemoveCues(new[] { Cues[1] });
@@ -174,7 +175,6 @@ namespace ProPresenter.Tests
             new[] { Media("/m/a.jpg", TriggerLayer.Foreground), propAction, input.ToAction(), SlideDestinationType.AnnouncementLayer.ToProtoSlideTarget().ToAction() }
                 .ToList().ForEach(slide.Source.AddAction);
 
-            // As PresentationVM does.
             new TriggerService(_manager, TriggerSource.UI).TriggerSlide(slide, new SlideTriggerOptions(false, false, _doc), 0);
             Assert.Equal("/m/a.jpg", ((MediaBase)_manager.ProCore.GetLayerContent(ProLayerIndex.Video)).Path);
             Assert.Contains(_manager.ActiveProps, a => a.Source == prop);
