@@ -1,18 +1,11 @@
-using System.Collections.Generic;
-using System.Linq;
 using Pro.Common.Components.Reversibility;
 using ProPresenter.DO.Actions;
 
 namespace ProPresenter.DO.Cues
 {
-    /// <summary>The presentation's slides, as the list that dropped actions make new slides in.</summary>
-    public partial class DocumentCue : IActionRepoContainer
+    /// <summary>Drops on the presentation's slides are undone on its stack.</summary>
+    public partial class DocumentCue
     {
         UndoStack IActionRepoContainer.UndoStack => DocumentAction.Presentation?.UndoStack;
-
-        public void Insert(IEnumerable<IActionRepository> repos, IActionRepository target, bool before)
-        {
-            DocumentAction.Presentation.InsertCues(repos.OfType<SlideCue>(), target as SlideCue, before);
-        }
     }
 }
