@@ -19,8 +19,8 @@ namespace ProPresenter.DO.Macros
 
         public bool CanAssignData(object data, ActionBase action) => action != null && Actions.Contains(action) && CanAddAction(data);
 
-        /// <summary>A macro takes any action but one that triggers the macro itself.</summary>
-        public bool CanReplace(ActionBase action) => action != null && !(action is MacroAction m && m.MacroID == ID);
+        /// <summary>A macro takes any action of a kind it can hold but one that triggers the macro itself.</summary>
+        public bool CanReplace(ActionBase action) => action != null && CanAddAction(action.ActionType) && !(action is MacroAction m && m.MacroID == ID);
 
         public void RemoveAction(ActionBase action) => Actions.Remove(action);
 
