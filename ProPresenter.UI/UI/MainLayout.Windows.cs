@@ -21,6 +21,7 @@ namespace ProPresenter.UI
         private Lazy<TestPatternWindow> _testPatternWindow;
         private Lazy<KeyMappingWindow> _keyMappingWindow;
         private Lazy<Print.PrintWindow> _printWindow;
+        private Lazy<ActionPaletteWindow> _actionPaletteWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -60,6 +61,8 @@ namespace ProPresenter.UI
                 Show(ref _printWindow, () => new Print.PrintWindow(VM.PrintVM));
             }
         }
+
+        public void OnOpenActionPaletteCommand() => Show(ref _actionPaletteWindow, () => new ActionPaletteWindow());
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

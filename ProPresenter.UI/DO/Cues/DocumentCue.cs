@@ -4,7 +4,7 @@ using ProPresenter.DO.Presentation;
 namespace ProPresenter.DO.Cues
 {
     /// <summary>A presentation as an item of a library or playlist.</summary>
-    public class DocumentCue : ProPresenterCue, IDocumentCue
+    public partial class DocumentCue : ProPresenterCue, IDocumentCue
     {
         /// <summary>A library's item: its ID is its presentation's, so that it is found again after a restart.</summary>
         public DocumentCue(PresentationBase presentation)

@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Pro.DO.Triggering;
+using Pro.UI.Utility;
+using ProPresenter.Controller;
+using ProPresenter.Controller.Outputs.Communication;
+using ProPresenter.Controller.Triggering;
+using ProPresenter.DO;
+using ProPresenter.DO.Actions;
+using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Audio;
+using ProPresenter.DO.Communication;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.LiveVideo;
+using ProPresenter.DO.Looks;
+using ProPresenter.DO.Media;
+using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements.Fills;
+using ProPresenter.DO.Slide.Custom.Elements.Shapes;
+using ProPresenter.DO.Timer;
+using ProPresenter.UI.ActionsMenu;
+using ProPresenter.UI.ViewModels;
+using ProPresenter.ViewModels;
+using ProPresenterCore.ProCore.Interop;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    // Drops on slides use the presentation provider for media too (the media one is issue 10's).
+    public class ActionsTests
+    {
+        private readonly CoreManager _manager = new CoreManager(new ProCoreInstance(null));
+        private readonly CustomPresentation _doc = new CustomPresentation();
+        private readonly List<ActionBase> _edited = new List<ActionBase>();
+        private PresentationMediaStrategy _media;
+
+        public ActionsTests()
+        {
+            CommonPaths.ChangeBaseFolder(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "a" + Guid.NewGuid())).FullName);
+            Enumerable.Range(0, 3).ToList().ForEach(_ => _doc.AddCue());
+        }
+
+        private IList<SlideCue> Cues => _doc.DefaultArrangement.ArrangedCues.Select(a => a.Source).ToList();
+
+        // The actions menu of the first two slides, as CustomSlideMenuVM makes it.
+        private ActionsMenuVM SlideMenu()
+        {
+            var selected = new ObservableCollection<ArrangedCue>(_doc.DefaultArrangement.ArrangedCues.Take(2));
+            var vm = new ActionsMenuVM(_manager.OutputConfiguration.AudienceLooks, new DeviceCollection { new Device { Type = DeviceType.MIDIInput } },
+                new Interactor(a => _doc.AddSlideAction(selected.Select(s => s.Source), a, selected[0])),
+                _media = new PresentationMediaStrategy(selected) { SelectedPresentation = _doc });
+            vm.SelectedItem = selected[0].Source;
+            selected.ToList().ForEach(s => vm.SelectedItems.Add(s.Source));
+            vm.ShowActionDialog += (a, i, s) => _edited.Add(a);
+            return vm;
+        }
+
+        private static MediaAction Media(string file, TriggerLayer layer = default) => new MediaAction(MediaHelper.CreateMedia(file)) { TriggerLayer = layer };
+
+        [Fact]
+        public void AddsEachKindWhereTheItemCanTakeIt()
+        {
+            _manager.OutputConfiguration.AudienceLooks.Add(new AudienceLook());
+            DataVault.PropsPresentation.AddCue();
+            OutputVault.AvailableAudioInputs.Add(new AudioInput());
+            OutputVault.AvailableLiveVideoInputs.Add(new LiveVideoInput());
+            var macro = DataVault.Macros.AddMacro();
+            var vm = SlideMenu();
+
+            vm.AddClearActionCommand.Invoke(ClearType.Audio);
+            vm.AddAudienceLookCommand.Invoke();
+            vm.AddStageLayoutActionCommand.Invoke();
+            vm.AddSlideDestinationActionCommand.Invoke(SlideDestinationType.AnnouncementLayer);
+            vm.AddTimerActionCommand.Invoke(new TimerData(new Countdown()));
+            vm.AddMessageActionCommand.Invoke(DataVault.Messages.AddNewMessage("", false));
+            vm.AddPropActionCommand.Invoke(DataVault.PropsPresentation.DefaultArrangement.ArrangedCues.Last());
+            vm.AddMediaPlaylistActionCommand.Invoke();
+            vm.AddAudioPlaylistActionCommand.Invoke();
+            vm.AddMIDIActionCommand.Invoke(new MIDICommand());
+            vm.AddAudioInputActionCommand.Invoke();
+            vm.AddVideoInputActionCommand.Invoke();
+            vm.AddMacroActionCommand.Invoke(macro);
+            vm.AddClearGroupActionCommand.Invoke(DataVault.ClearGroups.AddClearGroup());
+
+            var kinds = "Clear AudioLook StageLayout SlideDestination Timer Message Prop Playlist Playlist Communication AudioInput Media Macro ClearGroup";
+            Assert.All(Cues.Take(2), c => Assert.Equal(kinds, string.Join(" ", c.Actions.Select(a => a.ActionType))));
+            Assert.Equal(9, _edited.Count);
+
+            Assert.False(vm.AddClearActionCommand.CanExecute(ClearType.Audio));
+            Assert.False(vm.AddPlaylistActionCommand.CanExecute(null));
+            Assert.Null(_doc.AddSlideAction(new[] { Cues[2] }, Cues[0].ToAction(), null));
+
+            // As MacroCollectionVM makes it: a macro can't call itself.
+            var other = DataVault.Macros.AddMacro();
+            var macros = new ActionsMenuVM(null, null, new Interactor(a => { macro.AddAction(a); return a; })) { SelectedItem = macro, SelectedItems = { macro } };
+            Assert.False(macros.AddMacroActionCommand.CanExecute(macro));
+            macros.AddMacroActionCommand.Invoke(other);
+            Assert.Equal(other.ID, ((MacroAction)Assert.Single(macro.Actions)).MacroID);
+        }
+
+        [Fact]
+        public void EditsAssignsAndRemovesActions()
+        {
+            var second = new TimerData(new Countdown());
+            var vm = SlideMenu();
+            vm.AddClearActionCommand.Invoke(ClearType.Audio);
+            vm.AddTimerActionCommand.Invoke(new TimerData(new Countdown()));
+            _doc.AddSlideAction(Cues.Take(2), Media("/m/a.jpg"));
+
+            var timer = (TimerAction)_edited.Single();
+            vm.AssignActionDataCommand.Invoke(new ActionDataParameter { Action = timer, Data = second });
+            Assert.Equal(second.ID, timer.TimerID);
+            Assert.Same(timer, _edited[1]);
+
+            vm.RemoveActionTypeCommand.Invoke(ActionType.Clear);
+            Assert.All(Cues.Take(2), c => Assert.Equal(new[] { ActionType.Timer, ActionType.Media }, c.Actions.Select(a => a.ActionType)));
+            vm.RemoveMediaTypeCommand.Invoke(MediaType.Image);
+            Assert.All(Cues.Take(2), c => Assert.IsType<TimerAction>(Assert.Single(c.Actions)));
+            vm.RemoveActionCommand.Invoke(timer);
+            Assert.Empty(Cues[0].Actions);
+            Assert.Single(Cues[1].Actions);
+            vm.RemoveAllActionsCommand.Invoke();
+            Assert.All(Cues, c => Assert.Empty(c.Actions));
+        }
+
+        [Fact]
+        public void MediaBehaviourAndConversion()
+        {
+            var vm = SlideMenu();
+            var file = Path.Combine(CommonPaths.Base, "a.jpg");
+            File.WriteAllText(file, "");
+            _media.AddMediaAction(file); // The menu's media item, past the dialog.
+            Assert.Single(_doc.FindMedia());
+
+            vm.ChangeMediaCueBehaviorCommand.Invoke(TriggerLayer.Foreground);
+            Assert.Equal(TriggerLayer.Foreground, vm.MediaTriggerLayer);
+
+            vm.ConvertMediaCueCommand.Invoke();
+            Assert.All(Cues.Take(2), c => Assert.IsType<MediaFill>(((RectangleShape)Assert.Single(((CustomSlide)c.SlideAction.Slide).Elements)).Fill));
+        }
+
+        [Fact]
+        public void DropOutsideMakesSlidesInOrderAndOntoOneAdds()
+        {
+            var (first, last) = (Cues[0], Cues[2]);
+            _doc.RemoveCues(new[] { Cues[1] });
+            var document = new DocumentCue(_doc);
+            var provider = new PresentationActionRepositoryProvider();
+            var drop = new ActionDropOperation(new MediaActionHandler(provider, new PresentationActionRepositoryGroupStrategy(null)),
+                new PlaylistActionHandler(provider), new ActionHandler(provider));
+            var files = new[] { "Songs/b.jpg", "Songs/a.mp3", "Photos/c.png", "Photos/notes.txt" }.Select(f => new FileInfo(Path.Combine("/in", f)));
+
+            drop.Execute(files, document, first, false, true);
+            // A slide per folder, a media of each kind.
+            Assert.Equal(new[] { "", "b,a", "c", "" }, Cues.Select(c => string.Join(",", c.Actions.OfType<MediaAction>().Select(m => m.Media.Name))));
+            Assert.Equal(new[] { "Songs", "Photos" }, _doc.ArrangementGroups.Skip(1).Take(2).Select(g => g.Name));
+
+            drop.Execute(new[] { ClearType.Audio.ToAction(), last.ToAction() }, document, first, false, false);
+            Assert.IsType<ClearAction>(Assert.Single(first.Actions));
+            drop.Execute(new[] { DataVault.VisualPlaylistCollection.CreatePlaylist() }, document, last, false, false);
+            Assert.IsType<PlaylistAction>(Assert.Single(last.Actions));
+        }
+
+        [Fact]
+        public void ATriggeredSlideRunsItsActions()
+        {
+            var prop = DataVault.PropsPresentation.AddCue();
+            var propAction = DataVault.PropsPresentation.DefaultArrangement.ArrangedCues.Last().ToAction();
+            var input = new AudioInput();
+            var slide = _doc.DefaultArrangement.ArrangedCues[0];
+            new[] { Media("/m/a.jpg", TriggerLayer.Foreground), propAction, input.ToAction(), SlideDestinationType.AnnouncementLayer.ToProtoSlideTarget().ToAction() }
+                .ToList().ForEach(slide.Source.AddAction);
+
+            new TriggerService(_manager, TriggerSource.UI).TriggerSlide(slide, new SlideTriggerOptions(false, false, _doc), 0);
+            Assert.Equal("/m/a.jpg", ((MediaBase)_manager.ProCore.GetLayerContent(ProLayerIndex.Video)).Path);
+            Assert.Contains(_manager.ActiveProps, a => a.Source == prop);
+            Assert.Contains(input.ID, _manager.ProCore.ActiveAudioInputs);
+            Assert.Same(slide.Source, _manager.ProCore.GetLayerContent(ProLayerIndex.Audio));
+            Assert.Same(slide, _manager.ActiveSlides[OutputDestination.Announcements]);
+        }
+
+        private record Interactor(Func<ActionBase, ActionBase> Add) : IAddActionInteractor
+        {
+            public ActionBase Execute(ActionBase action) => Add(action);
+        }
+    }
+}
