@@ -8,6 +8,8 @@ namespace Pro.ssAPI
         LoopOrPause,
         Pause,
         SetMark,
-        PlayThru
+        PlayThru,
+        LoopTime,
+        Normal = Stop
     }
 }

@@ -60,6 +60,7 @@ namespace ProPresenter.Controller
                 ActiveAudioPlaylist = playlist;
             }
             var address = AudioAddress(cue);
+            _gotoNextCanceled.Remove(address.Layer);
             if (address.Layer == ProLayerIndex.MediaAudio)
             {
                 ActiveAudioItems.Where(c => c != cue && AudioAddress(c).Layer == ProLayerIndex.MediaAudio).ToList().ForEach(c => ActiveAudioItems.Remove(c));
@@ -108,7 +109,7 @@ namespace ProPresenter.Controller
         /// <summary>A track reached its end: the next one plays when it says so; else it stops, or stays at its end when it plays through.</summary>
         private void OnAudioEnded(MediaCue cue)
         {
-            var playlist = ActiveAudioPlaylist;
+            var playlist = _gotoNextCanceled.Remove(ProLayerIndex.MediaAudio) ? null : ActiveAudioPlaylist;
             var next = playlist == null ? null : CompletionTargetResolver.GetNext(cue, playlist.Items, AppSettings.Settings.ShuffleEnabled);
             if (next != null)
             {

@@ -17,6 +17,7 @@ namespace ProPresenter.DO
         DocumentTextChanged = 128,
         DocumentTokensChanged = 256,
         ActionInsertModify = 512,
-        SelectScreen = 2048
+        SelectScreen = 2048,
+        Playlist_Edit = 4096
     }
 }

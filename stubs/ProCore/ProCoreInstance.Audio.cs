@@ -36,6 +36,13 @@ namespace ProPresenterCore.ProCore.Interop
 
         /// <summary>Whether it stopped because it reached its end.</summary>
         public bool IsAtEnd { get; set; }
+
+        public double TimeElapsed => Position;
+
+        public double TimeRemaining => Math.Max(0, Duration - Position);
+
+        /// <summary>Frames per second; 0 where the engine doesn't know.</summary>
+        public double Fps { get; set; }
     }
 
     /// <summary>What the media engine reads of a file.</summary>
@@ -140,22 +147,25 @@ namespace ProPresenterCore.ProCore.Interop
             }
         }
 
-        /// <summary>Moves the clock of what plays on by the seconds; what reaches its end stops there.</summary>
+        /// <summary>Moves the clock of what plays on by the seconds and tells where each is; what reaches its end stops there.</summary>
         public void AdvanceAudio(double seconds)
         {
-            List<AudioPlayback> ended;
+            List<AudioPlayback> moved;
             lock (_audio)
             {
-                foreach (var playback in _audio.Where(a => a.IsPlaying))
+                moved = _audio.Where(a => a.IsPlaying).OrderBy(a => a.Address.Layer == ProLayerIndex.MediaAudio).ToList();
+                foreach (var playback in moved)
                 {
-                    playback.Position = Math.Min(playback.Duration, playback.Position + seconds);
+                    playback.Position = playback.Duration > 0 ? Math.Min(playback.Duration, playback.Position + seconds) : playback.Position + seconds;
+                    playback.IsPlaying = playback.Duration <= 0 || playback.Position < playback.Duration;
                 }
-                ended = _audio.Where(a => a.IsPlaying && a.Duration > 0 && a.Position >= a.Duration).ToList();
-                ended.ForEach(a => a.IsPlaying = false);
             }
-            foreach (var playback in ended)
+            foreach (var playback in moved)
             {
-                SetTimelinePlaying(playback.Address.Layer, false);
+                if (!playback.IsPlaying)
+                {
+                    SetTimelinePlaying(playback.Address.Layer, false);
+                }
                 TransportStatusChanged?.Invoke(playback.Address, playback.Status);
             }
         }

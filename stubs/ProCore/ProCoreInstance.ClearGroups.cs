@@ -16,13 +16,22 @@ namespace ProPresenterCore.ProCore.Interop
         Props,
         Messages,
         MediaAudio,
-        Audio2
+        Audio2,
+        ProLayerGraphics1 = Background,
+        ProLayerGraphics2 = Video,
+        ProLayerProps1 = Audio,
+        ProLayerProps2 = RemoteAudio,
+        ProLayerAudio = MediaAudio,
+        ProLayerError = 100,
+        ProGraphics
     }
 
     public enum ProResourceState
     {
         Empty,
-        Present
+        Present,
+        Triggered = Present,
+        Cleared = Empty
     }
 
     public partial class ProCoreInstance

@@ -45,7 +45,7 @@ namespace ProPresenter.Tests
 
         private OutputConfiguration Configuration => _outputController.OutputConfiguration;
 
-        private static readonly ProLayerIndex[] AllLayers = Enum.GetValues<ProLayerIndex>();
+        private static readonly ProLayerIndex[] AllLayers = Enum.GetValues<ProLayerIndex>().Distinct().Where(l => l < ProLayerIndex.ProLayerError).ToArray();
 
         private void FillLayers()
         {

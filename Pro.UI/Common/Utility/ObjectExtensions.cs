@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace Pro.Common.Utility
+namespace Pro.Common.Collections
 {
     public static class ObjectExtensions
     {

@@ -7,6 +7,10 @@ namespace Pro.DO.Triggering
         NoTarget = None,
         Next,
         Random,
-        Cue
+        Cue,
+        First,
+        NextCue = Next,
+        FirstCue = First,
+        SpecificCue = Cue
     }
 }

@@ -46,6 +46,7 @@ namespace ProPresenter.DO.Actions
             PolymorphicJson.Register<Media.MediaBase, Media.VisualMedia>();
             PolymorphicJson.Register<Media.MediaBase, Media.AudioMedia>();
             PolymorphicJson.Register<Media.MediaBase, Media.LiveVideoMedia>();
+            PolymorphicJson.Register<Media.MediaBase, Media.VideoMedia>();
         }
     }
 }

@@ -49,6 +49,12 @@ namespace ProPresenter.DO.Actions
         [JsonIgnore]
         public AudioMedia AudioMedia => Media as AudioMedia;
 
+        [JsonIgnore]
+        public VisualMedia VisualMedia => Media as VisualMedia;
+
+        [JsonIgnore]
+        public VideoMedia VideoMedia => Media as VideoMedia;
+
         public override ActionType ActionType => ActionType.Media;
 
         public override bool Validate(out string message)

@@ -1,4 +1,5 @@
 using Pro.DO.Triggering;
+using ProPresenter.DO.Label;
 using ProPresenter.DO.Slide;
 
 namespace ProPresenter.DO.Actions
@@ -20,6 +21,22 @@ namespace ProPresenter.DO.Actions
         {
             message = null;
             return Slide != null;
+        }
+
+        private ActionLabel _label;
+
+        /// <summary>The slide's label (saved as its text).</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public ActionLabel Label
+        {
+            get => _label;
+            set => SetValue(ref _label, value, nameof(Label));
+        }
+
+        public string LabelText
+        {
+            get => _label?.Text;
+            set => Label = value == null ? null : new ActionLabel(value);
         }
     }
 }

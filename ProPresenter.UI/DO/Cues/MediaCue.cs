@@ -1,4 +1,5 @@
 using ProPresenter.DO.Actions;
+using ProPresenter.DO.Media;
 
 namespace ProPresenter.DO.Cues
 {
@@ -17,5 +18,10 @@ namespace ProPresenter.DO.Cues
         }
 
         public MediaAction MediaAction { get; set; }
+
+        public MediaCue(MediaBase media)
+            : this(new MediaAction(media))
+        {
+        }
     }
 }

@@ -6,7 +6,7 @@ using ProPresenter.DO.Actions;
 namespace ProPresenter.DO.Cues
 {
     /// <summary>A cue that shows a slide.</summary>
-    public class SlideCue : ProPresenterCue
+    public partial class SlideCue : ProPresenterCue
     {
         public SlideAction SlideAction { get; set; } = new SlideAction();
 

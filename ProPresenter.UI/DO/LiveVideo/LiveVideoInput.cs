@@ -8,5 +8,8 @@ namespace ProPresenter.DO.LiveVideo
         public Guid ID { get; set; } = Guid.NewGuid();
 
         public string Name { get; set; }
+
+        /// <summary>The name lists and cues show.</summary>
+        public string LongName => Name;
     }
 }

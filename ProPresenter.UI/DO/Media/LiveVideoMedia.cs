@@ -7,5 +7,9 @@ namespace ProPresenter.DO.Media
         {
             MediaType = MediaType.LiveVideo;
         }
+
+        public LiveVideoProperties LiveVideo { get; set; } = new LiveVideoProperties();
+
+        public DrawingProperties Drawing { get; set; } = new DrawingProperties();
     }
 }

@@ -8,6 +8,8 @@ namespace ProPresenter.DO.Media
     /// <summary>A media file: where it is and what kind it is.</summary>
     [JsonDerivedType(typeof(VisualMedia), "visual")]
     [JsonDerivedType(typeof(AudioMedia), "audio")]
+    [JsonDerivedType(typeof(VideoMedia), "video")]
+    [JsonDerivedType(typeof(LiveVideoMedia), "live")]
     public abstract class MediaBase : NotifyPropertyChangedBase
     {
         private FileReference _sourceFile;

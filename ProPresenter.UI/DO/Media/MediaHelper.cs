@@ -21,7 +21,7 @@ namespace ProPresenter.DO.Media
         public static MediaBase CreateEmptyMedia(string path)
         {
             var type = GetMediaType(path);
-            return type == MediaType.Audio ? new AudioMedia() : (MediaBase)new VisualMedia { MediaType = type };
+            return type == MediaType.Audio ? new AudioMedia() : type == MediaType.Video ? new VideoMedia() : (MediaBase)new VisualMedia { MediaType = type };
         }
 
         /// <summary>A media object pointed at the file.</summary>

@@ -1,10 +1,7 @@
-using Pro.ssAPI;
-
 namespace ProPresenter.DO.Media
 {
     /// <summary>How media plays.</summary>
-    public class MediaTransport
+    public class MediaTransport : TransportProperties
     {
-        public PlaybackBehaviorType PlaybackBehaviorType { get; set; }
     }
 }

@@ -25,5 +25,17 @@ namespace ProPresenter.DO.Media
                 UpdateSource(file?.FullPath);
             }
         }
+
+        public DrawingProperties Drawing { get; set; } = new DrawingProperties();
+
+        public MediaMetadata Metadata { get; set; } = new MediaMetadata();
+
+        /// <summary>Points the media at the file and has the media engine read its size and length.</summary>
+        public void LoadMetadata(string path)
+        {
+            UpdateSource(path);
+            var info = ProPresenterCore.ProCore.Interop.ProCoreInstance.GetMediaInfo(path);
+            Metadata = new MediaMetadata { FileSize = info.Size, Duration = System.TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height };
+        }
     }
 }

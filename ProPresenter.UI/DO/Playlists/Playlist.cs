@@ -41,7 +41,7 @@ namespace ProPresenter.DO.Playlists
         public IPlaylist<T> Parent { get; set; }
 
         /// <summary>The items the list shows: all but the hidden ones.</summary>
-        public IList<T> FilteredItems => Items.Where(i => !(i is Cues.ProPresenterCue c && c.IsHidden)).ToList();
+        public virtual IList<T> FilteredItems => Items.Where(i => !(i is Cues.ProPresenterCue c && c.IsHidden)).ToList();
 
         public void RemoveItems(IEnumerable<T> items)
         {

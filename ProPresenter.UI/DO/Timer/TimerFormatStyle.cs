@@ -12,6 +12,9 @@ namespace ProPresenter.DO.Timer
         Hours = Hidden,
         MinutesHoursOnly = Short,
         SecondsMinutesHoursOnly = Long,
-        DisplayAll = Long
+        DisplayAll = Long,
+        Clock24 = Long,
+        Clock60 = Long,
+        None = Hidden
     }
 }

@@ -5,6 +5,9 @@ namespace Pro.DO.Triggering.CompletionTargets
     /// <summary>What a cue hands on to when it ends.</summary>
     [JsonDerivedType(typeof(NoTarget), "none")]
     [JsonDerivedType(typeof(NextTarget), "next")]
+    [JsonDerivedType(typeof(RandomTarget), "random")]
+    [JsonDerivedType(typeof(FirstTarget), "first")]
+    [JsonDerivedType(typeof(CueTarget), "cue")]
     public abstract class CompletionTarget
     {
         [JsonIgnore]

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Pro.Common.Collections;
-using Pro.DO.Label;
+using ProPresenter.DO.Label;
 using ProPresenter.DO.Actions;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Slide.Custom;

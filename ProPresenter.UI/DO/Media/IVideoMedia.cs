@@ -1,0 +1,7 @@
+namespace ProPresenter.DO.Media
+{
+    public interface IVideoMedia
+    {
+        VideoProperties Video { get; }
+    }
+}
