@@ -207,13 +207,8 @@ namespace ProPresenter.Controller
             }
         }
 
-        private void EndScrub(ProLayerIndex layer)
-        {
-            if (_resumeAfterScrub.Remove(layer))
-            {
-                ProCore.SetPlaying(layer, true);
-            }
-        }
+        /// <summary>Plays on if it played when the scrub began; the engine then tells where it is.</summary>
+        private void EndScrub(ProLayerIndex layer) => ProCore.SetPlaying(layer, _resumeAfterScrub.Remove(layer));
 
         private void GotoEnd(ProLayerIndex layer) => ProCore.SetPosition(layer, ProCore.GetTransportStatus(layer).Duration);
 

@@ -158,6 +158,7 @@ namespace ProPresenterCore.ProCore.Interop
                 {
                     playback.Position = playback.Duration > 0 ? Math.Min(playback.Duration, playback.Position + seconds) : playback.Position + seconds;
                     playback.IsPlaying = playback.Duration <= 0 || playback.Position < playback.Duration;
+                    playback.Ended = !playback.IsPlaying;
                 }
             }
             foreach (var playback in moved)
@@ -208,8 +209,9 @@ namespace ProPresenterCore.ProCore.Interop
             public double Duration;
             public double Position;
             public bool IsPlaying;
+            public bool Ended;
 
-            public ProTransportStatus Status => new ProTransportStatus { IsPlaying = IsPlaying, Position = Position, Duration = Duration, IsAtEnd = !IsPlaying && Duration > 0 && Position >= Duration };
+            public ProTransportStatus Status => new ProTransportStatus { IsPlaying = IsPlaying, Position = Position, Duration = Duration, IsAtEnd = Ended };
         }
     }
 }

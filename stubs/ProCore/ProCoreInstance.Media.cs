@@ -69,6 +69,7 @@ namespace ProPresenterCore.ProCore.Interop
             Update(layer, p =>
             {
                 p.IsPlaying = isPlaying && (p.Duration <= 0 || p.Position < p.Duration);
+                p.Ended = false;
                 if (p.IsPlaying)
                 {
                     StartClock();
@@ -80,7 +81,11 @@ namespace ProPresenterCore.ProCore.Interop
         /// <summary>Moves what is on the layer to the time in seconds (kept within its length).</summary>
         public void SetPosition(ProLayerIndex layer, double seconds)
         {
-            Update(layer, p => p.Position = Math.Max(0, p.Duration > 0 ? Math.Min(p.Duration, seconds) : seconds));
+            Update(layer, p =>
+            {
+                p.Position = Math.Max(0, p.Duration > 0 ? Math.Min(p.Duration, seconds) : seconds);
+                p.Ended = false;
+            });
         }
 
         /// <summary>The play state of what is on the layer.</summary>
@@ -131,6 +136,10 @@ namespace ProPresenterCore.ProCore.Interop
             {
                 var start = stream.Position;
                 var box = reader.ReadBytes(8);
+                if (box.Length < 8)
+                {
+                    break;
+                }
                 long size = BigEndian(box, 0);
                 var type = Encoding.ASCII.GetString(box, 4, 4);
                 if (type == "moov")
@@ -140,6 +149,10 @@ namespace ProPresenterCore.ProCore.Interop
                 }
                 if (type == "mvhd")
                 {
+                    if (stream.Position + 20 > stream.Length)
+                    {
+                        break;
+                    }
                     var version = reader.ReadByte();
                     reader.ReadBytes(version == 1 ? 19 : 11);
                     var scale = BigEndian(reader.ReadBytes(4), 0);

@@ -19,6 +19,10 @@ namespace ProPresenter.UI.ViewModels
 
         MediaStatus PlaybackStatus { get; }
 
+        bool WillAutoAdvance { get; }
+
+        double AutoAdvanceProgress { get; }
+
         ICommand PlayCommand { get; }
 
         ICommand PauseCommand { get; }
