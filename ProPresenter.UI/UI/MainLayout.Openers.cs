@@ -28,8 +28,6 @@ namespace ProPresenter.UI
 
         public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");
 
-        public void OnToggleMediaBinCommand() => throw new NotImplementedException("Media bin: issue 10");
-
         public void OnOpenDownloadManagerCommand() => throw new NotImplementedException("Download manager: issue 10");
 
         public void OnShowStoreViewCommand() => throw new NotImplementedException("Media store: issue 10");

@@ -16,6 +16,7 @@ namespace ProPresenter.UI
         private Lazy<MacrosWindow> _macrosWindow;
         private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
         private Lazy<TestPatternWindow> _testPatternWindow;
+        private Lazy<MediaBinWindow> _mediaBinWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -34,6 +35,21 @@ namespace ProPresenter.UI
         public void OnOpenOutputConfigurationCommand() => Show(ref _screenConfigurationWindow, () => new OutputConfiguration.ScreenConfigurationWindow(VM.ScreenConfigVM));
 
         public void OnOpenTestPatternsCommand() => Show(ref _testPatternWindow, () => new TestPatternWindow(VM.TestPatternVM));
+
+        /// <summary>Shows the media bin, or hides it when it shows; the layout remembers which.</summary>
+        public void OnToggleMediaBinCommand()
+        {
+            var collapsed = _mediaBinWindow?.Value.IsVisible == true;
+            if (collapsed)
+            {
+                _mediaBinWindow.Value.Hide();
+            }
+            else
+            {
+                Show(ref _mediaBinWindow, () => new MediaBinWindow(VM.MediaLibraryVM));
+            }
+            DO.Preferences.Layout.Settings.MediaLibraryCollapsed = collapsed;
+        }
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

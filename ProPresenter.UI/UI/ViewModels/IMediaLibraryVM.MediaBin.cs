@@ -20,5 +20,8 @@ namespace ProPresenter.UI.ViewModels
         ICommand AddFolderCommand { get; }
 
         ICommand<string> AddHotFolderCommand { get; }
+
+        /// <summary>The bin became the active panel: its undo stack is the one the menus use.</summary>
+        ICommand ActivateCommand { get; }
     }
 }

@@ -14,6 +14,8 @@ namespace ProPresenter.UI.ViewModels
 
         IPlaylist<MediaCue> SelectedPlaylist { get; set; }
 
+        ObservableCollection<IPlaylist<MediaCue>> SelectedPlaylists { get; }
+
         ObservableCollection<MediaCue> SelectedPlaylistItems { get; }
 
         MediaCue SelectedPlaylistItem { get; set; }
