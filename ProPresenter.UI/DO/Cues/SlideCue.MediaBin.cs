@@ -44,5 +44,19 @@ namespace ProPresenter.DO.Cues
         public void RemoveAction(ActionBase action) => Actions.Remove(action);
 
         public void RemoveActions(IEnumerable<ActionBase> actions) => actions.ToList().ForEach(a => Actions.Remove(a));
+
+        /// <summary>Turns the slide's image and video actions into shapes filled with their media, the size of the slide.</summary>
+        private void ConvertMediaActionsToShapes()
+        {
+            if (SlideAction.Slide is not Slide.Custom.CustomSlide slide)
+            {
+                return;
+            }
+            foreach (var action in Actions.OfType<MediaAction>().Where(a => a.VisualMedia != null).ToList())
+            {
+                RemoveAction(action);
+                slide.AddElement(new Slide.Custom.Elements.Shapes.RectangleShape { Size = slide.Size, Fill = new Slide.Custom.Elements.Fills.MediaFill { Media = action.VisualMedia } });
+            }
+        }
     }
 }

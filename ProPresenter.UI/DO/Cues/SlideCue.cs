@@ -22,9 +22,6 @@ namespace ProPresenter.DO.Cues
         /// <summary>An action that puts this slide live.</summary>
         public ActionBase ToAction() => new SlideAction { Name = Name, Slide = SlideAction.Slide };
 
-        public void ConvertMediaActionToSlideElement()
-        {
-            throw new NotImplementedException();
-        }
+        public void ConvertMediaActionToSlideElement() => ConvertMediaActionsToShapes();
     }
 }

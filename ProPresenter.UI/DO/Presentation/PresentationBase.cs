@@ -208,14 +208,18 @@ namespace ProPresenter.DO.Presentation
             group.Cues.Add(cue);
         }
 
+        /// <summary>The media the slides use: their media actions and the media filling their shapes.</summary>
         public IEnumerable<MediaBase> FindMedia()
         {
-            throw new NotImplementedException();
+            var cues = ArrangementGroups.SelectMany(g => g.Cues).ToList();
+            return cues.SelectMany(c => c.Actions.OfType<MediaAction>()).Select(a => a.Media)
+                .Concat(cues.Select(c => c.SlideAction.Slide).OfType<CustomSlide>().SelectMany(s => s.Elements).OfType<Slide.Custom.Elements.Shapes.RectangleShape>().Select(r => (r.Fill as Slide.Custom.Elements.Fills.MediaFill)?.Media));
         }
 
+        /// <summary>Gives each slide a copy of the media action (in place of the one on its layer).</summary>
         public void AddSlideAction(IEnumerable<SlideCue> cues, MediaAction action)
         {
-            throw new NotImplementedException();
+            cues.ToList().ForEach(c => c.AddAction(action.Clone()));
         }
     }
 }
