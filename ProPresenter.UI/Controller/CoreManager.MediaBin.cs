@@ -112,6 +112,10 @@ namespace ProPresenter.Controller
         /// <summary>Takes the media off the layer.</summary>
         public void ClearMedia(ProLayerIndex layer)
         {
+            if (layer == ProLayerIndex.Video)
+            {
+                ActiveLiveVideo = null;
+            }
             if (!_mediaOnLayer.Remove(layer))
             {
                 return;

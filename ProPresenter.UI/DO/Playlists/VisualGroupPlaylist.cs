@@ -1,5 +1,4 @@
 using System.Linq;
-using Pro.Common.Components.Reversibility;
 using ProPresenter.DO.Cues;
 
 namespace ProPresenter.DO.Playlists
@@ -7,14 +6,6 @@ namespace ProPresenter.DO.Playlists
     /// <summary>A folder of media playlists.</summary>
     public class VisualGroupPlaylist : GroupPlaylist<MediaCue>, IDuplicable<MediaCue>
     {
-        public VisualGroupPlaylist()
-        {
-        }
-
-        public VisualGroupPlaylist(UndoStack undoStack)
-        {
-        }
-
         public IPlaylist<MediaCue> Duplicate()
         {
             var copy = new VisualGroupPlaylist { Name = Name };
