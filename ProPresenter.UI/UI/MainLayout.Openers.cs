@@ -28,10 +28,6 @@ namespace ProPresenter.UI
 
         public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");
 
-        public void OnOpenDownloadManagerCommand() => throw new NotImplementedException("Download manager: issue 10");
-
-        public void OnShowStoreViewCommand() => throw new NotImplementedException("Media store: issue 10");
-
         public void OnOpenActionPaletteCommand() => throw new NotImplementedException("Action palette: issue 30");
 
         public void OnOpenMediaInspectorCommand(InspectorParameter parameter) => throw new NotImplementedException("Media inspector: issue 12");

@@ -17,6 +17,9 @@ namespace ProPresenter.UI
         private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
         private Lazy<TestPatternWindow> _testPatternWindow;
         private Lazy<MediaBinWindow> _mediaBinWindow;
+        private Lazy<MediaStoreWindow> _mediaStoreWindow;
+        private Lazy<DownloadManagerWindow> _downloadManagerWindow;
+        private readonly Lazy<MediaLibrary.MediaStoreVM> _mediaStoreVM = new Lazy<MediaLibrary.MediaStoreVM>();
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -50,6 +53,10 @@ namespace ProPresenter.UI
             }
             DO.Preferences.Layout.Settings.MediaLibraryCollapsed = collapsed;
         }
+
+        public void OnShowStoreViewCommand() => Show(ref _mediaStoreWindow, () => new MediaStoreWindow(_mediaStoreVM.Value));
+
+        public void OnOpenDownloadManagerCommand() => Show(ref _downloadManagerWindow, () => new DownloadManagerWindow(_mediaStoreVM.Value));
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

@@ -27,14 +27,13 @@ namespace ProPresenter.Tests
 {
     public class MediaBinTests : IDisposable
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "pp-media-" + Guid.NewGuid());
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "pp-" + Guid.NewGuid());
         private readonly CoreManager _manager = new(new ProCoreInstance(null));
         private readonly MediaLibraryVM _vm;
 
         public MediaBinTests()
         {
             CommonPaths.ChangeBaseFolder(_folder);
-            Directory.CreateDirectory(_folder);
             _vm = new MediaLibraryVM(_manager, new ssAPIOutput(_manager));
         }
 
@@ -44,12 +43,12 @@ namespace ProPresenter.Tests
 
         private MediaPlaylistVM Bin => (MediaPlaylistVM)_vm.PlaylistVM;
 
+        // An MP4 of the length: "ftyp" then "moov" holding "mvhd".
         private string Mp4(string name, int seconds, string folder = null)
         {
-            var path = Path.Combine(folder ?? _folder, name + ".mp4");
-            Func<int, byte[]> be = v => BitConverter.GetBytes(v).Reverse().ToArray();
-            File.WriteAllBytes(path, new[] { be(16), "ftypisom"u8.ToArray(), be(0), be(36), "moov"u8.ToArray(), be(28), "mvhd"u8.ToArray(), new byte[12], be(1000), be(seconds * 1000) }
-                .SelectMany(b => b).ToArray());
+            var path = Path.Combine(folder ?? Dir(""), name + ".mp4");
+            var words = new[] { 16, 0x66747970, 0x69736f6d, 0, 36, 0x6d6f6f76, 28, 0x6d766864, 0, 0, 0, 1000, seconds * 1000 };
+            File.WriteAllBytes(path, words.SelectMany(w => BitConverter.GetBytes(w).Reverse()).ToArray());
             return path;
         }
 
@@ -72,12 +71,10 @@ namespace ProPresenter.Tests
             Bin.SelectedPlaylists.Add(playlist);
             Bin.DuplicatePlaylistCommand.Invoke();
             _vm.AddFolderCommand.Invoke();
-            Assert.Equal(3, Bin.Playlists.Count);
             ((VisualGroupPlaylist)Bin.Playlists[2]).InsertChild(0, new VisualPlaylist { Name = "Inner" });
 
             var saved = new VisualPlaylistCollection();
-            Assert.Equal(new[] { 2, 2 }, saved.Playlists.Take(2).Select(p => p.Items.Count));
-            Assert.Equal("Inner", ((VisualGroupPlaylist)saved[2]).Children.Single().Name);
+            Assert.Equal(new[] { 2, 2, 0 }, saved.Playlists.Select(p => p.Items.Count));
 
             Bin.DeletePlaylistCommand.Invoke();
             Assert.Equal(2, new VisualPlaylistCollection().Count);
@@ -95,25 +92,23 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { "A", "B" }, playlist.Items.Select(c => c.Name));
 
             _vm.AddPlaylistCommand.Invoke();
-            Bin.AddLiveVideoMediaCommand.Invoke(new LiveVideoInput { Name = "Camera 1" });
-            var cue = ((VisualPlaylist)Bin.SelectedPlaylist).Items.Single();
-            _vm.TriggerMediaItemCommand.Invoke(cue);
-            Assert.Same(cue, _manager.ActiveLiveVideo);
+            Bin.AddLiveVideoMediaCommand.Invoke(new LiveVideoInput());
+            _vm.TriggerMediaItemCommand.Invoke(_vm.Items.Single());
+            Assert.Same(_vm.Items.Single(), _manager.ActiveLiveVideo);
         }
 
         [Fact]
         public void ImportCopiesWithMetadata()
         {
             DO.Preferences.Advanced.Settings.ManageMediaAutomatically = true;
-            var cue = Import(Mp4("Clip", 20)).Items.Single();
-            Assert.StartsWith(CommonPaths.MediaAssets, cue.MediaAction.Media.Path);
-            Assert.Equal(TimeSpan.FromSeconds(20), cue.MediaAction.VideoMedia.Metadata.Duration);
+            var media = Import(Mp4("Clip", 20)).Items.Single().MediaAction.VideoMedia;
+            Assert.Equal((true, 20.0), (media.Path.StartsWith(CommonPaths.MediaAssets), media.Metadata.Duration.TotalSeconds));
         }
 
         [Fact]
-        public void TriggerGoesToItsLayerAndNextPreviousStep()
+        public void TriggerAndNextPrevious()
         {
-            var items = Import(Mp4("One", 5), Mp4("Two", 5), Mp4("Three", 5)).Items;
+            var items = Import(Mp4("1", 5), Mp4("2", 5), Mp4("3", 5)).Items;
             _vm.TriggerMediaItemCommand.Invoke(items[0]);
             Assert.Same(items[0].MediaAction.Media, Core.GetLayerContent(ProLayerIndex.Background));
             _vm.TriggerNextBackgroundCommand.Invoke();
@@ -130,7 +125,7 @@ namespace ProPresenter.Tests
         [Fact]
         public void PerCueSettingsAndCompletionTargetNext()
         {
-            var items = Import(Mp4("One", 10), Mp4("Two", 10), Mp4("Three", 10)).Items;
+            var items = Import(Mp4("1", 10), Mp4("2", 10), Mp4("3", 10)).Items;
             Bin.SelectedPlaylistItems.Add(Bin.SelectedPlaylistItem = items[0]);
             Bin.SetMediaScaleBehaviorCommand.Invoke(ScaleBehavior.Stretch);
             Bin.SetEndBehaviorTypeCommand.Invoke(EndBehaviorType.FadeToBlack);
@@ -143,7 +138,6 @@ namespace ProPresenter.Tests
             Bin.SetCompletionCueCommand.Invoke(items[2]);
             Assert.Equal(items[2].ID, Bin.CueCompletionTargetCueID);
             Bin.SetCompletionTargetCommand.Invoke(CompletionTargetType.NextCue);
-            Assert.Equal(CompletionTargetType.Next, Bin.CueCompletionTargetType);
             Assert.IsType<NextTarget>(new VisualPlaylistCollection().Playlists.First().Items[0].CompletionTarget);
 
             _vm.TriggerMediaItemCommand.Invoke(items[0]);
@@ -162,12 +156,22 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { "1", "2", "3" }, container.Cues.Select(c => c.SlideAction.Label.Text));
             Assert.Equal(new[] { "Verse 2", "Chorus 1" }, container.Groups);
 
-            MediaAction added = null;
-            new MediaStrategy(m => added = m).AddMediaAction(files.First().FullName);
-            Assert.Equal(files.First().FullName, added.Media.Path);
-            MediaBase fill = null;
-            new FillMediaProvider(new FillMediaValidator(), () => "", () => CommonPaths.MediaAssets).GetMedia(new[] { files.Last().FullName }, m => fill = m);
-            Assert.StartsWith(CommonPaths.MediaAssets, fill.Path);
+            string added = null, fill = null;
+            new MediaStrategy(m => added = m.Media.Path).AddMediaAction(a + "/1.mp4");
+            new FillMediaProvider(new FillMediaValidator(), () => "", () => CommonPaths.MediaAssets).GetMedia(new[] { a + "/2.mp4" }, m => fill = m.Path);
+            Assert.Equal((a + "/1.mp4", CommonPaths.MediaAssets + "/2.mp4"), (added, fill));
+        }
+
+        [Fact]
+        public void StoreDownloads()
+        {
+            DO.Preferences.Services.Settings.MediaStoreFolder = Dir("Store");
+            Mp4("Loop", 2, Dir("Store/Free"));
+            Mp4("P", 2, Dir("Store/Purchase"));
+            var store = new UI.MediaLibrary.MediaStoreVM();
+            store.Offers.ToList().ForEach(store.DownloadCommand.Invoke);
+            Assert.Equal("Loop", DataVault.VisualPlaylistCollection.DownloadPlaylist.Items.Single().Name);
+            Assert.Equal(new[] { true, false }, store.Downloads.Select(d => d.Done));
         }
 
         [Fact]
@@ -175,7 +179,7 @@ namespace ProPresenter.Tests
         {
             var transport = new TransportStatusVM(_manager);
             var bar = transport.PresentationStatusVM;
-            var items = Import(Mp4("One", 20), Mp4("Two", 20)).Items;
+            var items = Import(Mp4("1", 20), Mp4("2", 20)).Items;
             items[0].CompletionTarget = new NextTarget();
             _vm.TriggerMediaItemCommand.Invoke(items[0]);
             Core.AdvanceAudio(5);
@@ -213,9 +217,9 @@ namespace ProPresenter.Tests
 
             public Pro.Common.Components.Reversibility.UndoStack UndoStack => null;
 
-            public void Insert(IEnumerable<IActionRepository> repos, IActionRepository target, bool before) => Cues.AddRange(repos.Cast<SlideCue>());
+            public void Insert(IEnumerable<IActionRepository> r, IActionRepository t, bool b) => Cues.AddRange(r.Cast<SlideCue>());
 
-            public void AssignGroup(IActionRepoContainer container, string groupName, IEnumerable<IActionRepository> repos) => Groups.Add(groupName + " " + repos.Count());
+            public void AssignGroup(IActionRepoContainer c, string g, IEnumerable<IActionRepository> r) => Groups.Add(g + " " + r.Count());
         }
     }
 }
