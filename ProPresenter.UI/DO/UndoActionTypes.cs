@@ -19,6 +19,7 @@ namespace ProPresenter.DO
         ActionInsertModify = 512,
         PlaylistsRemove = 1024,
         SelectScreen = 2048,
-        LibraryPLaylistConvertPCOPlaylist = 4096
+        LibraryPLaylistConvertPCOPlaylist = 4096,
+        Playlist_Edit = 8192
     }
 }

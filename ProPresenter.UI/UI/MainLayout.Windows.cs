@@ -22,6 +22,10 @@ namespace ProPresenter.UI
         private Lazy<KeyMappingWindow> _keyMappingWindow;
         private Lazy<Print.PrintWindow> _printWindow;
         private Lazy<ActionPaletteWindow> _actionPaletteWindow;
+        private Lazy<MediaBinWindow> _mediaBinWindow;
+        private Lazy<MediaStoreWindow> _mediaStoreWindow;
+        private Lazy<DownloadManagerWindow> _downloadManagerWindow;
+        private readonly Lazy<MediaLibrary.MediaStoreVM> _mediaStoreVM = new Lazy<MediaLibrary.MediaStoreVM>();
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -63,6 +67,25 @@ namespace ProPresenter.UI
         }
 
         public void OnOpenActionPaletteCommand() => Show(ref _actionPaletteWindow, () => new ActionPaletteWindow());
+
+        /// <summary>Shows the media bin, or hides it when it shows; the layout remembers which.</summary>
+        public void OnToggleMediaBinCommand()
+        {
+            var collapsed = _mediaBinWindow?.Value.IsVisible == true;
+            if (collapsed)
+            {
+                _mediaBinWindow.Value.Hide();
+            }
+            else
+            {
+                Show(ref _mediaBinWindow, () => new MediaBinWindow(VM.MediaLibraryVM));
+            }
+            DO.Preferences.Layout.Settings.MediaLibraryCollapsed = collapsed;
+        }
+
+        public void OnShowStoreViewCommand() => Show(ref _mediaStoreWindow, () => new MediaStoreWindow(_mediaStoreVM.Value));
+
+        public void OnOpenDownloadManagerCommand() => Show(ref _downloadManagerWindow, () => new DownloadManagerWindow(_mediaStoreVM.Value));
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

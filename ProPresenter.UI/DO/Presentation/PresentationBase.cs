@@ -216,9 +216,12 @@ namespace ProPresenter.DO.Presentation
         /// <summary>The media of every slide's media actions, each file once.</summary>
         public IEnumerable<MediaBase> FindMedia()
         {
-            return AllCues.SelectMany(c => c.Actions).OfType<MediaAction>().Select(m => m.Media).Where(m => m != null).DistinctBy(m => m.Path);
+            return AllCues.SelectMany(c => c.Actions).OfType<MediaAction>().Select(m => m.Media)
+                .Concat(AllCues.Select(c => c.SlideAction.Slide).OfType<CustomSlide>().SelectMany(s => s.Elements).OfType<Slide.Custom.Elements.Shapes.RectangleShape>().Select(r => (r.Fill as Slide.Custom.Elements.Fills.MediaFill)?.Media))
+                .Where(m => m != null).DistinctBy(m => m.Path);
         }
 
+        /// <summary>Gives each slide a copy of the media action (in place of the one on its layer).</summary>
         public void AddSlideAction(IEnumerable<SlideCue> cues, MediaAction action)
         {
             AddSlideAction(cues, action, null);
