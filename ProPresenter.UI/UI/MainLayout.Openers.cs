@@ -12,8 +12,6 @@ namespace ProPresenter.UI
 
         public void OnOpenPreferencesByIndexCommand(PreferencesTab tab) => throw new NotImplementedException("Preferences window: issue 16");
 
-        public void OnNewCommand() => throw new NotImplementedException("New presentation dialog: issue 8");
-
         public void OnOpenMultiTracksCommand() => throw new NotImplementedException("MultiTracks import: issue 20");
 
         public void OnOpenSongSelectCommand() => throw new NotImplementedException("SongSelect import: issue 20");
@@ -22,13 +20,6 @@ namespace ProPresenter.UI
 
         public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");
 
-        public void OnToggleMediaBinCommand() => throw new NotImplementedException("Media bin: issue 10");
-
-        public void OnOpenDownloadManagerCommand() => throw new NotImplementedException("Download manager: issue 10");
-
-        public void OnShowStoreViewCommand() => throw new NotImplementedException("Media store: issue 10");
-
-        public void OnOpenActionPaletteCommand() => throw new NotImplementedException("Action palette: issue 30");
 
         public void OnFindCommand(bool fromMainWindow, SearchContext context) => throw new NotImplementedException("Quick search: issue 20");
     }

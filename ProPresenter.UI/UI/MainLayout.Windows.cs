@@ -17,10 +17,16 @@ namespace ProPresenter.UI
         private Lazy<AudioWindow> _audioWindow;
         private Lazy<StageWindow> _stageWindow;
         private Lazy<MacrosWindow> _macrosWindow;
+        private Lazy<NewPresentationDialog> _newPresentationDialog;
         private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
         private Lazy<TestPatternWindow> _testPatternWindow;
         private Lazy<KeyMappingWindow> _keyMappingWindow;
         private Lazy<Print.PrintWindow> _printWindow;
+        private Lazy<ActionPaletteWindow> _actionPaletteWindow;
+        private Lazy<MediaBinWindow> _mediaBinWindow;
+        private Lazy<MediaStoreWindow> _mediaStoreWindow;
+        private Lazy<DownloadManagerWindow> _downloadManagerWindow;
+        private readonly Lazy<MediaLibrary.MediaStoreVM> _mediaStoreVM = new Lazy<MediaLibrary.MediaStoreVM>();
         private Lazy<CueInspectorWindow> _cueInspectorWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
@@ -37,6 +43,7 @@ namespace ProPresenter.UI
 
         public void OnOpenMacrosCommand() => Show(ref _macrosWindow, () => new MacrosWindow(VM.MacrosVM));
 
+        public void OnNewCommand() => Show(ref _newPresentationDialog, () => new NewPresentationDialog(VM.LibraryVM.NewPresentationVM));
         public void OnOpenOutputConfigurationCommand() => Show(ref _screenConfigurationWindow, () => new OutputConfiguration.ScreenConfigurationWindow(VM.ScreenConfigVM));
 
         public void OnOpenTestPatternsCommand() => Show(ref _testPatternWindow, () => new TestPatternWindow(VM.TestPatternVM));
@@ -74,6 +81,27 @@ namespace ProPresenter.UI
                 Show(ref _printWindow, () => new Print.PrintWindow(VM.PrintVM));
             }
         }
+
+        public void OnOpenActionPaletteCommand() => Show(ref _actionPaletteWindow, () => new ActionPaletteWindow());
+
+        /// <summary>Shows the media bin, or hides it when it shows; the layout remembers which.</summary>
+        public void OnToggleMediaBinCommand()
+        {
+            var collapsed = _mediaBinWindow?.Value.IsVisible == true;
+            if (collapsed)
+            {
+                _mediaBinWindow.Value.Hide();
+            }
+            else
+            {
+                Show(ref _mediaBinWindow, () => new MediaBinWindow(VM.MediaLibraryVM));
+            }
+            DO.Preferences.Layout.Settings.MediaLibraryCollapsed = collapsed;
+        }
+
+        public void OnShowStoreViewCommand() => Show(ref _mediaStoreWindow, () => new MediaStoreWindow(_mediaStoreVM.Value));
+
+        public void OnOpenDownloadManagerCommand() => Show(ref _downloadManagerWindow, () => new DownloadManagerWindow(_mediaStoreVM.Value));
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

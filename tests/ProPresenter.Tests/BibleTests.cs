@@ -191,7 +191,7 @@ namespace ProPresenter.Tests
             var copy = slides.Clone();
             copy.Name = "John 1_1-2 (KJV)";
             var item = DataVault.LibraryCollection.Single().Add(copy);
-            Assert.True(File.Exists(Path.Combine(CommonPaths.Libraries, "Default", "John 1_1-2 (KJV).json")));
+            Assert.True(File.Exists(Path.Combine(CommonPaths.Libraries, "Default", "John 1_1-2 (KJV).pro")));
 
             var playlist = new GeneralPlaylist();
             playlist.AddPresentationItem(item);

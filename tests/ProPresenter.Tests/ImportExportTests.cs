@@ -133,7 +133,7 @@ namespace ProPresenter.Tests
         {
             var vm = new MigrationVM(_manager);
             Assert.False(vm.ImportMediaCommand.CanExecute(null));
-            _manager.ActiveVisualPlaylist = new Playlist<MediaCue> { Name = "Backgrounds" };
+            _manager.ActiveVisualPlaylist = new VisualPlaylist { Name = "Backgrounds" };
             Assert.True(vm.ImportMediaCommand.CanExecute(null));
 
             var target = _manager.ActiveVisualPlaylist;

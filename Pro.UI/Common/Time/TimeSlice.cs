@@ -11,6 +11,8 @@ namespace Pro.Common.Time
 
         public TimeSpan ToTimeSpan() => TimeSpan.FromSeconds(TotalSeconds);
 
+        public static implicit operator TimeSlice(TimeSpan time) => FromSeconds(time.TotalSeconds);
+
         public bool Equals(TimeSlice other) => TotalSeconds.Equals(other.TotalSeconds);
 
         public override bool Equals(object obj) => obj is TimeSlice other && Equals(other);

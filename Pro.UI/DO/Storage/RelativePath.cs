@@ -52,6 +52,6 @@ namespace Pro.DO.Storage
 
         public static implicit operator string(RelativePath path) => path?.Path;
 
-        public static explicit operator RelativePath(string path) => new RelativePath(path);
+        public static explicit operator RelativePath(string path) => path == null ? null : new RelativePath(path);
     }
 }

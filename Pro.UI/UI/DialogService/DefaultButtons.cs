@@ -10,6 +10,10 @@ namespace Pro.UI.DialogService
         Cancel = 2,
         Ignore = 16,
         Destructive = 32,
-        Close = 4
+        Close = 4,
+        Try = 256,
+        Yes = 64,
+        No = 128,
+        YesNo = Yes | No
     }
 }

@@ -73,9 +73,14 @@ namespace ProPresenter.DO.Actions
         private Pro.Common.Time.TimeSlice _delayTime;
         private Pro.DO.Transitions.TransitionParameters _selectedTransition;
 
-        /// <summary>The length of the media file.</summary>
-        [JsonIgnore]
-        public Pro.Common.Time.TimeSlice MediaDuration => Pro.Common.Time.TimeSlice.FromSeconds(Media?.Metadata?.Duration.TotalSeconds ?? 0);
+        private System.TimeSpan _mediaDuration;
+
+        /// <summary>How long the media plays: as set, else the length read from its file.</summary>
+        public System.TimeSpan MediaDuration
+        {
+            get => _mediaDuration != System.TimeSpan.Zero ? _mediaDuration : Media?.Metadata?.Duration ?? System.TimeSpan.Zero;
+            set => _mediaDuration = value;
+        }
 
         /// <summary>How long media without a timeline (an image, a live input) stays up.</summary>
         public Pro.Common.Time.TimeSlice Duration

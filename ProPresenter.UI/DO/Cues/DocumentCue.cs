@@ -1,17 +1,30 @@
+using System;
 using ProPresenter.DO.Presentation;
 
 namespace ProPresenter.DO.Cues
 {
     /// <summary>A presentation as an item of a library or playlist.</summary>
-    public class DocumentCue : ProPresenterCue, IDocumentCue
+    public partial class DocumentCue : ProPresenterCue, IDocumentCue
     {
+        /// <summary>A library's item: its ID is its presentation's, so that it is found again after a restart.</summary>
         public DocumentCue(PresentationBase presentation)
         {
             DocumentAction = new DocumentAction { Presentation = presentation };
             Name = presentation.Name;
+            ID = presentation.ID;
         }
 
         public DocumentAction DocumentAction { get; private set; }
+
+        public override CueType Type => CueType.Document;
+
+        /// <summary>A playlist's copy: the same presentation, its own arrangement and destination.</summary>
+        public override object Clone()
+        {
+            var clone = (DocumentCue)base.Clone();
+            clone.DocumentAction = new DocumentAction { Presentation = DocumentAction.Presentation, ActiveArrangement = DocumentAction.ActiveArrangement, Destination = DocumentAction.Destination };
+            return clone;
+        }
 
         /// <summary>An item of a presentation kept in no library when temporary (the Bible's working one).</summary>
         public DocumentCue(PresentationBase presentation, bool isPlaylistItem, bool isTemporary)
@@ -19,6 +32,10 @@ namespace ProPresenter.DO.Cues
         {
             IsPlaylistItem = isPlaylistItem;
             IsTemporary = isTemporary;
+            if (isPlaylistItem)
+            {
+                ID = Guid.NewGuid();
+            }
         }
 
         public bool IsPlaylistItem { get; }

@@ -1,3 +1,5 @@
+using System.Text.Json.Serialization;
+using ProPresenter.DO.Presentation;
 using System;
 using System.Text.Json;
 using Pro.DO.Triggering;
@@ -6,12 +8,12 @@ using ProPresenter.DO.Actions;
 namespace ProPresenter.DO.Cues
 {
     /// <summary>A cue that shows a slide.</summary>
-    public class SlideCue : ProPresenterCue
+    public partial class SlideCue : ProPresenterCue
     {
         public SlideAction SlideAction { get; set; } = new SlideAction();
 
         /// <summary>A deep copy with IDs of its own, not yet in a document.</summary>
-        public SlideCue Clone()
+        public new SlideCue Clone()
         {
             var clone = JsonSerializer.Deserialize<SlideCue>(JsonSerializer.Serialize(this));
             clone.ID = Guid.NewGuid();
@@ -19,12 +21,11 @@ namespace ProPresenter.DO.Cues
             return clone;
         }
 
+        /// <summary>The presentation the cue is in.</summary>
+        [JsonIgnore]
+        public PresentationBase ParentPresentation { get; set; }
+
         /// <summary>An action that puts this slide live.</summary>
         public ActionBase ToAction() => new SlideAction { Name = Name, Slide = SlideAction.Slide };
-
-        public void ConvertMediaActionToSlideElement()
-        {
-            throw new NotImplementedException();
-        }
     }
 }

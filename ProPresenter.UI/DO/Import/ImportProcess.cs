@@ -33,6 +33,12 @@ namespace ProPresenter.DO.Import
                 try
                 {
                     request.Import();
+                    var file = (request as DocumentFileRequest)?.Request ?? request as FileImportRequest;
+                    if (file != null)
+                    {
+                        ImportPlaylistFile(file);
+                        _completed.Add(file);
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -40,6 +46,64 @@ namespace ProPresenter.DO.Import
                 }
             }
             _onCompleted?.Invoke();
+            ImportComplete?.Invoke(this);
+            _completedCallback?.Invoke(this);
+            ImportPrompt.ImportCompleted(this);
+        }
+
+        public delegate void ResolveConflictHandler(RequestHandlerType handlerType, string name, out bool applyToAll, out bool skip, out bool overwrite, out bool abort);
+
+        /// <summary>Imports one file: a theme goes into the themes folder, asking the provider when its name is taken.</summary>
+        public ImportProcess(FileImportRequest request)
+            : this(new IImportRequest[] { request })
+        {
+            if (string.Equals(System.IO.Path.GetExtension(request.Path), ".proTheme", StringComparison.OrdinalIgnoreCase))
+            {
+                _requests[0] = new ThemeImport(this, request.Path);
+            }
+        }
+
+        public bool ShowProgressDialog { get; set; } = true;
+
+        public ResolveConflictHandler ResolveConflictProvider { get; set; } = ImportPrompt.ResolveConflict;
+
+        /// <summary>Raised once every file of the batch is done.</summary>
+        public event Action<ImportProcess> ImportComplete;
+
+        private class ThemeImport : IImportRequest
+        {
+            private readonly ImportProcess _process;
+            private readonly string _path;
+
+            public ThemeImport(ImportProcess process, string path)
+            {
+                _process = process;
+                _path = path;
+            }
+
+            public void Import()
+            {
+                var target = System.IO.Path.Combine(CommonPaths.Themes, System.IO.Path.GetFileName(_path));
+                var overwrite = false;
+                if (System.IO.File.Exists(target))
+                {
+                    _process.ResolveConflictProvider(RequestHandlerType.Theme, System.IO.Path.GetFileNameWithoutExtension(_path), out _, out var skip, out overwrite, out var abort);
+                    if (skip || abort)
+                    {
+                        return;
+                    }
+                }
+                if (overwrite)
+                {
+                    System.IO.File.Copy(_path, target, true);
+                }
+                else
+                {
+                    Pro.DO.Storage.FileStorage.CopyInto(_path, CommonPaths.Themes);
+                }
+            }
+
+            public override string ToString() => _path;
         }
 
         public const string TextExtension = ".txt";
@@ -67,6 +131,41 @@ namespace ProPresenter.DO.Import
             _fileRequests.AddRange(requests);
             _requests.AddRange(_fileRequests.Select(r => IsDocumentFile(r.Path) ? new DocumentFileRequest(r, ImportDocumentFile) : (IImportRequest)r));
             _onCompleted = ImportTextDocuments;
+        }
+
+        private readonly List<FileImportRequest> _completed = new List<FileImportRequest>();
+        private readonly Action<ImportProcess> _completedCallback;
+
+        /// <summary>As the file import, then the callback gets the process once it is done.</summary>
+        public ImportProcess(IEnumerable<FileImportRequest> requests, ProCoreInstance proCore, Action<ImportProcess> completed, object owner)
+            : this(requests, proCore)
+        {
+            _completedCallback = completed;
+        }
+
+        public bool ImportCanceled { get; private set; }
+
+        /// <summary>The file requests that were imported, in order; each with its final name.</summary>
+        public IEnumerable<FileImportRequest> CompletedRequests => _completed;
+
+        public void Cancel()
+        {
+            ImportCanceled = true;
+        }
+
+        /// <summary>A .proPlaylist: its presentations go into the library, its playlists where its data says.</summary>
+        private void ImportPlaylistFile(FileImportRequest request)
+        {
+            if (!PlaylistArchive.IsPlaylistFile(request.Path))
+            {
+                return;
+            }
+            var data = request.PlaylistData;
+            var library = request.TargetLibrary ?? SelectedLibrary ?? ImportPrompt.SelectLibrary();
+            foreach (var playlist in PlaylistArchive.Read(request.Path, library))
+            {
+                DataVault.LibraryPlaylistCollection.Import(playlist, data?.Target, data?.Index ?? -1);
+            }
         }
 
         public ProCoreInstance ProCore { get; }
@@ -99,7 +198,7 @@ namespace ProPresenter.DO.Import
             }
             else if (string.Equals(extension, PresentationExtension, StringComparison.OrdinalIgnoreCase))
             {
-                AddPresentation(ReadPresentation(File.ReadAllText(request.Path), request.Name));
+                AddPresentation(ReadPresentation(File.ReadAllText(request.Path), request.Name), request);
             }
             else
             {
@@ -112,7 +211,7 @@ namespace ProPresenter.DO.Import
                 }
                 var document = zip.Entries.First(e => e.Name.EndsWith(PresentationExtension, StringComparison.OrdinalIgnoreCase));
                 using var reader = new StreamReader(document.Open());
-                AddPresentation(ReadPresentation(reader.ReadToEnd(), Path.GetFileNameWithoutExtension(document.Name)));
+                AddPresentation(ReadPresentation(reader.ReadToEnd(), Path.GetFileNameWithoutExtension(document.Name)), request);
             }
         }
 
@@ -147,13 +246,18 @@ namespace ProPresenter.DO.Import
         }
 
         /// <summary>Writes the presentation into the selected library and adds it to the selected playlist.</summary>
-        private void AddPresentation(PresentationBase presentation)
+        private void AddPresentation(PresentationBase presentation, FileImportRequest request = null)
         {
-            var library = SelectedLibrary ?? ImportPrompt.SelectLibrary();
+            var library = request?.TargetLibrary ?? SelectedLibrary ?? ImportPrompt.SelectLibrary();
             var item = library.Add(presentation);
+            if (request != null)
+            {
+                request.TargetLibrary = library;
+                request.FinalName = item.Name;
+            }
             if (SelectedPlaylist is Playlist<ProPresenterCue> playlist)
             {
-                playlist.Items.Add(new DocumentCue(item.DocumentAction.Presentation));
+                playlist.Items.Add(new DocumentCue(item.DocumentAction.Presentation, true, false));
             }
         }
 
@@ -168,6 +272,8 @@ namespace ProPresenter.DO.Import
                 _request = request;
                 _import = import;
             }
+
+            public FileImportRequest Request => _request;
 
             public void Import()
             {

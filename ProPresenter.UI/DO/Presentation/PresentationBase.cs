@@ -9,14 +9,18 @@ using System.Text.Json.Serialization;
 using Pro.Common.Collections;
 using Pro.Common.Components;
 using Pro.Common.Components.Reversibility;
+using Pro.Common.FileSystem;
 using Pro.Common.Mathematics;
 using Pro.DO.Transitions;
 using Pro.Editor;
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Label;
+using Pro.DO.Triggering;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Themes;
+using Pro.DO.Storage;
 
 namespace ProPresenter.DO.Presentation
 {
@@ -24,7 +28,7 @@ namespace ProPresenter.DO.Presentation
     /// A document of slide cues in groups, played in the order of its arrangement.
     /// Every change goes on its undo stack.
     /// </summary>
-    public abstract class PresentationBase : NotifyPropertyChangedBase, IClipboardTarget<SlidesCopyData>, IJsonOnDeserialized
+    public abstract class PresentationBase : NotifyPropertyChangedBase, IClipboardTarget<SlidesCopyData>, IJsonOnDeserialized, ISizeableTarget
     {
         private TransitionParameters _selectedTransition;
         private Vector2<double> _size = new Vector2<double>(1920.0, 1080.0);
@@ -200,6 +204,7 @@ namespace ProPresenter.DO.Presentation
         private void Attach(SlideCue cue, CueGroup group)
         {
             cue.UndoStack = UndoStack;
+            cue.ParentPresentation = this;
             cue.SlideAction.Slide.UndoStack = UndoStack;
             if (cue.SlideAction.Slide is CustomSlide custom)
             {
@@ -208,14 +213,77 @@ namespace ProPresenter.DO.Presentation
             group.Cues.Add(cue);
         }
 
+        /// <summary>The media of every slide's media actions, each file once.</summary>
         public IEnumerable<MediaBase> FindMedia()
         {
-            throw new NotImplementedException();
+            return AllCues.SelectMany(c => c.Actions).OfType<MediaAction>().Select(m => m.Media)
+                .Concat(AllCues.Select(c => c.SlideAction.Slide).OfType<CustomSlide>().SelectMany(s => s.Elements).OfType<Slide.Custom.Elements.Shapes.RectangleShape>().Select(r => (r.Fill as Slide.Custom.Elements.Fills.MediaFill)?.Media))
+                .Where(m => m != null).DistinctBy(m => m.Path);
         }
 
+        /// <summary>Gives each slide a copy of the media action (in place of the one on its layer).</summary>
         public void AddSlideAction(IEnumerable<SlideCue> cues, MediaAction action)
         {
-            throw new NotImplementedException();
+            AddSlideAction(cues, action, null);
         }
+
+        /// <summary>Adds a copy of the action to each cue that can take it, as one undo step; returns the copy on the selected cue (else the first).</summary>
+        public ActionBase AddSlideAction(IEnumerable<SlideCue> cues, ActionBase action, ArrangedCue selected)
+        {
+            ActionBase result = null;
+            UndoStack.BeginCommit(UndoActionTypes.ActionInsertModify.ToAction());
+            foreach (var cue in cues.Where(c => c.CanReplace(action)))
+            {
+                var copy = action.Clone();
+                cue.AddAction(copy);
+                if (result == null || selected?.Source == cue)
+                {
+                    result = copy;
+                }
+            }
+            UndoStack.EndCommit();
+            return result;
+        }
+
+        /// <summary>Inserts the cues before or after the target cue; at the end without one.</summary>
+        public void InsertCues(IEnumerable<SlideCue> cues, SlideCue target, bool before)
+        {
+            MoveCuesTo(cues, target, before, false, null);
+        }
+
+        /// <summary>Puts the cues (following each other) into a group of their own with the label's name, the group they were in split around them.</summary>
+        public void AssignGroupLabel(GroupLabel label, IEnumerable<ArrangedCue> cues)
+        {
+            var moving = cues.Select(a => a.Source).Distinct().ToList();
+            var old = GroupOf(moving.FirstOrDefault());
+            if (old == null)
+            {
+                return;
+            }
+            ChangeStructure(UndoActionTypes.ActionInsertModify, () =>
+            {
+                var at = old.Cues.IndexOf(moving[0]);
+                var tail = old.Cues.Skip(at).Where(c => !moving.Contains(c)).ToList();
+                ArrangementGroups.ForEach(g => g.Cues.RemoveRange(moving.Concat(tail).ToList()));
+                var index = ArrangementGroups.IndexOf(old) + 1;
+                ArrangementGroups.Insert(index, new CueGroup { Name = label.Text, Cues = new ObservableCollection<SlideCue>(moving) });
+                if (tail.Any())
+                {
+                    ArrangementGroups.Insert(index + 1, new CueGroup { Name = old.Name, Cues = new ObservableCollection<SlideCue>(tail) });
+                }
+                if (!old.Cues.Any())
+                {
+                    ArrangementGroups.Remove(old);
+                }
+            });
+        }
+
+        /// <summary>The file the presentation is kept in; null while it is in none.</summary>
+        [JsonIgnore]
+        public RelativePath SourceFile { get; set; }
+
+        /// <summary>Whether the presentation can be shown (a MultiTracks one needs its subscription).</summary>
+        [JsonIgnore]
+        public virtual bool IsAvailable => true;
     }
 }

@@ -22,7 +22,9 @@ namespace ProPresenter.DO.Import.Requests
         {
             var inFolder = TargetFolder == null || string.Equals(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path)), System.IO.Path.GetFullPath(TargetFolder), StringComparison.OrdinalIgnoreCase);
             var newPath = inFolder ? Path : FileStorage.CopyInto(Path, TargetFolder);
+            FinalName = System.IO.Path.GetFileNameWithoutExtension(newPath);
             _imported?.Invoke(Path, newPath);
+            CompleteCallback?.Invoke(Path, newPath);
         }
 
         public override string ToString() => Path;
@@ -37,5 +39,25 @@ namespace ProPresenter.DO.Import.Requests
 
         /// <summary>The name the imported document gets.</summary>
         public virtual string Name => System.IO.Path.GetFileNameWithoutExtension(Path);
+
+        /// <summary>A playlist file, to be added to the library's playlists as the data says.</summary>
+        public FileImportRequest(string path, PlaylistImportData playlistData)
+            : this(path, (Action<string, string>)null)
+        {
+            PlaylistData = playlistData;
+        }
+
+        /// <summary>Called with (old path, new path) once the file is in.</summary>
+        public Action<string, string> CompleteCallback { get; set; }
+
+        /// <summary>The imported item's name (without extension); null until imported.</summary>
+        public string FinalName { get; internal set; }
+
+        /// <summary>The library a presentation went (or goes) into; the process's library when null.</summary>
+        public Librarian.Library TargetLibrary { get; set; }
+
+        public PlaylistImportData PlaylistData { get; }
+
+        public string FileExtension => System.IO.Path.GetExtension(Path);
     }
 }
