@@ -3,7 +3,7 @@ using System.Windows.Input;
 using Pro.Common.Components;
 using Pro.UI.Components;
 using Pro.UI.Utility;
-using ProPresenter.DO.DataVault;
+using static ProPresenter.DO.DataVault;
 using ProPresenter.DO.Preferences;
 using ProPresenter.DO.Sync.Local;
 using ProPresenter.UI.ViewModels.Preferences;

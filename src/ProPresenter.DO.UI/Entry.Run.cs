@@ -17,6 +17,7 @@ using ProPresenter.DO;
 using ProPresenter.UI.Theming;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels;
+using ProPresenter.ViewModels.Preferences;
 using ProPresenterCore.ProCore.Interop;
 
 namespace ProPresenter
@@ -76,7 +77,9 @@ namespace ProPresenter
                         }
                     }));
 
-                MessagesVM.AssignServerStateHandler(new ServerStateHandler());
+                var serverStateHandler = new ServerStateHandler();
+                MessagesVM.AssignServerStateHandler(serverStateHandler);
+                NetworkPreferenceVM.AssignServerStateHandler(serverStateHandler);
                 NetworkLinkVM.AssignService(new NetworkLinkService(LinkNetwork.Load()));
 
                 mainWindow = new MainWindow(messages, splash, outputController);

@@ -17,5 +17,17 @@ namespace ProPresenter.DO.Librarian
                 Add(new Library(Path.GetFileName(folder)));
             }
         }
+
+        /// <summary>Adds the libraries whose folders came since they were read (a sync down brings them).</summary>
+        public void ResolveDirectories()
+        {
+            foreach (var folder in Directory.GetDirectories(CommonPaths.Libraries).OrderBy(f => f))
+            {
+                if (!this.Any(l => l.Name == Path.GetFileName(folder)))
+                {
+                    Add(new Library(Path.GetFileName(folder)));
+                }
+            }
+        }
     }
 }

@@ -13,5 +13,14 @@ namespace ProPresenter.Controller.NetworkAPI.Receive
             get => _connectedPort;
             set => SetValue(ref _connectedPort, value, nameof(ConnectedPort));
         }
+
+        private string _localIPAddress;
+
+        /// <summary>This machine's address on the network.</summary>
+        public string LocalIPAddress
+        {
+            get => _localIPAddress;
+            set => SetValue(ref _localIPAddress, value, nameof(LocalIPAddress));
+        }
     }
 }
