@@ -5,10 +5,15 @@ using System.IO;
 using Pro.Common.Time;
 using Pro.Localization;
 using Pro.UI.DialogService;
+using ProPresenter.Controller;
 using ProPresenter.Controller.NetworkAPI.Receive;
+using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Media;
+using ProPresenter.DO.Label;
 using ProPresenter.DO.Preferences;
+using ProPresenter.DO.Sync.Local;
+using ProPresenterCore.ProCore.Interop;
 using ProPresenter.ViewModels;
 using ProPresenter.ViewModels.Preferences;
 using Xunit;
@@ -74,6 +79,65 @@ namespace ProPresenter.Tests
             Network.Settings.UpdateSettingsFile();
             var loaded = Network.Load();
             Assert.Equal(("Booth", 60000, "other"), (loaded.NetworkName, loaded.NetworkPort, loaded.ProRemoteObserverPassword));
+        }
+
+        [Fact]
+        public void SyncUpThenDownRestoresALibrary()
+        {
+            var manager = new CoreManager(new ProCoreInstance(null));
+            var outputController = new ssAPIOutput(manager);
+            var provider = new SyncDataProvider();
+            var vm = new LocalSyncPreferenceVM(new SyncController(new RemoteFileRepository(provider),
+                new LocalFileRepository(provider, outputController.OutputConfiguration), new SyncActionProvider()));
+            var folder = Path.Combine(Base, "..", "ProPresenterTests-SyncFolder");
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+            Directory.CreateDirectory(folder);
+            var song = Path.Combine(CommonPaths.Libraries, "Synced", "Song.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(song));
+            File.WriteAllText(song, "first");
+
+            vm.Source = folder;
+            vm.IncludeLibraries = true;
+            vm.SyncUp = true;
+            vm.SyncDown = false;
+            vm.SyncCommand.Execute(null);
+            Assert.Equal("first", File.ReadAllText(Path.Combine(folder, "Libraries", "Synced", "Song.json")));
+
+            Directory.Delete(Path.GetDirectoryName(song), true);
+            vm.SyncUp = false;
+            vm.SyncDown = true;
+            vm.SyncCommand.Execute(null);
+            Assert.Equal("first", File.ReadAllText(song));
+            Assert.Contains(DataVault.LibraryCollection, l => l.Name == "Synced");
+
+            File.WriteAllText(song, "changed");
+            vm.ReplaceFiles = false;
+            vm.SyncCommand.Execute(null);
+            Assert.Equal("changed", File.ReadAllText(song));
+            vm.ReplaceFiles = true;
+            vm.SyncCommand.Execute(null);
+            Assert.Equal("first", File.ReadAllText(song));
+            Sync.Settings.UpdateSettingsFile();
+            Assert.Equal(folder, Sync.Load().LocalSyncSource);
+        }
+
+        [Fact]
+        public void GroupsTabDeletesLabelsAndTheRestAreKept()
+        {
+            var vm = new LabelPreferenceVM();
+            // Adding picks a WPF colour: the labels are added here as the add commands add them.
+            DataVault.SlideLabels.Insert(0, new ActionLabel("Chorus"));
+            DataVault.SlideLabels.Insert(1, new ActionLabel("Bridge"));
+            DataVault.GroupLabels.Add(new GroupLabel("Verse"));
+            vm.DeleteSlideLabelCommand.Execute(new[] { DataVault.SlideLabels[0] });
+
+            Assert.Contains(new SlideLabelCollection(), l => l.Text == "Bridge");
+            Assert.DoesNotContain(new SlideLabelCollection(), l => l.Text == "Chorus");
+            vm.DeleteGroupLabelCommand.Execute(new[] { DataVault.GroupLabels[^1] });
+            Assert.DoesNotContain(new GroupLabelCollection(), l => l.Text == "Verse");
         }
     }
 }

@@ -9,5 +9,8 @@ namespace Pro.DO.Label
         }
 
         public string Text { get; }
+
+        /// <summary>The label's colour as #AARRGGBB.</summary>
+        public string ColorCode { get; set; } = "#00FFFFFF";
     }
 }

@@ -13,29 +13,29 @@ using Pro.Common;
 using Pro.Common.Components;
 
 
-using ProPresenter.UI.Mvvm;
+//using ProPresenter.UI.Mvvm;
 using Pro.UI.Components;
-using ProPresenter.DO.Action;
-using ProPresenter.DO.Action.Timers;
-using ProPresenter.DO.IdentityMap;
+//using ProPresenter.DO.Action;
+//using ProPresenter.DO.Action.Timers;
+//using ProPresenter.DO.IdentityMap;
 
 using ProPresenter.Controller;
 using ProPresenter.DO;
 using Pro.UI;
 using ProPresenter.UI.ViewModels.Preferences;
-using Pro.DO.Control;
-using ProPresenter.DO.Control;
+//using Pro.DO.Control;
+//using ProPresenter.DO.Control;
 using Pro.Common.Components.Reversibility;
 using Pro.DO;
 
 using ProPresenter.DO.Label;
 using Pro.DO.Label;
 
-using ProPresenter.UI.Labels;
+//using ProPresenter.UI.Labels;
 using Math = System.Math;
 using Pro.Common.Utility;
 using Pro.DO.Storage;
-using ControlsProperties = Pro.DO.Controls.Properties;
+//using ControlsProperties = Pro.DO.Controls.Properties;
 using System.Collections;
 using Pro.Localization;
 
