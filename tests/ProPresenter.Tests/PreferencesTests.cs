@@ -139,5 +139,34 @@ namespace ProPresenter.Tests
             vm.DeleteGroupLabelCommand.Execute(new[] { DataVault.GroupLabels[^1] });
             Assert.DoesNotContain(new GroupLabelCollection(), l => l.Text == "Verse");
         }
+
+        [Fact]
+        public void ScreensTabSetsTheCoreAndKeepsTheClockSource()
+        {
+            var manager = new CoreManager(new ProCoreInstance(null));
+            var vm = new ScreensPreferenceVM(manager);
+            vm.ShowScreenStats = true;
+            vm.DisableBlackmagicGroups = true;
+            vm.IgnoreBackgroundColors = true;
+            Assert.True(manager.ProCore.ShowStats && manager.ProCore.BlackmagicGroupsDisabled);
+            var opened = false;
+            vm.ShowScreenConfig += () => opened = true;
+            vm.ShowScreenConfigCommand.Execute(null);
+            Assert.True(opened);
+
+            manager.ProCore.AttachClockInput(new ProClockSourceInfo { UUID = "genlock", Name = "Genlock", IsInput = true });
+            vm.IsTabActive = true;
+            var clock = (ClockSourceVM)vm.ClockSourceVM;
+            var input = Assert.Single(clock.Inputs);
+            clock.SelectClockSourceCommand.Execute(input);
+            Assert.Equal("genlock", manager.ProCore.ClockSourceID);
+
+            Advanced.Settings.UpdateSettingsFile();
+            Display.Settings.UpdateSettingsFile();
+            Assert.True(Advanced.Load().ShowScreenStats && Advanced.Load().IgnoreBackgroundColors);
+            var reloaded = new ClockSourceVM(new CoreManager(new ProCoreInstance(null)).ClockSourceService);
+            Assert.Equal("genlock", reloaded.SelectedClockSource.UUID);
+            Assert.Equal("Input Genlock (disconnected)", reloaded.SelectedClockSourceName);
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace ProPresenter.UI.ViewModels.Preferences
+{
+    public interface IClockSourceVM
+    {
+        void RefreshClockSources();
+    }
+}

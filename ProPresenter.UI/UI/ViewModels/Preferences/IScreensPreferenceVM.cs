@@ -1,0 +1,8 @@
+namespace ProPresenter.UI.ViewModels.Preferences
+{
+    public interface IScreensPreferenceVM
+    {
+        /// <summary>Set while the Screens tab shows: the clock sources are refreshed then.</summary>
+        bool IsTabActive { get; set; }
+    }
+}
