@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Threading;
+using Pro.Common.FileSystem;
 using Pro.Common.Time;
 using Pro.Localization;
 using Pro.UI.DialogService;
@@ -9,6 +11,7 @@ using ProPresenter.Controller;
 using ProPresenter.Controller.NetworkAPI.Receive;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
+using ProPresenter.DO.ChangeDirectory;
 using ProPresenter.DO.Media;
 using ProPresenter.DO.Label;
 using ProPresenter.DO.Preferences;
@@ -167,6 +170,32 @@ namespace ProPresenter.Tests
             var reloaded = new ClockSourceVM(new CoreManager(new ProCoreInstance(null)).ClockSourceService);
             Assert.Equal("genlock", reloaded.SelectedClockSource.UUID);
             Assert.Equal("Input Genlock (disconnected)", reloaded.SelectedClockSourceName);
+        }
+
+        [Fact]
+        public void BaseFolderChangeMovesEveryDocument()
+        {
+            // AdvancedPreferenceVM's timers are WPF's: the move it starts is driven here as it starts it.
+            var target = Path.Combine(Path.GetTempPath(), "ProPresenterTests-Moved");
+            if (Directory.Exists(target))
+            {
+                Directory.Delete(target, true);
+            }
+            Directory.CreateDirectory(target);
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTests-ToMove"));
+            var song = Path.Combine(CommonPaths.Libraries, "Default", "Song.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(song));
+            File.WriteAllText(song, "song");
+            Assert.True(PermissionChecker.HasReadWritePermission(target));
+
+            var process = new ChangeDirectoryProcess(target, null);
+            var done = new ManualResetEventSlim();
+            process.Completed += p => done.Set();
+            process.Start();
+            Assert.True(done.Wait(5000));
+            Assert.Equal(target, CommonPaths.Base);
+            Assert.Equal("song", File.ReadAllText(Path.Combine(target, "Libraries", "Default", "Song.json")));
+            Assert.False(File.Exists(song));
         }
     }
 }

@@ -42,5 +42,7 @@ namespace Pro.Common.Time
         public static TimeSlice FromMinutes(double minutes) => FromSeconds(minutes * 60.0);
         /// <summary>The whole hours.</summary>
         public int Hours => (int)(TotalSeconds / 3600);
+
+        public static implicit operator TimeSpan(TimeSlice slice) => slice.ToTimeSpan();
     }
 }
