@@ -197,5 +197,27 @@ namespace ProPresenter.Tests
             Assert.Equal("song", File.ReadAllText(Path.Combine(target, "Libraries", "Default", "Song.json")));
             Assert.False(File.Exists(song));
         }
+
+        [Fact]
+        public void AudioTabPicksDevicesAndDelays()
+        {
+            var vm = new AudioPreferenceVM();
+            var speakers = Assert.Single(vm.WaveOutDevices);
+            vm.BusCount = 8;
+            vm.SelectInspectorDeviceCommand.Execute(speakers);
+            Assert.False(vm.MonitorOnMains);
+            Assert.Equal("Speakers", vm.MonitorDestinationDisplayName);
+            vm.SelectNoMainDeviceCommand.Execute(null);
+            Assert.True(vm.DisableMainOutputDevice);
+            vm.MainDelay = TimeSlice.FromSeconds(0.5);
+            vm.SDINDIEnabled = true;
+
+            Display.Settings.UpdateSettingsFile();
+            var loaded = Display.Load().Audio;
+            Assert.Equal((8, "wasapi-default", true), (loaded.BusCount, loaded.MonitorOutputDestination.DeviceID, loaded.SdiNdiOutputActive));
+            Assert.Equal(0.5, loaded.MainOutputDestination.Routing.ChannelSet[1].Delay.TotalSeconds);
+            vm.SelectMonitorOnMainsCommand.Execute(null);
+            Assert.Equal("Listen on main output", vm.MonitorDestinationDisplayName);
+        }
     }
 }

@@ -1,0 +1,9 @@
+using Pro.Common.Time;
+
+namespace Pro.DO.Audio
+{
+    public class AudioChannel
+    {
+        public TimeSlice Delay { get; set; }
+    }
+}

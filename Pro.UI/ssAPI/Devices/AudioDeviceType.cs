@@ -1,0 +1,8 @@
+namespace Pro.ssAPI.Devices
+{
+    public enum AudioDeviceType
+    {
+        WasapiDevice,
+        ASIODriver
+    }
+}
