@@ -8,10 +8,6 @@ namespace ProPresenter.UI
     // The MainLayout members that open another area's window: each area's issue replaces its own here.
     public partial class MainLayout
     {
-        public void OnOpenPreferencesCommand() => throw new NotImplementedException("Preferences window: issue 16");
-
-        public void OnOpenPreferencesByIndexCommand(PreferencesTab tab) => throw new NotImplementedException("Preferences window: issue 16");
-
         public void OnNewCommand() => throw new NotImplementedException("New presentation dialog: issue 8");
 
         public void OnOpenMultiTracksCommand() => throw new NotImplementedException("MultiTracks import: issue 20");

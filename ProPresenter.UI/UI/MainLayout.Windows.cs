@@ -16,6 +16,7 @@ namespace ProPresenter.UI
         private Lazy<MacrosWindow> _macrosWindow;
         private Lazy<OutputConfiguration.ScreenConfigurationWindow> _screenConfigurationWindow;
         private Lazy<TestPatternWindow> _testPatternWindow;
+        private Lazy<PreferencesWindow> _preferencesWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -34,6 +35,14 @@ namespace ProPresenter.UI
         public void OnOpenOutputConfigurationCommand() => Show(ref _screenConfigurationWindow, () => new OutputConfiguration.ScreenConfigurationWindow(VM.ScreenConfigVM));
 
         public void OnOpenTestPatternsCommand() => Show(ref _testPatternWindow, () => new TestPatternWindow(VM.TestPatternVM));
+
+        public void OnOpenPreferencesCommand() => Show(ref _preferencesWindow, () => new PreferencesWindow(VM.PreferencesVM));
+
+        public void OnOpenPreferencesByIndexCommand(PreferencesTab tab)
+        {
+            VM.PreferencesVM.SelectedTab = (int)tab;
+            OnOpenPreferencesCommand();
+        }
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

@@ -1,0 +1,10 @@
+namespace ProPresenter.UI.ViewModels
+{
+    public partial interface IPreferencesVM
+    {
+        /// <summary>The tab shown, as PreferencesTab's value.</summary>
+        int SelectedTab { get; set; }
+
+        bool IsWindowOpen { get; set; }
+    }
+}
