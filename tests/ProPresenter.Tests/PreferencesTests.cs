@@ -10,8 +10,10 @@ using Pro.UI.DialogService;
 using ProPresenter.Controller;
 using ProPresenter.Controller.NetworkAPI.Receive;
 using ProPresenter.Controller.Outputs;
+using ProPresenter.Controller.Outputs.Communication;
 using ProPresenter.DO;
 using ProPresenter.DO.ChangeDirectory;
+using ProPresenter.DO.Communication.MIDI;
 using ProPresenter.DO.Media;
 using ProPresenter.DO.Label;
 using ProPresenter.DO.Preferences;
@@ -218,6 +220,32 @@ namespace ProPresenter.Tests
             Assert.Equal(0.5, loaded.MainOutputDestination.Routing.ChannelSet[1].Delay.TotalSeconds);
             vm.SelectMonitorOnMainsCommand.Execute(null);
             Assert.Equal("Listen on main output", vm.MonitorDestinationDisplayName);
+        }
+
+        [Fact]
+        public void DevicesTabAddsConnectsAndMapsMIDIDevices()
+        {
+            // CommunicationsVM keeps its WPF settings window: its commands' calls are made here on the same output.
+            var output = new CommunicationOutput(new CoreManager(new ProCoreInstance(null)));
+            output.Devices.Clear();
+            Assert.True(output.Devices.CanAddMIDIDevice);
+            output.Devices.AddMIDIDevice();
+            output.Devices.AddMIDIDevice();
+            Assert.False(output.Devices.CanAddMIDIDevice);
+            var device = output.Devices[0];
+            device.Connect();
+            Assert.True(device.IsConnected);
+            output.Devices.RemoveDevice(device);
+            Assert.False(device.IsConnected);
+            Assert.Equal("MIDI Port 2", Assert.Single(Communications.Settings.Devices).Name);
+
+            output.MIDIMappings.AutoFill(60);
+            Assert.Equal(61, output.MIDIMappings[1].Value);
+            output.MIDIMappings.AutoFillBlocks();
+            output.MIDIMappings.AssignNumberToMIDIAction(MIDIAction.NextSlide, 5);
+            Communications.Settings.UpdateSettingsFile();
+            var loaded = Communications.Load();
+            Assert.Equal((5, 13), (loaded.MIDIMap[MIDIAction.NextSlide], loaded.MIDIMap[MIDIAction.ClearSlide]));
         }
     }
 }

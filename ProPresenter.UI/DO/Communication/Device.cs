@@ -3,7 +3,7 @@ using System;
 namespace ProPresenter.DO.Communication
 {
     /// <summary>A device the program talks to.</summary>
-    public class Device
+    public partial class Device
     {
         public Guid ID { get; set; } = Guid.NewGuid();
 

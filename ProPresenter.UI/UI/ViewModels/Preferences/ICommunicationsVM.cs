@@ -1,0 +1,6 @@
+namespace ProPresenter.UI.ViewModels.Preferences
+{
+    public interface ICommunicationsVM
+    {
+    }
+}
