@@ -116,7 +116,8 @@ namespace ProPresenter.Tests
             vm.SyncDown = true;
             vm.SyncCommand.Execute(null);
             Assert.Equal("first", File.ReadAllText(song));
-            Assert.Contains(DataVault.LibraryCollection, l => l.Name == "Synced");
+            var synced = Assert.Single(DataVault.LibraryCollection, l => l.Name == "Synced");
+            DataVault.LibraryCollection.Remove(synced);
 
             File.WriteAllText(song, "changed");
             vm.ReplaceFiles = false;
