@@ -18,5 +18,8 @@ namespace ProPresenter.DO
         DocumentTokensChanged = 256,
         ActionInsertModify = 512,
         SelectScreen = 2048
+,
+        CCLILayoutText = 4096,
+        CCLILayoutTokens = 8192
     }
 }

@@ -12,6 +12,7 @@ using ProPresenter.Controller.NetworkAPI.Receive;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.Controller.Outputs.Communication;
 using ProPresenter.DO;
+using ProPresenter.DO.CCLI;
 using ProPresenter.DO.ChangeDirectory;
 using ProPresenter.DO.Communication.MIDI;
 using ProPresenter.DO.Media;
@@ -247,6 +248,28 @@ namespace ProPresenter.Tests
             Communications.Settings.UpdateSettingsFile();
             var loaded = Communications.Load();
             Assert.Equal((5, 13), (loaded.MIDIMap[MIDIAction.NextSlide], loaded.MIDIMap[MIDIAction.ClearSlide]));
+        }
+
+        [Fact]
+        public void GeneralSettingsAndTheCCLIReportAreKept()
+        {
+            // GeneralPreferenceVM keeps its WPF report window: what its properties and commands set is driven here.
+            var manager = new CoreManager(new ProCoreInstance(null));
+            manager.IsContiguousActive = true;
+            DataVault.CCLIPresentation.License = "12345";
+            DataVault.CCLIPresentation.Display = true;
+            General.Settings.CCLILayoutData.Text = "Used by permission";
+            General.Settings.CCLILayoutData.Tokens.Add(new CCLIToken(CCLITokenType.SongTitle));
+            General.Settings.CCLIReport.Add(new CCLIReportEntry { Title = "Amazing Grace", Author = "Newton" });
+            var export = Path.Combine(Base, "CCLIData.txt");
+            General.Settings.CCLIReport.Export(export);
+            Assert.Contains("Amazing Grace\tNewton", File.ReadAllText(export));
+
+            General.Settings.UpdateSettingsFile();
+            var loaded = General.Load();
+            Assert.Equal(("12345", true, true), (loaded.CCLI.License, loaded.CCLI.Display, loaded.ContiguousPlaylist));
+            Assert.Equal(CCLITokenType.SongTitle, ((CCLIToken)Assert.Single(loaded.CCLILayoutData.Tokens)).Type);
+            General.Settings.CCLIReport.Clear();
         }
     }
 }

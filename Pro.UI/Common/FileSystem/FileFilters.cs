@@ -21,5 +21,9 @@ namespace Pro.Common.FileSystem
         {
             return extensions.Contains(Path.GetExtension(path ?? string.Empty), StringComparer.OrdinalIgnoreCase);
         }
+
+        public static string ImageFilter => "Images|" + string.Join(";", ImageExtensions.Select(e => "*" + e));
+
+        public static string TextFilter => "Text|*.txt";
     }
 }

@@ -9,6 +9,10 @@ namespace Pro.UI.DialogService
         OK = Ok,
         Cancel = 2,
         Ignore = 16,
-        Destructive = 32
+        Destructive = 32,
+        Close = 4,
+        Yes = 64,
+        No = 128,
+        YesNo = Yes | No
     }
 }

@@ -61,5 +61,7 @@ namespace ProPresenter.DO.Actions
             message = LocalizedStrings.Get("ACTION_MEDIA_MISSING", Media.SourceFile?.FullPath);
             return false;
         }
+
+        public VisualMedia VisualMedia => Media as VisualMedia;
     }
 }

@@ -13,6 +13,9 @@ namespace ProPresenter.DO.Analytics
         StagePresenter,
         AudienceEditContext,
         AudienceViewButton
+,
+        Preferences,
+        Reporting
     }
 
     public static class PropsCreateEvent

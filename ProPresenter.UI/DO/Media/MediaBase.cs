@@ -78,5 +78,15 @@ namespace ProPresenter.DO.Media
         {
             IsValid = File.Exists(Path);
         }
+
+        /// <summary>Points the media at the file; when reloading, a visual media's still is read again from it.</summary>
+        public void UpdateSource(string path, bool reload)
+        {
+            if (reload && this is VisualMedia visual)
+            {
+                visual.Drawing.PreviewSource = path;
+            }
+            UpdateSource(path);
+        }
     }
 }

@@ -25,5 +25,7 @@ namespace ProPresenter.DO.Media
                 UpdateSource(file?.FullPath);
             }
         }
+
+        public DrawingProperties Drawing { get; set; } = new DrawingProperties();
     }
 }

@@ -8,5 +8,8 @@ namespace ProPresenter.UI.Commands
         Other,
         ContextMenu,
         Output
+,
+        PreferencesWindow,
+        CCLIReporting
     }
 }
