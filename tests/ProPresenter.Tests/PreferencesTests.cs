@@ -118,7 +118,6 @@ namespace ProPresenter.Tests
             vm.SyncCommand.Execute(null);
             Assert.Equal("first", File.ReadAllText(song));
             var synced = Assert.Single(DataVault.LibraryCollection, l => l.Name == "Synced");
-            DataVault.LibraryCollection.Remove(synced);
 
             File.WriteAllText(song, "changed");
             vm.ReplaceFiles = false;
@@ -129,6 +128,8 @@ namespace ProPresenter.Tests
             Assert.Equal("first", File.ReadAllText(song));
             Sync.Settings.UpdateSettingsFile();
             Assert.Equal(folder, Sync.Load().LocalSyncSource);
+            Directory.Delete(Path.GetDirectoryName(song), true);
+            DataVault.LibraryCollection.Remove(synced);
         }
 
         [Fact]
@@ -259,6 +260,7 @@ namespace ProPresenter.Tests
             DataVault.CCLIPresentation.License = "12345";
             DataVault.CCLIPresentation.Display = true;
             General.Settings.CCLILayoutData.Text = "Used by permission";
+            General.Settings.CCLILayoutData.Tokens.Clear();
             General.Settings.CCLILayoutData.Tokens.Add(new CCLIToken(CCLITokenType.SongTitle));
             General.Settings.CCLIReport.Add(new CCLIReportEntry { Title = "Amazing Grace", Author = "Newton" });
             var export = Path.Combine(Base, "CCLIData.txt");
