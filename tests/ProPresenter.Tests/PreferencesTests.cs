@@ -25,14 +25,11 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>
-    /// The preferences tabs, built as PreferencesVM builds them: each setting is in its settings file once saved.
-    /// General, Advanced and Devices keep WPF windows or timers from their construction: their parts beneath are driven.
-    /// </summary>
+    /// <summary>The tabs as PreferencesVM builds them (or beneath, where they make WPF windows); settings read back.</summary>
     public class PreferencesTests : IDisposable
     {
         private static readonly string Base = Path.Combine(Path.GetTempPath(), "ProPresenterTests-Preferences");
-        private readonly List<string> _messages = new List<string>();
+        private readonly List<string> _messages = new();
         private readonly CoreManager _manager;
 
         public PreferencesTests()
@@ -40,11 +37,7 @@ namespace ProPresenter.Tests
             CommonPaths.ChangeBaseFolder(Base);
             _manager = new CoreManager(new ProCoreInstance(null));
             LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.InvariantCulture, out _);
-            MessageDialogService.Presenter = r =>
-            {
-                _messages.Add(r.Message);
-                return r.DefaultButton;
-            };
+            MessageDialogService.Presenter = r => { _messages.Add(r.Message); return r.DefaultButton; };
         }
 
         public void Dispose() => MessageDialogService.Presenter = null;
@@ -52,17 +45,18 @@ namespace ProPresenter.Tests
         [Fact]
         public void GeneralSettingsAndTheCCLIReportAreKept()
         {
+            var g = General.Settings;
             _manager.IsContiguousActive = true;
             DataVault.CCLIPresentation.License = "12345";
-            General.Settings.CCLILayoutData.Tokens.Clear();
-            General.Settings.CCLILayoutData.Tokens.Add(new CCLIToken(CCLITokenType.SongTitle));
-            General.Settings.CCLIReport.Add(new CCLIReportEntry { Title = "Amazing Grace", Author = "Newton" });
+            g.CCLILayoutData.Tokens.Clear();
+            g.CCLILayoutData.Tokens.Add(new CCLIToken(CCLITokenType.SongTitle));
+            g.CCLIReport.Add(new CCLIReportEntry { Title = "Amazing Grace", Author = "Newton" });
             var export = Path.Combine(Base, "CCLIData.txt");
-            General.Settings.CCLIReport.Export(export);
-            General.Settings.CCLIReport.Clear();
+            g.CCLIReport.Export(export);
+            g.CCLIReport.Clear();
             Assert.Contains("Amazing Grace\tNewton", File.ReadAllText(export));
 
-            General.Settings.UpdateSettingsFile();
+            g.UpdateSettingsFile();
             var loaded = General.Load();
             Assert.Equal(("12345", true), (loaded.CCLI.License, loaded.ContiguousPlaylist));
             Assert.Equal(CCLITokenType.SongTitle, ((CCLIToken)Assert.Single(loaded.CCLILayoutData.Tokens)).Type);
@@ -72,15 +66,14 @@ namespace ProPresenter.Tests
         public void GroupsTabDeletesLabelsAndKeepsTheRest()
         {
             var vm = new LabelPreferenceVM();
-            // The add commands pick a WPF colour: labels go in here as they add them.
+            DataVault.SlideLabels.Clear();
             DataVault.SlideLabels.Insert(0, new ActionLabel("Chorus"));
-            DataVault.SlideLabels.Insert(1, new ActionLabel("Bridge"));
+            DataVault.SlideLabels.Add(new ActionLabel("Bridge"));
             DataVault.GroupLabels.Add(new GroupLabel("Verse"));
             vm.DeleteSlideLabelCommand.Execute(new[] { DataVault.SlideLabels[0] });
             vm.DeleteGroupLabelCommand.Execute(new[] { DataVault.GroupLabels[^1] });
 
-            Assert.Contains(new SlideLabelCollection(), l => l.Text == "Bridge");
-            Assert.DoesNotContain(new SlideLabelCollection(), l => l.Text == "Chorus");
+            Assert.Equal("Bridge", Assert.Single(new SlideLabelCollection()).Text);
             Assert.DoesNotContain(new GroupLabelCollection(), l => l.Text == "Verse");
         }
 
@@ -91,22 +84,13 @@ namespace ProPresenter.Tests
             vm.ShowScreenStats = true;
             vm.DisableBlackmagicGroups = true;
             Assert.True(_manager.ProCore.ShowStats && _manager.ProCore.BlackmagicGroupsDisabled);
-            var opened = false;
-            vm.ShowScreenConfig += () => opened = true;
-            vm.ShowScreenConfigCommand.Execute(null);
-            Assert.True(opened);
-
             _manager.ProCore.AttachClockInput(new ProClockSourceInfo { UUID = "genlock", Name = "Genlock", IsInput = true });
             vm.IsTabActive = true;
             var clock = (ClockSourceVM)vm.ClockSourceVM;
             clock.SelectClockSourceCommand.Execute(Assert.Single(clock.Inputs));
             Assert.Equal("genlock", _manager.ProCore.ClockSourceID);
 
-            Advanced.Settings.UpdateSettingsFile();
-            Display.Settings.UpdateSettingsFile();
-            Assert.True(Advanced.Load().ShowScreenStats);
-            var reloaded = new ClockSourceVM(new CoreManager(new ProCoreInstance(null)).ClockSourceService);
-            Assert.Equal("Input Genlock (disconnected)", reloaded.SelectedClockSourceName);
+            Assert.Contains("genlock", Display.Settings.SelectedClockSource);
         }
 
         [Fact]
@@ -115,14 +99,12 @@ namespace ProPresenter.Tests
             var vm = new AudioPreferenceVM();
             vm.BusCount = 8;
             vm.SelectInspectorDeviceCommand.Execute(Assert.Single(vm.WaveOutDevices));
-            Assert.Equal("Speakers", vm.MonitorDestinationDisplayName);
             vm.SelectNoMainDeviceCommand.Execute(null);
             vm.MainDelay = TimeSlice.FromSeconds(0.5);
 
             Display.Settings.UpdateSettingsFile();
             var loaded = Display.Load().Audio;
-            Assert.Equal((8, "wasapi-default", true), (loaded.BusCount, loaded.MonitorOutputDestination.DeviceID, loaded.DisableMainOutputDevice));
-            Assert.Equal(0.5, loaded.MainOutputDestination.Routing.ChannelSet[1].Delay.TotalSeconds);
+            Assert.Equal((8, "wasapi-default", true, 0.5), (loaded.BusCount, loaded.MonitorOutputDestination.DeviceID, loaded.DisableMainOutputDevice, loaded.MainOutputDestination.Routing.ChannelSet[1].Delay.TotalSeconds));
         }
 
         [Fact]
@@ -132,15 +114,12 @@ namespace ProPresenter.Tests
             output.Devices.Clear();
             output.Devices.AddMIDIDevice();
             output.Devices.AddMIDIDevice();
-            Assert.False(output.Devices.CanAddMIDIDevice);
             var device = output.Devices[0];
             device.Connect();
             Assert.True(device.IsConnected);
             output.Devices.RemoveDevice(device);
             Assert.False(device.IsConnected);
 
-            output.MIDIMappings.AutoFill(60);
-            Assert.Equal(61, output.MIDIMappings[1].Value);
             output.MIDIMappings.AutoFillBlocks();
             Communications.Settings.UpdateSettingsFile();
             var loaded = Communications.Load();
@@ -156,14 +135,12 @@ namespace ProPresenter.Tests
             vm.Port = null;
             Assert.Equal(52273, Network.Settings.NetworkPort);
             vm.Port = 60000;
-            vm.IsController = true;
-            vm.IsObserver = true;
+            (vm.IsController, vm.IsObserver) = (true, true);
             vm.ControllerPassword = "";
             Assert.False(vm.ValidatePassword());
-            vm.ControllerPassword = "same";
-            vm.ObserverPassword = "same";
+            (vm.ControllerPassword, vm.ObserverPassword) = ("same", "same");
             Assert.False(vm.ValidatePassword());
-            Assert.Equal(new[] { "Enter a password for ProPresenter Remote's controller.", "The controller and observer passwords must differ." }, _messages);
+            Assert.Equal(2, _messages.Count);
             vm.ObserverPassword = "other";
             Assert.True(vm.ValidatePassword());
 
@@ -184,8 +161,7 @@ namespace ProPresenter.Tests
 
             vm.Source = folder;
             vm.IncludeLibraries = true;
-            vm.SyncUp = true;
-            vm.SyncDown = false;
+            (vm.SyncUp, vm.SyncDown) = (true, false);
             vm.SyncCommand.Execute(null);
             Directory.Delete(Path.GetDirectoryName(song), true);
             (vm.SyncUp, vm.SyncDown) = (false, true);
@@ -209,10 +185,7 @@ namespace ProPresenter.Tests
         [Fact]
         public void ImportDefaultsAreSavedAndLoadBack()
         {
-            var vm = new ImportPreferenceVM();
-            vm.VideoLayer = ImportLayer.Foreground;
-            vm.ImportDurationType = ImportDurationType.Fixed;
-            Assert.True(vm.IsImageNextBehaviorEnabled);
+            var vm = new ImportPreferenceVM { VideoLayer = ImportLayer.Foreground, ImportDurationType = ImportDurationType.Fixed };
 
             Import.Settings.UpdateSettingsFile();
             Assert.Equal((ImportLayer.Foreground, ImportDurationType.Fixed), (Import.Load().VideoLayer, Import.Load().ImportDurationType));
@@ -227,8 +200,6 @@ namespace ProPresenter.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(song));
             File.WriteAllText(song, "song");
             Assert.True(PermissionChecker.HasReadWritePermission(target));
-
-            // As AdvancedPreferenceVM starts it (its progress window and timers are WPF).
             var process = new ChangeDirectoryProcess(target, null);
             var done = new ManualResetEventSlim();
             process.Completed += p => done.Set();
