@@ -26,6 +26,7 @@ namespace ProPresenter.UI
         private Lazy<MediaStoreWindow> _mediaStoreWindow;
         private Lazy<DownloadManagerWindow> _downloadManagerWindow;
         private readonly Lazy<MediaLibrary.MediaStoreVM> _mediaStoreVM = new Lazy<MediaLibrary.MediaStoreVM>();
+        private Lazy<PreferencesWindow> _preferencesWindow;
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 
@@ -86,6 +87,15 @@ namespace ProPresenter.UI
         public void OnShowStoreViewCommand() => Show(ref _mediaStoreWindow, () => new MediaStoreWindow(_mediaStoreVM.Value));
 
         public void OnOpenDownloadManagerCommand() => Show(ref _downloadManagerWindow, () => new DownloadManagerWindow(_mediaStoreVM.Value));
+
+
+        public void OnOpenPreferencesCommand() => Show(ref _preferencesWindow, () => new PreferencesWindow(VM.PreferencesVM));
+
+        public void OnOpenPreferencesByIndexCommand(PreferencesTab tab)
+        {
+            VM.PreferencesVM.SelectedTab = (int)tab;
+            OnOpenPreferencesCommand();
+        }
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using Pro.Common.FileSystem;
+using Pro.Common.Time;
+using Pro.Localization;
+using Pro.UI.DialogService;
+using ProPresenter.Controller;
+using ProPresenter.Controller.NetworkAPI.Receive;
+using ProPresenter.Controller.Outputs;
+using ProPresenter.Controller.Outputs.Communication;
+using ProPresenter.DO;
+using ProPresenter.DO.CCLI;
+using ProPresenter.DO.ChangeDirectory;
+using ProPresenter.DO.Communication.MIDI;
+using ProPresenter.DO.Label;
+using ProPresenter.DO.Media;
+using ProPresenter.DO.Preferences;
+using ProPresenter.DO.Sync.Local;
+using ProPresenter.ViewModels.Preferences;
+using ProPresenterCore.ProCore.Interop;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    /// <summary>The tabs as PreferencesVM builds them (or beneath, where they make WPF windows); settings read back.</summary>
+    public class PreferencesTests : IDisposable
+    {
+        private static readonly string Base = Path.Combine(Path.GetTempPath(), "ProPresenterTests-Preferences");
+        private readonly List<string> _messages = new();
+        private readonly CoreManager _manager;
+
+        public PreferencesTests()
+        {
+            CommonPaths.ChangeBaseFolder(Base);
+            _manager = new CoreManager(new ProCoreInstance(null));
+            LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.InvariantCulture, out _);
+            MessageDialogService.Presenter = r => { _messages.Add(r.Message); return r.DefaultButton; };
+        }
+
+        public void Dispose() => MessageDialogService.Presenter = null;
+
+        [Fact]
+        public void GeneralSettingsAndTheCCLIReportAreKept()
+        {
+            var g = General.Settings;
+            _manager.IsContiguousActive = true;
+            DataVault.CCLIPresentation.License = "12345";
+            g.CCLILayoutData.Tokens.Clear();
+            g.CCLILayoutData.Tokens.Add(new CCLIToken(CCLITokenType.SongTitle));
+            g.CCLIReport.Add(new CCLIReportEntry { Title = "Amazing Grace", Author = "Newton" });
+            var export = Path.Combine(Base, "CCLIData.txt");
+            g.CCLIReport.Export(export);
+            g.CCLIReport.Clear();
+            Assert.Contains("Amazing Grace\tNewton", File.ReadAllText(export));
+
+            g.UpdateSettingsFile();
+            var loaded = General.Load();
+            Assert.Equal(("12345", true), (loaded.CCLI.License, loaded.ContiguousPlaylist));
+            Assert.Equal(CCLITokenType.SongTitle, ((CCLIToken)Assert.Single(loaded.CCLILayoutData.Tokens)).Type);
+        }
+
+        [Fact]
+        public void GroupsTabDeletesLabelsAndKeepsTheRest()
+        {
+            var vm = new LabelPreferenceVM();
+            DataVault.SlideLabels.Clear();
+            DataVault.SlideLabels.Insert(0, new ActionLabel("Chorus"));
+            DataVault.SlideLabels.Add(new ActionLabel("Bridge"));
+            DataVault.GroupLabels.Add(new GroupLabel("Verse"));
+            vm.DeleteSlideLabelCommand.Execute(new[] { DataVault.SlideLabels[0] });
+            vm.DeleteGroupLabelCommand.Execute(new[] { DataVault.GroupLabels[^1] });
+
+            Assert.Equal("Bridge", Assert.Single(new SlideLabelCollection()).Text);
+            Assert.DoesNotContain(new GroupLabelCollection(), l => l.Text == "Verse");
+        }
+
+        [Fact]
+        public void ScreensTabSetsTheCoreAndKeepsTheClockSource()
+        {
+            var vm = new ScreensPreferenceVM(_manager);
+            vm.ShowScreenStats = true;
+            vm.DisableBlackmagicGroups = true;
+            Assert.True(_manager.ProCore.ShowStats && _manager.ProCore.BlackmagicGroupsDisabled);
+            _manager.ProCore.AttachClockInput(new ProClockSourceInfo { UUID = "genlock", Name = "Genlock", IsInput = true });
+            vm.IsTabActive = true;
+            var clock = (ClockSourceVM)vm.ClockSourceVM;
+            clock.SelectClockSourceCommand.Execute(Assert.Single(clock.Inputs));
+            Assert.Equal("genlock", _manager.ProCore.ClockSourceID);
+
+            Assert.Contains("genlock", Display.Settings.SelectedClockSource);
+        }
+
+        [Fact]
+        public void AudioTabPicksDevicesAndDelays()
+        {
+            var vm = new AudioPreferenceVM();
+            vm.BusCount = 8;
+            vm.SelectInspectorDeviceCommand.Execute(Assert.Single(vm.WaveOutDevices));
+            vm.SelectNoMainDeviceCommand.Execute(null);
+            vm.MainDelay = TimeSlice.FromSeconds(0.5);
+
+            Display.Settings.UpdateSettingsFile();
+            var loaded = Display.Load().Audio;
+            Assert.Equal((8, "wasapi-default", true, 0.5), (loaded.BusCount, loaded.MonitorOutputDestination.DeviceID, loaded.DisableMainOutputDevice, loaded.MainOutputDestination.Routing.ChannelSet[1].Delay.TotalSeconds));
+        }
+
+        [Fact]
+        public void DevicesTabAddsConnectsAndMapsMIDIDevices()
+        {
+            var output = new CommunicationOutput(_manager);
+            output.Devices.Clear();
+            output.Devices.AddMIDIDevice();
+            output.Devices.AddMIDIDevice();
+            var device = output.Devices[0];
+            device.Connect();
+            Assert.True(device.IsConnected);
+            output.Devices.RemoveDevice(device);
+            Assert.False(device.IsConnected);
+
+            output.MIDIMappings.AutoFillBlocks();
+            Communications.Settings.UpdateSettingsFile();
+            var loaded = Communications.Load();
+            Assert.Equal(("MIDI Port 2", 13), (Assert.Single(loaded.Devices).Name, loaded.MIDIMap[MIDIAction.ClearSlide]));
+        }
+
+        [Fact]
+        public void NetworkPortBlankIsTheDefaultAndPasswordsAreChecked()
+        {
+            NetworkPreferenceVM.AssignServerStateHandler(new ServerStateHandler());
+            var vm = new NetworkPreferenceVM(null, null); // NetworkLinkVM's own prompt is WPF
+            vm.IsEnableNetwork = true;
+            vm.Port = null;
+            Assert.Equal(52273, Network.Settings.NetworkPort);
+            vm.Port = 60000;
+            (vm.IsController, vm.IsObserver) = (true, true);
+            vm.ControllerPassword = "";
+            Assert.False(vm.ValidatePassword());
+            (vm.ControllerPassword, vm.ObserverPassword) = ("same", "same");
+            Assert.False(vm.ValidatePassword());
+            Assert.Equal(2, _messages.Count);
+            vm.ObserverPassword = "other";
+            Assert.True(vm.ValidatePassword());
+
+            Network.Settings.UpdateSettingsFile();
+            Assert.Equal((60000, "other"), (Network.Load().NetworkPort, Network.Load().ProRemoteObserverPassword));
+        }
+
+        [Fact]
+        public void SyncUpThenDownRestoresALibrary()
+        {
+            var provider = new SyncDataProvider();
+            var vm = new LocalSyncPreferenceVM(new SyncController(new RemoteFileRepository(provider),
+                new LocalFileRepository(provider, new ssAPIOutput(_manager).OutputConfiguration), new SyncActionProvider()));
+            var folder = Fresh("ProPresenterTests-SyncFolder");
+            var song = Path.Combine(CommonPaths.Libraries, "Synced", "Song.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(song));
+            File.WriteAllText(song, "first");
+
+            vm.Source = folder;
+            vm.IncludeLibraries = true;
+            (vm.SyncUp, vm.SyncDown) = (true, false);
+            vm.SyncCommand.Execute(null);
+            Directory.Delete(Path.GetDirectoryName(song), true);
+            (vm.SyncUp, vm.SyncDown) = (false, true);
+            vm.SyncCommand.Execute(null);
+            Assert.Equal("first", File.ReadAllText(song));
+            var synced = Assert.Single(DataVault.LibraryCollection, l => l.Name == "Synced");
+
+            File.WriteAllText(song, "changed");
+            vm.ReplaceFiles = false;
+            vm.SyncCommand.Execute(null);
+            Assert.Equal("changed", File.ReadAllText(song));
+            vm.ReplaceFiles = true;
+            vm.SyncCommand.Execute(null);
+            Assert.Equal("first", File.ReadAllText(song));
+            Sync.Settings.UpdateSettingsFile();
+            Assert.Equal(folder, Sync.Load().LocalSyncSource);
+            Directory.Delete(Path.GetDirectoryName(song), true);
+            DataVault.LibraryCollection.Remove(synced);
+        }
+
+        [Fact]
+        public void ImportDefaultsAreSavedAndLoadBack()
+        {
+            var vm = new ImportPreferenceVM { VideoLayer = ImportLayer.Foreground, ImportDurationType = ImportDurationType.Fixed };
+
+            Import.Settings.UpdateSettingsFile();
+            Assert.Equal((ImportLayer.Foreground, ImportDurationType.Fixed), (Import.Load().VideoLayer, Import.Load().ImportDurationType));
+        }
+
+        [Fact]
+        public void BaseFolderChangeMovesEveryDocument()
+        {
+            var target = Fresh("ProPresenterTests-Moved");
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTests-ToMove"));
+            var song = Path.Combine(CommonPaths.Libraries, "Default", "Song.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(song));
+            File.WriteAllText(song, "song");
+            Assert.True(PermissionChecker.HasReadWritePermission(target));
+            var process = new ChangeDirectoryProcess(target, null);
+            var done = new ManualResetEventSlim();
+            process.Completed += p => done.Set();
+            process.Start();
+            Assert.True(done.Wait(5000));
+            Assert.Equal(target, CommonPaths.Base);
+            Assert.Equal("song", File.ReadAllText(Path.Combine(target, "Libraries", "Default", "Song.json")));
+            Assert.False(File.Exists(song));
+        }
+
+        private static string Fresh(string name)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), name);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+            return Directory.CreateDirectory(folder).FullName;
+        }
+    }
+}
