@@ -4,8 +4,6 @@ namespace Pro.Common.FileSystem
 {
     public static partial class FileFilters
     {
-        public static string ImageFilter => "Images|" + string.Join(";", ImageExtensions.Select(e => "*" + e));
-
         public static string VideoFilter => "Videos|" + string.Join(";", VideoExtensions.Select(e => "*" + e));
     }
 }

@@ -14,6 +14,9 @@ namespace ProPresenter.DO.Media
             get => _scaleBehavior;
             set => SetValue(nameof(ScaleBehavior), ref _scaleBehavior, value);
         }
+
+        /// <summary>The file its still is read from.</summary>
+        public string PreviewSource { get; set; }
     
 
         private Direction _screenPosition = Direction.Center;

@@ -80,7 +80,16 @@ namespace ProPresenter.DO.Media
         {
             IsValid = File.Exists(Path);
         }
-    
+
+        /// <summary>Points the media at the file; when reloading, a visual media's still is read again from it.</summary>
+        public void UpdateSource(string path, bool reload)
+        {
+            if (reload && this is VisualMedia visual)
+            {
+                visual.Drawing.PreviewSource = path;
+            }
+            UpdateSource(path);
+        }
 
         private MediaMetadata _metadata = new MediaMetadata();
 
@@ -112,7 +121,7 @@ namespace ProPresenter.DO.Media
         {
             var info = ProPresenterCore.ProCore.Interop.ProCoreInstance.GetMediaInfo(path);
             Metadata = new MediaMetadata { FileSize = info.Size, Duration = TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height };
-            UpdateSource((string)path);
+            UpdateSource((string)path, reload);
         }
     }
 }
