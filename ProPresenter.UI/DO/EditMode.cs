@@ -13,6 +13,13 @@ namespace ProPresenter.DO
         TemplateEditor,
         TextureEditor,
         DefaultTemplates,
-        CCLILicence
+        CCLILicence,
+        Background,
+        Border,
+        Custom,
+        Stream,
+        Text,
+        Link,
+        Behavior
     }
 }

@@ -55,5 +55,8 @@ namespace ProPresenter.UI
 
         /// <summary>Pastes copies of the copied items into the list at the index; returns them.</summary>
         public static IEnumerable<T> PasteIntoCollection<T>(IList<T> collection, int index) => PasteIntoCollection<IList<T>, T>(collection, index);
+
+        /// <summary>The items on the clipboard that a paste of this type would take; none when it holds another type.</summary>
+        public static IEnumerable<T> GetPasteableItems<T>() => CanPasteIntoCollection<T>() ? ProgramClipboard.Content.Items.Cast<T>() : Enumerable.Empty<T>();
     }
 }

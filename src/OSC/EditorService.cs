@@ -39,7 +39,7 @@ namespace ProPresenter.ViewModels
 
         public void TriggerSlide(ArrangedCue slide, bool overrideEnable, bool suppressGoToNext)
         {
-            _service.TriggerSlide(slide, new SlideTriggerOptions(overrideEnable, suppressGoToNext));
+            _service.TriggerSlide(slide, new Controller.Triggering.SlideTriggerOptions(overrideEnable, suppressGoToNext));
         }
 
         public void TriggerProp(ArrangedCue prop)

@@ -25,5 +25,14 @@ namespace ProPresenter.DO.Media
                 UpdateSource(file?.FullPath);
             }
         }
+
+        public VisualMedia()
+        {
+        }
+
+        public VisualMedia(Pro.DO.Storage.RelativePath path)
+        {
+            UpdateSource(path.Path);
+        }
     }
 }

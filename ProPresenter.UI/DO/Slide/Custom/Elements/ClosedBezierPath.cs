@@ -29,5 +29,11 @@ namespace ProPresenter.DO.Slide.Custom.Elements
             get => _textColor;
             set => Change(ref _textColor, value, v => TextColor = v);
         }
+
+        private TextLink _textLink;
+
+        /// <summary>What text the shape shows instead of its own, when linked.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public TextLink TextLink => _textLink ??= new TextLink(this);
     }
 }

@@ -4,7 +4,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
 {
     /// <summary>A named element of a slide, that other settings (the Bible's translations) point to.</summary>
     [JsonDerivedType(typeof(ClosedBezierPath), "path")]
-    public abstract class SlideElementBase : SlideElement
+    public abstract class SlideElementBase : SlideElement, Pro.Common.Components.ICloneable<SlideElementBase>
     {
         private string _name = string.Empty;
 
@@ -12,6 +12,14 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         {
             get => _name;
             set => Change(ref _name, value ?? string.Empty, v => Name = v);
+        }
+
+        /// <summary>A copy of the element with a new ID, as a saved document would read it back.</summary>
+        public SlideElementBase Clone()
+        {
+            var copy = (SlideElementBase)System.Text.Json.JsonSerializer.Deserialize<SlideElement>(System.Text.Json.JsonSerializer.Serialize<SlideElement>(this));
+            copy.ID = System.Guid.NewGuid();
+            return copy;
         }
     }
 }

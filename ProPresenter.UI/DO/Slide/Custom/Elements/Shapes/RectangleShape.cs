@@ -2,7 +2,7 @@ using ProPresenter.DO.Slide.Custom.Elements.Fills;
 
 namespace ProPresenter.DO.Slide.Custom.Elements.Shapes
 {
-    public class RectangleShape : SlideElement
+    public class RectangleShape : SlideElementBase
     {
         private Fill _fill;
 

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Pro.Common.Collections
+{
+    /// <summary>A list that items are cut from and pasted into through the program's clipboard.</summary>
+    public interface ICutPasteCollection<T> : IList<T>
+    {
+    }
+}
