@@ -472,7 +472,7 @@ namespace ProPresenter.ViewModels
 			var originalSelectedSlides = SelectedSlides.ToArray();
 			var selectedSlide = OrderedSelectedSlides.First();
 			var reverseIteration = false;
-			var nextSelectedSlide = GetSlideAtOffset(SelectableSlides, selectedSlide);
+			var nextSelectedSlide = GetSlideAtOffset(SelectableSlides, selectedSlide, false);
 			if (nextSelectedSlide == null)
 			{
 				reverseIteration = true;

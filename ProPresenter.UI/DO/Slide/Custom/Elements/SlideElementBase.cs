@@ -19,6 +19,11 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         {
             var copy = (SlideElementBase)System.Text.Json.JsonSerializer.Deserialize<SlideElement>(System.Text.Json.JsonSerializer.Serialize<SlideElement>(this));
             copy.ID = System.Guid.NewGuid();
+            if (this is ClosedBezierPath path && copy is ClosedBezierPath pathCopy)
+            {
+                pathCopy.FillLink.LinkedObject = path.FillLink.LinkedObject;
+                pathCopy.TextLink.LinkedObject = path.TextLink.LinkedObject;
+            }
             return copy;
         }
     }

@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using System.Linq;
+using Pro.Common.Mathematics;
+using Pro.UI.Utility;
+using ProPresenter.Controller;
+using ProPresenter.Controller.Outputs;
+using ProPresenter.DO;
+using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.OutputConfiguration;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.DO.Slide.Custom.Elements.Fills;
+using ProPresenter.DO.Slide.Links;
+using ProPresenter.UI;
+using ProPresenter.ViewModels;
+using ProPresenterCore.ProCore.Interop;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    /// <summary>The editor's service and clipboard rule, built as MainLayoutVM builds them (SlideEditorVM is not in the build yet).</summary>
+    public class EditorTests
+    {
+        private readonly CoreManager _manager;
+        private readonly EditorService _service;
+
+        private class CcliText : ILinkedTextObject
+        {
+            public LinkedTextType LinkedTextType => LinkedTextType.CurrentCCLISong;
+        }
+
+        public EditorTests()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid()));
+            _manager = new CoreManager(new ProCoreInstance(null));
+            _service = new EditorService(_manager, new ssAPIOutput(_manager), new PasteStrategy());
+        }
+
+        [Fact]
+        public void CopiedElementsPasteAsCopies_AndCcliTextOnlyInLinkMode()
+        {
+            var shape = new ClosedBezierPath { Name = "Title", Text = "Hello", Size = new Vector2<double>(100, 50) };
+            var ccli = new ClosedBezierPath { Name = "CCLI" };
+            ccli.TextLink.LinkedObject = new CcliText();
+            new ClipboardProvider().SetData(new SlideElementBase[] { shape, ccli });
+
+            var strategy = _service.PasteStrategy;
+            strategy.EditMode = EditMode.Text;
+            Assert.True(strategy.CanPasteElements());
+            var pasted = strategy.GetPastableItems().Cast<ClosedBezierPath>().ToList();
+
+            var copy = Assert.Single(pasted);
+            Assert.Equal("Hello", copy.Text);
+            Assert.Equal(shape.Size, copy.Size);
+            Assert.NotEqual(shape.ID, copy.ID);
+            Assert.NotSame(shape, copy);
+
+            strategy.EditMode = EditMode.Link;
+            Assert.Equal(2, strategy.GetPastableItems().Count());
+        }
+
+        [Fact]
+        public void SlidesOfElementsPasteIntoAnotherList_WhenEveryElementIsPasteable()
+        {
+            var element = new ClosedBezierPath { Name = "A" };
+            ClipboardManagerHelper.CopyFromCollection(new SlideElementBase[] { element });
+            var strategy = _service.PasteStrategy;
+            strategy.EditMode = EditMode.Behavior;
+
+            Assert.True(strategy.CanPasteSlides<SlideElementBase>(e => new[] { e }));
+            ClipboardManagerHelper.CopyFromCollection(new[] { "not an element" });
+            Assert.False(strategy.CanPasteSlides<SlideElementBase>(e => new[] { e }));
+        }
+
+        [Fact]
+        public void TriggerSelectedSlide_ShowsItOnTheSlideLayer_DisabledOnlyWhenOverridden()
+        {
+            var slide = new ArrangedCue(new SlideCue(), null) { IsEnabled = false };
+            slide.Source.SlideAction.Slide = new CustomSlide();
+
+            _service.TriggerSlide(slide, false, true);
+            Assert.NotEqual(slide.Source.SlideAction.Slide.ID, _manager.ProCore.SlideLayer);
+
+            _service.TriggerSlide(slide, true, true);
+            Assert.Equal(slide.Source.SlideAction.Slide.ID, _manager.ProCore.SlideLayer);
+        }
+
+        [Fact]
+        public void WebFillIsDrawnAtTheElementSize_AndStageLayoutGoesToTheScreen()
+        {
+            _service.DrawWebFill(new HTMLFill { Url = "https://example.org" }, new Vector2<double>(640, 360));
+            Assert.Equal((640.0, 360.0), _manager.ProCore.WebFills["https://example.org"]);
+
+            var screen = new SingleScreenArrangement(ScreenTargetType.Stage, new PhysicalDevice { Width = 1920, Height = 1080 });
+            var layout = new SlideCue { Name = "Lyrics" };
+            _service.AssignStageScreen(screen, layout);
+            Assert.Same(layout, _manager.OutputConfiguration.StageScreenLayoutMap.Single(p => p.Key == screen).Value);
+            Assert.Same(_manager.OutputConfiguration.Masks, _service.Masks);
+        }
+    }
+}
