@@ -99,5 +99,22 @@ namespace ProPresenter.Tests
             Assert.Same(layout, _manager.OutputConfiguration.StageScreenLayoutMap.Single(p => p.Key == screen).Value);
             Assert.Same(_manager.OutputConfiguration.Masks, _service.Masks);
         }
+
+        [Fact]
+        public void ZOrderMovesTheSelectionUpAndDownTheStack()
+        {
+            var slide = new CustomSlide();
+            var (a, b, c, d) = (new ClosedBezierPath(), new ClosedBezierPath(), new ClosedBezierPath(), new ClosedBezierPath());
+            new SlideElement[] { a, b, c, d }.ToList().ForEach(slide.Elements.Add);
+
+            ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { a, b }, ZOrderDirection.BringUp);
+            Assert.Equal(new SlideElement[] { c, a, b, d }, slide.Elements);
+            ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { c }, ZOrderDirection.BringToTop);
+            Assert.Equal(new SlideElement[] { a, b, d, c }, slide.Elements);
+            ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { d }, ZOrderDirection.MoveDown);
+            Assert.Equal(new SlideElement[] { a, d, b, c }, slide.Elements);
+            ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { b, c }, ZOrderDirection.MoveToBottom);
+            Assert.Equal(new SlideElement[] { b, c, a, d }, slide.Elements);
+        }
     }
 }
