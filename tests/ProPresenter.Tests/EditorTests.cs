@@ -9,6 +9,7 @@ using ProPresenter.DO;
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.OutputConfiguration;
+using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Slide.Custom.Elements.Fills;
@@ -115,6 +116,35 @@ namespace ProPresenter.Tests
             Assert.Equal(new SlideElement[] { a, d, b, c }, slide.Elements);
             ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { b, c }, ZOrderDirection.MoveToBottom);
             Assert.Equal(new SlideElement[] { b, c, a, d }, slide.Elements);
+        }
+
+        [Fact]
+        public void SlidesAndElementsAddDeleteAndUndo_AndSlidesPasteIntoAnotherPresentation()
+        {
+            var presentation = new CustomPresentation();
+            var first = presentation.AddCue();
+            var second = presentation.AddCue();
+            presentation.RemoveCues(new[] { first });
+            Assert.Equal(new[] { second }, presentation.ArrangementGroups.SelectMany(g => g.Cues));
+            presentation.UndoStack.Undo();
+            Assert.Equal(new[] { first, second }, presentation.ArrangementGroups.SelectMany(g => g.Cues));
+
+            var slide = (CustomSlide)first.SlideAction.Slide;
+            slide.AddElement(new ClosedBezierPath { Text = "Verse" });
+            Assert.Single(slide.Elements);
+            presentation.UndoStack.Undo();
+            Assert.Empty(slide.Elements);
+
+            ClipboardManagerHelper.CopyFromCollection(new[] { second }.GetSlidesData());
+            var other = new CustomPresentation();
+            other.AddCue();
+            ClipboardManagerHelper.PasteIntoCollection<PresentationBase, SlidesCopyData>(other, 0);
+            var cues = other.ArrangementGroups.SelectMany(g => g.Cues).ToList();
+            Assert.Equal(2, cues.Count);
+            Assert.Equal(second.Name, cues[1].Name);
+            Assert.NotEqual(second.SlideAction.Slide.ID, cues[1].SlideAction.Slide.ID);
+            other.UndoStack.Undo();
+            Assert.Single(other.ArrangementGroups.SelectMany(g => g.Cues));
         }
     }
 }
