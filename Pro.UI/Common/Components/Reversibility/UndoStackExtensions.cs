@@ -9,6 +9,12 @@ namespace Pro.Common.Components.Reversibility
         {
             stack.EndCommit(onUndo, onRedo, autoFinalize: commit);
         }
+
+        /// <summary>Records a step of the open commit (one of its own outside a commit): how to take it back and make it again.</summary>
+        public static void Commit(this UndoStack stack, System.Action undo, System.Action redo)
+        {
+            stack.Record(undo, redo);
+        }
     }
 
     public static class KeepCommittedUndoStackExtensions
