@@ -37,5 +37,14 @@ namespace ProPresenter.DO.Media
             var info = ProPresenterCore.ProCore.Interop.ProCoreInstance.GetMediaInfo(path);
             Metadata = new MediaMetadata { FileSize = info.Size, Duration = System.TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height };
         }
+
+        public VisualMedia()
+        {
+        }
+
+        public VisualMedia(Pro.DO.Storage.RelativePath path)
+        {
+            UpdateSource(path.Path);
+        }
     }
 }
