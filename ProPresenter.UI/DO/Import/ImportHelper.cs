@@ -33,5 +33,11 @@ namespace ProPresenter.DO.Import
         {
             return System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension);
         }
+
+        /// <summary>The program's folder for files on their way in (clipboard images), made when missing.</summary>
+        public static string GetTempDirectory()
+        {
+            return System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ProPresenter")).FullName;
+        }
     }
 }

@@ -36,7 +36,15 @@ namespace ProPresenter.DO.Media
             var info = ProPresenterCore.ProCore.Interop.ProCoreInstance.GetMediaInfo(path);
             Metadata = new MediaMetadata { FileSize = info.Size, Duration = System.TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height };
         }
-    
+
+        public VisualMedia()
+        {
+        }
+
+        public VisualMedia(Pro.DO.Storage.RelativePath path)
+        {
+            UpdateSource(path.Path);
+        }
 
         public bool SupportsCustomScale => true;
 

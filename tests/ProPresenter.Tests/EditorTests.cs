@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Linq;
+using Pro.Common.Mathematics;
+using Pro.UI.Utility;
+using ProPresenter.Controller;
+using ProPresenter.Controller.Outputs;
+using ProPresenter.DO;
+using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.OutputConfiguration;
+using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.DO.Slide.Custom.Elements.Fills;
+using ProPresenter.DO.Slide.Links;
+using ProPresenter.UI;
+using ProPresenter.ViewModels;
+using ProPresenterCore.ProCore.Interop;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    /// <summary>The editor's service and clipboard rule, built as MainLayoutVM builds them (SlideEditorVM is not in the build yet).</summary>
+    public class EditorTests
+    {
+        private readonly CoreManager _manager;
+        private readonly EditorService _service;
+
+        private class CcliText : ILinkedTextObject
+        {
+            public LinkedTextType LinkedTextType => LinkedTextType.CurrentCCLISong;
+        }
+
+        public EditorTests()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid()));
+            _manager = new CoreManager(new ProCoreInstance(null));
+            _service = new EditorService(_manager, new ssAPIOutput(_manager), new PasteStrategy());
+        }
+
+        [Fact]
+        public void CopiedElementsPasteAsCopies_AndCcliTextOnlyInLinkMode()
+        {
+            var shape = new ClosedBezierPath { Name = "Title", Text = "Hello", Size = new Vector2<double>(100, 50) };
+            var ccli = new ClosedBezierPath { Name = "CCLI" };
+            ccli.TextLink.LinkedObject = new CcliText();
+            new ClipboardProvider().SetData(new SlideElementBase[] { shape, ccli });
+
+            var strategy = _service.PasteStrategy;
+            strategy.EditMode = EditMode.Text;
+            Assert.True(strategy.CanPasteElements());
+            var pasted = strategy.GetPastableItems().Cast<ClosedBezierPath>().ToList();
+
+            var copy = Assert.Single(pasted);
+            Assert.Equal("Hello", copy.Text);
+            Assert.Equal(shape.Size, copy.Size);
+            Assert.NotEqual(shape.ID, copy.ID);
+            Assert.NotSame(shape, copy);
+
+            strategy.EditMode = EditMode.Link;
+            Assert.Equal(2, strategy.GetPastableItems().Count());
+        }
+
+        [Fact]
+        public void SlidesOfElementsPasteIntoAnotherList_WhenEveryElementIsPasteable()
+        {
+            var element = new ClosedBezierPath { Name = "A" };
+            ClipboardManagerHelper.CopyFromCollection(new SlideElementBase[] { element });
+            var strategy = _service.PasteStrategy;
+            strategy.EditMode = EditMode.Behavior;
+
+            Assert.True(strategy.CanPasteSlides<SlideElementBase>(e => new[] { e }));
+            ClipboardManagerHelper.CopyFromCollection(new[] { "not an element" });
+            Assert.False(strategy.CanPasteSlides<SlideElementBase>(e => new[] { e }));
+        }
+
+        [Fact]
+        public void TriggerSelectedSlide_ShowsItOnTheSlideLayer_DisabledOnlyWhenOverridden()
+        {
+            var slide = new ArrangedCue(new SlideCue(), null) { IsEnabled = false };
+            slide.Source.SlideAction.Slide = new CustomSlide();
+
+            _service.TriggerSlide(slide, false, true);
+            Assert.NotEqual(slide.Source.SlideAction.Slide.ID, _manager.ProCore.SlideLayer);
+
+            _service.TriggerSlide(slide, true, true);
+            Assert.Equal(slide.Source.SlideAction.Slide.ID, _manager.ProCore.SlideLayer);
+        }
+
+        [Fact]
+        public void WebFillIsDrawnAtTheElementSize_AndStageLayoutGoesToTheScreen()
+        {
+            _service.DrawWebFill(new HTMLFill { Url = "https://example.org" }, new Vector2<double>(640, 360));
+            Assert.Equal((640.0, 360.0), _manager.ProCore.WebFills["https://example.org"]);
+
+            var screen = new SingleScreenArrangement(ScreenTargetType.Stage, new PhysicalDevice { Width = 1920, Height = 1080 });
+            var layout = new SlideCue { Name = "Lyrics" };
+            _service.AssignStageScreen(screen, layout);
+            Assert.Same(layout, _manager.OutputConfiguration.StageScreenLayoutMap.Single(p => p.Key == screen).Value);
+            Assert.Same(_manager.OutputConfiguration.Masks, _service.Masks);
+        }
+
+        [Fact]
+        public void ZOrderMovesTheSelectionUpAndDownTheStack()
+        {
+            var slide = new CustomSlide();
+            var (a, b, c, d) = (new ClosedBezierPath(), new ClosedBezierPath(), new ClosedBezierPath(), new ClosedBezierPath());
+            new SlideElement[] { a, b, c, d }.ToList().ForEach(slide.Elements.Add);
+
+            ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { a, b }, ZOrderDirection.BringUp);
+            Assert.Equal(new SlideElement[] { c, a, b, d }, slide.Elements);
+            ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { c }, ZOrderDirection.BringToTop);
+            Assert.Equal(new SlideElement[] { a, b, d, c }, slide.Elements);
+            ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { d }, ZOrderDirection.MoveDown);
+            Assert.Equal(new SlideElement[] { a, d, b, c }, slide.Elements);
+            ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { b, c }, ZOrderDirection.MoveToBottom);
+            Assert.Equal(new SlideElement[] { b, c, a, d }, slide.Elements);
+        }
+
+        [Fact]
+        public void SlidesAndElementsAddDeleteAndUndo_AndSlidesPasteIntoAnotherPresentation()
+        {
+            var presentation = new CustomPresentation();
+            var first = presentation.AddCue();
+            var second = presentation.AddCue();
+            presentation.RemoveCues(new[] { first });
+            Assert.Equal(new[] { second }, presentation.ArrangementGroups.SelectMany(g => g.Cues));
+            presentation.UndoStack.Undo();
+            Assert.Equal(new[] { first, second }, presentation.ArrangementGroups.SelectMany(g => g.Cues));
+
+            var slide = (CustomSlide)first.SlideAction.Slide;
+            slide.AddElement(new ClosedBezierPath { Text = "Verse" });
+            Assert.Single(slide.Elements);
+            presentation.UndoStack.Undo();
+            Assert.Empty(slide.Elements);
+
+            ClipboardManagerHelper.CopyFromCollection(new[] { second }.GetSlidesData());
+            var other = new CustomPresentation();
+            other.AddCue();
+            ClipboardManagerHelper.PasteIntoCollection<PresentationBase, SlidesCopyData>(other, 0);
+            var cues = other.ArrangementGroups.SelectMany(g => g.Cues).ToList();
+            Assert.Equal(2, cues.Count);
+            Assert.Equal(second.Name, cues[1].Name);
+            Assert.NotEqual(second.SlideAction.Slide.ID, cues[1].SlideAction.Slide.ID);
+            other.UndoStack.Undo();
+            Assert.Single(other.ArrangementGroups.SelectMany(g => g.Cues));
+        }
+    }
+}
