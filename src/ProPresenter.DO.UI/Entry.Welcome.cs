@@ -1,4 +1,5 @@
 using System;
+using Pro.Common.Components.AppData;
 using Pro.Common.Versioning;
 using Pro.UI.Utility;
 using ProPresenter.UI.ViewModels;
@@ -8,7 +9,10 @@ namespace ProPresenter
 {
     public static partial class Entry
     {
-        /// <summary>Once the main window is up: the welcome on the first start, What's New on the first of a new version.</summary>
+        /// <summary>
+        /// Once the main window is up: the welcome on the first start, What's New on the first of a new version.
+        /// Meant to be called once by the main layout when it is shown (the main-layout issue joins it).
+        /// </summary>
         internal static void ShowWelcome(IWelcomeVM welcome, WhatsNewVM whatsNew)
         {
             if (Preferences.App.Settings.IsFirstLaunch)
@@ -25,15 +29,14 @@ namespace ProPresenter
         internal static void CheckWhatsNew(WhatsNewVM whatsNew, Version current)
         {
             var settings = Preferences.App.Settings;
-            Version.TryParse(settings.LastVersion, out var last);
-            Version.TryParse(settings.HighestVersion, out var highest);
-            settings.LastVersion = current.ToString();
-            if (highest == null || current > highest)
-            {
-                settings.HighestVersion = current.ToString();
-            }
+            var history = new VersionHistory(settings.LastVersion, settings.HighestVersion);
+            var last = history.Last;
+            var highest = history.Highest ?? last;
+            history.Record(current);
+            settings.LastVersion = history.Last.ToString();
+            settings.HighestVersion = history.Highest.ToString();
             settings.UpdateSettingsFile();
-            whatsNew.CheckVersion(last, current, highest ?? last);
+            whatsNew.CheckVersion(last, current, highest);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the native core's screens and outputs: the displays attached to this machine and the
-// video outputs it has (a single primary display unless a caller attaches others), which screens show,
+// video outputs it has (this machine's displays, see AttachedDisplays, and any a caller attaches), which screens show,
 // their identify overlays, the render views of the preview, the test pattern, the audience look, the
 // telestrator drawing and the slide-on-stage-only switch, all as its callers set them; renders nothing.
 using System;
@@ -41,10 +41,7 @@ namespace ProPresenterCore.ProCore.Interop
 
     public partial class ProCoreInstance
     {
-        private readonly List<ProDeviceInfo> _devices = new List<ProDeviceInfo>
-        {
-            new ProDeviceInfo { ID = "display-1", Name = "Display 1", Width = 1920, Height = 1080, IsPrimary = true }
-        };
+        private readonly List<ProDeviceInfo> _devices = global::ProCore.Interop.AttachedDisplays.List();
         private readonly HashSet<ProScreenTarget> _shownTargets = new HashSet<ProScreenTarget>();
         private readonly HashSet<string> _identifiedDevices = new HashSet<string>();
         private readonly Dictionary<Guid, IntPtr> _renderViews = new Dictionary<Guid, IntPtr>();

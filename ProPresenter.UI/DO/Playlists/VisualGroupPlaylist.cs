@@ -1,4 +1,5 @@
 using System.Linq;
+using Pro.Common.Components.Reversibility;
 using ProPresenter.DO.Cues;
 
 namespace ProPresenter.DO.Playlists
@@ -15,5 +16,17 @@ namespace ProPresenter.DO.Playlists
             }
             return copy;
         }
+
+        public VisualGroupPlaylist()
+        {
+        }
+
+        public VisualGroupPlaylist(UndoStack undoStack)
+        {
+            UndoStack = undoStack;
+        }
+
+        /// <summary>The undo stack of the media playlists.</summary>
+        public UndoStack UndoStack { get; set; }
     }
 }
