@@ -2,15 +2,18 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Pro.Registration;
+using Pro.UI.Utility;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Import;
 using ProPresenter.DO.Import.Requests;
-using ProPresenter.DO.Media.Sample;
 using ProPresenter.DO.OutputConfiguration;
+using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Web;
 using ProPresenter.UI.OutputConfiguration;
+using ProPresenter.UI.Registration;
 using ProPresenter.UI.ViewModels.WhatsNew;
 using ProPresenter.UI.Welcome;
 using ProPresenter.ViewModels.Welcome;
@@ -38,7 +41,8 @@ namespace ProPresenter.Tests
 
         public void Dispose()
         {
-            DataVault.LibraryCollection.Where(l => l.Name == "Sunday" || l.Name == "Archive").ToList().ForEach(l => DataVault.LibraryCollection.Remove(l));
+            DataVault.VisualPlaylistCollection.Where(p => p.Name == "Sample Content").ToList().ForEach(DataVault.VisualPlaylistCollection.RemovePlaylist);
+            DataVault.LibraryCollection.Where(l => l.Name == "Sunday" || l.Name == "Archive" || l.Name == "Sample").ToList().ForEach(l => DataVault.LibraryCollection.Remove(l));
         }
 
         private static void WritePro6(string folder, string name)
@@ -173,21 +177,22 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void AppendixGetsTheSampleContent()
+        public void AppendixGetsTheSampleContentAndOffersThePurchase()
         {
-            SampleContents contents = null;
-            var client = new SampleContentClient();
-            client.GetSampleData(c => contents = c);
-            var still = contents.MediaData.Single().Children.Single();
-            Assert.Equal(SampleType.PLAYLIST, still.Type);
+            var vm = new AppendixVM(_manager.ProCore, new RegistrationClient());
+            vm.GetSampleContentCommand.Invoke();
 
-            var progress = 0.0;
-            DownloadData[] downloads = null;
-            client.DownloadContents(contents, p => progress = p, null, d => downloads = d.ToArray());
-            Assert.Equal(1, progress);
-            Assert.All(downloads, d => Assert.True(d.Success && File.Exists(d.FileDestination)));
-            Assert.Equal(PlaylistLocation.PRESENTATION, downloads[0].Location);
-            Assert.Equal(new[] { still, still }, downloads.Where(d => d.Location == PlaylistLocation.VISUAL).Select(d => d.Data));
+            Assert.Equal(1, vm.DownloadProgress);
+            var folder = DataVault.VisualPlaylistCollection.OfType<VisualGroupPlaylist>().Single(p => p.Name == "Sample Content");
+            var still = (VisualPlaylist)((VisualGroupPlaylist)folder.Single()).Single();
+            Assert.Equal(new[] { "Sunrise", "Waves" }, still.Items.Select(c => c.Name));
+            Assert.Contains(DataVault.LibraryCollection.Single(l => l.Name == "Sample"), d => d.Name == "Welcome");
+
+            InAppStoreVM store = null;
+            RegistrationDialogService.StorePresenter = s => store = s;
+            vm.PurchaseCommand.Invoke();
+            RegistrationDialogService.StorePresenter = null;
+            Assert.Equal(InAppStoreType.PRODUCT, store.Type);
         }
 
         private class Prompt : IWhatsNewPrompt
