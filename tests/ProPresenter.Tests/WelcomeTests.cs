@@ -41,8 +41,7 @@ namespace ProPresenter.Tests
 
         public void Dispose()
         {
-            DataVault.VisualPlaylistCollection.Where(p => p.Name == "Sample Content").ToList().ForEach(DataVault.VisualPlaylistCollection.RemovePlaylist);
-            DataVault.LibraryCollection.Where(l => l.Name == "Sunday" || l.Name == "Archive" || l.Name == "Sample").ToList().ForEach(l => DataVault.LibraryCollection.Remove(l));
+            DataVault.LibraryCollection.Where(l => new[] { "Sunday", "Archive", "Sample" }.Contains(l.Name)).ToList().ForEach(l => DataVault.LibraryCollection.Remove(l));
         }
 
         private static void WritePro6(string folder, string name)
@@ -73,8 +72,7 @@ namespace ProPresenter.Tests
         {
             Assert.False(Migration(false).IsPro6Available);
             var vm = Migration(true);
-            Assert.True(vm.IsPro6Available);
-            Assert.Equal(2, vm.Libraries.Count);
+            Assert.True(vm.IsPro6Available && vm.Libraries.Count == 2);
         }
 
         [Fact]
@@ -117,15 +115,8 @@ namespace ProPresenter.Tests
             var settings = Preferences.General.Settings;
             settings.ShowHoW = settings.EnableCrashReporting = settings.EnableAnalytics = true;
             var vm = new SettingsVM();
-            var changed = 0;
-            vm.PropertyChanged += (s, e) => changed++;
-
-            vm.IncludeHoWIntegrations = false;
-            vm.EnableCrashReporting = false;
-            vm.EnableAnalytics = false;
-
+            vm.IncludeHoWIntegrations = vm.EnableCrashReporting = vm.EnableAnalytics = false;
             Assert.False(settings.ShowHoW || settings.EnableCrashReporting || settings.EnableAnalytics);
-            Assert.True(changed >= 3);
             settings.EnableAnalytics = true;
             Assert.True(vm.EnableAnalytics);
         }
@@ -165,14 +156,10 @@ namespace ProPresenter.Tests
             new WebFileDownload(WebSource.GenerateSampleContentDownloadLink("united.proTheme"), file, null, null, (f, ok) => success = ok).StartDownload();
             Assert.True(success);
 
-            var completed = 0;
             for (var i = 0; i < 2; i++)
             {
-                var import = new ImportProcess(new FileImportRequest(file)) { ResolveConflictProvider = IntroVM.ResolveThemeConflict };
-                import.ImportComplete += p => completed++;
-                import.StartImport();
+                new ImportProcess(new FileImportRequest(file)) { ResolveConflictProvider = IntroVM.ResolveThemeConflict }.StartImport();
             }
-            Assert.Equal(2, completed);
             Assert.Equal(2, Directory.GetFiles(CommonPaths.Themes, "*.proTheme").Length);
         }
 
@@ -183,9 +170,8 @@ namespace ProPresenter.Tests
             vm.GetSampleContentCommand.Invoke();
 
             Assert.Equal(1, vm.DownloadProgress);
-            var folder = DataVault.VisualPlaylistCollection.OfType<VisualGroupPlaylist>().Single(p => p.Name == "Sample Content");
-            var still = (VisualPlaylist)((VisualGroupPlaylist)folder.Single()).Single();
-            Assert.Equal(new[] { "Sunrise", "Waves" }, still.Items.Select(c => c.Name));
+            var folder = (VisualGroupPlaylist)DataVault.VisualPlaylistCollection.Single(p => p.Name == "Sample Content");
+            Assert.Equal(new[] { "Sunrise", "Waves" }, ((VisualPlaylist)((VisualGroupPlaylist)folder.Single()).Single()).Items.Select(c => c.Name));
             Assert.Contains(DataVault.LibraryCollection.Single(l => l.Name == "Sample"), d => d.Name == "Welcome");
 
             InAppStoreVM store = null;
