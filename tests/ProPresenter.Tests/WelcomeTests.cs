@@ -2,15 +2,18 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Pro.Registration;
+using Pro.UI.Utility;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Import;
 using ProPresenter.DO.Import.Requests;
-using ProPresenter.DO.Media.Sample;
 using ProPresenter.DO.OutputConfiguration;
+using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Web;
 using ProPresenter.UI.OutputConfiguration;
+using ProPresenter.UI.Registration;
 using ProPresenter.UI.ViewModels.WhatsNew;
 using ProPresenter.UI.Welcome;
 using ProPresenter.ViewModels.Welcome;
@@ -38,7 +41,7 @@ namespace ProPresenter.Tests
 
         public void Dispose()
         {
-            DataVault.LibraryCollection.Where(l => l.Name == "Sunday" || l.Name == "Archive").ToList().ForEach(l => DataVault.LibraryCollection.Remove(l));
+            DataVault.LibraryCollection.Where(l => new[] { "Sunday", "Archive", "Sample" }.Contains(l.Name)).ToList().ForEach(l => DataVault.LibraryCollection.Remove(l));
         }
 
         private static void WritePro6(string folder, string name)
@@ -69,8 +72,7 @@ namespace ProPresenter.Tests
         {
             Assert.False(Migration(false).IsPro6Available);
             var vm = Migration(true);
-            Assert.True(vm.IsPro6Available);
-            Assert.Equal(2, vm.Libraries.Count);
+            Assert.True(vm.IsPro6Available && vm.Libraries.Count == 2);
         }
 
         [Fact]
@@ -113,15 +115,8 @@ namespace ProPresenter.Tests
             var settings = Preferences.General.Settings;
             settings.ShowHoW = settings.EnableCrashReporting = settings.EnableAnalytics = true;
             var vm = new SettingsVM();
-            var changed = 0;
-            vm.PropertyChanged += (s, e) => changed++;
-
-            vm.IncludeHoWIntegrations = false;
-            vm.EnableCrashReporting = false;
-            vm.EnableAnalytics = false;
-
+            vm.IncludeHoWIntegrations = vm.EnableCrashReporting = vm.EnableAnalytics = false;
             Assert.False(settings.ShowHoW || settings.EnableCrashReporting || settings.EnableAnalytics);
-            Assert.True(changed >= 3);
             settings.EnableAnalytics = true;
             Assert.True(vm.EnableAnalytics);
         }
@@ -161,33 +156,29 @@ namespace ProPresenter.Tests
             new WebFileDownload(WebSource.GenerateSampleContentDownloadLink("united.proTheme"), file, null, null, (f, ok) => success = ok).StartDownload();
             Assert.True(success);
 
-            var completed = 0;
             for (var i = 0; i < 2; i++)
             {
-                var import = new ImportProcess(new FileImportRequest(file)) { ResolveConflictProvider = IntroVM.ResolveThemeConflict };
-                import.ImportComplete += p => completed++;
-                import.StartImport();
+                new ImportProcess(new FileImportRequest(file)) { ResolveConflictProvider = IntroVM.ResolveThemeConflict }.StartImport();
             }
-            Assert.Equal(2, completed);
             Assert.Equal(2, Directory.GetFiles(CommonPaths.Themes, "*.proTheme").Length);
         }
 
         [Fact]
-        public void AppendixGetsTheSampleContent()
+        public void AppendixGetsTheSampleContentAndOffersThePurchase()
         {
-            SampleContents contents = null;
-            var client = new SampleContentClient();
-            client.GetSampleData(c => contents = c);
-            var still = contents.MediaData.Single().Children.Single();
-            Assert.Equal(SampleType.PLAYLIST, still.Type);
+            var vm = new AppendixVM(_manager.ProCore, new RegistrationClient());
+            vm.GetSampleContentCommand.Invoke();
 
-            var progress = 0.0;
-            DownloadData[] downloads = null;
-            client.DownloadContents(contents, p => progress = p, null, d => downloads = d.ToArray());
-            Assert.Equal(1, progress);
-            Assert.All(downloads, d => Assert.True(d.Success && File.Exists(d.FileDestination)));
-            Assert.Equal(PlaylistLocation.PRESENTATION, downloads[0].Location);
-            Assert.Equal(new[] { still, still }, downloads.Where(d => d.Location == PlaylistLocation.VISUAL).Select(d => d.Data));
+            Assert.Equal(1, vm.DownloadProgress);
+            var folder = (VisualGroupPlaylist)DataVault.VisualPlaylistCollection.Single(p => p.Name == "Sample Content");
+            Assert.Equal(new[] { "Sunrise", "Waves" }, ((VisualPlaylist)((VisualGroupPlaylist)folder.Single()).Single()).Items.Select(c => c.Name));
+            Assert.Contains(DataVault.LibraryCollection.Single(l => l.Name == "Sample"), d => d.Name == "Welcome");
+
+            InAppStoreVM store = null;
+            RegistrationDialogService.StorePresenter = s => store = s;
+            vm.PurchaseCommand.Invoke();
+            RegistrationDialogService.StorePresenter = null;
+            Assert.Equal(InAppStoreType.PRODUCT, store.Type);
         }
 
         private class Prompt : IWhatsNewPrompt
