@@ -16,10 +16,6 @@ namespace ProPresenter.UI
 
         public void OnOpenSongSelectCommand() => throw new NotImplementedException("SongSelect import: issue 20");
 
-        public void OnOpenPCOLiveCommand() => throw new NotImplementedException("Planning Center: issue 19");
-
-        public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");
-
 
         public void OnOpenMediaInspectorCommand(InspectorParameter parameter) => throw new NotImplementedException("Media inspector: issue 12");
 

@@ -25,7 +25,13 @@ namespace ProPresenter.UI
         private Lazy<MediaBinWindow> _mediaBinWindow;
         private Lazy<MediaStoreWindow> _mediaStoreWindow;
         private Lazy<DownloadManagerWindow> _downloadManagerWindow;
+        private Lazy<PCOLive.PCOLiveWindow> _pcoLiveWindow;
+        private Lazy<PCOLive.AttachmentManagerWindow> _pcoAttachmentManagerWindow;
         private readonly Lazy<MediaLibrary.MediaStoreVM> _mediaStoreVM = new Lazy<MediaLibrary.MediaStoreVM>();
+
+        public void OnOpenPCOLiveCommand() => Show(ref _pcoLiveWindow, () => new PCOLive.PCOLiveWindow(VM.PCOLiveVM));
+
+        public void OnOpenPCOAttachmentManagerCommand() => Show(ref _pcoAttachmentManagerWindow, () => new PCOLive.AttachmentManagerWindow(VM.PCOAttachmentManagerVM));
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
 

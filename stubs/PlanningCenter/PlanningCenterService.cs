@@ -1,5 +1,7 @@
 // Stand-in for the Planning Center Online server: plans are JSON files (<plan id>.json) in a local folder,
-// and uploads are copied next to them. Nothing goes over the network.
+// and uploads are copied next to them. Nothing goes over the network. Organization.json holds the organisation's
+// name, Accounts.json the accounts that may sign in (email -> password): none unless a test writes them.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -15,6 +17,37 @@ namespace Stubs.Services.PlanningCenter
         {
             _folder = folder;
         }
+
+        private const string OrganizationFile = "Organization.json";
+        private const string AccountsFile = "Accounts.json";
+
+        /// <summary>Signs in; a session token, or null when the account is not known.</summary>
+        public string SignIn(string user, string password)
+        {
+            var file = Path.Combine(_folder(), AccountsFile);
+            var accounts = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+            return user != null && accounts.TryGetValue(user, out var known) && known == password ? System.Guid.NewGuid().ToString("N") : null;
+        }
+
+        public string GetOrganizationName()
+        {
+            var file = Path.Combine(_folder(), OrganizationFile);
+            return File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file))["Name"] : string.Empty;
+        }
+
+        /// <summary>Every plan of the organisation, by date.</summary>
+        public PCOPlan[] GetPlans()
+        {
+            if (!Directory.Exists(_folder()))
+            {
+                return new PCOPlan[0];
+            }
+            return Directory.GetFiles(_folder(), "*.json").Where(f => Path.GetFileName(f) != OrganizationFile && Path.GetFileName(f) != AccountsFile)
+                .Select(f => JsonSerializer.Deserialize<PCOPlan>(File.ReadAllText(f))).OrderBy(p => p.Date).ToArray();
+        }
+
+        /// <summary>Where the item's attachment is kept.</summary>
+        public string AttachmentPath(string planID, string attachment) => Path.Combine(_folder(), planID, attachment);
 
         /// <summary>The plan as the server has it now; null when there is none.</summary>
         public PCOPlan GetPlan(string planID)

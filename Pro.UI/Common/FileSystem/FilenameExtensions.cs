@@ -6,7 +6,7 @@ namespace Pro.Common.FileSystem
 {
     public static class FilenameExtensions
     {
-        public static bool IsMediaFile(string path)
+        public static bool IsMediaFile(this string path)
         {
             return FileFilters.HasExtension(path, FileFilters.VisualExtensions.Concat(FileFilters.AudioExtensions).ToArray());
         }
@@ -22,5 +22,9 @@ namespace Pro.Common.FileSystem
         {
             return string.Concat((name ?? string.Empty).Select(c => Path.GetInvalidFileNameChars().Contains(c) || c == '/' || c == '\\' ? '_' : c));
         }
+    
+        public static bool IsProBundleFile(this string path) => string.Equals(Path.GetExtension(path), ".proBundle", StringComparison.OrdinalIgnoreCase);
+
+        public static bool IsPowerPointFile(this string path) => new[] { ".ppt", ".pptx" }.Contains(Path.GetExtension(path), StringComparer.OrdinalIgnoreCase);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using Pro.Common.OAuth;
@@ -36,12 +37,25 @@ namespace Pro.UI.Controls
         {
             if (Consumer.Authorize(_user.Text, _password.Password))
             {
+                AuthorizationSuccess?.Invoke();
                 Close();
             }
             else
             {
                 _error.Text = "The email or password is not right.";
             }
+        }
+    
+        /// <summary>The name the session's cookies are kept under.</summary>
+        public string CacheSession { get; set; }
+
+        public event Action AuthorizationSuccess;
+
+        /// <summary>A cookie of the signed-in session, and when it expires; null when there is none.</summary>
+        public string GetCookieValue(string domain, string name, out DateTime? expiration)
+        {
+            expiration = null;
+            return (Consumer as ISessionCookies)?.GetCookie(domain, name, out expiration);
         }
     }
 }

@@ -283,5 +283,12 @@ namespace ProPresenter.DO.Import
 
             public override string ToString() => _request.Path;
         }
+    
+        /// <summary>As the file import; presentations go into the library chosen up front.</summary>
+        public ImportProcess(IEnumerable<FileImportRequest> requests)
+            : this(requests, (ProCoreInstance)null)
+        {
+            SelectedLibrary = _fileRequests.Any(r => IsDocumentFile(r.Path)) ? ImportPrompt.SelectLibrary() : null;
+        }
     }
 }

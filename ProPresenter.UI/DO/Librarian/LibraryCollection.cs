@@ -88,6 +88,7 @@ namespace ProPresenter.DO.Librarian
             base.InsertItem(index, item);
             item.PresentationNameChanged += OnPresentationNameChanged;
             ((INotifyPropertyChanged)item).PropertyChanged += OnLibraryPropertyChanged;
+            item.CollectionChanged += OnLibraryItemsChanged;
         }
 
         /// <summary>Removing a library deletes its folder and presentations; the last one stays.</summary>
@@ -100,6 +101,7 @@ namespace ProPresenter.DO.Librarian
             var library = this[index];
             library.PresentationNameChanged -= OnPresentationNameChanged;
             ((INotifyPropertyChanged)library).PropertyChanged -= OnLibraryPropertyChanged;
+            library.CollectionChanged -= OnLibraryItemsChanged;
             base.RemoveItem(index);
             if (Directory.Exists((string)library.Location))
             {
@@ -130,6 +132,14 @@ namespace ProPresenter.DO.Librarian
             {
                 LibraryNameChanged?.Invoke((Library)sender);
             }
+        }
+    
+        /// <summary>Raised when the presentations of a library change.</summary>
+        public event Action<Library, System.Collections.Specialized.NotifyCollectionChangedEventArgs> LibraryCollectionChanged;
+
+        private void OnLibraryItemsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            LibraryCollectionChanged?.Invoke((Library)sender, e);
         }
     }
 }

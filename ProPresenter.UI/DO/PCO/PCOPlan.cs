@@ -4,9 +4,9 @@ using System.Collections.Generic;
 namespace ProPresenter.DO.PCO
 {
     /// <summary>A Planning Center service plan: its items in order.</summary>
-    public class PCOPlan
+    public class PCOPlan : PCOObject
     {
-        public string ID { get; set; }
+        public string ServiceTypeID { get; set; }
 
         public string Title { get; set; }
 
@@ -15,11 +15,12 @@ namespace ProPresenter.DO.PCO
         public List<PCOPlanItem> Items { get; set; } = new List<PCOPlanItem>();
     }
 
-    public class PCOPlanItem
+    public class PCOPlanItem : PCOObject
     {
-        public string ID { get; set; }
-
         public string Title { get; set; }
+
+        [System.Text.Json.Serialization.JsonIgnore]
+        public string Name => Title;
 
         public PCOPlanItemKind Kind { get; set; }
 

@@ -59,7 +59,7 @@ namespace ProPresenter.ViewModels
         private IAttachmentManagerVM _attachmentManagerVM;
         private readonly Action<string> _setSearchText;
         private readonly SongSelectConsumer _songSelectConsumer;
-        private readonly IMatchSongsInteractor _matchSongsInteractor;
+        private readonly DO.General.IMatchSongsInteractor _matchSongsInteractor;
 
         // Maps the selected file path to the PCO cue waiting to be linked after import.
         private readonly Dictionary<string, (PCOCueBase pcoCue, Library library)> _pendingLinkDocuments = new Dictionary<string, (PCOCueBase, Library)>();
@@ -372,7 +372,7 @@ namespace ProPresenter.ViewModels
 
         #region Constructor
 
-        public PCOLiveVM(CoreManager manager, PCOOrganization organization, Func<PCOPlan, PCOPlaylist> addPCOPlaylist, ILibraryVM libraryVM, IAttachmentManagerVM attachmentManagerVM, Action<string> setSearchText, SongSelectConsumer songSelectConsumer, IMatchSongsInteractor matchSongsInteractor = null)
+        public PCOLiveVM(CoreManager manager, PCOOrganization organization, Func<PCOPlan, PCOPlaylist> addPCOPlaylist, ILibraryVM libraryVM, IAttachmentManagerVM attachmentManagerVM, Action<string> setSearchText, SongSelectConsumer songSelectConsumer, DO.General.IMatchSongsInteractor matchSongsInteractor = null)
         {
             _manager = manager;
 
@@ -383,7 +383,7 @@ namespace ProPresenter.ViewModels
             _attachmentManagerVM = attachmentManagerVM;
             _setSearchText = setSearchText;
             _songSelectConsumer = songSelectConsumer;
-            _matchSongsInteractor = matchSongsInteractor ?? new MatchSongsInteractor(manager.PCOConsumer, manager.ProCore);
+            _matchSongsInteractor = matchSongsInteractor ?? new DO.General.MatchSongsInteractor(manager.PCOConsumer, manager.ProCore);
 
             PCOConsumer = _manager.PCOConsumer;
             PCOConsumer.RequestPCOLogin += EnsureAuthorized;

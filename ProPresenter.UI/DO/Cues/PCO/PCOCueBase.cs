@@ -1,4 +1,6 @@
 using ProPresenter.DO.Actions;
+using ProPresenter.DO.Media;
+using ProPresenter.DO.PCO;
 
 namespace ProPresenter.DO.Cues.PCO
 {
@@ -7,6 +9,9 @@ namespace ProPresenter.DO.Cues.PCO
     {
         public string PCOItemID { get; set; }
 
+        /// <summary>The plan item this cue stands for.</summary>
+        public PCOPlanItem PCOItem { get; set; }
+
         public DocumentAction DocumentAction { get; set; }
 
         public MediaAction MediaAction { get; set; }
@@ -14,14 +19,28 @@ namespace ProPresenter.DO.Cues.PCO
         /// <summary>The presentation attached to the plan item, if any.</summary>
         public string Attachment { get; set; }
 
-        public bool IsLinked => PCOItemID != null;
+        /// <summary>Whether a presentation or media is linked to the item.</summary>
+        public bool IsLinked => DocumentAction != null || MediaAction != null;
 
-        /// <summary>A linked item with a presentation the plan doesn't have yet.</summary>
-        public bool NeedsUpload => IsLinked && DocumentAction?.Presentation?.SourceFile != null && Attachment != System.IO.Path.GetFileName(DocumentAction.Presentation.SourceFile.Path);
+        /// <summary>A plan item with a presentation the plan doesn't have yet.</summary>
+        public bool NeedsUpload => PCOItemID != null && DocumentAction?.Presentation?.SourceFile != null && Attachment != System.IO.Path.GetFileName(DocumentAction.Presentation.SourceFile.Path);
+
+        public void LinkDocument(Presentation.PresentationBase presentation)
+        {
+            DocumentAction = new DocumentAction { Presentation = presentation };
+            MediaAction = null;
+        }
+
+        public void LinkMedia(MediaBase media)
+        {
+            MediaAction = new MediaAction(media);
+            DocumentAction = null;
+        }
 
         public void UnlinkItem()
         {
-            PCOItemID = null;
+            DocumentAction = null;
+            MediaAction = null;
         }
     }
 }

@@ -5,5 +5,6 @@ namespace ProPresenter.DO.Slide.Links
     /// <summary>Live content an element's link shows.</summary>
     public abstract class LinkedObjectBase : ReversibleObject
     {
+        public abstract LinkedFillType LinkedFillType { get; }
     }
 }

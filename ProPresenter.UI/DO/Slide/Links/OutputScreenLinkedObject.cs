@@ -17,5 +17,7 @@ namespace ProPresenter.DO.Slide.Links
             get => _screen;
             set => Change(ref _screen, value, v => Screen = v);
         }
+
+        public override LinkedFillType LinkedFillType => LinkedFillType.OutputScreen;
     }
 }

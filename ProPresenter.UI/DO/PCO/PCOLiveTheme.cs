@@ -1,0 +1,8 @@
+namespace ProPresenter.DO.PCO
+{
+    public enum PCOLiveTheme
+    {
+        Light,
+        Dark
+    }
+}

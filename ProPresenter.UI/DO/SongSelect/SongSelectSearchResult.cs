@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.SongSelect
+{
+    /// <summary>A song found on CCLI SongSelect.</summary>
+    public class SongSelectSearchResult
+    {
+        public string SongID { get; set; }
+
+        public string Title { get; set; }
+    }
+}

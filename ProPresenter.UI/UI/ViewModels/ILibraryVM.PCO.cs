@@ -1,0 +1,10 @@
+using System;
+using ProPresenter.DO.Librarian;
+
+namespace ProPresenter.UI.ViewModels
+{
+    public partial interface ILibraryVM
+    {
+        event Action<NewPresentationEventArgs> NewPresentationCreated;
+    }
+}
