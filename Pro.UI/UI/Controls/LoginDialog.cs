@@ -46,7 +46,7 @@ namespace Pro.UI.Controls
             }
         }
     
-        /// <summary>The name the session's cookies are kept under.</summary>
+        /// <summary>The name under which the page keeps the service's session.</summary>
         public string CacheSession { get; set; }
 
         public event Action AuthorizationSuccess;

@@ -18,7 +18,8 @@ namespace ProPresenter.DO.Analytics
         NewPresentation,
         ContextMenu,
         EditorContextMenu,
-        Quick
+        Quick,
+        QuickSearch = Quick
     }
 
     public static class PlaceholderLinkEvent

@@ -24,7 +24,7 @@ namespace ProPresenter.DO.Playlists
             foreach (var item in plan.Items)
             {
                 old.TryGetValue(item.ID ?? string.Empty, out var kept);
-                var cue = new PCOPlanCue { PCOItemID = item.ID, PCOItem = item, Name = item.Title, Attachment = item.Attachment, DocumentAction = kept?.DocumentAction };
+                var cue = new PCOPlanCue { PCOItemID = item.ID, PCOItem = item, Name = item.Title, Attachment = item.Attachment, DocumentAction = kept?.DocumentAction, MediaAction = kept?.MediaAction };
                 if (item.Kind == PCOPlanItemKind.Header)
                 {
                     cue.HeaderAction = new HeaderAction();

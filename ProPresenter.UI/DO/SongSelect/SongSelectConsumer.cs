@@ -1,20 +1,21 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 using Pro.Common.Components;
-using Stubs.Services;
 
 namespace ProPresenter.DO.SongSelect
 {
-    /// <summary>The program's CCLI SongSelect client: signs in and downloads songs through the service.</summary>
-    public class SongSelectConsumer : NotifyPropertyChangedBase
+    /// <summary>The program's CCLI SongSelect client: signs in and downloads songs' lyrics through the service.</summary>
+    public partial class SongSelectConsumer : NotifyPropertyChangedBase
     {
-        private readonly SongSelectService _service;
+        private readonly Func<string> _serviceFolder;
         private bool _isAuthorized;
 
-        /// <param name="serviceFolder">The folder the SongSelect stand-in serves.</param>
+        /// <param name="serviceFolder">The folder of the SongSelect stand-in: Accounts.json (email -> password) and songs as &lt;song id&gt;.pro.</param>
         public SongSelectConsumer(Func<string> serviceFolder)
         {
-            _service = new SongSelectService(serviceFolder);
+            _serviceFolder = serviceFolder;
         }
 
         public bool IsAuthorized
@@ -25,15 +26,17 @@ namespace ProPresenter.DO.SongSelect
 
         public bool Authorize(string user, string password)
         {
-            IsAuthorized = _service.SignIn(user, password);
+            var file = Path.Combine(_serviceFolder(), "Accounts.json");
+            var accounts = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+            IsAuthorized = user != null && accounts.TryGetValue(user, out var known) && known == password;
             return IsAuthorized;
         }
 
-        /// <summary>Downloads the song into the download folder; null when not signed in or the song is not known.</summary>
+        /// <summary>Downloads the song's lyrics into the download folder; null when not signed in or the song is not known.</summary>
         public string DownloadSong(SongSelectSearchResult song)
         {
-            var source = IsAuthorized ? _service.GetSong(song.SongID) : null;
-            if (source == null)
+            var source = Path.Combine(_serviceFolder(), song.SongID + ".pro");
+            if (!IsAuthorized || !File.Exists(source))
             {
                 return null;
             }

@@ -1,7 +1,7 @@
 namespace ProPresenter.DO.SongSelect
 {
     /// <summary>A song found on CCLI SongSelect.</summary>
-    public class SongSelectSearchResult
+    public partial class SongSelectSearchResult
     {
         public string SongID { get; set; }
 

@@ -15,7 +15,7 @@ namespace ProPresenter.UI.PCOLive
 
         private void OnImport(object sender, RoutedEventArgs e)
         {
-            var plan = (DataContext as dynamic)?.SelectedPlan as object;
+            var plan = (DataContext as ViewModels.IPCOLiveVM)?.SelectedPlan;
             if (SelectPCOPlanCommand?.CanExecute(plan) == true)
             {
                 SelectPCOPlanCommand.Execute(plan);
