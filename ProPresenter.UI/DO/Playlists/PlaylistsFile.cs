@@ -129,6 +129,10 @@ namespace ProPresenter.DO.Playlists
             playlist.ID = id;
             playlist.Name = record.Name;
             record.Items?.ForEach(i => playlist.Items.Add(FromRecord(i, keepIDs, playlist is PCOPlaylist)));
+            foreach (var cue in playlist.Items.OfType<PCOCueBase>())
+            {
+                cue.PCOItem = record.Plan?.Items.FirstOrDefault(i => i.ID == cue.PCOItemID);
+            }
             return playlist;
         }
 
