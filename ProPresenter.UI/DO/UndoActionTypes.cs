@@ -22,6 +22,7 @@ namespace ProPresenter.DO
         LibraryPLaylistConvertPCOPlaylist = 4096,
         Playlist_Edit = 8192,
         CCLILayoutText = 16384,
-        CCLILayoutTokens = 32768
+        CCLILayoutTokens = 32768,
+        PCOLiveLinkTypeChange = 65536
     }
 }

@@ -13,10 +13,6 @@ namespace ProPresenter.UI
 
         public void OnOpenSongSelectCommand() => throw new NotImplementedException("SongSelect import: issue 20");
 
-        public void OnOpenPCOLiveCommand() => throw new NotImplementedException("Planning Center: issue 19");
-
-        public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");
-
 
         public void OnFindCommand(bool fromMainWindow, SearchContext context) => throw new NotImplementedException("Quick search: issue 20");
     }

@@ -18,5 +18,7 @@ namespace ProPresenter.UI.ViewModels
         IPrintVM PrintVM { get; }
 
         CueInspector.ICueInspectorVM CueInspectorVM { get; }
+
+        PCO.IAttachmentManagerVM PCOAttachmentManagerVM { get; }
     }
 }
