@@ -1,8 +1,8 @@
-using ProPresenter.Printing;
+using ProPresenter;
 using Pro.Common.Components;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
-using ProPresenter.DO.DataStructures;
+using ProPresenter.DO;
 using ProPresenter.DO.Messages;
 using ProPresenter.DO.Presentation;
 using ProPresenter.UI.ViewModels;
@@ -10,10 +10,10 @@ using Pro.DO.Transitions;
 using System.Windows.Input;
 using Pro.Common.Utility;
 using Pro.UI.Components;
-using Pro.Common.Diagnostics;
+using System.Diagnostics;
 using ProPresenter.DO.Macros;
-using ProPresenter.Macros.Conditions;
-using ProPresenter.UI.ViewModels.Localization;
+using ProPresenter.DO.Macros;
+using ProPresenter.UI.ViewModels;
 using System.Windows;
 using Pro.Common.Components.Reversibility;
 
@@ -54,7 +54,7 @@ namespace ProPresenter.ViewModels
             }
         }
 
-        public bool ShowCCLIInfo => Preferences.General.Settings.ShowHoW;
+        public bool ShowCCLIInfo => DO.Preferences.General.Settings.ShowHoW;
         public ssAPIOutput OutputController { get; }
         public TransitionHandler TransitionHandler { get; }
 
@@ -77,7 +77,7 @@ namespace ProPresenter.ViewModels
             LinkProperties(nameof(SelectedTransition), nameof(SelectedTransition));
             LinkProperties(nameof(ProPresenter.DO.Preferences.PreferenceStrings.ShowHoW), nameof(ShowCCLIInfo));
 
-            Preferences.General.Settings.PropertyChanged += RaiseLinkedValues;
+            DO.Preferences.General.Settings.PropertyChanged += RaiseLinkedValues;
         }
     }
 }
