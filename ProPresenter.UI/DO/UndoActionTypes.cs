@@ -22,6 +22,16 @@ namespace ProPresenter.DO
         LibraryPLaylistConvertPCOPlaylist = 4096,
         Playlist_Edit = 8192,
         CCLILayoutText = 16384,
-        CCLILayoutTokens = 32768
+        CCLILayoutTokens = 32768,
+
+        // Inspectors: plain names (bit 29 and a number above the flags), not for combining
+        UpdateScrollingTextEnabled = 0x20000000,
+        UpdateScrollingTextRate = 0x20010000,
+        UpdateScrollingTextRepeats = 0x20020000,
+        UpdateScrollingTextRepeatDistance = 0x20030000,
+        UpdateScrollingTextDirection = 0x20040000,
+        UpdateScrollingTextStartposition = 0x20050000,
+        UpdateScrollingTextFadeLeft = 0x20060000,
+        UpdateScrollingTextFadeRight = 0x20070000
     }
 }

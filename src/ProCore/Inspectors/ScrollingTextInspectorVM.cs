@@ -7,7 +7,7 @@ using Pro.UI.Components;
 using Pro.UI.Utility;
 using ProPresenter.DO.Media;
 using ProPresenter.DO.Slide.Custom.Elements;
-using ProPresenter.DO.UndoActions.OtherActions;
+using ProPresenter.DO;
 using ProPresenter.UI.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using UndoActionTypes = ProPresenter.DO.UndoActionTypes;
-using ProPresenter.DO.UndoActions;
+using ProPresenter.DO;
 using ProPresenter.DO.Analytics;
 
 namespace ProPresenter.ViewModels.Editor

@@ -35,5 +35,19 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         /// <summary>What text the shape shows instead of its own, when linked.</summary>
         [System.Text.Json.Serialization.JsonIgnore]
         public TextLink TextLink => _textLink ??= new TextLink(this);
+
+        private RevealType _revealType;
+        private TextScroller _textScroller;
+
+        /// <summary>How the text comes in with the slide's builds.</summary>
+        public RevealType RevealType
+        {
+            get => _revealType;
+            set => Change(ref _revealType, value, v => RevealType = v);
+        }
+
+        /// <summary>How the text scrolls across the shape.</summary>
+        [System.Text.Json.Serialization.JsonObjectCreationHandling(System.Text.Json.Serialization.JsonObjectCreationHandling.Populate)]
+        public TextScroller TextScroller => _textScroller ??= new TextScroller(this);
     }
 }

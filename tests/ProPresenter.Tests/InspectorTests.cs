@@ -1,0 +1,96 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using Pro.DO.Transitions;
+using Pro.Editor;
+using Pro.UI.DialogService;
+using ProPresenter.Controller;
+using ProPresenter.Controller.Outputs;
+using ProPresenter.DO;
+using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.ViewModels;
+using ProPresenter.ViewModels.Editor;
+using ProPresenterCore.ProCore.Interop;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    /// <summary>The inspectors, built as SlideEditorVM and PresentationEditorVM build them (those are not in the build yet).</summary>
+    public class InspectorTests : IDisposable
+    {
+        private readonly CoreManager _manager;
+
+        public InspectorTests()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "inspectors-" + Guid.NewGuid()));
+            _manager = new CoreManager(new ProCoreInstance(null));
+        }
+
+        public void Dispose() => MessageDialogService.Presenter = null;
+
+        private static (CustomPresentation, ClosedBezierPath) PresentationWithText()
+        {
+            var presentation = new CustomPresentation();
+            var slide = (CustomSlide)presentation.AddCue().SlideAction.Slide;
+            var text = new ClosedBezierPath { Name = "Text", Text = "Hello" };
+            slide.AddElement(text);
+            return (presentation, text);
+        }
+
+        [Fact]
+        public void ScrollingText_AsksToRemoveReveals_AndIsOneUndoCommit()
+        {
+            var (presentation, text) = PresentationWithText();
+            text.RevealType = RevealType.Bullet;
+            var selected = new ObservableCollection<ICanvasElement>();
+            var vm = new ScrollingTextInspectorVM(selected, null);
+            selected.Add(text);
+            var answer = DefaultButtons.No;
+            var asked = 0;
+            MessageDialogService.Presenter = r => { asked++; return answer; };
+
+            vm.ShouldScrollText = true;
+            Assert.Equal(1, asked);
+            Assert.False(text.TextScroller.ShouldScrollText);
+            Assert.Equal(RevealType.Bullet, text.RevealType);
+
+            answer = DefaultButtons.Yes;
+            vm.ShouldScrollText = true;
+            Assert.True(vm.ShouldScrollText);
+            Assert.Equal(RevealType.None, text.RevealType);
+
+            vm.ScrollRate = 9;
+            vm.StartsOffScreen = true;
+            Assert.Equal(9, text.TextScroller.ScrollRate);
+            presentation.UndoStack.Undo();
+            Assert.Equal(5, vm.ScrollRate);
+            Assert.True(vm.ShouldScrollText);
+            presentation.UndoStack.Undo();
+            Assert.False(text.TextScroller.ShouldScrollText);
+            Assert.Equal(RevealType.Bullet, text.RevealType);
+        }
+
+        [Fact]
+        public void DocumentTransition_IsSetAndRemovedOnThePresentation()
+        {
+            var (presentation, _) = PresentationWithText();
+            var vm = new DocumentInspectorVM(new ssAPIOutput(_manager)) { Presentation = presentation };
+            var dissolve = new TransitionParameters("Dissolve", 1.5);
+
+            vm.SelectedTransition = dissolve;
+            Assert.Same(dissolve, presentation.SelectedTransition);
+            Assert.Same(dissolve, vm.TransitionHandler.ActiveTransition);
+
+            vm.TransitionHandler.ChangeDuration(3);
+            Assert.Equal(3, presentation.SelectedTransition.Duration);
+
+            vm.RemoveTransitionCommand.Execute(null);
+            Assert.Null(presentation.SelectedTransition);
+            presentation.UndoStack.Undo();
+            Assert.Equal(3, presentation.SelectedTransition.Duration);
+        }
+    }
+}
