@@ -20,6 +20,9 @@ namespace ProPresenter.DO
         Stream,
         Text,
         Link,
-        Behavior
+        Behavior,
+        DesignPresentation,
+        DesignTheme,
+        LayoutApplications
     }
 }

@@ -32,6 +32,14 @@ namespace ProPresenter.DO
         UpdateScrollingTextDirection = 0x20040000,
         UpdateScrollingTextStartposition = 0x20050000,
         UpdateScrollingTextFadeLeft = 0x20060000,
-        UpdateScrollingTextFadeRight = 0x20070000
+        UpdateScrollingTextFadeRight = 0x20070000,
+        ChangeBuildDelivery = 0x20080000,
+        ChangeBuildStart = 0x20090000,
+        ChangeBuildDelay = 0x200A0000,
+        CreateOrRemoveAllElementBuilds = 0x200B0000,
+        CreateElementBuildIn = 0x200C0000,
+        CreateElementBuildOut = 0x200D0000,
+        RemoveElementBuildIn = 0x200E0000,
+        RemoveElementBuildOut = 0x200F0000
     }
 }

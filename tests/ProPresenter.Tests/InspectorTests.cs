@@ -9,6 +9,7 @@ using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide;
+using ProPresenter.DO.Slide.Builds;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.ViewModels;
@@ -91,6 +92,47 @@ namespace ProPresenter.Tests
             Assert.Null(presentation.SelectedTransition);
             presentation.UndoStack.Undo();
             Assert.Equal(3, presentation.SelectedTransition.Duration);
+        }
+
+        [Fact]
+        public void BuildAddedAndOrdered_DeliveryAsksWhenScrolling_SlideTransitionSet()
+        {
+            var (presentation, a) = PresentationWithText();
+            var slide = (CustomSlide)presentation.ArrangementGroups[0].Cues[0].SlideAction.Slide;
+            var b = new ClosedBezierPath { Name = "B", Text = "One\nTwo" };
+            slide.AddElement(b);
+            var selected = new ObservableCollection<SlideElementBase>();
+            var vm = new BuildInspectorVM(selected, new ssAPIOutput(_manager), null) { SelectedSlide = slide, Builds = slide.Builds };
+            var dissolve = new TransitionParameters("Dissolve", 1);
+
+            selected.Add(a);
+            vm.BuildInTransition = dissolve;
+            selected.Clear();
+            selected.Add(b);
+            vm.BuildInTransition = dissolve;
+            Assert.Equal(new IBuild[] { a.BuildIn, b.BuildIn }, slide.Builds);
+            Assert.Contains(StartMode.AfterLast, vm.AvailableStartMode);
+
+            vm.Start = StartMode.WithSlide;
+            Assert.Equal(new IBuild[] { b.BuildIn, a.BuildIn }, slide.Builds);
+            Assert.Equal(1, vm.BuildIndexMap[b.BuildIn]);
+            presentation.UndoStack.Undo();
+            Assert.Equal(new IBuild[] { a.BuildIn, b.BuildIn }, slide.Builds);
+            Assert.Equal(StartMode.WithClick, b.BuildIn.Start);
+
+            b.TextScroller.ShouldScrollText = true;
+            var answer = DefaultButtons.No;
+            MessageDialogService.Presenter = r => answer;
+            vm.ChangeDeliveryCommand.Execute(RevealType.Bullet);
+            Assert.Equal(RevealType.None, b.RevealType);
+            answer = DefaultButtons.Yes;
+            vm.ChangeDeliveryCommand.Execute(RevealType.Bullet);
+            Assert.Equal(RevealType.Bullet, b.RevealType);
+            Assert.False(b.TextScroller.ShouldScrollText);
+            Assert.Single(b.ChildBuilds);
+
+            vm.SlideTransitionHandler.SelectTransition(DataVault.Transitions.CutTransition);
+            Assert.Equal(DataVault.Transitions.CutTransition.Preset.Parameters, slide.SelectedTransition);
         }
     }
 }

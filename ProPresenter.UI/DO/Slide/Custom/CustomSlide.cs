@@ -14,5 +14,12 @@ namespace ProPresenter.DO.Slide.Custom
             Elements.Add(element);
             UndoStack?.Record(() => Elements.Remove(element), () => Elements.Add(element));
         }
+    
+
+        private Builds.BuildCollection _builds;
+
+        /// <summary>The builds of the slide's elements, in the order they run.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public Builds.BuildCollection Builds => _builds ??= new Builds.BuildCollection(this);
     }
 }

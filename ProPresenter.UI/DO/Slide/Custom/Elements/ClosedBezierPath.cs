@@ -1,3 +1,5 @@
+using System.Linq;
+using Pro.Common.Collections;
 using Pro.Common.Utility;
 using Pro.Editor;
 using ProPresenter.DO.Slide.Links;
@@ -36,18 +38,33 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         [System.Text.Json.Serialization.JsonIgnore]
         public TextLink TextLink => _textLink ??= new TextLink(this);
 
-        private RevealType _revealType;
         private TextScroller _textScroller;
-
-        /// <summary>How the text comes in with the slide's builds.</summary>
-        public RevealType RevealType
-        {
-            get => _revealType;
-            set => Change(ref _revealType, value, v => RevealType = v);
-        }
+        private int _revealFromIndex;
 
         /// <summary>How the text scrolls across the shape.</summary>
         [System.Text.Json.Serialization.JsonObjectCreationHandling(System.Text.Json.Serialization.JsonObjectCreationHandling.Populate)]
         public TextScroller TextScroller => _textScroller ??= new TextScroller(this);
+    
+
+        /// <summary>The builds of the text's parts after the first, while its text is revealed piece by piece.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public System.Collections.ObjectModel.ObservableCollection<Builds.IBuild> ChildBuilds { get; } = new System.Collections.ObjectModel.ObservableCollection<Builds.IBuild>();
+
+        /// <summary>The text part the reveal starts from: 0 the build in, n the n-th child build.</summary>
+        public int RevealFromIndex
+        {
+            get => _revealFromIndex;
+            set => Change(ref _revealFromIndex, value, v => RevealFromIndex = v);
+        }
+
+        /// <summary>One child build per line of text after the first, while revealed.</summary>
+        internal void UpdateChildBuilds()
+        {
+            ChildBuilds.Clear();
+            if (RevealType != RevealType.None && BuildIn != null)
+            {
+                Text.Split('\n').Skip(1).ForEach(_ => ChildBuilds.Add(new Builds.Build(this, true, BuildIn.SelectedTransition) { UndoStack = UndoStack }));
+            }
+        }
     }
 }

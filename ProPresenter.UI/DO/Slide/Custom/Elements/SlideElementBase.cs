@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Serialization;
 
 namespace ProPresenter.DO.Slide.Custom.Elements
@@ -26,5 +27,44 @@ namespace ProPresenter.DO.Slide.Custom.Elements
             }
             return copy;
         }
+    
+
+        private RevealType _revealType;
+        private Builds.IBuild _buildIn;
+        private Builds.IBuild _buildOut;
+
+        /// <summary>How the element's text comes in with its build in.</summary>
+        public RevealType RevealType
+        {
+            get => _revealType;
+            set
+            {
+                if (Change(ref _revealType, value, v => RevealType = v))
+                {
+                    (this as ClosedBezierPath)?.UpdateChildBuilds();
+                }
+            }
+        }
+
+        [JsonIgnore]
+        public Builds.IBuild BuildIn
+        {
+            get => _buildIn;
+            set
+            {
+                if (SetValue(ref _buildIn, value, nameof(BuildIn)))
+                {
+                    (this as ClosedBezierPath)?.UpdateChildBuilds();
+                }
+            }
+        }
+
+        [JsonIgnore]
+        public Builds.IBuild BuildOut { get => _buildOut; set => SetValue(ref _buildOut, value, nameof(BuildOut)); }
+
+        /// <summary>The element's build in, its text's child builds and its build out.</summary>
+        [JsonIgnore]
+        public System.Collections.Generic.IEnumerable<Builds.IBuild> AllBuilds =>
+            new[] { BuildIn }.Concat((this as ClosedBezierPath)?.ChildBuilds ?? Enumerable.Empty<Builds.IBuild>()).Append(BuildOut).Where(b => b != null);
     }
 }
