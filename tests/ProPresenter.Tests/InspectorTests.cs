@@ -75,7 +75,7 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void DocumentTransition_IsSetAndRemovedOnThePresentation()
+        public void DocumentTransition_IsSetAndRemoved_CcliInfoFollowsHoW()
         {
             var (presentation, _) = PresentationWithText();
             var vm = new DocumentInspectorVM(new ssAPIOutput(_manager)) { Presentation = presentation };
@@ -92,6 +92,13 @@ namespace ProPresenter.Tests
             Assert.Null(presentation.SelectedTransition);
             presentation.UndoStack.Undo();
             Assert.Equal(3, presentation.SelectedTransition.Duration);
+
+            var raised = false;
+            vm.PropertyChanged += (s, e) => raised |= e.PropertyName == nameof(vm.ShowCCLIInfo);
+            DO.Preferences.General.Settings.ShowHoW = !vm.ShowCCLIInfo;
+            Assert.True(raised);
+            Assert.Equal(DO.Preferences.General.Settings.ShowHoW, vm.ShowCCLIInfo);
+            DO.Preferences.General.Settings.ShowHoW = !vm.ShowCCLIInfo;
         }
 
         [Fact]
