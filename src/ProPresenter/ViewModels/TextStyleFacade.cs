@@ -104,11 +104,11 @@ namespace ProPresenter.ViewModels
             switch (targetStrategy)
             {
                 case TargetStrategy.AutomaticAll:
-                case TargetStrategy.AutomaticSlide:
+                case TargetStrategy.AutomaticSlide: case TargetStrategy.SelectedSlides:
                     return GetTargetSlideElements();
                 case TargetStrategy.ElementOnly:
                     return GetTargetElements();
-                case TargetStrategy.AllElements:
+                case TargetStrategy.AllElements: case TargetStrategy.AllSlides:
                     return GetAllElements();
                 default:
                     throw new NotSupportedException();
