@@ -1,0 +1,145 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using Pro.DO.Transitions;
+using Pro.Editor;
+using Pro.UI.DialogService;
+using ProPresenter.Controller;
+using ProPresenter.Controller.Outputs;
+using ProPresenter.DO;
+using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide;
+using ProPresenter.DO.Slide.Builds;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.ViewModels;
+using ProPresenter.ViewModels.Editor;
+using ProPresenterCore.ProCore.Interop;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    /// <summary>The inspectors, built as SlideEditorVM and PresentationEditorVM build them (those are not in the build yet).</summary>
+    public class InspectorTests : IDisposable
+    {
+        private readonly CoreManager _manager;
+
+        public InspectorTests()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "inspectors-" + Guid.NewGuid()));
+            _manager = new CoreManager(new ProCoreInstance(null));
+        }
+
+        public void Dispose() => MessageDialogService.Presenter = null;
+
+        private static (CustomPresentation, ClosedBezierPath) PresentationWithText()
+        {
+            var presentation = new CustomPresentation();
+            var slide = (CustomSlide)presentation.AddCue().SlideAction.Slide;
+            var text = new ClosedBezierPath { Name = "Text", Text = "Hello" };
+            slide.AddElement(text);
+            return (presentation, text);
+        }
+
+        [Fact]
+        public void ScrollingText_AsksToRemoveReveals_AndIsOneUndoCommit()
+        {
+            var (presentation, text) = PresentationWithText();
+            text.RevealType = RevealType.Bullet;
+            var selected = new ObservableCollection<ICanvasElement>();
+            var vm = new ScrollingTextInspectorVM(selected, null);
+            selected.Add(text);
+            var answer = DefaultButtons.No;
+            var asked = 0;
+            MessageDialogService.Presenter = r => { asked++; return answer; };
+
+            vm.ShouldScrollText = true;
+            Assert.Equal(1, asked);
+            Assert.False(text.TextScroller.ShouldScrollText);
+            Assert.Equal(RevealType.Bullet, text.RevealType);
+
+            answer = DefaultButtons.Yes;
+            vm.ShouldScrollText = true;
+            Assert.True(vm.ShouldScrollText);
+            Assert.Equal(RevealType.None, text.RevealType);
+
+            vm.ScrollRate = 9;
+            vm.StartsOffScreen = true;
+            Assert.Equal(9, text.TextScroller.ScrollRate);
+            presentation.UndoStack.Undo();
+            Assert.Equal(5, vm.ScrollRate);
+            Assert.True(vm.ShouldScrollText);
+            presentation.UndoStack.Undo();
+            Assert.False(text.TextScroller.ShouldScrollText);
+            Assert.Equal(RevealType.Bullet, text.RevealType);
+        }
+
+        [Fact]
+        public void DocumentTransition_IsSetAndRemoved_CcliInfoFollowsHoW()
+        {
+            var (presentation, _) = PresentationWithText();
+            var vm = new DocumentInspectorVM(new ssAPIOutput(_manager)) { Presentation = presentation };
+            var dissolve = new TransitionParameters("Dissolve", 1.5);
+
+            vm.SelectedTransition = dissolve;
+            Assert.Same(dissolve, presentation.SelectedTransition);
+            Assert.Same(dissolve, vm.TransitionHandler.ActiveTransition);
+
+            vm.TransitionHandler.ChangeDuration(3);
+            Assert.Equal(3, presentation.SelectedTransition.Duration);
+
+            vm.RemoveTransitionCommand.Execute(null);
+            Assert.Null(presentation.SelectedTransition);
+            presentation.UndoStack.Undo();
+            Assert.Equal(3, presentation.SelectedTransition.Duration);
+
+            var raised = false;
+            vm.PropertyChanged += (s, e) => raised |= e.PropertyName == nameof(vm.ShowCCLIInfo);
+            DO.Preferences.General.Settings.ShowHoW = !vm.ShowCCLIInfo;
+            Assert.True(raised);
+            Assert.Equal(DO.Preferences.General.Settings.ShowHoW, vm.ShowCCLIInfo);
+            DO.Preferences.General.Settings.ShowHoW = !vm.ShowCCLIInfo;
+        }
+
+        [Fact]
+        public void BuildAddedAndOrdered_DeliveryAsksWhenScrolling_SlideTransitionSet()
+        {
+            var (presentation, a) = PresentationWithText();
+            var slide = (CustomSlide)presentation.ArrangementGroups[0].Cues[0].SlideAction.Slide;
+            var b = new ClosedBezierPath { Name = "B", Text = "One\nTwo" };
+            slide.AddElement(b);
+            var selected = new ObservableCollection<SlideElementBase>();
+            var vm = new BuildInspectorVM(selected, new ssAPIOutput(_manager), null) { SelectedSlide = slide, Builds = slide.Builds };
+            var dissolve = new TransitionParameters("Dissolve", 1);
+
+            selected.Add(a);
+            vm.BuildInTransition = dissolve;
+            selected.Clear();
+            selected.Add(b);
+            vm.BuildInTransition = dissolve;
+            Assert.Equal(new IBuild[] { a.BuildIn, b.BuildIn }, slide.Builds);
+            Assert.Contains(StartMode.AfterLast, vm.AvailableStartMode);
+
+            vm.Start = StartMode.WithSlide;
+            Assert.Equal(new IBuild[] { b.BuildIn, a.BuildIn }, slide.Builds);
+            Assert.Equal(1, vm.BuildIndexMap[b.BuildIn]);
+            presentation.UndoStack.Undo();
+            Assert.Equal(new IBuild[] { a.BuildIn, b.BuildIn }, slide.Builds);
+            Assert.Equal(StartMode.WithClick, b.BuildIn.Start);
+
+            b.TextScroller.ShouldScrollText = true;
+            var answer = DefaultButtons.No;
+            MessageDialogService.Presenter = r => answer;
+            vm.ChangeDeliveryCommand.Execute(RevealType.Bullet);
+            Assert.Equal(RevealType.None, b.RevealType);
+            answer = DefaultButtons.Yes;
+            vm.ChangeDeliveryCommand.Execute(RevealType.Bullet);
+            Assert.Equal(RevealType.Bullet, b.RevealType);
+            Assert.False(b.TextScroller.ShouldScrollText);
+            Assert.Single(b.ChildBuilds);
+
+            vm.SlideTransitionHandler.SelectTransition(DataVault.Transitions.CutTransition);
+            Assert.Equal(DataVault.Transitions.CutTransition.Preset.Parameters, slide.SelectedTransition);
+        }
+    }
+}
