@@ -9,5 +9,19 @@ namespace ProPresenter.DO
         }
 
         public object Source { get; }
+
+        /// <summary>Opening (AddToList) adds or opens the result; Linking (ReplaceTarget) links it to Target.</summary>
+        public enum SearchMode
+        {
+            Opening,
+            AddToList = Opening,
+            Linking,
+            ReplaceTarget = Linking
+        }
+
+        public SearchMode Mode { get; set; }
+
+        /// <summary>The placeholder or Planning Center item that a Linking search links to.</summary>
+        public Cues.ProPresenterCue Target { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using ProPresenter.DO.Presentation;
 namespace ProPresenter.DO.MultiTracks
 {
     /// <summary>The MultiTracks subscription: its presentations are available only while it is authorized (not signed in here).</summary>
-    public class MultiTracksConsumer
+    public partial class MultiTracksConsumer
     {
         private bool _isAuthorized;
 

@@ -9,6 +9,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
     /// <summary>An element of a slide, placed by its top-left corner.</summary>
     [JsonDerivedType(typeof(RectangleShape), "rectangle")]
     [JsonDerivedType(typeof(ClosedBezierPath), "path")]
+    [JsonDerivedType(typeof(TextElement), "text")]
     public abstract class SlideElement : ReversibleObject
     {
         private Vector2<double> _size;

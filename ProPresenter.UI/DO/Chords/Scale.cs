@@ -1,0 +1,8 @@
+namespace ProPresenter.DO.Chords
+{
+    public enum Scale
+    {
+        Major,
+        Minor
+    }
+}
