@@ -3,7 +3,7 @@ using System;
 namespace Pro.Common.Time
 {
     /// <summary>A length of time in seconds; negative for none.</summary>
-    public struct TimeSlice : IEquatable<TimeSlice>
+    public partial struct TimeSlice : IEquatable<TimeSlice>
     {
         public double TotalSeconds { get; set; }
 

@@ -9,6 +9,7 @@ namespace ProPresenter.DO.Playlists
         Group = Folder,
         Smart,
         Planner,
-        ProPlaylist = Playlist
+        ProPlaylist = Playlist,
+        None = -1
     }
 }

@@ -3,7 +3,7 @@ using Pro.UI.Commands;
 using Pro.UI.Components;
 using ProPresenter.DO;
 using ProPresenter.DO.Analytics;
-using ProPresenter.DO.Preferences.General;
+using static ProPresenter.DO.Preferences.General;
 using ProPresenter.DO.SongSelect;
 using ProPresenter.UI.ViewModels;
 using System.Windows.Input;

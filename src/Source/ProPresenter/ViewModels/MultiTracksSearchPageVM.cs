@@ -17,13 +17,13 @@ using Pro.Localization;
 
 namespace ProPresenter.ViewModels
 {
-    public class MultiTracksSearchPageVM : SearchPageVMBase
+    public partial class MultiTracksSearchPageVM : SearchPageVMBase
     {
         public override QuickSearchType SearchType => QuickSearchType.MultiTracks;
 
         public override IQuickSearchPreviewVM PreviewVM => _previewVM;
 
-        public override bool IsEnabled => Preferences.General.Settings.ShowHoW;
+        public override bool IsEnabled => DO.Preferences.General.Settings.ShowHoW;
 
         public override bool CanDrag => false;
 
@@ -62,7 +62,7 @@ namespace ProPresenter.ViewModels
             
             Items = CollectionViewSource.GetDefaultView(_searchResults);
             
-            Preferences.General.Settings.PropertyChanged += RaiseLinkedValues;
+            DO.Preferences.General.Settings.PropertyChanged += RaiseLinkedValues;
             _searchTimer.Tick += (s, e) => OnExecuteSearch();
             ContextUpdated();
         }
