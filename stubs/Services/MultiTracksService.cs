@@ -4,10 +4,25 @@
 // made; a song's licence is held only when the signed-in account owns it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace Stubs.Services
 {
+    public class MultiTracksAccount
+    {
+        public string Email { get; set; }
+        public string Password { get; set; }
+        public List<string> Owned { get; set; } = new List<string>();
+    }
+
+    public class SongSection
+    {
+        public string Name { get; set; }
+        public List<string> Lines { get; set; } = new List<string>();
+    }
+
     public class MultiTracksSong
     {
         public string ID { get; set; }
@@ -24,11 +39,11 @@ namespace Stubs.Services
     public static class MultiTracksService
     {
         /// <summary>The signed-in account; null when nobody is signed in.</summary>
-        public static ServiceAccount SignedIn { get; private set; }
+        public static MultiTracksAccount SignedIn { get; private set; }
 
         public static bool SignIn(string folder, string email, string password)
         {
-            SignedIn = SongSelectService.Read<ServiceAccount>(folder, "accounts.json").FirstOrDefault(a => string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase) && a.Password == password);
+            SignedIn = Read<MultiTracksAccount>(folder, "accounts.json").FirstOrDefault(a => string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase) && a.Password == password);
             return SignedIn != null;
         }
 
@@ -42,11 +57,20 @@ namespace Stubs.Services
                 return null;
             }
             bool has(string s) => s?.Contains(text, StringComparison.OrdinalIgnoreCase) == true;
-            return SongSelectService.Read<MultiTracksSong>(folder, "songs.json").Where(s => has(s.Title) || has(s.Artist))
+            return Read<MultiTracksSong>(folder, "songs.json").Where(s => has(s.Title) || has(s.Artist))
                 .OrderBy(s => s.Title).Skip((page - 1) * count).Take(count).ToList();
         }
 
         /// <summary>Whether the signed-in account holds the song's licence.</summary>
         public static bool Owns(string songID) => SignedIn?.Owned.Contains(songID) == true;
+
+        /// <summary>The song's record; null when signed out or not known.</summary>
+        public static MultiTracksSong GetSong(string folder, string songID) => SignedIn == null ? null : Read<MultiTracksSong>(folder, "songs.json").FirstOrDefault(s => s.ID == songID);
+
+        private static List<T> Read<T>(string folder, string file)
+        {
+            var path = Path.Combine(folder, file);
+            return File.Exists(path) ? JsonSerializer.Deserialize<List<T>>(File.ReadAllText(path)) : new List<T>();
+        }
     }
 }

@@ -43,5 +43,11 @@ namespace Pro.UI.Controls
                 _error.Text = "The email or password is not right.";
             }
         }
+
+        /// <summary>The name under which the page keeps the service's session.</summary>
+        public string CacheSession { get; set; }
+
+        /// <summary>Whether the page may go on to an address; the sign-in stops at one it refuses.</summary>
+        public System.Func<string, bool> CanContinueBrowseUrl { get; set; }
     }
 }

@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace ProPresenter.DO.Media
 {
     /// <summary>Indexes the documents for search in the background.</summary>
-    public interface IIndexingService : INotifyPropertyChanged
+    public partial interface IIndexingService : INotifyPropertyChanged
     {
         bool IsIndexing { get; }
     }

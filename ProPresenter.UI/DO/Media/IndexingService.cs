@@ -10,7 +10,7 @@ namespace ProPresenter.DO.Media
     /// <summary>
     /// Indexes files by the words of their names, on the shared worker, raising IsIndexing while it works.
     /// </summary>
-    public class IndexingService : NotifyPropertyChangedBase, IIndexingService
+    public partial class IndexingService : NotifyPropertyChangedBase, IIndexingService
     {
         private readonly Dictionary<string, HashSet<string>> _index = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
         private bool _isIndexing;
@@ -26,6 +26,7 @@ namespace ProPresenter.DO.Media
         {
             var list = files.ToList();
             IsIndexing = true;
+            TotalIndexCount += list.Count;
             SharedWorkerPool.Queue.AddJob(() =>
             {
                 lock (_index)
@@ -40,6 +41,7 @@ namespace ProPresenter.DO.Media
                             }
                             set.Add(file);
                         }
+                        CurrentIndexedCount++;
                     }
                 }
                 IsIndexing = false;

@@ -63,8 +63,7 @@ namespace ProPresenter.DO.MultiTracks
         /// <summary>The song's sections (name, lines); null when signed out.</summary>
         public List<KeyValuePair<string, List<string>>> GetLyrics(MultiTracksSearchResult result)
         {
-            return MultiTracksService.SignedIn == null ? null : SongSelectService.Read<MultiTracksSong>(Folder, "songs.json").FirstOrDefault(s => s.ID == result.ID)?
-                .Sections.Select(s => new KeyValuePair<string, List<string>>(s.Name, s.Lines)).ToList();
+            return MultiTracksService.GetSong(Folder, result.ID)?.Sections.Select(s => new KeyValuePair<string, List<string>>(s.Name, s.Lines)).ToList();
         }
 
         /// <summary>Asks the service again for the presentation's licence: available only when signed in and owned.</summary>

@@ -9,7 +9,9 @@ using ProPresenter.DO.Import.Requests;
 using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Presentation;
-using ProPresenter.DO.SongSelect;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements;
+using System.Collections.Generic;
 using ProPresenter.DO.Themes;
 
 namespace ProPresenter.DO.MultiTracks
@@ -45,7 +47,7 @@ namespace ProPresenter.DO.MultiTracks
                 error?.Invoke(LocalizedStrings.Get("PRESENTATION_MULTITRACKS_ERROR_DIALOG_Title"));
                 return null;
             }
-            var presentation = SongSelectHelper.CreatePresentation<MultiTracksPresentation>(name, sections, linesPerSlide, template);
+            var presentation = CreatePresentation(name, sections, linesPerSlide, template);
             presentation.SongID = result.ID;
             consumer.RefreshAuthorization(presentation, false, null, null);
             if (size.X > 0 && size.Y > 0)
@@ -56,6 +58,25 @@ namespace ProPresenter.DO.MultiTracks
             (playlist as LibraryPlaylistBase)?.AddPresentationItem(item);
             completed?.Invoke(library.PathOf(presentation.Name), new ImportProcess(Enumerable.Empty<IImportRequest>()));
             return item;
+        }
+    
+        /// <summary>A presentation with a group per section and a slide per linesPerSlide lines (the whole section when 0).</summary>
+        private static MultiTracksPresentation CreatePresentation(string name, IEnumerable<KeyValuePair<string, List<string>>> sections, int linesPerSlide, TemplateSlide template)
+        {
+            var presentation = new MultiTracksPresentation { Name = name, Template = template };
+            foreach (var section in sections)
+            {
+                var group = new CueGroup { Name = section.Key };
+                var size = linesPerSlide > 0 ? linesPerSlide : Math.Max(1, section.Value.Count);
+                for (var i = 0; i < section.Value.Count; i += size)
+                {
+                    var slide = new CustomSlide { Size = template?.Size ?? presentation.Size };
+                    slide.Elements.Add(new TextElement { Size = slide.Size, Text = new ElementText(string.Join("\r\n", section.Value.Skip(i).Take(size))) });
+                    group.Cues.Add(new SlideCue { Name = section.Key, SlideAction = { Slide = slide }, ParentPresentation = presentation });
+                }
+                presentation.ArrangementGroups.Add(group);
+            }
+            return presentation;
         }
     }
 }

@@ -1,59 +1,50 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
+using System.IO;
+using System.Text.Json;
 using Pro.Common.Components;
-using Pro.Common.OAuth;
-using Stubs.Services;
 
 namespace ProPresenter.DO.SongSelect
 {
-    /// <summary>The client of CCLI SongSelect (served here by its stand-in): sign-in, search and lyrics.</summary>
-    public class SongSelectConsumer : NotifyPropertyChangedBase, IOAuthConsumer
+    /// <summary>The program's CCLI SongSelect client: signs in and downloads songs' lyrics through the service.</summary>
+    public partial class SongSelectConsumer : NotifyPropertyChangedBase
     {
-        private static string Folder => Preferences.Services.Settings.SongSelectFolder;
+        private readonly Func<string> _serviceFolder;
+        private bool _isAuthorized;
 
-        public CredentialState AuthorizationState => SongSelectService.SignedIn != null ? CredentialState.Ok : CredentialState.NotAuthorized;
+        /// <param name="serviceFolder">The folder of the SongSelect stand-in: Accounts.json (email -> password) and songs as &lt;song id&gt;.pro.</param>
+        public SongSelectConsumer(Func<string> serviceFolder)
+        {
+            _serviceFolder = serviceFolder;
+        }
 
-        public bool IsAuthorized => AuthorizationState == CredentialState.Ok;
-
-        public string LoginResource => "https://songselect.ccli.com/account/signin";
+        public bool IsAuthorized
+        {
+            get => _isAuthorized;
+            private set => SetValue(ref _isAuthorized, value, nameof(IsAuthorized));
+        }
 
         public bool Authorize(string user, string password)
         {
-            var ok = SongSelectService.SignIn(Folder, user, password);
-            OnAuthorizationChanged();
-            return ok;
+            var file = Path.Combine(_serviceFolder(), "Accounts.json");
+            var accounts = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+            IsAuthorized = user != null && accounts.TryGetValue(user, out var known) && known == password;
+            return IsAuthorized;
         }
 
-        public void Deauthorize()
+        /// <summary>Downloads the song's lyrics into the download folder; null when not signed in or the song is not known.</summary>
+        public string DownloadSong(SongSelectSearchResult song)
         {
-            SongSelectService.SignOut();
-            OnAuthorizationChanged();
-        }
-
-        public void Search(string text, int start, int count, Action<SongSelectSearchResults> completed)
-        {
-            var songs = SongSelectService.Search(Folder, text, start, count);
-            completed(new SongSelectSearchResults { Items = songs.Select(s => new SongSelectSearchResult { SongNumber = s.SongNumber, Title = s.Title, Authors = s.Authors }).ToList() });
-        }
-
-        /// <summary>The song's sections (name, lines); null when it can't be had.</summary>
-        public List<KeyValuePair<string, List<string>>> GetLyrics(SongSelectSearchResult result)
-        {
-            var song = result.SongNumber is int number ? SongSelectService.GetSong(Folder, number) : null;
-            return song?.Sections.Select(s => new KeyValuePair<string, List<string>>(s.Name, s.Lines)).ToList();
-        }
-
-        public LyricsPreview GetLyricsPreview(SongSelectSearchResult result)
-        {
-            var sections = GetLyrics(result);
-            return new LyricsPreview(result) { Lyrics = sections == null ? null : string.Join("\r\n\r\n", sections.Select(s => s.Key + "\r\n" + string.Join("\r\n", s.Value))) };
-        }
-
-        private void OnAuthorizationChanged()
-        {
-            OnPropertyChanged(nameof(AuthorizationState));
-            OnPropertyChanged(nameof(IsAuthorized));
+            var source = Path.Combine(_serviceFolder(), song.SongID + ".pro");
+            if (!IsAuthorized || !File.Exists(source))
+            {
+                return null;
+            }
+            var folder = Path.Combine(CommonPaths.Base, "Downloads", "SongSelect");
+            Directory.CreateDirectory(folder);
+            var target = Path.Combine(folder, (song.Title ?? song.SongID) + ".pro");
+            File.Copy(source, target, true);
+            return target;
         }
     }
 }

@@ -1,9 +1,10 @@
 namespace ProPresenter.DO.SongSelect
 {
-    public class SongSelectSearchResult : ISongSelectSearchResult
+    /// <summary>A song found on CCLI SongSelect.</summary>
+    public partial class SongSelectSearchResult
     {
-        public int? SongNumber { get; set; }
+        public string SongID { get; set; }
+
         public string Title { get; set; }
-        public string Authors { get; set; }
     }
 }

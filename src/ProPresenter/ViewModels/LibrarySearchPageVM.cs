@@ -8,7 +8,7 @@ using ProPresenter.DO;
 using ProPresenter.DO.Analytics;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.InputActionMap;
-using ProPresenter.DO.Preferences.General;
+using static ProPresenter.DO.Preferences.General;
 using ProPresenter.DO.Presentation;
 using ProPresenter.UI.ViewModels;
 using System.ComponentModel;

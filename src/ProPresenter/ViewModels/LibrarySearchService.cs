@@ -87,7 +87,7 @@ namespace ProPresenter.ViewModels
 
             if (!string.IsNullOrWhiteSpace(_searchText))
             {
-                var indexing = ServiceManager.GetInstance<IIndexingService>();
+                var indexing = ServiceManager.GetInstance<DO.Media.IIndexingService>();
                 var libraries = _libraryVM.Libraries.SelectMany(l => l);
 
                 if (indexing.IsIndexing)

@@ -8,7 +8,7 @@ using Pro.Common.ServiceManager;
 using Pro.UI.Components;
 using ProPresenter.Controller;
 using ProPresenter.DO;
-using ProPresenter.DO.Preferences.App;
+using static ProPresenter.DO.Preferences.App;
 using ProPresenter.UI.ViewModels;
 
 namespace ProPresenter.ViewModels
@@ -20,7 +20,7 @@ namespace ProPresenter.ViewModels
 		private ProPresenter.UI.ViewModels.IQuickSearchPageVM _activePage;
 		private string _searchText;
 		private CoreManager _manager;
-		private IIndexingService _indexingService;
+		private DO.Media.IIndexingService _indexingService;
 
 		public IEnumerable<ProPresenter.UI.ViewModels.IQuickSearchPageVM> AvailablePages => from p in _pages
 			where p.IsEnabled
@@ -123,7 +123,7 @@ namespace ProPresenter.ViewModels
 				p.PropertyChanged += RaiseLinkedValues;
 			});
 			_activePage = pages.FirstOrDefaultBy((ProPresenter.UI.ViewModels.IQuickSearchPageVM p) => p.SearchType == Settings.SelectedSearchPage && p.IsEnabled, (ProPresenter.UI.ViewModels.IQuickSearchPageVM p) => p.IsEnabled);
-			_indexingService = ServiceManager.GetInstance<IIndexingService>();
+			_indexingService = ServiceManager.GetInstance<DO.Media.IIndexingService>();
 			if (_indexingService != null)
 			{
 				_indexingService.PropertyChanged += OnIndexingServicePropertyChanged;

@@ -26,7 +26,7 @@ namespace ProPresenter.ViewModels
         public QuickSearchPreviewType SelectedPreview
         {
             get => _selectedPreview;
-            set => this.SetValue(nameof(SelectedPreview), ref _selectedPreview, value, (o, n) => Preferences.App.Settings.SelectedLibrarySearchPreview = n);
+            set => this.SetValue(nameof(SelectedPreview), ref _selectedPreview, value, (o, n) => DO.Preferences.App.Settings.SelectedLibrarySearchPreview = n);
         }
         private QuickSearchPreviewType _selectedPreview;
         
@@ -35,7 +35,7 @@ namespace ProPresenter.ViewModels
         public int RowCapacity
         {
             get => _rowCapacity;
-            set => this.SetValue(nameof(RowCapacity), ref _rowCapacity, value, (o, n) => Preferences.App.Settings.LibrarySearchPreviewRowCapacity = n);
+            set => this.SetValue(nameof(RowCapacity), ref _rowCapacity, value, (o, n) => DO.Preferences.App.Settings.LibrarySearchPreviewRowCapacity = n);
         }
         private int _rowCapacity;
 
@@ -114,8 +114,8 @@ namespace ProPresenter.ViewModels
 
             CommandVMs = commands;
 
-            _selectedPreview = Preferences.App.Settings.SelectedLibrarySearchPreview;
-            _rowCapacity = Preferences.App.Settings.LibrarySearchPreviewRowCapacity;
+            _selectedPreview = DO.Preferences.App.Settings.SelectedLibrarySearchPreview;
+            _rowCapacity = DO.Preferences.App.Settings.LibrarySearchPreviewRowCapacity;
 
             _multiTracksSearchService = multiTracksSearchService;
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.SongSelect;
 
-namespace ProPresenter.UI.ViewModels
+namespace ProPresenter.ViewModels
 {
     public interface ISongSelectSearchService : INotifyPropertyChanged
     {
