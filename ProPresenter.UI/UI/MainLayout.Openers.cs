@@ -12,17 +12,11 @@ namespace ProPresenter.UI
 
         public void OnOpenPreferencesByIndexCommand(PreferencesTab tab) => throw new NotImplementedException("Preferences window: issue 16");
 
-        public void OnOpenMultiTracksCommand() => throw new NotImplementedException("MultiTracks import: issue 20");
-
-        public void OnOpenSongSelectCommand() => throw new NotImplementedException("SongSelect import: issue 20");
-
         public void OnOpenPCOLiveCommand() => throw new NotImplementedException("Planning Center: issue 19");
 
         public void OnOpenPCOAttachmentManagerCommand() => throw new NotImplementedException("Planning Center attachments: issue 19");
 
 
         public void OnOpenMediaInspectorCommand(InspectorParameter parameter) => throw new NotImplementedException("Media inspector: issue 12");
-
-        public void OnFindCommand(bool fromMainWindow, SearchContext context) => throw new NotImplementedException("Quick search: issue 20");
     }
 }

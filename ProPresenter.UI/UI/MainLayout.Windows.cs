@@ -25,6 +25,7 @@ namespace ProPresenter.UI
         private Lazy<MediaBinWindow> _mediaBinWindow;
         private Lazy<MediaStoreWindow> _mediaStoreWindow;
         private Lazy<DownloadManagerWindow> _downloadManagerWindow;
+        private Lazy<QuickSearchWindow> _quickSearchWindow;
         private readonly Lazy<MediaLibrary.MediaStoreVM> _mediaStoreVM = new Lazy<MediaLibrary.MediaStoreVM>();
 
         public void OnOpenTimersCommand() => Show(ref _timersWindow, () => new TimersWindow(VM.TimerVM));
@@ -86,6 +87,24 @@ namespace ProPresenter.UI
         public void OnShowStoreViewCommand() => Show(ref _mediaStoreWindow, () => new MediaStoreWindow(_mediaStoreVM.Value));
 
         public void OnOpenDownloadManagerCommand() => Show(ref _downloadManagerWindow, () => new DownloadManagerWindow(_mediaStoreVM.Value));
+
+        /// <summary>Opens the quick search for the context (a placeholder to link, or nothing), on the page it was on.</summary>
+        public void OnFindCommand(bool fromMainWindow, DO.SearchContext context)
+        {
+            VM.QuickSearchVM.Context = context ?? new DO.SearchContext();
+            Show(ref _quickSearchWindow, () => new QuickSearchWindow(VM.QuickSearchVM));
+        }
+
+        public void OnOpenSongSelectCommand() => OpenQuickSearch(DO.QuickSearchType.SongSelect);
+
+        public void OnOpenMultiTracksCommand() => OpenQuickSearch(DO.QuickSearchType.MultiTracks);
+
+        /// <summary>Opens the quick search on the page (when it is shown: the library page otherwise).</summary>
+        private void OpenQuickSearch(DO.QuickSearchType type)
+        {
+            OnFindCommand(true, null);
+            VM.QuickSearchVM.ActivePage = VM.QuickSearchVM.AvailablePages.FirstOrDefault(p => p.SearchType == type) ?? VM.QuickSearchVM.ActivePage;
+        }
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window
         {

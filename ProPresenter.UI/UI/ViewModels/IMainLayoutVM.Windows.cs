@@ -16,5 +16,7 @@ namespace ProPresenter.UI.ViewModels
 
         IKeyMappingVM KeyMappingVM { get; }
         IPrintVM PrintVM { get; }
+
+        IQuickSearchVM QuickSearchVM { get; }
     }
 }
