@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using Pro.Common.Components;
+using ProPresenter.Controller;
+using ProPresenter.DO;
+using ProPresenter.DO.Chords;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Librarian;
+using ProPresenter.DO.MultiTracks;
+using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.DO.SongSelect;
+using ProPresenter.ViewModels;
+using ProPresenterCore.ProCore.Interop;
+using Stubs.Services;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    /// <summary>
+    /// The search pages make WPF collection views and timers in their constructors, and the search services need
+    /// PresentationVM (not built yet), so the jobs go through the clients, previews and helpers beneath them.
+    /// </summary>
+    public class QuickSearchTests : IDisposable
+    {
+        private readonly string _base = Path.Combine(Path.GetTempPath(), "pp-quicksearch-" + Guid.NewGuid());
+        private readonly CoreManager _manager = new CoreManager(new ProCoreInstance(null));
+
+        public QuickSearchTests()
+        {
+            CommonPaths.ChangeBaseFolder(_base);
+            DO.Preferences.Services.Settings.SongSelectFolder = Path.Combine(_base, "SongSelect");
+            DO.Preferences.Services.Settings.MultiTracksFolder = Path.Combine(_base, "MultiTracks");
+            Directory.CreateDirectory(DO.Preferences.Services.Settings.SongSelectFolder);
+            Directory.CreateDirectory(DO.Preferences.Services.Settings.MultiTracksFolder);
+        }
+
+        public void Dispose() => _manager.MultiTracksConsumer.Deauthorize();
+
+        private static string TextOf(PresentationBase presentation) => SongSelectConsumer.LyricsOf(presentation);
+
+        [Fact]
+        public void SongSelectSignsInSearchesPreviewsAndImportsTheLyrics()
+        {
+            var song = new CustomPresentation { Name = "Amazing Grace" };
+            var slide = new CustomSlide();
+            slide.Elements.Add(new TextElement { Text = new ElementText("Amazing grace how sweet the sound") });
+            song.ArrangementGroups.Add(new CueGroup { Name = "Verse 1", Cues = { new SlideCue { SlideAction = { Slide = slide } } } });
+            PresentationFile.Write(song, Path.Combine(DO.Preferences.Services.Settings.SongSelectFolder, "22025.pro"));
+            File.WriteAllText(Path.Combine(DO.Preferences.Services.Settings.SongSelectFolder, "Accounts.json"), "{\"me@church.org\":\"secret\"}");
+            var consumer = _manager.SongSelectConsumer;
+            SongSelectSearchResults found = null;
+
+            consumer.Search("grace", 0, 100, r => found = r);
+            Assert.False(consumer.IsAuthorized);
+            Assert.Empty(found.Items);
+
+            Assert.False(consumer.Authorize("me@church.org", "wrong"));
+            Assert.True(consumer.Authorize("me@church.org", "secret"));
+            consumer.Search("sweet the", 0, 100, r => found = r);
+            var result = found.Items.Single();
+            Assert.Equal(22025, result.SongNumber);
+
+            var open = new SearchCommandVM("Import", null, null);
+            var preview = new SongSelectPreviewVM(open) { Preview = consumer.GetLyricsPreview(result) };
+            Assert.Equal("Amazing Grace", preview.Title);
+            Assert.Equal("Amazing grace how sweet the sound", preview.Content);
+
+            string imported = null;
+            SongSelectHelper.Import(consumer, result, (file, process) => imported = file);
+            Assert.Equal("Amazing grace how sweet the sound", TextOf(PresentationFile.Read(imported)));
+
+            consumer.Deauthorize();
+            consumer.Search("grace", 0, 100, r => found = r);
+            Assert.Empty(found.Items);
+        }
+
+        private Library MultiTracksSetUp()
+        {
+            var folder = DO.Preferences.Services.Settings.MultiTracksFolder;
+            File.WriteAllText(Path.Combine(folder, "accounts.json"), "[{\"Email\":\"me@church.org\",\"Password\":\"secret\",\"Owned\":[\"m1\"]}]");
+            File.WriteAllText(Path.Combine(folder, "songs.json"), "[{\"ID\":\"m1\",\"Title\":\"Way Maker\",\"Artist\":\"Sinach\",\"Key\":\"E\",\"HasChords\":true,\"HasAutomation\":true," +
+                "\"Sections\":[{\"Name\":\"Verse\",\"Lines\":[\"a\",\"b\",\"c\"]}]},{\"ID\":\"m2\",\"Title\":\"Way Home\",\"Artist\":\"X\",\"Key\":\"F#\",\"Minor\":true,\"Sections\":[]}]");
+            return DataVault.LibraryCollection.Add("Songs " + Guid.NewGuid().ToString("N"));
+        }
+
+        [Fact]
+        public void MultiTracksSearchesPreviewsAndImportsWithKeyAndLinesPerSlide()
+        {
+            var library = MultiTracksSetUp();
+            var consumer = _manager.MultiTracksConsumer;
+            string error = null;
+            MultiTracksSearchResults found = null;
+            consumer.GetSearchResults("way", r => found = r, e => error = e, 1, 100);
+            Assert.NotNull(error);
+            Assert.False(consumer.Authorize("me@church.org", "nope"));
+            Assert.True(consumer.Authorize("me@church.org", "secret"));
+            consumer.GetSearchResults("way", r => found = r, e => error = e, 1, 100);
+            Assert.Equal(new[] { "Way Home", "Way Maker" }, found.Items.Select(i => i.Title));
+
+            var preview = new MultiTracksPreviewVM { ActiveSearchResult = found.Items[0] };
+            Assert.Equal("F#m", preview.MusicalKey);
+
+            var item = MultiTracksHelper.Import(consumer, found.Items[1], new Key(Note.G, Scale.Major), 2, null, default, "Way Maker", library, null, null, e => error = e);
+            var presentation = (MultiTracksPresentation)item.DocumentAction.Presentation;
+            Assert.Equal(Note.G, presentation.Key.Note);
+            Assert.Equal(new[] { "a\r\nb", "c" }, presentation.ArrangementGroups.Single().Cues.Select(c => ((CustomSlide)c.SlideAction.Slide).GetPrimaryTextElement(true).Text.AllText));
+            Assert.True(presentation.IsAvailable);
+            Assert.True(library.DoesPresentationExist("Way Maker"));
+        }
+
+        [Fact]
+        public void MultiTracksRefusesANameAlreadyInTheLibrary()
+        {
+            var library = MultiTracksSetUp();
+            var consumer = _manager.MultiTracksConsumer;
+            consumer.Authorize("me@church.org", "secret");
+            var song = new MultiTracksSearchResult { ID = "m1", Title = "Way Maker" };
+            string error = null;
+            Assert.NotNull(MultiTracksHelper.Import(consumer, song, 0, null, default, "Way Maker", library, null, null, e => error = e));
+            Assert.Null(error);
+            Assert.Null(MultiTracksHelper.Import(consumer, song, 0, null, default, "Way Maker", library, null, null, e => error = e));
+            Assert.NotNull(error);
+            Assert.Single(library);
+        }
+
+        [Fact]
+        public void AnUnownedMultiTracksPresentationStaysUnavailableOnRetry()
+        {
+            MultiTracksSetUp();
+            var consumer = _manager.MultiTracksConsumer;
+            consumer.Authorize("me@church.org", "secret");
+            var presentation = new MultiTracksPresentation { SongID = "m2" };
+            MultiTracksPresentation refreshed = null;
+            consumer.RefreshAuthorization(presentation, true, p => refreshed = p, null);
+            Assert.False(refreshed.IsAvailable);
+            Assert.False(refreshed.OwnedByCurrentCustomer);
+        }
+    }
+}
