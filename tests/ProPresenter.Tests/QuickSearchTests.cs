@@ -41,14 +41,30 @@ namespace ProPresenter.Tests
 
         private static string TextOf(PresentationBase presentation) => SongSelectConsumer.LyricsOf(presentation);
 
+        private static CustomPresentation Song(string name, string text)
+        {
+            var song = new CustomPresentation { Name = name };
+            var slide = new CustomSlide();
+            slide.Elements.Add(new TextElement { Text = new ElementText(text) });
+            song.ArrangementGroups.Add(new CueGroup { Name = "Verse 1", Cues = { new SlideCue { SlideAction = { Slide = slide } } } });
+            return song;
+        }
+
+        [Fact]
+        public void LibrarySearchFindsByNameAndBySlideText()
+        {
+            var library = DataVault.LibraryCollection.Add("Search " + Guid.NewGuid().ToString("N"));
+            library.Add(Song("Blessed Assurance", "Perfect submission all is at rest"));
+            library.Add(Song("Other", "Nothing here"));
+            Assert.Equal("Blessed Assurance", DataVault.LibraryCollection.Search("assurance", library).Single().Name);
+            Assert.Equal("Blessed Assurance", DataVault.LibraryCollection.Search("submission perfect", library).Single().Name);
+            Assert.Empty(DataVault.LibraryCollection.Search("grace", library));
+        }
+
         [Fact]
         public void SongSelectSignsInSearchesPreviewsAndImportsTheLyrics()
         {
-            var song = new CustomPresentation { Name = "Amazing Grace" };
-            var slide = new CustomSlide();
-            slide.Elements.Add(new TextElement { Text = new ElementText("Amazing grace how sweet the sound") });
-            song.ArrangementGroups.Add(new CueGroup { Name = "Verse 1", Cues = { new SlideCue { SlideAction = { Slide = slide } } } });
-            PresentationFile.Write(song, Path.Combine(DO.Preferences.Services.Settings.SongSelectFolder, "22025.pro"));
+            PresentationFile.Write(Song("Amazing Grace", "Amazing grace how sweet the sound"), Path.Combine(DO.Preferences.Services.Settings.SongSelectFolder, "22025.pro"));
             File.WriteAllText(Path.Combine(DO.Preferences.Services.Settings.SongSelectFolder, "Accounts.json"), "{\"me@church.org\":\"secret\"}");
             var consumer = _manager.SongSelectConsumer;
             SongSelectSearchResults found = null;

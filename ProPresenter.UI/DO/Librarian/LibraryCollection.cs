@@ -13,7 +13,7 @@ using Pro.DO.Storage;
 namespace ProPresenter.DO.Librarian
 {
     /// <summary>The libraries: one per folder under CommonPaths.Libraries; there is always at least one.</summary>
-    public class LibraryCollection : ObservableCollection<Library>
+    public partial class LibraryCollection : ObservableCollection<Library>
     {
         public const string DefaultLibraryName = "Default";
 
