@@ -10,7 +10,7 @@ using ProPresenter.DO.Media;
 namespace ProPresenter.DO.Playlists
 {
     /// <summary>What the library's playlists (standard and PCO) share: presentations, media, headers and placeholders.</summary>
-    public abstract class LibraryPlaylistBase : Playlist<ProPresenterCue>
+    public abstract partial class LibraryPlaylistBase : Playlist<ProPresenterCue>
     {
         public void AddItem(ProPresenterCue item)
         {

@@ -190,13 +190,13 @@ namespace ProPresenter.ViewModels
                             {
                                 MessageDialogService.ShowDialog<DefaultButtons>(
                                     LocalizedStrings.Get("PRESENTATION_MULTITRACKS_ERROR_DIALOG_Title"),
-                                    LocalizedStrings.Get("PRESENTATION_MULTITRACKS_FAILED_CONTACT_Message"));
+                                    LocalizedStrings.Get("PRESENTATION_MULTITRACKS_FAILED_CONTACT_Message"), DefaultButtons.OK);
                             }
                         },
                         message =>
                         {
                             MessageDialogService.ShowDialog<DefaultButtons>(
-                                LocalizedStrings.Get("PRESENTATION_MULTITRACKS_ERROR_DIALOG_Title"), message);
+                                LocalizedStrings.Get("PRESENTATION_MULTITRACKS_ERROR_DIALOG_Title"), message, DefaultButtons.OK);
                         });
                 }
             }
