@@ -28,6 +28,7 @@ namespace ProPresenter.UI
         private Lazy<DownloadManagerWindow> _downloadManagerWindow;
         private Lazy<PCOLive.PCOLiveWindow> _pcoLiveWindow;
         private Lazy<PCOLive.AttachmentManagerWindow> _pcoAttachmentManagerWindow;
+        private Lazy<QuickSearchWindow> _quickSearchWindow;
         private readonly Lazy<MediaLibrary.MediaStoreVM> _mediaStoreVM = new Lazy<MediaLibrary.MediaStoreVM>();
         private Lazy<PreferencesWindow> _preferencesWindow;
         private Lazy<CueInspectorWindow> _cueInspectorWindow;
@@ -110,13 +111,30 @@ namespace ProPresenter.UI
 
         public void OnOpenDownloadManagerCommand() => Show(ref _downloadManagerWindow, () => new DownloadManagerWindow(_mediaStoreVM.Value));
 
-
         public void OnOpenPreferencesCommand() => Show(ref _preferencesWindow, () => new PreferencesWindow(VM.PreferencesVM));
 
         public void OnOpenPreferencesByIndexCommand(PreferencesTab tab)
         {
             VM.PreferencesVM.SelectedTab = (int)tab;
             OnOpenPreferencesCommand();
+        }
+
+        /// <summary>Opens the quick search for the context (a placeholder to link, or nothing), on the page it was on.</summary>
+        public void OnFindCommand(bool fromMainWindow, DO.SearchContext context)
+        {
+            VM.QuickSearchVM.Context = context ?? new DO.SearchContext();
+            Show(ref _quickSearchWindow, () => new QuickSearchWindow(VM.QuickSearchVM));
+        }
+
+        public void OnOpenSongSelectCommand() => OpenQuickSearch(DO.QuickSearchType.SongSelect);
+
+        public void OnOpenMultiTracksCommand() => OpenQuickSearch(DO.QuickSearchType.MultiTracks);
+
+        /// <summary>Opens the quick search on the page (when it is shown: the library page otherwise).</summary>
+        private void OpenQuickSearch(DO.QuickSearchType type)
+        {
+            OnFindCommand(true, null);
+            VM.QuickSearchVM.ActivePage = VM.QuickSearchVM.AvailablePages.FirstOrDefault(p => p.SearchType == type) ?? VM.QuickSearchVM.ActivePage;
         }
 
         private void Show<T>(ref Lazy<T> window, Func<T> create) where T : Window

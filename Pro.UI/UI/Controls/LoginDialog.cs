@@ -57,5 +57,8 @@ namespace Pro.UI.Controls
             expiration = null;
             return (Consumer as ISessionCookies)?.GetCookie(domain, name, out expiration);
         }
+
+        /// <summary>Whether the page may go on to an address; the sign-in stops at one it refuses.</summary>
+        public System.Func<string, bool> CanContinueBrowseUrl { get; set; }
     }
 }

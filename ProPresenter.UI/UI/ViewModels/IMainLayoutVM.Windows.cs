@@ -20,5 +20,7 @@ namespace ProPresenter.UI.ViewModels
         CueInspector.ICueInspectorVM CueInspectorVM { get; }
 
         PCO.IAttachmentManagerVM PCOAttachmentManagerVM { get; }
+
+        IQuickSearchVM QuickSearchVM { get; }
     }
 }
