@@ -27,9 +27,9 @@ namespace ProPresenter.Tests
         private readonly CoreManager _manager;
         private readonly EditorService _service;
 
-        private class CcliText : ILinkedTextObject
+        private class CcliText : LinkedTextObjectBase
         {
-            public LinkedTextType LinkedTextType => LinkedTextType.CurrentCCLISong;
+            public override LinkedTextType LinkedTextType => LinkedTextType.CurrentCCLISong;
         }
 
         public EditorTests()

@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>Which slide a slide-text link reads.</summary>
+    public enum SlideTargetSourceMode
+    {
+        CurrentSlide,
+        Slide = CurrentSlide,
+        FollowingSlide
+    }
+}

@@ -1,0 +1,15 @@
+using ProPresenter.DO.Slide.Links;
+
+namespace ProPresenter.UI.ViewModels
+{
+    public interface ISlideTextLinkVM
+    {
+        SlideTargetSourceMode SlideTargetSourceMode { get; }
+
+        SlideTextSourceMode SlideTextSourceMode { get; set; }
+
+        bool PreserveNotesFormat { get; set; }
+
+        string ElementMatchPattern { get; set; }
+    }
+}
