@@ -1,0 +1,23 @@
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>The name of a playlist item around the one on screen.</summary>
+    public class PlaylistItemLinkedObject : LinkedTextObjectBase
+    {
+        private PlaylistItemSource _playlistItemSource;
+        private bool _showArrangement;
+
+        public override LinkedTextType LinkedTextType => LinkedTextType.PlaylistItemText;
+
+        public PlaylistItemSource PlaylistItemSource
+        {
+            get => _playlistItemSource;
+            set => Change(ref _playlistItemSource, value, v => PlaylistItemSource = v);
+        }
+
+        public bool ShowArrangement
+        {
+            get => _showArrangement;
+            set => Change(ref _showArrangement, value, v => ShowArrangement = v);
+        }
+    }
+}

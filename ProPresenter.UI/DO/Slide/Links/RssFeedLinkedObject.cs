@@ -1,0 +1,30 @@
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>The items of an RSS feed.</summary>
+    public class RssFeedLinkedObject : LinkedTextObjectBase
+    {
+        private RssFeedContentMode _contentMode;
+        private string _url = string.Empty;
+        private string _textDelimiter = " • ";
+
+        public override LinkedTextType LinkedTextType => LinkedTextType.RssFeedText;
+
+        public RssFeedContentMode ContentMode
+        {
+            get => _contentMode;
+            set => Change(ref _contentMode, value, v => ContentMode = v);
+        }
+
+        public string Url
+        {
+            get => _url;
+            set => Change(ref _url, value, v => Url = v);
+        }
+
+        public string TextDelimiter
+        {
+            get => _textDelimiter;
+            set => Change(ref _textDelimiter, value, v => TextDelimiter = v);
+        }
+    }
+}

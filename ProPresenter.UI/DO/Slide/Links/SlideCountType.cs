@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>What a slide-count link counts.</summary>
+    public enum SlideCountType
+    {
+        WorshipSlide,
+        Slide,
+        Group
+    }
+}

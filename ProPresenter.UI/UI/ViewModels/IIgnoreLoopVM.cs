@@ -1,0 +1,7 @@
+namespace ProPresenter.UI.ViewModels
+{
+    public interface IIgnoreLoopVM
+    {
+        bool IgnoreLooping { get; set; }
+    }
+}
