@@ -45,6 +45,8 @@ namespace ProPresenter.DO
         PlaylistItemLink_PlaylistItemSource_Changed = 0x40110000,
         PlaylistItemLink_ShowArrangement_Changed = 0x40120000,
         Format_Edit_StageMessageLink_ToggleFlash = 0x40130000,
-        Format_Edit_StageMessageLink_UpdateFlashColor = 0x40140000
+        Format_Edit_StageMessageLink_UpdateFlashColor = 0x40140000,
+        TextLinkSourceUpdated = 0x40150000,
+        TextLinkTimerFormatDataUpdated = 0x40160000
     }
 }

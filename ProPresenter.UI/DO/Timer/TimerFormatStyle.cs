@@ -15,6 +15,7 @@ namespace ProPresenter.DO.Timer
         DisplayAll = Long,
         Clock24 = Long,
         Clock60 = Long,
-        None = Hidden
+        None = Hidden,
+        DoubleDigit = Long
     }
 }

@@ -11,7 +11,7 @@ using Pro.Localization;
 using Pro.UI.Components;
 
 using ProPresenter.DO;
-using ProPresenter.DO.Preferences.App;
+using static ProPresenter.DO.Preferences.App;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Slide.Links;
 using ProPresenter.DO.Timer;

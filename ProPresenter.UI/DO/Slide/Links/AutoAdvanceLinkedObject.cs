@@ -1,0 +1,27 @@
+using ProPresenter.DO.Timer;
+
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>The time left before the slide advances by itself.</summary>
+    public class AutoAdvanceLinkedObject : LinkedTextObjectBase
+    {
+        private SourceType _autoAdvanceSource = SourceType.RemainingTime;
+
+        public override LinkedTextType LinkedTextType => LinkedTextType.AutoAdvanceCountdown;
+
+        public SourceType AutoAdvanceSource
+        {
+            get => _autoAdvanceSource;
+            set => Change(ref _autoAdvanceSource, value, v => AutoAdvanceSource = v);
+        }
+
+        public TimerFormatData TimerFormatData { get; private set; } = new TimerFormatData(TimerFormatStyle.Long, TimerFormatStyle.Long, TimerFormatStyle.Long, TimerFormatStyle.Hidden);
+
+        public override ILinkedTextObject Clone()
+        {
+            var copy = (AutoAdvanceLinkedObject)base.Clone();
+            copy.TimerFormatData = new TimerFormatData(TimerFormatData.HourFormat, TimerFormatData.MinuteFormat, TimerFormatData.SecondFormat, TimerFormatData.MillisecondFormat);
+            return copy;
+        }
+    }
+}
