@@ -20,6 +20,7 @@ namespace ProPresenter.DO
         Stream,
         Text,
         Link,
-        Behavior
+        Behavior,
+        RemoteDisplay
     }
 }

@@ -47,6 +47,18 @@ namespace ProPresenter.DO
         Format_Edit_StageMessageLink_ToggleFlash = 0x40130000,
         Format_Edit_StageMessageLink_UpdateFlashColor = 0x40140000,
         TextLinkSourceUpdated = 0x40150000,
-        TextLinkTimerFormatDataUpdated = 0x40160000
+        TextLinkTimerFormatDataUpdated = 0x40160000,
+        SlideLabelTextLinkUpdated = 0x40170000,
+        SlideLabelFillLinkUpdated = 0x40180000,
+        GroupFillLinkUpdated = 0x40190000,
+        GroupNameLinkUpdated = 0x401A0000,
+        AudioCountdownIgnoreLoopUpdated = 0x401B0000,
+        AudioCountdownFormatDataUpdated = 0x401C0000,
+        AudioCountdownTimeFormatUpdated = 0x401D0000,
+        VideoCountdownLink_IgnoreLooping = 0x401E0000,
+        VideoCountdownLink_ColorChanged = 0x401F0000,
+        TimerTextLink_FormatChanged = 0x40200000,
+        VideoCountdownLink_AvailableLogicChanged = 0x40210000,
+        TextInspectorUpdateFileFeedSource = 0x40220000
     }
 }

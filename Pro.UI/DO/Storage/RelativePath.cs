@@ -53,5 +53,11 @@ namespace Pro.DO.Storage
         public static implicit operator string(RelativePath path) => path?.Path;
 
         public static explicit operator RelativePath(string path) => path == null ? null : new RelativePath(path);
+    
+        /// <summary>The file's name with its extension.</summary>
+        public string Filename => System.IO.Path.GetFileName(Path);
+
+        /// <summary>The file's name without its extension.</summary>
+        public string Name => System.IO.Path.GetFileNameWithoutExtension(Path);
     }
 }

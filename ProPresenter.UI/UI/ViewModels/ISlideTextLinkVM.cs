@@ -2,7 +2,7 @@ using ProPresenter.DO.Slide.Links;
 
 namespace ProPresenter.UI.ViewModels
 {
-    public interface ISlideTextLinkVM
+    public interface ISlideTextLinkVM : System.ComponentModel.INotifyPropertyChanged
     {
         SlideTargetSourceMode SlideTargetSourceMode { get; }
 

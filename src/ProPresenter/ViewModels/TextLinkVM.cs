@@ -67,7 +67,7 @@ namespace ProPresenter.ViewModels
 
 		#region Private Members
 
-		private readonly TimerDocument _timerDocument;
+		private readonly TimersDocument _timerDocument;
 
 		private readonly ObservableCollection<ICanvasElement> _selectedElements;
 
@@ -102,7 +102,7 @@ namespace ProPresenter.ViewModels
 
 		#region Constructors
 
-		public TextLinkVM(TimerDocument timerDocument, ObservableCollection<ICanvasElement> selectedElements)
+		public TextLinkVM(TimersDocument timerDocument, ObservableCollection<ICanvasElement> selectedElements)
 		{
 			ClockTextLinkVM = new ClockTextLinkVM(selectedElements);
 			TimerTextLinkVM = new TimerTextLinkVM(selectedElements);

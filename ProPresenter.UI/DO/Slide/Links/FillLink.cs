@@ -9,6 +9,9 @@ namespace ProPresenter.DO.Slide.Links
         private readonly ReversibleObject _owner;
         private LinkedObjectBase _linkedObject;
 
+        /// <summary>Raised when the linked object is replaced or one of its settings changes.</summary>
+        public event System.Action LinkObjectUpdated;
+
         public FillLink(ReversibleObject owner)
         {
             _owner = owner;
@@ -27,12 +30,23 @@ namespace ProPresenter.DO.Slide.Links
                 }
                 if (SetValue(nameof(LinkedObject), ref _linkedObject, value))
                 {
+                    if (old != null)
+                    {
+                        old.PropertyChanged -= LinkedObject_PropertyChanged;
+                    }
+                    if (value != null)
+                    {
+                        value.PropertyChanged += LinkedObject_PropertyChanged;
+                    }
                     OnPropertyChanged(nameof(IsEnabled));
                     _owner.UndoStack?.Record(() => LinkedObject = old, () => LinkedObject = value);
+                    LinkObjectUpdated?.Invoke();
                 }
             }
         }
 
         public bool IsEnabled => LinkedObject != null;
+
+        private void LinkedObject_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) => LinkObjectUpdated?.Invoke();
     }
 }

@@ -5,6 +5,7 @@ namespace ProPresenter.DO.Slide.Links
     {
         CurrentSlide,
         Slide = CurrentSlide,
-        FollowingSlide
+        FollowingSlide,
+        TargetClipLabel
     }
 }

@@ -35,5 +35,9 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         /// <summary>What text the shape shows instead of its own, when linked.</summary>
         [System.Text.Json.Serialization.JsonIgnore]
         public TextLink TextLink => _textLink ??= new TextLink(this);
+
+        /// <summary>Whether the editor is editing the shape's text (the inspectors then act on it first).</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public bool IsEditModeActive { get; set; }
     }
 }

@@ -1,0 +1,25 @@
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>The time left in the audio playing.</summary>
+    public class AudioCountdownLinkedObject : LinkedTextObjectBase, ILoopToggle, ITimerFormattable
+    {
+        private bool _ignoreLooping;
+
+        public override LinkedTextType LinkedTextType => LinkedTextType.AudioCountdown;
+
+        public bool IgnoreLooping
+        {
+            get => _ignoreLooping;
+            set => Change(ref _ignoreLooping, value, v => IgnoreLooping = v);
+        }
+
+        public TimerLinkFormatData FormatData { get; private set; } = new TimerLinkFormatData();
+
+        public override ILinkedTextObject Clone()
+        {
+            var copy = (AudioCountdownLinkedObject)base.Clone();
+            copy.FormatData = FormatData.Clone();
+            return copy;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>The CCLI details of the song on screen.</summary>
+    public class CCLITextLinkedObject : LinkedTextObjectBase
+    {
+
+        public override LinkedTextType LinkedTextType => LinkedTextType.CCLIText;
+    }
+}

@@ -1,0 +1,19 @@
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>A fill in the colour of the group of the slide on screen.</summary>
+    public class GroupColorLinkedObject : LinkedObjectBase
+    {
+        private GroupSourceType _groupSource;
+
+        public GroupColorLinkedObject(GroupSourceType groupSource = GroupSourceType.HighlightColor)
+        {
+            _groupSource = groupSource;
+        }
+
+        public GroupSourceType GroupSource
+        {
+            get => _groupSource;
+            set => Change(ref _groupSource, value, v => GroupSource = v);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>The notes of the presentation on screen.</summary>
+    public class PresentationNotesLinkedObject : LinkedTextObjectBase
+    {
+
+        public override LinkedTextType LinkedTextType => LinkedTextType.PresentationNotesText;
+    }
+}

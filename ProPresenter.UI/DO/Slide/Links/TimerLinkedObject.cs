@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using ProPresenter.DO.Timer;
+
+namespace ProPresenter.DO.Slide.Links
+{
+    /// <summary>The time of a timer, in its link format and colour triggers.</summary>
+    public class TimerLinkedObject : LinkedTextObjectBase, ITimerFormattable
+    {
+        private TimerData _timerData;
+
+        public TimerLinkedObject(TimerData timerData, IEnumerable<ColorTrigger> colorTriggers)
+        {
+            _timerData = timerData;
+            FormatData.ColorTriggers.Add(colorTriggers);
+        }
+
+        public override LinkedTextType LinkedTextType => LinkedTextType.TimerText;
+
+        public TimerData TimerData
+        {
+            get => _timerData;
+            set => Change(ref _timerData, value, v => TimerData = v);
+        }
+
+        public TimerLinkFormatData FormatData { get; private set; } = new TimerLinkFormatData();
+
+        public override ILinkedTextObject Clone()
+        {
+            var copy = (TimerLinkedObject)base.Clone();
+            copy.FormatData = FormatData.Clone();
+            return copy;
+        }
+
+        /// <summary>The timer's time now, as the link's format writes it.</summary>
+        public string GetText() => TimerData?.Active == null ? string.Empty : FormatData.Format(TimerData.Active.RunningTime);
+
+        /// <summary>The colour the text takes now, if a trigger has been reached.</summary>
+        public Pro.Common.Utility.ColorValue? GetColor() => TimerData?.Active == null ? null : FormatData.ColorTriggers.ColorAt(TimerData.Active.RunningTime.TotalSeconds);
+    }
+}

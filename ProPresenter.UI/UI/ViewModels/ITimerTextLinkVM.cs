@@ -1,0 +1,7 @@
+namespace ProPresenter.UI.ViewModels
+{
+    public interface ITimerTextLinkVM
+    {
+        IFormatDataVM FormatDataVM { get; }
+    }
+}
