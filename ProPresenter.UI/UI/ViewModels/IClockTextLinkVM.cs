@@ -13,5 +13,9 @@ namespace ProPresenter.UI.ViewModels
         string DisplayFormatText { get; set; }
         
         ClockData ClockData { get; }
+
+        System.Windows.Input.ICommand SaveAsDefaultCommand { get; }
+
+        System.Windows.Input.ICommand ResetToDefaultCommand { get; }
     }
 }
