@@ -59,6 +59,7 @@ namespace ProPresenter.DO
         VideoCountdownLink_ColorChanged = 0x401F0000,
         TimerTextLink_FormatChanged = 0x40200000,
         VideoCountdownLink_AvailableLogicChanged = 0x40210000,
-        TextInspectorUpdateFileFeedSource = 0x40220000
+        TextInspectorUpdateFileFeedSource = 0x40220000,
+        ChangeImageFillLinkTargetSourceMode = 0x40230000
     }
 }

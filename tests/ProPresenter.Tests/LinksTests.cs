@@ -122,5 +122,25 @@ namespace ProPresenter.Tests
             clock.ResetToDefaultCommand.Execute(null);
             Assert.Equal("15:07:09", linked.GetText());
         }
+    
+        [Fact]
+        public void FillLinks_SlideImageGroupAndLabelColour_AndRemoving()
+        {
+            var image = new SlideImageLinkVM(_selected);
+            image.SlideTargetSourceMode = SlideTargetSourceMode.CurrentSlide;
+            Assert.Equal(LinkedFillType.SlideImage, _shape.FillLink.LinkedObject.LinkedFillType);
+            image.SlideTargetSourceMode = SlideTargetSourceMode.ShowPreview;
+            Assert.Equal(2, Undo.Commits.Count);
+            Undo.Undo();
+            Assert.Equal(SlideTargetSourceMode.CurrentSlide, image.SlideTargetSourceMode);
+
+            new GroupColorFillLinkVM(_selected).GroupSource = GroupSourceType.HighlightColor;
+            Assert.Equal(LinkedFillType.PresentationGroupColor, _shape.FillLink.LinkedObject.LinkedFillType);
+            new SlideLabelColorFillLinkVM(_selected).TargetSource = SlideTargetSourceMode.TargetClipLabel;
+            Assert.Equal(LinkedFillType.SlideGroupLabelColor, _shape.FillLink.LinkedObject.LinkedFillType);
+
+            _shape.FillLink.LinkedObject = null;
+            Assert.False(_shape.FillLink.IsEnabled);
+        }
     }
 }

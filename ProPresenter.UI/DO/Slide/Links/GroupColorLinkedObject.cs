@@ -3,6 +3,8 @@ namespace ProPresenter.DO.Slide.Links
     /// <summary>A fill in the colour of the group of the slide on screen.</summary>
     public class GroupColorLinkedObject : LinkedObjectBase
     {
+        public override LinkedFillType LinkedFillType => LinkedFillType.PresentationGroupColor;
+
         private GroupSourceType _groupSource;
 
         public GroupColorLinkedObject(GroupSourceType groupSource = GroupSourceType.HighlightColor)

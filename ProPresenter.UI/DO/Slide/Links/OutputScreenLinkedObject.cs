@@ -5,6 +5,8 @@ namespace ProPresenter.DO.Slide.Links
     /// <summary>A fill that shows what an output screen shows.</summary>
     public class OutputScreenLinkedObject : LinkedObjectBase
     {
+        public override LinkedFillType LinkedFillType => LinkedFillType.OutputScreen;
+
         private ScreenArrangementBase _screen;
 
         public OutputScreenLinkedObject(ScreenArrangementBase screen)

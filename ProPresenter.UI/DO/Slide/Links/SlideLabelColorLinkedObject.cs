@@ -3,6 +3,8 @@ namespace ProPresenter.DO.Slide.Links
     /// <summary>A fill in the colour of the label of the slide on screen.</summary>
     public class SlideLabelColorLinkedObject : LinkedObjectBase
     {
+        public override LinkedFillType LinkedFillType => LinkedFillType.SlideGroupLabelColor;
+
         private SlideTargetSourceMode _targetSource;
 
         public SlideLabelColorLinkedObject(SlideTargetSourceMode targetSource = SlideTargetSourceMode.TargetClipLabel)

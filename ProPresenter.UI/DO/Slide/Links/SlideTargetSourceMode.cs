@@ -6,6 +6,7 @@ namespace ProPresenter.DO.Slide.Links
         CurrentSlide,
         Slide = CurrentSlide,
         FollowingSlide,
-        TargetClipLabel
+        TargetClipLabel,
+        ShowPreview
     }
 }
