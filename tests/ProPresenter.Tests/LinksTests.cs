@@ -142,5 +142,30 @@ namespace ProPresenter.Tests
             _shape.FillLink.LinkedObject = null;
             Assert.False(_shape.FillLink.IsEnabled);
         }
+    
+        [Fact]
+        public void VisibilityCondition_HidesTheElementWhenFalse_AndTheLastOneStays()
+        {
+            var link = _shape.VisibilityLink;
+            var title = new ClosedBezierPath { Text = "Title" };
+            link.IsEnabled = true;
+            link.Conditions[0].LinkedObject = new ElementLinkedVisibilityObject(title);
+            Assert.True(link.IsVisible);
+            title.Text = string.Empty;
+            Assert.False(link.IsVisible);
+
+            link.Conditions.AddCondition();
+            link.Conditions[1].LinkedObject = new TimerLinkedVisibilityObject(new TimerData(new Countdown()));
+            link.Criterion = VisibilityCriterion.Any;
+            Assert.False(link.IsVisible);
+            title.Text = "Back";
+            Assert.True(link.IsVisible);
+
+            Assert.True(link.Conditions.RemoveCondition(link.Conditions[1]));
+            Assert.False(link.Conditions.RemoveCondition(link.Conditions[0]));
+            Assert.Single(link.Conditions);
+            Undo.Undo();
+            Assert.Equal(2, link.Conditions.Count);
+        }
     }
 }

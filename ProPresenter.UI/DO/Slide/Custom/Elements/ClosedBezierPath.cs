@@ -36,6 +36,12 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         [System.Text.Json.Serialization.JsonIgnore]
         public TextLink TextLink => _textLink ??= new TextLink(this);
 
+        private VisibilityLink _visibilityLink;
+
+        /// <summary>When the shape shows, by the live state it is linked to.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public VisibilityLink VisibilityLink => _visibilityLink ??= new VisibilityLink(this);
+
         /// <summary>Whether the editor is editing the shape's text (the inspectors then act on it first).</summary>
         [System.Text.Json.Serialization.JsonIgnore]
         public bool IsEditModeActive { get; set; }
