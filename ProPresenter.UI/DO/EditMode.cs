@@ -23,6 +23,7 @@ namespace ProPresenter.DO
         Behavior,
         DesignPresentation,
         DesignTheme,
-        LayoutApplications
+        LayoutApplications,
+        RemoteDisplay
     }
 }

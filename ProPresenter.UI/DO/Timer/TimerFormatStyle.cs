@@ -18,6 +18,7 @@ namespace ProPresenter.DO.Timer
         None = Hidden,
         LongPadded = Long,
         Padded = Long,
-        Omitted = Hidden
+        Omitted = Hidden,
+        DoubleDigit = Long
     }
 }

@@ -1,5 +1,6 @@
 namespace ProPresenter.DO.Slide.Links
 {
+    /// <summary>What live content a fill link shows.</summary>
     public enum LinkedFillType
     {
         None,
@@ -9,6 +10,7 @@ namespace ProPresenter.DO.Slide.Links
         PCO,
         PCOLive = PCO,
         SlideImage,
+        Image = SlideImage,
         PresentationGroupColor,
         SlideGroupLabelColor,
         MediaCaptureStatus

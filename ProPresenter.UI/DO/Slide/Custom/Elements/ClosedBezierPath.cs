@@ -66,5 +66,15 @@ namespace ProPresenter.DO.Slide.Custom.Elements
                 Text.Split('\n').Skip(1).ForEach(_ => ChildBuilds.Add(new Builds.Build(this, true, BuildIn.SelectedTransition) { UndoStack = UndoStack }));
             }
         }
+
+        private VisibilityLink _visibilityLink;
+
+        /// <summary>When the shape shows, by the live state it is linked to.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public VisibilityLink VisibilityLink => _visibilityLink ??= new VisibilityLink(this);
+
+        /// <summary>Whether the editor is editing the shape's text (the inspectors then act on it first).</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public bool IsEditModeActive { get; set; }
     }
 }
