@@ -1,3 +1,5 @@
+using System.Linq;
+using Pro.Common.Components.Reversibility;
 using ProPresenter.DO.Themes;
 
 namespace ProPresenter.DO.Presentation
@@ -16,5 +18,23 @@ namespace ProPresenter.DO.Presentation
         }
 
         public TemplateSlide Template { get; set; }
+
+        /// <summary>Breaks the slide at the character of the text element: the text from there on goes to a copy of the slide put after it; one undo step.</summary>
+        public void BreakSlideDocument(Cues.SlideCue cue, int charIndex, Slide.Custom.Elements.ClosedBezierPath element, bool after)
+        {
+            var text = element.Text;
+            charIndex = System.Math.Clamp(charIndex, 0, text.Length);
+            var copy = cue.Clone();
+            var copied = (copy.SlideAction.Slide as Slide.Custom.CustomSlide)?.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().FirstOrDefault(e => e.ID == element.ID);
+            if (copied == null)
+            {
+                return;
+            }
+            UndoStack.BeginCommit(UndoActionTypes.AddCue.ToAction());
+            copied.Text = text.Substring(charIndex);
+            element.Text = text.Substring(0, charIndex);
+            InsertCues(new[] { copy }, cue, !after);
+            UndoStack.EndCommit();
+        }
     }
 }

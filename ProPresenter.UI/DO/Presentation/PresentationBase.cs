@@ -285,5 +285,10 @@ namespace ProPresenter.DO.Presentation
         /// <summary>Whether the presentation can be shown (a MultiTracks one needs its subscription).</summary>
         [JsonIgnore]
         public virtual bool IsAvailable => true;
+
+        /// <summary>Whether the slides show the document's background color (where they have none of their own).</summary>
+        public bool UseBackgroundColor { get; set; }
+
+        public Pro.Common.Utility.ColorValue BackgroundColor { get; set; } = new Pro.Common.Utility.ColorValue(255, 0, 0, 0);
     }
 }

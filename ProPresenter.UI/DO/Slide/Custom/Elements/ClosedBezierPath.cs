@@ -29,5 +29,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
             get => _textColor;
             set => Change(ref _textColor, value, v => TextColor = v);
         }
+
+        public AdditionalInfo AdditionalInfo { get; set; }
     }
 }

@@ -1,0 +1,9 @@
+namespace ProPresenter.UI.ViewModels
+{
+    public partial interface IMainLayoutVM
+    {
+        InlineType ActiveInlineView { get; set; }
+        IPresentationEditorVM PresentationEditorVM { get; }
+        IQuickEditVM QuickEditVM { get; }
+    }
+}

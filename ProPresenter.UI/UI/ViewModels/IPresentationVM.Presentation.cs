@@ -1,0 +1,7 @@
+namespace ProPresenter.UI.ViewModels
+{
+    public partial interface IPresentationVM
+    {
+        ICustomSlideMenuVM CustomSlideMenuVM { get; }
+    }
+}
