@@ -20,6 +20,7 @@ namespace ProPresenter.DO
         PlaylistsRemove = 1024,
         SelectScreen = 2048,
         LibraryPLaylistConvertPCOPlaylist = 4096,
-        Playlist_Edit = 8192
+        Playlist_Edit = 8192,
+        SetSlideCueTransition = 16384
     }
 }

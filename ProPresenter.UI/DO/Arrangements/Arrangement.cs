@@ -31,5 +31,8 @@ namespace ProPresenter.DO.Arrangements
             _arrangedCues.Clear();
             arranged.ForEach(_arrangedCues.Add);
         }
+
+        /// <summary>Whether this is the presentation's own order of its groups (the only one here).</summary>
+        public bool IsMaster { get; set; } = true;
     }
 }

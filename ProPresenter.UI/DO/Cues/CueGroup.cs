@@ -11,5 +11,9 @@ namespace ProPresenter.DO.Cues
         public string Name { get; set; } = string.Empty;
 
         public ObservableCollection<SlideCue> Cues { get; set; } = new ObservableCollection<SlideCue>();
+
+        /// <summary>The group's label, by its name.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public Label.GroupLabel Label => new Label.GroupLabel(Name);
     }
 }

@@ -9,5 +9,11 @@ namespace ProPresenter.DO.Label
             : base(text)
         {
         }
+
+        public GroupLabel(string text, System.Windows.Media.Color color)
+            : base(text)
+        {
+            ColorCode = color.ToString();
+        }
     }
 }

@@ -1,3 +1,5 @@
+using Pro.Common.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Pro.Common.Components.Reversibility;
 using ProPresenter.DO.Themes;
@@ -34,6 +36,31 @@ namespace ProPresenter.DO.Presentation
             copied.Text = text.Substring(charIndex);
             element.Text = text.Substring(0, charIndex);
             InsertCues(new[] { copy }, cue, !after);
+            UndoStack.EndCommit();
+        }
+
+        /// <summary>Gives the slides the template's elements and size, each text element keeping its text in order; one undo step.</summary>
+        public void ApplyTemplateToSlides(TemplateSlide template, IEnumerable<Slide.Custom.CustomSlide> slides)
+        {
+            if (template == null)
+            {
+                return;
+            }
+            UndoStack.BeginCommit(UndoActionTypes.ModifyPresentation.ToAction());
+            foreach (var slide in slides.ToList())
+            {
+                var texts = slide.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Select(e => e.Text).ToList();
+                var elements = System.Text.Json.JsonSerializer.Deserialize<System.Collections.ObjectModel.ObservableCollection<Slide.Custom.Elements.SlideElement>>(System.Text.Json.JsonSerializer.Serialize(template.Elements));
+                var i = 0;
+                foreach (var e in elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Where(_ => i < texts.Count))
+                {
+                    e.Text = texts[i++];
+                }
+                var old = slide.Elements;
+                slide.Elements = elements;
+                elements.ForEach(e => e.UndoStack = UndoStack);
+                UndoStack.Record(() => slide.Elements = old, () => slide.Elements = elements);
+            }
             UndoStack.EndCommit();
         }
     }

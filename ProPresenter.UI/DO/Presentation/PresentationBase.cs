@@ -290,5 +290,56 @@ namespace ProPresenter.DO.Presentation
         public bool UseBackgroundColor { get; set; }
 
         public Pro.Common.Utility.ColorValue BackgroundColor { get; set; } = new Pro.Common.Utility.ColorValue(255, 0, 0, 0);
+
+        /// <summary>The arrangement that plays; null for the default one.</summary>
+        [JsonIgnore]
+        public Arrangement ActiveArrangement { get; set; }
+
+        /// <summary>Gives the cues the slide label, as one undo step.</summary>
+        public void AssignSlideLabel(ActionLabel label, IEnumerable<SlideCue> cues)
+        {
+            UndoStack.BeginCommit(UndoActionTypes.ActionInsertModify.ToAction());
+            cues.ToList().ForEach(c => c.Label = label);
+            UndoStack.EndCommit();
+        }
+
+        /// <summary>Makes one group without a label of the groups that hold the cues.</summary>
+        public void UngroupCues(IEnumerable<ArrangedCue> cues, Arrangement arrangement)
+        {
+            var groups = ArrangementGroups.Where(g => cues.Any(a => g.Cues.Contains(a.Source))).ToList();
+            if (!groups.Any())
+            {
+                return;
+            }
+            ChangeStructure(UndoActionTypes.ActionInsertModify, () =>
+            {
+                var merged = new CueGroup { Cues = new ObservableCollection<SlideCue>(groups.SelectMany(g => g.Cues).ToList()) };
+                ArrangementGroups.Insert(ArrangementGroups.IndexOf(groups[0]), merged);
+                groups.ForEach(g => ArrangementGroups.Remove(g));
+            });
+        }
+
+        /// <summary>Enables or disables the cues, as one undo step.</summary>
+        public void ToggleCues(IEnumerable<ArrangedCue> cues, bool enable)
+        {
+            UndoStack.BeginCommit(UndoActionTypes.ActionInsertModify.ToAction());
+            foreach (var cue in cues.ToList())
+            {
+                var old = cue.IsEnabled;
+                cue.IsEnabled = enable;
+                cue.Source.IsEnabled = enable;
+                UndoStack.Record(() => cue.IsEnabled = old, () => cue.IsEnabled = enable);
+            }
+            UndoStack.EndCommit();
+        }
+
+        /// <summary>Gives each cue a go-to-next timer; looping goes on the last one only.</summary>
+        public void AddGoToNextTimer(IEnumerable<SlideCue> cues, Pro.Common.Time.TimeSlice time, bool loopToBeginning)
+        {
+            var list = cues.ToList();
+            UndoStack.BeginCommit(UndoActionTypes.ActionInsertModify.ToAction());
+            list.ForEach(c => c.GotoNext = new GoToNextTimer { Time = time, LoopToBeginning = loopToBeginning && c == list.Last() });
+            UndoStack.EndCommit();
+        }
     }
 }

@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 using Pro.Common.Mathematics;
 
@@ -15,12 +14,5 @@ namespace ProPresenter.UI.Thumbnails
 
         /// <summary>The size the slide is drawn at.</summary>
         public new Vector2<double> RenderSize => new Vector2<double>(base.RenderSize.Width, base.RenderSize.Height);
-
-        /// <summary>The point of the thumbnail on the screen.</summary>
-        public Vector2<double> PointToScreen(Vector2<double> point)
-        {
-            var p = PointToScreen(new Point(point.X, point.Y));
-            return new Vector2<double>(p.X, p.Y);
-        }
     }
 }

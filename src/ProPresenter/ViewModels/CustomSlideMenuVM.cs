@@ -39,7 +39,7 @@ using Pro.Localization;
 
 namespace ProPresenter.ViewModels
 {
-    public class CustomSlideMenuVM : NotifyPropertyChangedBase, ICustomSlideMenuVM, IAddActionInteractor
+    public partial class CustomSlideMenuVM : NotifyPropertyChangedBase, ICustomSlideMenuVM, IAddActionInteractor
     {
         private readonly ssAPIOutput _outputController;
         private ArrangedCue _selectedSlide;
@@ -236,7 +236,7 @@ namespace ProPresenter.ViewModels
 
         private void OnOpenTranstionsCommand()
         {
-            var popup = new SelectorPopup()
+            var popup = new UI.SelectorPopup()
             {
                 PlacementTarget = PlacementTarget,
                 OutputController = _outputController,

@@ -1,0 +1,7 @@
+namespace ProPresenter.DO.Playlist
+{
+    // CustomSlideMenuVM names this namespace in a using directive, though none of its types is needed here yet.
+    internal static class NamespaceAnchor
+    {
+    }
+}
