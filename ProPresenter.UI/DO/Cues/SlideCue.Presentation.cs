@@ -15,10 +15,18 @@ namespace ProPresenter.DO.Cues
             set => Change(ref _isEnabled, value, v => IsEnabled = v);
         }
 
+        [System.Text.Json.Serialization.JsonIgnore]
         public ActionLabel Label
         {
             get => _label;
             set => Change(ref _label, value, v => Label = v);
+        }
+
+        /// <summary>The label as saved: its text and colour (ActionLabel itself names WPF's Color).</summary>
+        public string[] LabelData
+        {
+            get => _label == null ? null : new[] { _label.Text, _label.ColorCode };
+            set => _label = value == null ? null : new ActionLabel(value[0]) { ColorCode = value[1] };
         }
 
         public GoToNextTimer GotoNext

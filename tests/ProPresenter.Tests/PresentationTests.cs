@@ -1,0 +1,153 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Pro.Common.Mathematics;
+using Pro.DO.Transitions;
+using Pro.UI.DialogService;
+using ProPresenter.Controller;
+using ProPresenter.Controller.Outputs;
+using ProPresenter.DO;
+using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Label;
+using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.DO.Themes;
+using ProPresenter.UI.ViewModels;
+using ProPresenter.ViewModels;
+using ProPresenterCore.ProCore.Interop;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    // The slide menu and quick edit, built as PresentationVM and MainLayoutVM build them.
+    public class PresentationTests : IDisposable
+    {
+        private readonly CustomPresentation _doc = new CustomPresentation();
+        private readonly ObservableCollection<ArrangedCue> _selected = new ObservableCollection<ArrangedCue>();
+        private readonly CustomSlideMenuVM _menu;
+
+        public PresentationTests()
+        {
+            CommonPaths.ChangeBaseFolder(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pres" + Guid.NewGuid())).FullName);
+            var manager = new CoreManager(new ProCoreInstance(null));
+            _menu = new CustomSlideMenuVM(new ssAPIOutput(manager), null, _selected, null) { QuickEditVM = new QuickEditVM() };
+            for (var i = 0; i < 3; i++)
+            {
+                _doc.AddCue();
+            }
+        }
+
+        public void Dispose() => MessageDialogService.Presenter = null;
+
+        private ArrangedCue[] Cues => _doc.DefaultArrangement.ArrangedCues.ToArray();
+
+        private void Select(params int[] indexes)
+        {
+            _selected.Clear();
+            indexes.ToList().ForEach(i => _selected.Add(Cues[i]));
+            _menu.SelectedSlide = Cues[indexes[0]];
+        }
+
+        [Fact]
+        public void SlideLabelsAreAssignedAndMadeNew()
+        {
+            Select(0, 1);
+            _menu.AssignSlideLabelCommand.Execute(new ActionLabel("Verse"));
+            Assert.Equal("Verse", Cues[1].Source.Label.Text);
+            new SlideLabelInteractor(new MultiTargetSlideLabelContext(_selected, _menu.SelectedSlide)).Apply("Chorus", "#FFFF0000");
+            Assert.Contains(DataVault.SlideLabels, l => l.Text == "Chorus");
+            Assert.Equal("Chorus", Cues[0].Source.Label.Text);
+        }
+
+        [Fact]
+        public void GroupLabelsGroupAndUngroup()
+        {
+            Select(1);
+            _menu.AssignGroupLabelCommand.Execute(new GroupLabel("Bridge"));
+            Assert.Equal(new[] { "", "Bridge", "" }, _doc.ArrangementGroups.Select(g => g.Name));
+            new GroupLabelInteractor(new GroupLabelContext(new[] { Cues[2] }, Cues[2])).Apply("End", "#FF00FF00");
+            Assert.Equal("End", _doc.ArrangementGroups.Last().Label.Text);
+            _menu.SelectedCue = null;
+            _doc.UngroupCues(Cues, null);
+            Assert.Single(_doc.ArrangementGroups);
+            Assert.Equal(3, Cues.Length);
+        }
+
+        [Fact]
+        public void EnableDisableAndUndo()
+        {
+            Select(0, 2);
+            _menu.ToggleEnabledCommand.Execute(null);
+            Assert.False(Cues[2].Source.IsEnabled);
+            Assert.Equal("PRESENTATION_CONTEXT_MENU_ENABLE_title", _menu.ToggleEnabledHeader);
+            _doc.UndoStack.Undo();
+            Assert.True(Cues[2].IsEnabled);
+        }
+
+        [Fact]
+        public void TransitionTimerTemplateAndEdit()
+        {
+            Select(0, 1);
+            var fade = new TransitionParameters("Dissolve", 1.5);
+            _menu.SelectedTransition = fade;
+            Assert.Same(fade, Cues[1].Source.SlideAction.Slide.SelectedTransition);
+            _doc.AddGoToNextTimer(_selected.Select(s => s.Source), Pro.Common.Time.TimeSlice.FromSeconds(3), true);
+            Assert.True(_menu.HasGotoNextAction);
+            _menu.RemoveGotoNextTimerCommand.Execute(null);
+            Assert.All(Cues, c => Assert.Null(c.Source.GotoNext));
+            var template = new TemplateSlide { Size = new Vector2<double>(1920, 1080) };
+            template.Elements.Add(new ClosedBezierPath());
+            _menu.SelectTemplateCommand.Execute(template);
+            Assert.Single(((CustomSlide)Cues[0].Source.SlideAction.Slide).Elements);
+            ArrangedCue edited = null;
+            _menu.EditCue += (c, p) => edited = c;
+            _menu.EditSlideCommand.Execute(null);
+            Assert.Same(Cues[0], edited);
+        }
+
+        [Fact]
+        public void HotkeyIsGivenToOneSlideOnly()
+        {
+            Select(0);
+            MessageDialogService.Presenter = r =>
+            {
+                _menu.HotkeyDialog.Key = "a";
+                return DefaultButtons.Ok;
+            };
+            _menu.ShowHotkeyDialogCommand.Execute(null);
+            Select(1);
+            _menu.ShowHotkeyDialogCommand.Execute(null);
+            Assert.Null(Cues[0].Source.Hotkey);
+            Assert.Equal("A", Cues[1].Source.Hotkey.Key);
+        }
+
+        [Fact]
+        public void QuickEditBreaksTextToNewSlide()
+        {
+            var prompt = new Prompt();
+            var quick = new QuickEditVM(prompt);
+            var slide = (CustomSlide)Cues[0].Source.SlideAction.Slide;
+            slide.AddElement(new ClosedBezierPath { Text = "Amazing grace" });
+            Assert.True(quick.CanEdit(slide));
+            quick.Edit(Cues[0], new Vector2<double>(5, 5), new Vector2<double>(100, 50), new Vector2<double>(100, 50));
+            Assert.Equal(new Vector2<double>(5, 5), prompt.Shown);
+            quick.TextElements.Single().Text = "Amazing grace how sweet";
+            quick.BreakToNewSlideCommand.Execute((quick.TextElements.Single(), 13));
+            Assert.Equal(4, Cues.Length);
+            Assert.Equal(" how sweet", ((CustomSlide)Cues[1].Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().Single().Text);
+            _doc.UndoStack.Undo();
+            Assert.Equal(3, Cues.Length);
+        }
+
+        private class Prompt : IQuickEditPrompt
+        {
+            public Vector2<double>? Shown;
+
+            public void Show(Vector2<double> position) => Shown = position;
+
+            public void Hide() => Shown = null;
+        }
+    }
+}
