@@ -141,6 +141,31 @@ namespace ProPresenter.Tests
             Assert.Equal(3, Cues.Length);
         }
 
+        [Fact]
+        public void TriggeredSlideIsActiveAndReported()
+        {
+            var manager = new CoreManager(new ProCoreInstance(null));
+            ArrangedCue reported = null;
+            var cleared = false;
+            manager.SlideTriggered += s => reported = s;
+            manager.SlideCleared += () => cleared = true;
+            new TriggerService(manager).TriggerSlide(Cues[1], new Controller.Triggering.SlideTriggerOptions(false, false, _doc), 0);
+            Assert.Same(Cues[1], manager.ActiveSlide);
+            Assert.Same(Cues[1], reported);
+            manager.ClearSlide();
+            Assert.True(cleared);
+        }
+
+        [Fact]
+        public void DeleteAndUndoRestoreSlides()
+        {
+            var before = Cues.Select(c => c.Source).ToArray();
+            _doc.RemoveCues(new[] { before[0], before[2] });
+            Assert.Single(Cues);
+            _doc.UndoStack.Undo();
+            Assert.Equal(before, Cues.Select(c => c.Source));
+        }
+
         private class Prompt : IQuickEditPrompt
         {
             public Vector2<double>? Shown;

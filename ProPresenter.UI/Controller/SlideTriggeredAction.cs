@@ -1,0 +1,8 @@
+using ProPresenter.DO.Arrangements;
+
+namespace ProPresenter.Controller
+{
+    public delegate void SlideTriggeredAction(ArrangedCue slide);
+
+    public delegate void SlideClearedAction();
+}
