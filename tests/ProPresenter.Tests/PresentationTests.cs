@@ -9,6 +9,7 @@ using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Cues;
 using ProPresenter.DO.Label;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
@@ -164,6 +165,44 @@ namespace ProPresenter.Tests
             Assert.Single(Cues);
             _doc.UndoStack.Undo();
             Assert.Equal(before, Cues.Select(c => c.Source));
+        }
+
+        [Fact]
+        public void NextAndPreviousAtEndsAndAcrossItems()
+        {
+            var manager = new CoreManager(new ProCoreInstance(null));
+            var second = new CustomPresentation();
+            second.AddCue();
+            second.AddCue();
+            var first = new DocumentCue(_doc);
+            var other = new DocumentCue(second);
+            var hidden = new DocumentCue(new CustomPresentation()) { IsHidden = true };
+            var playlist = new ProPresenter.DO.Playlists.Playlist<ProPresenterCue>();
+            playlist.Items.Add(first);
+            playlist.Items.Add(hidden);
+            playlist.Items.Add(other);
+            manager.ActiveLibraryPlaylist = playlist;
+            manager.ActivePlaylistItem = first;
+            Assert.Same(other, manager.NextPresentation);
+            Assert.Null(manager.PreviousPresentation);
+            var service = new TriggerService(manager);
+            service.TriggerPreviousSlide();
+            Assert.Null(manager.ActiveSlide);
+            service.TriggerNextSlide();
+            Assert.Same(Cues[0], manager.ActiveSlide);
+            Cues[1].Source.IsEnabled = false;
+            service.TriggerNextSlide();
+            Assert.Same(Cues[2], manager.ActiveSlide);
+            service.TriggerNextSlide();
+            Assert.Same(second.DefaultArrangement.ArrangedCues[0], manager.ActiveSlide);
+            Assert.Same(other, manager.ActivePlaylistItem);
+            service.TriggerNextSlide();
+            service.TriggerNextSlide();
+            Assert.Same(second.DefaultArrangement.ArrangedCues[1], manager.ActiveSlide);
+            service.TriggerPreviousSlide();
+            service.TriggerPreviousSlide();
+            Assert.Same(Cues[2], manager.ActiveSlide);
+            Assert.Same(first, manager.ActivePlaylistItem);
         }
 
         private class Prompt : IQuickEditPrompt

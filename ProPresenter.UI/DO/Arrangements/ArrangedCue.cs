@@ -20,5 +20,11 @@ namespace ProPresenter.DO.Arrangements
         public CueGroup Group { get; }
 
         public bool IsEnabled { get; set; } = true;
+
+        /// <summary>Whether the cue is the first of its group.</summary>
+        public bool IsGroupHead => Group != null && Group.Cues.Count > 0 && Group.Cues[0] == Source;
+
+        /// <summary>Whether the cue is the last of its group.</summary>
+        public bool IsGroupTail => Group != null && Group.Cues.Count > 0 && Group.Cues[Group.Cues.Count - 1] == Source;
     }
 }

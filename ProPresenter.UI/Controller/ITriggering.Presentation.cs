@@ -1,0 +1,8 @@
+namespace ProPresenter.Controller
+{
+    public partial interface ITriggering
+    {
+        void TriggerNextSlide();
+        void TriggerPreviousSlide();
+    }
+}
