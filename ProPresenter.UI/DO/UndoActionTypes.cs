@@ -21,6 +21,7 @@ namespace ProPresenter.DO
         SelectScreen = 2048,
         LibraryPLaylistConvertPCOPlaylist = 4096,
         Playlist_Edit = 8192,
-        SetSlideCueTransition = 16384
+        SetSlideCueTransition = 16384,
+        Duplicate = 32768
     }
 }

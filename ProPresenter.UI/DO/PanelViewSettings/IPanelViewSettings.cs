@@ -4,5 +4,7 @@ namespace ProPresenter.DO.PanelViewSettings
     public interface IPanelViewSettings
     {
         string Name { get; }
+
+        PanelViewType ViewType { get; }
     }
 }

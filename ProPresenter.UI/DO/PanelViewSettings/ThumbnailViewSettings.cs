@@ -4,5 +4,7 @@ namespace ProPresenter.DO.PanelViewSettings
     public class ThumbnailViewSettings : IPanelViewSettings
     {
         public string Name => "Thumbnails";
+
+        public PanelViewType ViewType => PanelViewType.Thumbnail;
     }
 }

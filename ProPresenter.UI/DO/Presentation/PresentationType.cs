@@ -3,6 +3,7 @@ namespace ProPresenter.DO.Presentation
     public enum PresentationType
     {
         Custom,
-        MultiTracks
+        MultiTracks,
+        Imported
     }
 }

@@ -1,0 +1,9 @@
+namespace ProPresenter.DO.PanelViewSettings
+{
+    public enum PanelViewType
+    {
+        Thumbnail,
+        Easy,
+        List
+    }
+}
