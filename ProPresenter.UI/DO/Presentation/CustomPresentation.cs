@@ -63,5 +63,15 @@ namespace ProPresenter.DO.Presentation
             }
             UndoStack.EndCommit();
         }
+
+        /// <summary>Adds a slide made from the template after the last selected slide (at the end when none is).</summary>
+        public Cues.SlideCue AddCue(TemplateSlide template, IEnumerable<Arrangements.ArrangedCue> selected, Arrangements.Arrangement arrangement)
+        {
+            var order = (arrangement ?? DefaultArrangement).ArrangedCues;
+            var last = selected?.OrderBy(s => order.IndexOf(s)).LastOrDefault()?.Source;
+            var cues = ArrangementGroups.SelectMany(g => g.Cues).ToList();
+            var before = last == null ? null : cues.ElementAtOrDefault(cues.IndexOf(last) + 1);
+            return AddCue(template, before);
+        }
     }
 }

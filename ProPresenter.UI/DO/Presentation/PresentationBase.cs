@@ -341,5 +341,30 @@ namespace ProPresenter.DO.Presentation
             list.ForEach(c => c.GotoNext = new GoToNextTimer { Time = time, LoopToBeginning = loopToBeginning && c == list.Last() });
             UndoStack.EndCommit();
         }
+
+        private readonly Dictionary<Guid, int> _cueClicks = new Dictionary<Guid, int>();
+
+        public virtual PresentationType PresentationType => this is MultiTracksPresentation ? PresentationType.MultiTracks : PresentationType.Custom;
+
+        /// <summary>How often each cue (by ID) was triggered since the presentation came up.</summary>
+        [JsonIgnore]
+        public IReadOnlyDictionary<Guid, int> CueClicks => _cueClicks;
+
+        public void ResetCueClick() => _cueClicks.Clear();
+
+        public void IncreaseCueClick(ArrangedCue cue) => _cueClicks[cue.Source.ID] = _cueClicks.GetValueOrDefault(cue.Source.ID) + 1;
+
+        /// <summary>Removes the cues; one undo step when asked, else a step that can't be undone.</summary>
+        public void RemoveCues(IEnumerable<SlideCue> cues, bool recordUndo)
+        {
+            if (recordUndo)
+            {
+                RemoveCues(cues);
+                return;
+            }
+            UndoStack.StartIgnoring();
+            RemoveCues(cues);
+            UndoStack.StopIgnoring();
+        }
     }
 }

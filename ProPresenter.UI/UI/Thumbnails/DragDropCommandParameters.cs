@@ -14,5 +14,11 @@ namespace ProPresenter.UI.Thumbnails
         public bool DroppedBefore { get; set; }
 
         public bool Copy { get; set; }
+
+        /// <summary>Where the items come from (the presentation they are dragged out of).</summary>
+        public TTarget Source { get; set; }
+
+        /// <summary>Dropped beside the target's group rather than inside it.</summary>
+        public bool DroppedOutside { get; set; }
     }
 }
