@@ -66,5 +66,8 @@ namespace ProPresenter.UI
 
         /// <summary>Pastes copies of the copied items into the library as new presentation files; returns them.</summary>
         public static IEnumerable<ProPresenterCue> PasteIntoCollection(Library library, int index) => PasteIntoCollection((IClipboardTarget<ProPresenterCue>)library, index);
+
+        /// <summary>The copied items, when they are of type T.</summary>
+        public static IEnumerable<T> GetPasteableItems<T>() => CanPasteIntoCollection<T>() ? ProgramClipboard.Content.Items.Cast<T>().ToList() : Enumerable.Empty<T>();
     }
 }

@@ -366,5 +366,17 @@ namespace ProPresenter.DO.Presentation
             RemoveCues(cues);
             UndoStack.StopIgnoring();
         }
+
+        /// <summary>Moves or copies the cues dragged in the presentation view to the target's place (a drop outside its group lands at the same place).</summary>
+        public void MoveCuesTo(IEnumerable<SlideCue> cues, SlideCue target, bool insertBefore, bool droppedOutside, CueGroup group, bool copy, Arrangement arrangement)
+        {
+            MoveCuesTo(cues, target, insertBefore, false, group, copy);
+        }
+
+        /// <summary>Inserts cues dragged in from another presentation at the target.</summary>
+        public void CuesDroppedInto(IEnumerable<SlideCue> cues, SlideCue target, bool insertBefore, bool droppedOutside, CueGroup group)
+        {
+            MoveCuesTo(cues, target, insertBefore, false, group);
+        }
     }
 }

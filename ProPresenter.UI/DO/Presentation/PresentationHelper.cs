@@ -29,5 +29,15 @@ namespace ProPresenter.DO.Presentation
 
         /// <summary>Copies of the cues, with IDs of their own.</summary>
         public static IEnumerable<SlideCue> CloneItems(this IEnumerable<SlideCue> cues) => cues.Select(c => c.Clone()).ToList();
+
+        /// <summary>The copy data of the arranged cues' slides, in the given order.</summary>
+        public static IEnumerable<SlidesCopyData> GetSlidesData(IEnumerable<Arrangements.ArrangedCue> cues, Arrangements.Arrangement arrangement) => GetSlidesData(cues.Select(c => c.Source).Distinct());
+
+        /// <summary>Where the active slide is in the arrangement after the items moved.</summary>
+        public static int FindSlideNewIndex(Arrangements.Arrangement arrangement, Arrangements.ArrangedCue[] items, Arrangements.ArrangedCue active, Arrangements.ArrangedCue target, bool droppedBefore)
+        {
+            var cues = arrangement.ArrangedCues.ToList();
+            return System.Math.Max(0, cues.FindIndex(c => c.Source == active.Source));
+        }
     }
 }
