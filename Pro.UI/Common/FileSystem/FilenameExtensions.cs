@@ -6,7 +6,7 @@ namespace Pro.Common.FileSystem
 {
     public static class FilenameExtensions
     {
-        public static bool IsMediaFile(string path)
+        public static bool IsMediaFile(this string path)
         {
             return FileFilters.HasExtension(path, FileFilters.VisualExtensions.Concat(FileFilters.AudioExtensions).ToArray());
         }
@@ -21,6 +21,12 @@ namespace Pro.Common.FileSystem
         public static string SanitizeFilename(this string name)
         {
             return string.Concat((name ?? string.Empty).Select(c => Path.GetInvalidFileNameChars().Contains(c) || c == '/' || c == '\\' ? '_' : c));
+        }
+
+        /// <summary>Whether the file is a presentation bundle (.proBundle).</summary>
+        public static bool IsProBundleFile(this string path)
+        {
+            return string.Equals(Path.GetExtension(path), ".proBundle", StringComparison.OrdinalIgnoreCase);
         }
     }
 }
