@@ -79,6 +79,8 @@ namespace ProPresenter.DO
         TimerTextLink_FormatChanged = 0x40200000,
         VideoCountdownLink_AvailableLogicChanged = 0x40210000,
         TextInspectorUpdateFileFeedSource = 0x40220000,
-        ChangeImageFillLinkTargetSourceMode = 0x40230000
+        ChangeImageFillLinkTargetSourceMode = 0x40230000,
+        SetSlideCueTransition = 131072,
+        Duplicate = 262144
     }
 }

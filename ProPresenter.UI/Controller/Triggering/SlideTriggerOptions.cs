@@ -15,5 +15,11 @@ namespace ProPresenter.Controller.Triggering
         public bool OverrideEnable { get; init; }
 
         public bool SuppressGoToNext { get; init; }
+
+        /// <summary>Options of a slide triggered from the presentation view: with its actions or not, from the item's presentation (null: the one it is in).</summary>
+        public SlideTriggerOptions(bool triggerActions, bool suppressGoToNext, PresentationBase presentation, ProPresenter.DO.Cues.ProPresenterCue playlistItem, Pro.DO.Transitions.TransitionParameters transition, ProPresenter.DO.Arrangements.Arrangement arrangement) : this(!triggerActions, false, presentation)
+        {
+            SuppressGoToNext = suppressGoToNext;
+        }
     }
 }

@@ -25,5 +25,7 @@ namespace ProPresenter.DO.PanelViewSettings
 
         /// <summary>Whether the slides' scrim items show.</summary>
         public bool ShowScrimItems { get; set; } = true;
+
+        public PanelViewType ViewType => PanelViewType.Thumbnail;
     }
 }

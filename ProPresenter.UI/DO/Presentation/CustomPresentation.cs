@@ -1,3 +1,7 @@
+using Pro.Common.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Pro.Common.Components.Reversibility;
 using ProPresenter.DO.Themes;
 
 namespace ProPresenter.DO.Presentation
@@ -16,5 +20,58 @@ namespace ProPresenter.DO.Presentation
         }
 
         public TemplateSlide Template { get; set; }
+
+        /// <summary>Breaks the slide at the character of the text element: the text from there on goes to a copy of the slide put after it; one undo step.</summary>
+        public void BreakSlideDocument(Cues.SlideCue cue, int charIndex, Slide.Custom.Elements.ClosedBezierPath element, bool after)
+        {
+            var text = element.Text;
+            charIndex = System.Math.Clamp(charIndex, 0, text.Length);
+            var copy = cue.Clone();
+            var copied = (copy.SlideAction.Slide as Slide.Custom.CustomSlide)?.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().FirstOrDefault(e => e.ID == element.ID);
+            if (copied == null)
+            {
+                return;
+            }
+            UndoStack.BeginCommit(UndoActionTypes.AddCue.ToAction());
+            copied.Text = text.Substring(charIndex);
+            element.Text = text.Substring(0, charIndex);
+            InsertCues(new[] { copy }, cue, !after);
+            UndoStack.EndCommit();
+        }
+
+        /// <summary>Gives the slides the template's elements and size, each text element keeping its text in order; one undo step.</summary>
+        public void ApplyTemplateToSlides(TemplateSlide template, IEnumerable<Slide.Custom.CustomSlide> slides)
+        {
+            if (template == null)
+            {
+                return;
+            }
+            UndoStack.BeginCommit(UndoActionTypes.ModifyPresentation.ToAction());
+            foreach (var slide in slides.ToList())
+            {
+                var texts = slide.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Select(e => e.Text).ToList();
+                var elements = System.Text.Json.JsonSerializer.Deserialize<System.Collections.ObjectModel.ObservableCollection<Slide.Custom.Elements.SlideElement>>(System.Text.Json.JsonSerializer.Serialize(template.Elements));
+                var i = 0;
+                foreach (var e in elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Where(_ => i < texts.Count))
+                {
+                    e.Text = texts[i++];
+                }
+                var old = slide.Elements;
+                slide.Elements = elements;
+                elements.ForEach(e => e.UndoStack = UndoStack);
+                UndoStack.Record(() => slide.Elements = old, () => slide.Elements = elements);
+            }
+            UndoStack.EndCommit();
+        }
+
+        /// <summary>Adds a slide made from the template after the last selected slide (at the end when none is).</summary>
+        public Cues.SlideCue AddCue(TemplateSlide template, IEnumerable<Arrangements.ArrangedCue> selected, Arrangements.Arrangement arrangement)
+        {
+            var order = (arrangement ?? DefaultArrangement).ArrangedCues;
+            var last = selected?.OrderBy(s => order.IndexOf(s)).LastOrDefault()?.Source;
+            var cues = ArrangementGroups.SelectMany(g => g.Cues).ToList();
+            var before = last == null ? null : cues.ElementAtOrDefault(cues.IndexOf(last) + 1);
+            return AddCue(template, before);
+        }
     }
 }

@@ -76,5 +76,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         /// <summary>Whether the editor is editing the shape's text (the inspectors then act on it first).</summary>
         [System.Text.Json.Serialization.JsonIgnore]
         public bool IsEditModeActive { get; set; }
+
+        public AdditionalInfo AdditionalInfo { get; set; }
     }
 }
