@@ -1,5 +1,5 @@
 // Stand-in for the MultiTracks online service: accounts and songs are JSON files in the folder that its
-// caller names (accounts.json: [{Email, Password, Owned: [song ids]}], songs.json: [{ID, Title, Artist, Key,
+// caller names (accounts.json: [{Email, Password, FirstName, LastName, Organization, Owned: [song ids]}], songs.json: [{ID, Title, Artist, Key,
 // Minor, HasChords, HasAutomation, Sections: [{Name, Lines}]}]). Nobody is signed in until a sign-in call is
 // made; a song's licence is held only when the signed-in account owns it.
 using System;
@@ -14,6 +14,9 @@ namespace Stubs.Services
     {
         public string Email { get; set; }
         public string Password { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Organization { get; set; }
         public List<string> Owned { get; set; } = new List<string>();
     }
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Pro.Common.FileSystem;
 using Pro.Common.Time;
@@ -180,6 +182,24 @@ namespace ProPresenter.Tests
             Assert.Equal(folder, Sync.Load().LocalSyncSource);
             Directory.Delete(Path.GetDirectoryName(song), true);
             DataVault.LibraryCollection.Remove(synced);
+        }
+
+        [Fact]
+        public void ServicesTabShowsEachSignIn()
+        {
+            // The constructor takes the WPF dispatcher: the tab is read on a VM made without it.
+            App.Settings.PCOSessionCookie = null;
+            var vm = (ServicesPreferenceVM)RuntimeHelpers.GetUninitializedObject(typeof(ServicesPreferenceVM));
+            typeof(ServicesPreferenceVM).GetField("_manager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, _manager);
+            Assert.All(new[] { vm.PCOLoginLabel, vm.SongSelectLoginLabel, vm.MultiTracksLoginLabel }, l => Assert.Equal("GLOBAL_LOGIN_title", l));
+
+            var folder = Services.Settings.PlanningCenterFolderPath;
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "Accounts.json"), "{\"me@church.org\":\"secret\"}");
+            Assert.True(_manager.PCOConsumer.Authorize("me@church.org", "secret"));
+            Assert.Equal(("GLOBAL_LOGOUT_title", "me@church.org"), (vm.PCOLoginLabel, vm.PCOUsername));
+            Assert.Equal("GLOBAL_LOGIN_title", vm.SongSelectLoginLabel);
+            _manager.PCOConsumer.Deauthorize();
         }
 
         [Fact]

@@ -54,10 +54,10 @@ namespace ProPresenter.DO.MultiTracks
             });
         }
 
-        /// <summary>Hands on the signed-in account's email.</summary>
-        public void GetAccountInfo(Action<string> completed)
+        /// <summary>Hands on the signed-in account; null when signed out.</summary>
+        public void GetAccountInfo(Action<MultiTracksAccount> completed)
         {
-            completed(MultiTracksService.SignedIn?.Email);
+            completed(MultiTracksService.SignedIn);
         }
 
         /// <summary>The song's sections (name, lines); null when signed out.</summary>

@@ -49,9 +49,15 @@ namespace ProPresenter.DO.PCO
         /// <summary>The plan PCO Live follows.</summary>
         public PCOPlan LiveActivePlan { get; set; }
 
+        private string _username = string.Empty;
+
+        /// <summary>The account signed in this session; empty when signed out.</summary>
+        public string Username { get => _username; private set => SetValue(ref _username, value, nameof(Username)); }
+
         public bool Authorize(string user, string password)
         {
             _session = _service.SignIn(user, password);
+            Username = _session != null ? user : string.Empty;
             _sessionExpiration = _session != null ? DateTime.Now + SessionLength : null;
             OnPropertyChanged(nameof(AuthorizationState));
             OnPropertyChanged(nameof(IsAuthorized));
@@ -73,6 +79,7 @@ namespace ProPresenter.DO.PCO
         {
             _session = null;
             _sessionExpiration = null;
+            Username = string.Empty;
             LiveActivePlan = null;
             var settings = Preferences.App.Settings;
             settings.PCOSessionCookie = settings.PCOPlanningSessionCookie = null;

@@ -1,24 +1,24 @@
 using Pro.Common.Components;
 using Pro.Interprocess;
-using Pro.Interprocess.Messages;
+//using Pro.Interprocess.Messages;
 using Pro.Registration;
 using Pro.Reporting;
 using Pro.UI.Utility;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
-using ProPresenter.DO.Preferences.Layout;
+using static ProPresenter.DO.Preferences.Layout;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Resi;
 using ProPresenter.DO.Sync.Local;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.UI.ViewModels.Preferences;
-using ProPresenter.UI.ViewModels.Resi;
+//using ProPresenter.UI.ViewModels.Resi;
 using ProPresenter.ViewModels;
 using ProPresenter.ViewModels.Preferences;
 using System;
-using static Pro.Common.DOLinkerCommon;
-using static ProPresenter.DO.Preferences.Layout.Settings;
+//using static Pro.Common.DOLinkerCommon;
+//using static ProPresenter.DO.Preferences.Layout.Settings;
 
 namespace ProPresenter.ViewModels
 {
@@ -60,7 +60,7 @@ namespace ProPresenter.ViewModels
         public IUpdatesVM UpdatesVM { get; }
         public IResiVM ResiVM { get; }
 
-        public event Action<CCLIPresentation> EditCCLITemplate
+        public event Action<DO.CCLI.CCLIPresentation> EditCCLITemplate
         {
             add
             {
@@ -72,7 +72,7 @@ namespace ProPresenter.ViewModels
             }
         }
 
-        public PreferencesVM(CoreManager manager, ssAPIOutput outputController, CommunicationOutput communicationOutput, Messages<AppMessages> messages,
+        public PreferencesVM(CoreManager manager, ssAPIOutput outputController, Controller.Outputs.Communication.CommunicationOutput communicationOutput, Messages<AppMessages> messages,
             RegistrationClient registrationClient, IAppUpdaterVM appUpdaterVM, IResiController resiController, IResiAuthorizationInteractor resiLogin)
         {
             GeneralPreferenceVM = new GeneralPreferenceVM(manager);

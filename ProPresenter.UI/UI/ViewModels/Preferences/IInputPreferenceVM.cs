@@ -1,0 +1,8 @@
+namespace ProPresenter.UI.ViewModels.Preferences
+{
+    /// <summary>The Input tab: the live-video and audio inputs.</summary>
+    public interface IInputPreferenceVM
+    {
+        bool IsInputTabActive { get; set; }
+    }
+}
