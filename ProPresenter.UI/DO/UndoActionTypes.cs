@@ -80,6 +80,10 @@ namespace ProPresenter.DO
         VideoCountdownLink_AvailableLogicChanged = 0x40210000,
         TextInspectorUpdateFileFeedSource = 0x40220000,
         ChangeImageFillLinkTargetSourceMode = 0x40230000,
+        EditFillLink = 0x40240000,
+        EditElementFillLink = 0x40250000,
+        VisibilityLinkToggle = 0x40260000,
+        VisibilityLinkCriterion = 0x40270000,
         SetSlideCueTransition = 131072,
         Duplicate = 262144
     }

@@ -3,7 +3,7 @@ using ProPresenter.DO.Slide.Links;
 namespace ProPresenter.DO.PCO
 {
     /// <summary>A shape fill that shows the PCO Live countdown of the active plan.</summary>
-    public class PCOLiveLinkedObject : LinkedObjectBase
+    public class PCOLiveLinkedObject : LinkedObjectBase, ILinkedFillObject
     {
         private PCOLiveTheme _theme;
         private PCOLiveCountdownType _countdownType;

@@ -7,7 +7,7 @@ namespace ProPresenter.DO.Slide.Links
     public class FillLink : NotifyPropertyChangedBase
     {
         private readonly ReversibleObject _owner;
-        private LinkedObjectBase _linkedObject;
+        private ILinkedFillObject _linkedObject;
 
         /// <summary>Raised when the linked object is replaced or one of its settings changes.</summary>
         public event System.Action LinkObjectUpdated;
@@ -18,7 +18,7 @@ namespace ProPresenter.DO.Slide.Links
         }
 
         /// <summary>The content the fill shows; null when the fill is the shape's own.</summary>
-        public LinkedObjectBase LinkedObject
+        public ILinkedFillObject LinkedObject
         {
             get => _linkedObject;
             set

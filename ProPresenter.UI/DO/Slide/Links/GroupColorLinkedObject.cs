@@ -1,7 +1,7 @@
 namespace ProPresenter.DO.Slide.Links
 {
     /// <summary>A fill in the colour of the group of the slide on screen.</summary>
-    public class GroupColorLinkedObject : LinkedObjectBase
+    public class GroupColorLinkedObject : LinkedObjectBase, ILinkedFillObject
     {
         public override LinkedFillType LinkedFillType => LinkedFillType.PresentationGroupColor;
 

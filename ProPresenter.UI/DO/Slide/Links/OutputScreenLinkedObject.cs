@@ -3,7 +3,7 @@ using ProPresenter.DO.OutputConfiguration;
 namespace ProPresenter.DO.Slide.Links
 {
     /// <summary>A fill that shows what an output screen shows.</summary>
-    public class OutputScreenLinkedObject : LinkedObjectBase
+    public class OutputScreenLinkedObject : LinkedObjectBase, ILinkedFillObject
     {
         public override LinkedFillType LinkedFillType => LinkedFillType.OutputScreen;
 

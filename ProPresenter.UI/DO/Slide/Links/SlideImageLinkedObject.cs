@@ -1,7 +1,7 @@
 namespace ProPresenter.DO.Slide.Links
 {
     /// <summary>A fill with the image of a slide (the current one, or what the preview shows).</summary>
-    public class SlideImageLinkedObject : LinkedObjectBase
+    public class SlideImageLinkedObject : LinkedObjectBase, ILinkedFillObject
     {
         private SlideTargetSourceMode _targetSourceMode;
 

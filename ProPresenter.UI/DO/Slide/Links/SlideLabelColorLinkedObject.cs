@@ -1,7 +1,7 @@
 namespace ProPresenter.DO.Slide.Links
 {
     /// <summary>A fill in the colour of the label of the slide on screen.</summary>
-    public class SlideLabelColorLinkedObject : LinkedObjectBase
+    public class SlideLabelColorLinkedObject : LinkedObjectBase, ILinkedFillObject
     {
         public override LinkedFillType LinkedFillType => LinkedFillType.SlideGroupLabelColor;
 

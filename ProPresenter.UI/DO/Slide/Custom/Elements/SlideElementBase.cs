@@ -66,5 +66,14 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         [JsonIgnore]
         public System.Collections.Generic.IEnumerable<Builds.IBuild> AllBuilds =>
             new[] { BuildIn }.Concat((this as ClosedBezierPath)?.ChildBuilds ?? Enumerable.Empty<Builds.IBuild>()).Append(BuildOut).Where(b => b != null);
+
+        private Fills.Fill _fill;
+
+        /// <summary>What fills the element's shape.</summary>
+        public Fills.Fill Fill
+        {
+            get => _fill;
+            set => Change(ref _fill, value, v => Fill = v);
+        }
     }
 }
