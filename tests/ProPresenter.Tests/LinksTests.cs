@@ -8,6 +8,7 @@ using Pro.DO.Storage;
 using Pro.Editor;
 using Pro.Localization;
 using ProPresenter.DO;
+using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Slide.Links;
 using ProPresenter.DO.Timer;
@@ -143,6 +144,34 @@ namespace ProPresenter.Tests
             Assert.False(_shape.FillLink.IsEnabled);
         }
     
+        [Fact]
+        public void FillLinkKinds_OnAShape_OneUndoEach()
+        {
+            var vm = new FillLinkVM(_selected) { SelectedSlide = new CustomSlide { UndoStack = Undo } };
+            vm.SetLinkedFillCommand.Execute(LinkedFillType.ChordChartSlide);
+            Assert.IsType<ChordChartLinkedObject>(_shape.FillLink.LinkedObject);
+            vm.LinkedFillType = LinkedFillType.PCO;
+            Assert.IsType<DO.PCO.PCOLiveLinkedObject>(_shape.FillLink.LinkedObject);
+            vm.LinkedFillType = LinkedFillType.MediaCaptureStatus;
+            Assert.Equal(3, Undo.Commits.Count);
+            Undo.Undo();
+            Assert.Equal(LinkedFillType.PCO, vm.LinkedFillType);
+        }
+
+        [Fact]
+        public void ElementFillLink_LinksAnotherShape()
+        {
+            var slide = new CustomSlide { UndoStack = Undo };
+            var other = new ClosedBezierPath { Name = "Other" };
+            slide.Elements.Add(other);
+            var vm = new FillLinkVM(_selected) { SelectedSlide = slide }.ElementFillLinkVM as ElementFillLinkVM;
+            vm.SelectElementCommand.Execute(other);
+            Assert.Same(other, ((ElementLinkedFillObject)_shape.FillLink.LinkedObject).Element);
+            Assert.Same(other, vm.LinkedElement);
+            Undo.Undo();
+            Assert.Null(_shape.FillLink.LinkedObject);
+        }
+
         [Fact]
         public void VisibilityCondition_HidesTheElementWhenFalse_AndTheLastOneStays()
         {

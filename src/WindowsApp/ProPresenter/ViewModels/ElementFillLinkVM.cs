@@ -11,14 +11,14 @@ using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Slide.Links;
 using ProPresenter.UI.ViewModels;
-using ProPresenter.UI.ViewModels.Localization;
+//using ProPresenter.UI.ViewModels.Localization;
 using ProPresenter.DO.Preferences;
 using System.Windows;
-using ProPresenter.DO.DataStructures;
-using Pro.Common.Extensions;
+//using ProPresenter.DO.DataStructures;
+//using Pro.Common.Extensions;
 using Pro.Common.Utility;
 using ProPresenter.Controller.Outputs;
-using ProPresenter.DO.DataSource;
+//using ProPresenter.DO.DataSource;
 using Pro.UI.Components;
 
 namespace ProPresenter.ViewModels

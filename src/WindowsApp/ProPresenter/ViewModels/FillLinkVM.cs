@@ -7,13 +7,13 @@ using System.Windows;
 using Pro.Common.Collections;
 using Pro.Common.Components;
 using Pro.Common.Components.Reversibility;
-using Pro.Common.Media;
+//using Pro.Common.Media;
 using Pro.Editor;
 using ProPresenter.DO;
-using ProPresenter.DO.DataStructures;
-using ProPresenter.DO.DataVault;
-using ProPresenter.DO.Groups;
-using ProPresenter.DO.MediaSource;
+//using ProPresenter.DO.DataStructures;
+using static ProPresenter.DO.DataVault;
+//using ProPresenter.DO.Groups;
+//using ProPresenter.DO.MediaSource;
 using ProPresenter.DO.OutputConfiguration;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide;
@@ -21,8 +21,8 @@ using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Links;
 using ProPresenter.UI.ViewModels;
-using ProPresenter.UI.ViewModels.Localization;
-using Pro.Common.Diagnostics;
+//using ProPresenter.UI.ViewModels.Localization;
+//using Pro.Common.Diagnostics;
 using ProPresenter.Rendering;
 
 namespace ProPresenter.ViewModels
@@ -72,7 +72,7 @@ namespace ProPresenter.ViewModels
             }
         }
 
-        public ICommand<LinkedFillType> SetLinkedFillCommand => new RelayCommand<LinkedFillType>(l => LinkedFillType = l);
+        public Pro.UI.Components.ICommand<LinkedFillType> SetLinkedFillCommand => new Pro.UI.Components.RelayCommand<LinkedFillType>(l => LinkedFillType = l);
 
         public FillLinkVM(ObservableCollection<ICanvasElement> selectedCanvasElements)
         {
@@ -104,7 +104,7 @@ namespace ProPresenter.ViewModels
                 case LinkedFillType.OutputScreen:
                     return new OutputScreenLinkedObject(OutputVault.AudienceScreenArrangementCollection.FirstOrDefault());
                 case LinkedFillType.PCO:
-                    return new PCOLiveLinkedObject();
+                    return new DO.PCO.PCOLiveLinkedObject();
                 case LinkedFillType.SlideImage:
                     return new SlideImageLinkedObject(SlideTargetSourceMode.Slide);
                 case LinkedFillType.PresentationGroupColor:
