@@ -19,6 +19,10 @@ namespace ProPresenter.Controller
                 case TimerActionType.Reset:
                     timer.Active.Reset();
                     break;
+                case TimerActionType.ResetAndStart:
+                    timer.Active.Reset();
+                    timer.Active.Start();
+                    break;
                 default:
                     throw new NotSupportedException("Unknown timer action " + action);
             }

@@ -9,7 +9,7 @@ namespace Pro.Common.Collections
     /// <summary>The items of a source collection that pass a filter, kept up to date with the source.</summary>
     public partial class FilteredObservableCollection<T> : ObservableCollection<T>
     {
-        private readonly IEnumerable<T> _source;
+        private IEnumerable<T> _source;
         private readonly Func<T, bool> _filter;
 
         public FilteredObservableCollection(IEnumerable<T> source, Func<T, bool> filter)
@@ -18,7 +18,7 @@ namespace Pro.Common.Collections
             _filter = filter;
             if (source is INotifyCollectionChanged notifying)
             {
-                notifying.CollectionChanged += (s, e) => Refresh();
+                notifying.CollectionChanged += OnSourceChanged;
             }
             Refresh();
         }
@@ -26,7 +26,7 @@ namespace Pro.Common.Collections
         /// <summary>Applies the filter again.</summary>
         public void Refresh()
         {
-            var items = _source.Where(_filter).ToList();
+            var items = _source?.Where(_filter).ToList() ?? new List<T>();
             Items.Clear();
             items.ForEach(Items.Add);
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));

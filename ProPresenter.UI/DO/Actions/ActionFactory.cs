@@ -12,6 +12,9 @@ namespace ProPresenter.DO.Actions
             RegisterKinds();
         }
 
+        /// <summary>As ConstructAction(actionType); no kind needs the cue it is made for.</summary>
+        public static ActionBase ConstructAction(ActionType actionType, Cues.ProPresenterCue cue) => ConstructAction(actionType);
+
         public static ActionBase ConstructAction(ActionType actionType)
         {
             switch (actionType)

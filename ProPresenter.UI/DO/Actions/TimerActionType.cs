@@ -4,6 +4,7 @@ namespace ProPresenter.DO.Actions
     {
         Start,
         Stop,
-        Reset
+        Reset,
+        ResetAndStart
     }
 }

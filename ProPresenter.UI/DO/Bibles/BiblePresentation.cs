@@ -33,6 +33,7 @@ namespace ProPresenter.DO.Bibles
         public void UpdateSlides(object dispatcher, BibleReference start, BibleReference end, string referenceText, LoadedBibleCollection bibles,
             BibleSlideDisplayOptions options, string primaryAbbreviation, Action<bool, double> progress, Func<bool> isCancelled)
         {
+            (StartReference, EndReference, _options, _primaryAbbreviation) = (start, end, options, primaryAbbreviation);
             var primary = bibles.GetLoadedBible(primaryAbbreviation);
             var passage = primary?.GetVerseContentRange(start, end).Select(v => v.Reference).ToList() ?? new List<BibleReference>();
             var slides = options.BreakOnNewVerse ? passage.Select(r => new List<BibleReference> { r }).ToList() : new List<List<BibleReference>> { passage };
@@ -179,5 +180,38 @@ namespace ProPresenter.DO.Bibles
 
         /// <summary>Kept apart so that a path without a dispatcher never loads the WPF types.</summary>
         private static void InvokeOn(object dispatcher, Action action) => ((Dispatcher)dispatcher).Invoke(action);
+    
+        private BibleSlideDisplayOptions _options;
+        private string _primaryAbbreviation;
+
+        /// <summary>The passage's first and last verse; invalid before slides are made.</summary>
+        public BibleReference StartReference { get; private set; }
+
+        public BibleReference EndReference { get; private set; }
+
+        /// <summary>Shows the passage of the same length just after (or before) this one, in the primary Bible.</summary>
+        public void NavigateVerse(LoadedBibleCollection bibles, bool isForward)
+        {
+            var bible = bibles.GetLoadedBible(_primaryAbbreviation);
+            if (bible == null)
+            {
+                return;
+            }
+            var verses = bible.Books.SelectMany(b => b.Chapters).SelectMany(c => c.Verses).Select(v => v.Reference).ToList();
+            var first = verses.FindIndex(r => r.CompareTo(StartReference) >= 0);
+            var last = verses.FindLastIndex(r => r.CompareTo(EndReference) <= 0);
+            if (first < 0 || last < first)
+            {
+                return;
+            }
+            var length = last - first + 1;
+            var start = isForward ? last + 1 : first - length;
+            if (start < 0 || start >= verses.Count)
+            {
+                return;
+            }
+            var end = Math.Min(start + length, verses.Count) - 1;
+            UpdateSlides(null, verses[start], verses[end], BibleHelper.GetReferenceText(bible, verses[start], verses[end]), bibles, _options, _primaryAbbreviation, null, null);
+        }
     }
 }

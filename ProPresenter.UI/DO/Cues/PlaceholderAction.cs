@@ -5,9 +5,24 @@ namespace ProPresenter.DO.Cues
     {
         public DocumentCue LinkedDocument { get; set; }
 
+        public Media.MediaBase LinkedMedia { get; set; }
+
         public void Unlink()
         {
             LinkedDocument = null;
+            LinkedMedia = null;
+        }
+
+        public void LinkDocument(Presentation.PresentationBase presentation)
+        {
+            LinkedMedia = null;
+            LinkedDocument = presentation == null ? null : new DocumentCue(presentation, true, false);
+        }
+
+        public void LinkMedia(Media.MediaBase media)
+        {
+            LinkedDocument = null;
+            LinkedMedia = media;
         }
     }
 }

@@ -290,5 +290,11 @@ namespace ProPresenter.DO.Import
         {
             SelectedLibrary = _fileRequests.Any(r => IsDocumentFile(r.Path)) ? ImportPrompt.SelectLibrary() : null;
         }
+    
+        /// <summary>What the import made of a request: for an imported file its result, else null.</summary>
+        public object GetResultOfRequest(FileImportRequest request)
+        {
+            return request.FinalName == null ? null : new Results.FileImportResult(request.TargetLibrary);
+        }
     }
 }

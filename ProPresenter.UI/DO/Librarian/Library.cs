@@ -120,6 +120,7 @@ namespace ProPresenter.DO.Librarian
                 if (Contains(item))
                 {
                     PresentationFile.Write(presentation, presentation.SourceFile.Path);
+                    CueUpdated?.Invoke(item);
                 }
             };
             item.PropertyChanged += (s, e) =>
@@ -177,5 +178,8 @@ namespace ProPresenter.DO.Librarian
         {
             return data.OfType<DocumentCue>().Where(d => d.DocumentAction.Presentation.SourceFile != null).Select(d => CopyIn(d, false)).ToList();
         }
+    
+        /// <summary>A presentation of the library changed (and was written).</summary>
+        public event Action<Pro.DO.Triggering.Cue> CueUpdated;
     }
 }

@@ -11,7 +11,7 @@ using Pro.UI.Controls;
 namespace ProPresenter.DO.Playlists
 {
     /// <summary>An ordered list of items.</summary>
-    public class Playlist<T> : NotifyPropertyChangedBase, IPlaylist<T>, IEnumerable<T>, INotifyCollectionChanged, IClipboardTarget<T>, IDragDropCollection<T> where T : class
+    public class Playlist<T> : NotifyPropertyChangedBase, IPlaylist<T>, IEnumerable<T>, INotifyCollectionChanged, Pro.Common.Collections.INotifyEnumerableChanged<T>, IClipboardTarget<T>, IDragDropCollection<T> where T : class
     {
         private string _name;
 

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+
+namespace Pro.Common.Collections
+{
+    public static class IEnumerableExtensions
+    {
+        public static void ForEach<T>(IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+            {
+                action(item);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using ProPresenter.UI.ViewModels.Preferences;
+
+namespace ProPresenter.UI.ViewModels
+{
+    public partial interface IPreferencesVM
+    {
+        ILabelPreferenceVM LabelPreferenceVM { get; }
+    }
+}
