@@ -378,5 +378,7 @@ namespace ProPresenter.DO.Presentation
         {
             MoveCuesTo(cues, target, insertBefore, false, group);
         }
+    
+        public CCLIInfo CCLIInfo { get; set; } = new CCLIInfo();
     }
 }
