@@ -5,12 +5,6 @@ namespace Pro.Common.Collections
 {
     public static class IEnumerableExtensions
     {
-        public static void ForEach<T>(IEnumerable<T> items, Action<T> action)
-        {
-            foreach (var item in items)
-            {
-                action(item);
-            }
-        }
+        public static void ForEach<T>(IEnumerable<T> items, Action<T> action) => EnumerableExtensions.ForEach(items, action);
     }
 }
