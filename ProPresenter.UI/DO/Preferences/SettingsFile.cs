@@ -35,8 +35,11 @@ namespace ProPresenter.DO.Preferences
         /// <summary>Writes the settings to their file.</summary>
         public void UpdateSettingsFile()
         {
+            // Written beside the file and moved over it, so that a reader never sees it half written.
             Directory.CreateDirectory(CommonPaths.Preferences);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize((T)this, Options));
+            var temp = FilePath + "." + Guid.NewGuid().ToString("N") + ".tmp";
+            File.WriteAllText(temp, JsonSerializer.Serialize((T)this, Options));
+            File.Move(temp, FilePath, true);
         }
     }
 }
