@@ -205,6 +205,26 @@ namespace ProPresenter.Tests
             Assert.Same(first, manager.ActivePlaylistItem);
         }
 
+        // PresentationVM (WPF) triggers CurrentCues.ElementAtOrDefault(n - 1) or the hotkey's cue.
+        private ArrangedCue Trigger(ArrangedCue first, ArrangedCue then)
+        {
+            var manager = new CoreManager(new ProCoreInstance(null));
+            var options = new Controller.Triggering.SlideTriggerOptions(false, false, _doc);
+            new[] { first, then }.ToList().ForEach(c => new TriggerService(manager).TriggerSlide(c, options, 0));
+            return manager.ActiveSlide;
+        }
+
+        [Fact]
+        public void TriggerByNumberOutOfRangeIsRefused() => Assert.Same(Cues[0], Trigger(Cues[0], Cues.ElementAtOrDefault(4 - 1)));
+
+        [Fact]
+        public void HotkeyWithNoSlideIsRefused()
+        {
+            Cues[1].Source.Hotkey = new SlideHotkey("A");
+            Assert.Same(Cues[1], Trigger(Cues[0], Cues.FirstOrDefault(c => c.Source.Hotkey?.Matches("a") == true)));
+            Assert.Same(Cues[0], Trigger(Cues[0], Cues.FirstOrDefault(c => c.Source.Hotkey?.Matches("b") == true)));
+        }
+
         private class Prompt : IQuickEditPrompt
         {
             public Vector2<double>? Shown;

@@ -21,7 +21,7 @@ namespace ProPresenter.Tests
 {
     /// <summary>
     /// The search pages make WPF collection views and timers in their constructors, and the search services need
-    /// PresentationVM (not built yet), so the jobs go through the clients, previews and helpers beneath them.
+    /// LibraryVM (PresentationFramework), so the jobs go through the clients, previews, helpers and settings beneath them.
     /// </summary>
     public class QuickSearchTests : IDisposable
     {
@@ -153,6 +153,15 @@ namespace ProPresenter.Tests
             consumer.RefreshAuthorization(presentation, true, p => refreshed = p, null);
             Assert.False(refreshed.IsAvailable);
             Assert.False(refreshed.OwnedByCurrentCustomer);
+        }
+
+        [Fact]
+        public void TheChosenPageIsSavedAtOnce()
+        {
+            DO.Preferences.App.Settings.SelectedSearchPage = QuickSearchType.Library;
+            DO.Preferences.App.Settings.SelectedSearchPage = QuickSearchType.MultiTracks;
+            Assert.Equal(QuickSearchType.MultiTracks, DO.Preferences.App.Load().SelectedSearchPage);
+            DO.Preferences.App.Settings.SelectedSearchPage = QuickSearchType.Library;
         }
     }
 }
