@@ -14,7 +14,19 @@ namespace ProPresenter.ViewModels
         private string _text = string.Empty;
         private Popup _popup;
 
+        public LabelEditorVM()
+        {
+        }
+
+        public LabelEditorVM(ILabelInteractor interactor)
+        {
+            Interactor = interactor;
+        }
+
         public ILabelInteractor Interactor { get; private set; }
+
+        /// <summary>Starts over for a newly selected target.</summary>
+        public void Reload() => Text = string.Empty;
 
         public string Text
         {

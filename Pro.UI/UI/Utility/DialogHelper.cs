@@ -54,5 +54,12 @@ namespace Pro.UI.Utility
             folderPath = dialog.ShowDialog() == true ? dialog.FolderName : null;
             return folderPath != null;
         }
+
+        /// <summary>Shows a dialog placed by the provider; true when accepted.</summary>
+        public static bool ShowDialog(System.Windows.Window dialog, System.Windows.Window owner, Pro.UI.Controls.IDialogPositionProvider positionProvider)
+        {
+            positionProvider?.Place(dialog, owner);
+            return dialog.ShowDialog() == true;
+        }
     }
 }

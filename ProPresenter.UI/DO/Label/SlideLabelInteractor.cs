@@ -6,16 +6,31 @@ namespace ProPresenter.DO.Label
     public class SlideLabelInteractor : ILabelInteractor
     {
         private readonly MultiTargetSlideLabelContext _context;
+        private readonly SingleTargetSlideLabelContext _single;
 
         public SlideLabelInteractor(MultiTargetSlideLabelContext context)
         {
             _context = context;
         }
 
+        public SlideLabelInteractor(SingleTargetSlideLabelContext context)
+        {
+            _single = context;
+        }
+
         public void Apply(string text, string colorCode)
         {
             var label = new ActionLabel(text) { ColorCode = colorCode };
             DataVault.SlideLabels.Add(label);
+            if (_single != null)
+            {
+                var cue = _single.Target();
+                if (cue != null)
+                {
+                    cue.SlideAction.Label = label;
+                }
+                return;
+            }
             _context.Slides.FirstOrDefault()?.Source.ParentPresentation?.AssignSlideLabel(label, _context.Slides.Select(s => s.Source).Distinct());
         }
     }

@@ -21,5 +21,18 @@ namespace ProPresenter.DO.Slide.Custom
         /// <summary>The builds of the slide's elements, in the order they run.</summary>
         [System.Text.Json.Serialization.JsonIgnore]
         public Builds.BuildCollection Builds => _builds ??= new Builds.BuildCollection(this);
+
+        private ChordChart _chordChart;
+
+        /// <summary>The chord chart shown with the slide: an image, or a page of a PDF.</summary>
+        public ChordChart ChordChart
+        {
+            get => _chordChart;
+            set => Change(ref _chordChart, value, v => ChordChart = v);
+        }
+
+        public void ChangeChordChart(string filePath, int pageNumber = 0) => ChordChart = new ChordChart(filePath, pageNumber);
+
+        public void RemoveChordChart() => ChordChart = null;
     }
 }
