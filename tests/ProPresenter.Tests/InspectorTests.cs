@@ -7,6 +7,8 @@ using Pro.UI.DialogService;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Media;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide;
 using ProPresenter.DO.Slide.Builds;
@@ -140,6 +142,66 @@ namespace ProPresenter.Tests
 
             vm.SlideTransitionHandler.SelectTransition(DataVault.Transitions.CutTransition);
             Assert.Equal(DataVault.Transitions.CutTransition.Preset.Parameters, slide.SelectedTransition);
+        }
+        private class FakeMediaProvider : IMediaProvider
+        {
+            public void GetMedia(Action<MediaBase> mediaCallback) => mediaCallback(new VisualMedia { MediaType = MediaType.Image });
+
+            public void GetMedia(System.Collections.Generic.IEnumerable<string> files, Action<MediaBase> mediaCallback) => GetMedia(mediaCallback);
+        }
+
+        private static (SlideInspectorVM, SlideCue) SlideInspector()
+        {
+            var presentation = new CustomPresentation();
+            var cue = presentation.AddCue();
+            var vm = new SlideInspectorVM(new FakeMediaProvider()) { Presentation = presentation };
+            vm.SelectedSlide = (CustomSlide)cue.SlideAction.Slide;
+            return (vm, cue);
+        }
+
+        [Fact]
+        public void Slide_EnabledAndLabel_ReachTheCue()
+        {
+            var (vm, cue) = SlideInspector();
+            vm.ItemEnabled = false;
+            Assert.False(cue.IsEnabled);
+            vm.LabelEditorVM.Interactor.Apply("Chorus", "#FF0000FF");
+            Assert.Equal("Chorus", vm.SelectedLabel.Text);
+        }
+
+        [Fact]
+        public void Slide_ChordChartPdf_AcceptedCountedAndRemoved()
+        {
+            var (vm, _) = SlideInspector();
+            var pdf = Path.Combine(CommonPaths.Base, "chart.pdf");
+            Directory.CreateDirectory(CommonPaths.Base);
+            File.WriteAllText(pdf, "%PDF-1.4 1 0 obj << /Type /Page >> endobj");
+            Assert.True(vm.DropChordChartCommand.CanExecute(new FileInfo(pdf)));
+            Assert.False(vm.DropChordChartCommand.CanExecute(new FileInfo("notes.txt")));
+            using (var renderer = new Pro.PDF.PdfRenderer(pdf))
+            {
+                Assert.Equal(1, renderer.PageCount);
+            }
+            vm.SelectedSlide.ChangeChordChart(pdf, 1);
+            Assert.True(vm.RemoveChordChartCommand.CanExecute(null));
+            vm.RemoveChordChartCommand.Execute(null);
+            Assert.Null(vm.SelectedSlide.ChordChart);
+        }
+
+        [Fact]
+        public void Slide_GraphicMediaAndLiveVideoActions_AddRemoveAndOpenSetup()
+        {
+            var (vm, _) = SlideInspector();
+            vm.AddMediaActionCommand.Execute(null);
+            Assert.Single(vm.GraphicMedia);
+            vm.RemoveMediaActionCommand.Execute(null);
+            Assert.False(vm.GraphicMediaActionPresent);
+            vm.AddVideoInputActionCommand.Execute(null);
+            Assert.True(vm.VideoInputMediaActionPresent);
+            var opened = false;
+            vm.OpenLiveVideoSetup += input => opened = true;
+            vm.OpenLiveVideoSetupCommand.Execute(null);
+            Assert.True(opened);
         }
     }
 }
