@@ -26,7 +26,7 @@ namespace ProPresenter.Tests
 
         public NetworkLinkTests()
         {
-            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTests-NetworkLink"));
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTests-NetworkLink-" + Guid.NewGuid().ToString("N")));
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace ProPresenter.Tests
     /// <summary>The tabs as PreferencesVM builds them (or beneath, where they make WPF windows); settings read back.</summary>
     public class PreferencesTests : IDisposable
     {
-        private static readonly string Base = Path.Combine(Path.GetTempPath(), "ProPresenterTests-Preferences");
+        private static readonly string Base = Path.Combine(Path.GetTempPath(), "ProPresenterTests-Preferences-" + Guid.NewGuid().ToString("N"));
         private readonly List<string> _messages = new();
         private readonly CoreManager _manager;
 
@@ -214,8 +214,8 @@ namespace ProPresenter.Tests
         [Fact]
         public void BaseFolderChangeMovesEveryDocument()
         {
-            var target = Fresh("ProPresenterTests-Moved");
-            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTests-ToMove"));
+            var target = Fresh("ProPresenterTests-Moved-" + Guid.NewGuid().ToString("N"));
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTests-ToMove-" + Guid.NewGuid().ToString("N")));
             var song = Path.Combine(CommonPaths.Libraries, "Default", "Song.json");
             Directory.CreateDirectory(Path.GetDirectoryName(song));
             File.WriteAllText(song, "song");
