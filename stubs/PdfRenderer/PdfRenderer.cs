@@ -1,3 +1,4 @@
+// Stand-in for the native PDF renderer (chord charts): it opens a PDF file and counts its pages from its text; it renders nothing.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
