@@ -1,0 +1,12 @@
+using ProPresenter.DO;
+using ProPresenter.UI.Commands;
+
+namespace ProPresenter.UI.ViewModels
+{
+    /// <summary>The text inspector of the slide editor, as the editors see it.</summary>
+    public partial interface ITextInspectorVM
+    {
+        EditMode EditMode { get; set; }
+        CommandTargetType CommandTargetType { get; set; }
+    }
+}
