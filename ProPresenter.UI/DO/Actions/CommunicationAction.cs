@@ -14,5 +14,16 @@ namespace ProPresenter.DO.Actions
         public override ActionType ActionType => ActionType.Communication;
 
         public override bool IsActionEditable() => true;
+
+        protected override bool TakeData(object data)
+        {
+            if (!(data is Device device))
+            {
+                return false;
+            }
+            DeviceID = device.ID;
+            Name = device.Name;
+            return true;
+        }
     }
 }

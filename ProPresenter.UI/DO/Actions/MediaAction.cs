@@ -67,6 +67,20 @@ namespace ProPresenter.DO.Actions
             message = LocalizedStrings.Get("ACTION_MEDIA_MISSING", Media.SourceFile?.FullPath);
             return false;
         }
+
+        /// <summary>A live video action is edited (its input); other media are not.</summary>
+        public override bool IsActionEditable() => LiveVideo != null;
+
+        protected override bool TakeData(object data)
+        {
+            if (LiveVideo == null || !(data is LiveVideo.LiveVideoInput input))
+            {
+                return false;
+            }
+            Media = new LiveVideoMedia { ID = input.ID, Name = input.Name };
+            Name = input.Name;
+            return true;
+        }
     
 
         private Pro.Common.Time.TimeSlice _duration;

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Text.Json.Serialization;
 using Pro.DO.Triggering;
 
@@ -13,5 +14,21 @@ namespace ProPresenter.DO.Actions
         public override ActionType ActionType => ActionType.StageLayout;
 
         public override bool IsActionEditable() => true;
+
+        /// <summary>Sets the layout for each screen of the action (each stage screen, when it names none).</summary>
+        protected override bool TakeData(object data)
+        {
+            if (!(data is Cues.SlideCue layout))
+            {
+                return false;
+            }
+            if (ScreenAssignments.Count == 0)
+            {
+                OutputVault.StageScreenArrangementCollection.ToList().ForEach(s => ScreenAssignments.Add(new StageScreenAssignment { Screen = new DocumentReference { ID = s.ID, Name = s.Name } }));
+            }
+            ScreenAssignments.ToList().ForEach(a => a.Layout = new DocumentReference { ID = layout.ID, Name = layout.Name });
+            Name = layout.Name;
+            return true;
+        }
     }
 }
