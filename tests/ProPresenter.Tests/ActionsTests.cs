@@ -128,6 +128,57 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
+        public void TheActionDialogPointsTheActionAtItsDataOrRemovesIt()
+        {
+            var (a, b) = (new TimerData(new Countdown { Name = "A" }), new TimerData(new Countdown { Name = "B" }));
+            new[] { a, b }.ToList().ForEach(DataVault.TimerDocument.Timers.Add);
+            var input = new LiveVideoInput { Name = "Cam" };
+            OutputVault.AvailableLiveVideoInputs.Add(input);
+            LiveVideoInput opened = null;
+            // As MainLayoutVM builds it and shows it on the menu's ShowActionDialog (beneath the popup).
+            var dialog = new ActionDialogVM(new ActionDialogContentProvider(new ActionDialogService(new DeviceCollection(), i => opened = i)));
+            var vm = SlideMenu();
+            vm.ShowActionDialog += dialog.Edit;
+
+            vm.AddTimerActionCommand.Invoke(a);
+            Assert.True(dialog.IsOpen);
+            Assert.Contains(new KeyValuePair<string, object>("B", b), dialog.Choices);
+            dialog.AssignDataCommand.Invoke(b);
+            Assert.All(Cues.Take(2), c => Assert.Equal(b.ID, ((TimerAction)Assert.Single(c.Actions)).TimerID));
+            dialog.RemoveActionCommand.Invoke();
+            Assert.All(Cues, c => Assert.Empty(c.Actions));
+            Assert.False(dialog.IsOpen);
+
+            var live = input.ToAction();
+            Cues[0].AddAction(live);
+            vm.EditActionCommand.Invoke(live);
+            dialog.OpenLiveVideoSetupCommand.Invoke();
+            Assert.Same(input, opened);
+        }
+
+        [Fact]
+        public void ThePalettesKindsDropOnSlidesAndMacros()
+        {
+            // As ActionPaletteWindow drags them; PresentationVM and MacroCollectionVM make each kind with ActionFactory.
+            var kinds = new[] { ActionType.Clear, ActionType.ClearGroup, ActionType.StageLayout, ActionType.SlideDestination, ActionType.Timer, ActionType.Message,
+                ActionType.Prop, ActionType.Playlist, ActionType.Communication, ActionType.AudioLook, ActionType.AudioInput, ActionType.Macro };
+            var provider = new PresentationActionRepositoryProvider();
+            var drop = new ActionDropOperation(new MediaActionHandler(provider, new PresentationActionRepositoryGroupStrategy(null)),
+                new PlaylistActionHandler(provider), new ActionHandler(provider));
+            drop.Execute(kinds.Select(k => ActionFactory.ConstructAction(k, null)).ToList(), new DocumentCue(_doc), Cues[0], false, false, out var slide);
+            Assert.Equal(kinds, Cues[0].Actions.Select(a => a.ActionType));
+            Assert.Same(Cues[0], slide);
+
+            var macros = new MacroActionRepositoryProvider();
+            drop = new ActionDropOperation(new MediaActionHandler(new MacroMediaActionRepositoryProvider(), null), new PlaylistActionHandler(macros), new ActionHandler(macros));
+            var macro = DataVault.Macros.AddMacro();
+            var action = drop.Execute(kinds.Select(k => ActionFactory.ConstructAction(k)), DataVault.Macros, macro, false, false, out _);
+            Assert.Equal(kinds.Where(k => k != ActionType.SlideDestination), macro.Actions.Select(a => a.ActionType));
+            // The editor opens on the dropped action itself.
+            Assert.Same(macro.Actions.Last(), action);
+        }
+
+        [Fact]
         public void MediaBehaviourAndConversion()
         {
             var vm = SlideMenu();
