@@ -7,14 +7,14 @@ namespace ProPresenter.Controller
 {
     public partial class TriggerService
     {
-        /// <summary>Shows the slide of the options' presentation with the presentation's transition (the Bible's for Bible slides).</summary>
+        /// <summary>Shows the slide with its own transition, else its presentation's, else the Bible's (Bible slides) or the global one.</summary>
         public void TriggerSlide(ArrangedCue slide, SlideTriggerOptions options, int index)
         {
             if (slide == null)
             {
                 return;
             }
-            var transition = options.Presentation?.SelectedTransition ?? (options.Presentation is BiblePresentation ? _manager.BibleTransition : null);
+            var transition = slide.Source.SlideAction?.Slide?.SelectedTransition ?? options.Presentation?.SelectedTransition ?? (options.Presentation is BiblePresentation ? _manager.BibleTransition : _manager.ForegroundTransition);
             _manager.ActiveSlidePresentation = options.Presentation;
             SlidePlayback.Show(_manager, slide, transition, index);
             if (!options.SkipActions)

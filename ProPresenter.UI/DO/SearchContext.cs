@@ -1,11 +1,16 @@
 namespace ProPresenter.DO
 {
-    /// <summary>What a search starts from: the item it was asked on, if any.</summary>
+    /// <summary>What a search starts from: the item it was asked on, if any (a placeholder or Planning Center item is linked to).</summary>
     public class SearchContext
     {
         public SearchContext(object source = null)
         {
             Source = source;
+            if (source is Cues.ProPresenterCue target)
+            {
+                Target = target;
+                Mode = SearchMode.Linking;
+            }
         }
 
         public object Source { get; }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using Pro.Common.Components.Reversibility;
 using Pro.Common.Mathematics;
 using Pro.DO.Transitions;
 using Pro.UI.DialogService;
@@ -15,6 +16,8 @@ using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Themes;
+using ProPresenter.DO.Transitions;
+using ProPresenter.UI;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels;
 using ProPresenterCore.ProCore.Interop;
@@ -203,6 +206,59 @@ namespace ProPresenter.Tests
             service.TriggerPreviousSlide();
             Assert.Same(Cues[2], manager.ActiveSlide);
             Assert.Same(first, manager.ActivePlaylistItem);
+            var header = new HeaderCue();
+            playlist.Items.Add(header);
+            manager.TriggerHeaderAction(header.HeaderAction);
+            Assert.Same(header, manager.ActivePlaylistItem);
+        }
+
+        [Fact]
+        public void AddPasteDuplicateAndDragAreEachOneUndo()
+        {
+            // As PresentationVM: add after the selection, duplicate (copy, paste after it) in one commit, drag to move or copy.
+            var before = Cues.Select(c => c.Source).ToArray();
+            Assert.Same(_doc.AddCue(null, new[] { Cues[0] }, null), Cues[1].Source);
+            ClipboardManagerHelper.CopyFromCollection(PresentationHelper.GetSlidesData(new[] { Cues[0] }, _doc.DefaultArrangement));
+            _doc.UndoStack.BeginCommit(UndoActionTypes.Duplicate.ToAction(false));
+            ClipboardManagerHelper.PasteIntoCollection<PresentationBase, SlidesCopyData>(_doc, 0);
+            _doc.UndoStack.EndCommit(null, null, true);
+            Assert.Equal((5, before[0].Name), (Cues.Length, Cues[1].Source.Name));
+            _doc.MoveCuesTo(new[] { before[2] }, before[0], true, false, null, false, null);
+            _doc.MoveCuesTo(new[] { before[2] }, before[1], false, false, null, true, null);
+            Assert.Equal(new[] { before[2], before[0] }, Cues.Take(2).Select(c => c.Source));
+            Assert.Equal(6, Cues.Length);
+            Enumerable.Range(0, 4).ToList().ForEach(_ => _doc.UndoStack.Undo());
+            Assert.Equal(before, Cues.Select(c => c.Source));
+        }
+
+        [Fact]
+        public void SlidesGoOutWithTheirOwnOrTheGlobalTransition()
+        {
+            DO.Preferences.App.Settings.GlobalForegroundTransitionType = TransitionStoreType.Advanced;
+            Assert.Equal(TransitionStoreType.Advanced, DO.Preferences.App.Load().GlobalForegroundTransitionType);
+            var manager = new CoreManager(new ProCoreInstance(null)) { ForegroundTransition = new TransitionParameters("Dissolve", 1) };
+            var options = new Controller.Triggering.SlideTriggerOptions(true, false, null, null, null, null);
+            new TriggerService(manager).TriggerSlide(Cues[0], options, 0);
+            Assert.Equal((Cues[0].Source.SlideAction.Slide.ID, "Dissolve"), (manager.ProCore.SlideLayer, manager.ProCore.SlideLayerTransition));
+            Cues[1].Source.SlideAction.Slide.SelectedTransition = new TransitionParameters("Push", 1);
+            new TriggerService(manager).TriggerSlide(Cues[1], options, 0);
+            Assert.Equal("Push", manager.ProCore.SlideLayerTransition);
+        }
+
+        [Fact]
+        public void PlaceholderLinksMediaOrAPresentationAndUnlinks()
+        {
+            // PresentationVM's link and unlink commands; its OpenSearchCommand searches to link to the placeholder.
+            var placeholder = new PlaceholderCue();
+            placeholder.PlaceholderAction.LinkMedia(ProPresenter.DO.Media.MediaHelper.CreateMedia("/m/intro.mp4"));
+            Assert.True(placeholder.IsLinked);
+            Assert.NotNull(((PlaceholderCue)placeholder.Clone()).PlaceholderAction.LinkedMedia);
+            placeholder.PlaceholderAction.LinkDocument(_doc);
+            Assert.Same(_doc, placeholder.PlaceholderAction.LinkedDocument.DocumentAction.Presentation);
+            placeholder.PlaceholderAction.Unlink();
+            Assert.False(placeholder.IsLinked);
+            var search = new SearchContext(placeholder);
+            Assert.Equal((SearchContext.SearchMode.Linking, placeholder), (search.Mode, search.Target));
         }
 
         // PresentationVM (WPF) triggers CurrentCues.ElementAtOrDefault(n - 1) or the hotkey's cue.

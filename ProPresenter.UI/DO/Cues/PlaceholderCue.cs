@@ -5,14 +5,14 @@ namespace ProPresenter.DO.Cues
     {
         public PlaceholderAction PlaceholderAction { get; private set; } = new PlaceholderAction();
 
-        public bool IsLinked => PlaceholderAction.LinkedDocument != null;
+        public bool IsLinked => PlaceholderAction.LinkedDocument != null || PlaceholderAction.LinkedMedia != null;
 
         public override CueType Type => CueType.Placeholder;
 
         public override object Clone()
         {
             var clone = (PlaceholderCue)base.Clone();
-            clone.PlaceholderAction = new PlaceholderAction { LinkedDocument = PlaceholderAction.LinkedDocument };
+            clone.PlaceholderAction = new PlaceholderAction { LinkedDocument = PlaceholderAction.LinkedDocument, LinkedMedia = PlaceholderAction.LinkedMedia };
             return clone;
         }
     }

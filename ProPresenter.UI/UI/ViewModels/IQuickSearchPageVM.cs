@@ -6,7 +6,7 @@ using ProPresenter.DO;
 
 namespace ProPresenter.UI.ViewModels
 {
-    /// <summary>One page of the quick search: library, SongSelect or MultiTracks.</summary>
+    /// <summary>One page of the quick search: library, SongSelect or MultiTracks (its WPF Items view is bound by name, so the pages load without WPF).</summary>
     public interface IQuickSearchPageVM : INotifyPropertyChanged
     {
         QuickSearchType SearchType { get; }
@@ -17,7 +17,6 @@ namespace ProPresenter.UI.ViewModels
         bool IsEnabled { get; }
         bool RequiresAuthentication { get; }
         bool IsAuthenticated { get; }
-        ICollectionView Items { get; }
         object SelectedItem { get; set; }
         ObservableCollection<object> SelectedItems { get; }
         string SearchText { get; set; }
