@@ -1,6 +1,9 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Pro.Common.Components;
 using ProPresenter.Controller;
 using ProPresenter.DO;
@@ -12,6 +15,7 @@ using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.SongSelect;
+using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels;
 using ProPresenterCore.ProCore.Interop;
 using Stubs.Services;
@@ -155,13 +159,71 @@ namespace ProPresenter.Tests
             Assert.False(refreshed.OwnedByCurrentCustomer);
         }
 
-        [Fact]
-        public void TheChosenPageIsSavedAtOnce()
+        // The pages' and services' constructors make WPF views and timers: each is made without them, given its fields.
+        private static T Made<T>(params (string Name, object Value)[] fields)
         {
-            DO.Preferences.App.Settings.SelectedSearchPage = QuickSearchType.Library;
-            DO.Preferences.App.Settings.SelectedSearchPage = QuickSearchType.MultiTracks;
-            Assert.Equal(QuickSearchType.MultiTracks, DO.Preferences.App.Load().SelectedSearchPage);
-            DO.Preferences.App.Settings.SelectedSearchPage = QuickSearchType.Library;
+            var made = (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+            fields.ToList().ForEach(f => typeof(T).GetField(f.Name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(made, f.Value));
+            return made;
+        }
+
+        private static T Page<T>(params (string, object)[] fields) where T : SearchPageVMBase
+        {
+            var page = Made<T>(fields);
+            typeof(SearchPageVMBase).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, Type.EmptyTypes).Invoke(page, null);
+            new[] { "_open", "_linkToItem", "_addToPlaylist" }.Select(n => typeof(T).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance)).Where(f => f != null).ToList().ForEach(f => f.SetValue(page, new SearchCommandVM(f.Name, null, null)));
+            return page;
+        }
+
+        [Fact]
+        public void LibraryResultPreviewsAndOpensAsTheActiveItem()
+        {
+            var song = new CustomPresentation { Name = "Blessed Assurance" };
+            ((CustomSlide)song.AddCue().SlideAction.Slide).Elements.Add(new TextElement { Text = new ElementText("Perfect submission") });
+            song.CCLIInfo.Artist = "Fanny Crosby";
+            song.CCLIInfo.SongNumber = "22324";
+            song.DefaultArrangement.Name = "Short";
+            var preview = new LibraryPreviewVM(null);
+            var page = Page<LibrarySearchPageVM>(("_service", Made<LibrarySearchService>(("_manager", _manager))), ("_previewVM", preview));
+            var cue = new DocumentCue(song);
+            page.SelectedItem = cue;
+            Assert.Equal(("Blessed Assurance - [ Short ]", "Fanny Crosby", "Perfect submission"), (preview.Title, preview.Subtitle1, preview.Content));
+            Assert.NotNull(preview.ID);
+            var closed = false;
+            page.CloseSearch += () => closed = true;
+            page.OpenItemCommand.Execute(null);
+            Assert.Same(cue, _manager.ActivePlaylistItem);
+            Assert.True(closed);
+        }
+
+        [Fact]
+        public void SignInPagesAreHiddenWithoutHoWAndFallBackToTheLibraryWhenSignedOut()
+        {
+            var consumer = _manager.SongSelectConsumer;
+            var library = Page<LibrarySearchPageVM>(("_service", DispatchProxy.Create<ILibrarySearchService, DefaultProxy>()));
+            var songSelect = Page<SongSelectSearchPageVM>(("_service", Made<SongSelectSearchService>(("_consumer", consumer), ("_items", new ObservableCollection<SongSelectSearchResult>()))));
+            var multiTracks = Page<MultiTracksSearchPageVM>(("_service", Made<MultiTracksSearchService>(("_consumer", _manager.MultiTracksConsumer))));
+            DO.Preferences.App.Settings.SelectedSearchPage = QuickSearchType.SongSelect;
+            DO.Preferences.General.Settings.ShowHoW = false;
+            var hidden = new QuickSearchVM(library, songSelect, multiTracks);
+            Assert.Equal(new IQuickSearchPageVM[] { library }, hidden.AvailablePages);
+            Assert.Same(library, hidden.ActivePage);
+
+            DO.Preferences.General.Settings.ShowHoW = true;
+            File.WriteAllText(Path.Combine(DO.Preferences.Services.Settings.SongSelectFolder, "Accounts.json"), "{\"me@church.org\":\"secret\"}");
+            consumer.Authorize("me@church.org", "secret");
+            var vm = new QuickSearchVM(library, songSelect, multiTracks);
+            vm.Context = new SearchContext();
+            Assert.Same(songSelect, vm.ActivePage);
+            consumer.Deauthorize();
+            vm.Context = new SearchContext();
+            Assert.Same(library, vm.ActivePage);
+            Assert.Equal(QuickSearchType.Library, DO.Preferences.App.Load().SelectedSearchPage);
+        }
+
+        public class DefaultProxy : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo targetMethod, object[] args) => targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? Activator.CreateInstance(targetMethod.ReturnType) : null;
         }
     }
 }
