@@ -1,4 +1,6 @@
+using System.Windows.Controls.Primitives;
 using ProPresenter.UI.LibraryView;
+using ProPresenter.UI.PresentationView;
 
 namespace ProPresenter.UI
 {
@@ -6,7 +8,7 @@ namespace ProPresenter.UI
     public partial class MainLayout
     {
         private BibleView _bibleView;
-        private LibraryPanel _libraryPanel;
+        private UniformGrid _mainView;
 
         public void OnShowBibleViewCommand() => ActiveInlineView = InlineType.Bible;
 
@@ -21,8 +23,9 @@ namespace ProPresenter.UI
             }
             else if (VM != null)
             {
-                _libraryPanel ??= new LibraryPanel { DataContext = VM.LibraryVM };
-                PanelHost.Content = _libraryPanel;
+                // The library and playlists beside the active item's slides.
+                _mainView ??= new UniformGrid { Columns = 2, Children = { new LibraryPanel { DataContext = VM.LibraryVM }, new PresentationPanel { DataContext = VM.PresentationVM } } };
+                PanelHost.Content = _mainView;
             }
             else
             {
