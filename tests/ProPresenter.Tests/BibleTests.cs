@@ -120,6 +120,13 @@ namespace ProPresenter.Tests
             var back = BibleHelper.NavigateBibleVerse(_kjv, next, false);
             Assert.Equal("John 1:3", BibleHelper.GetReferenceText(_kjv, back, back));
             Assert.False(BibleHelper.NavigateBibleVerse(_kjv, Parse("John 2:2").Start, true).IsValid);
+
+            // The presentation view's next and previous verse move the shown range by its length.
+            var slides = Slides("John 1:2-3", true);
+            slides.NavigateVerse(new LoadedBibleCollection { _kjv }, true);
+            Assert.Equal("John 2:1-2", slides.ArrangementGroups.Single().Name);
+            slides.NavigateVerse(new LoadedBibleCollection { _kjv }, false);
+            Assert.Equal("John 1:2-3", slides.ArrangementGroups.Single().Name);
         }
 
         [Fact]
