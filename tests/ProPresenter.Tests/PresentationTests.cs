@@ -215,9 +215,11 @@ namespace ProPresenter.Tests
         [Fact]
         public void AddPasteDuplicateAndDragAreEachOneUndo()
         {
-            // As PresentationVM: add after the selection, duplicate (copy, paste after it) in one commit, drag to move or copy.
+            // As PresentationVM: add a template slide after the selection, duplicate (copy, paste after it) in one commit, drag to move or copy.
             var before = Cues.Select(c => c.Source).ToArray();
-            Assert.Same(_doc.AddCue(null, new[] { Cues[0] }, null), Cues[1].Source);
+            var template = new TemplateSlide { Size = new Vector2<double>(1920, 1080), Elements = { new ClosedBezierPath() } };
+            Assert.Same(_doc.AddCue(template, new[] { Cues[0] }, null), Cues[1].Source);
+            Assert.Single(((CustomSlide)Cues[1].Source.SlideAction.Slide).Elements);
             ClipboardManagerHelper.CopyFromCollection(PresentationHelper.GetSlidesData(new[] { Cues[0] }, _doc.DefaultArrangement));
             _doc.UndoStack.BeginCommit(UndoActionTypes.Duplicate.ToAction(false));
             ClipboardManagerHelper.PasteIntoCollection<PresentationBase, SlidesCopyData>(_doc, 0);
