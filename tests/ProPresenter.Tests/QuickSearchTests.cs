@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Pro.Common.Components;
+using Pro.Common.ServiceManager;
 using ProPresenter.Controller;
 using ProPresenter.DO;
 using ProPresenter.DO.Chords;
@@ -55,14 +56,28 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void LibrarySearchFindsByNameAndBySlideText()
+        public void LibrarySearchListsAllOrFindsByNameAndSlideTextAndAddsToThePlaylist()
         {
+            ServiceManager.RegisterInstance<DO.Media.IIndexingService>(new DO.Media.IndexingService());
             var library = DataVault.LibraryCollection.Add("Search " + Guid.NewGuid().ToString("N"));
-            library.Add(Song("Blessed Assurance", "Perfect submission all is at rest"));
-            library.Add(Song("Other", "Nothing here"));
-            Assert.Equal("Blessed Assurance", DataVault.LibraryCollection.Search("assurance", library).Single().Name);
-            Assert.Equal("Blessed Assurance", DataVault.LibraryCollection.Search("submission perfect", library).Single().Name);
-            Assert.Empty(DataVault.LibraryCollection.Search("grace", library));
+            var song = library.Add(Song("Blessed Assurance", "Perfect submission all is at rest"));
+            var other = library.Add(Song("Other", "Nothing here"));
+            var playlist = new DO.Playlists.GeneralPlaylist();
+            var libraryVM = Made<LibraryVM>(("_libraryService", new LibraryService(_manager)), ("_activePlaylist", playlist));
+            var service = Made<LibrarySearchService>(("_manager", _manager), ("_libraryVM", libraryVM), ("_items", new ObservableCollection<DocumentCue>()));
+            service.Search("", null);
+            Assert.Contains(song, service.Items);
+            Assert.Contains(other, service.Items);
+            foreach (var text in new[] { "assurance", "submission perfect" })
+            {
+                service.Search(text, null);
+                Assert.Contains(song, service.Items);
+                Assert.DoesNotContain(other, service.Items);
+            }
+            var page = Page<LibrarySearchPageVM>(("_service", service));
+            page.SelectedItems.Add(song);
+            page.AddToPlaylistCommand.Execute(null);
+            Assert.Equal("Blessed Assurance", Assert.Single(playlist.Items).Name);
         }
 
         [Fact]
