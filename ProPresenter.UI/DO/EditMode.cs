@@ -24,6 +24,10 @@ namespace ProPresenter.DO
         DesignPresentation,
         DesignTheme,
         LayoutApplications,
-        RemoteDisplay
+        RemoteDisplay,
+
+        // The slide editor's: the shapes edited each as a whole, and a presentation's slides edited
+        Layer,
+        Edit
     }
 }

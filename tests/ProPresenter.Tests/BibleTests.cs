@@ -64,7 +64,7 @@ namespace ProPresenter.Tests
         private static string[] Texts(BiblePresentation presentation, string element)
         {
             return presentation.DefaultArrangement.ArrangedCues
-                .Select(c => ((ProPresenter.DO.Slide.Custom.CustomSlide)c.Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().First(e => e.Name == element).Text)
+                .Select(c => ((ProPresenter.DO.Slide.Custom.CustomSlide)c.Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().First(e => e.Name == element).Text.AllText)
                 .ToArray();
         }
 

@@ -53,7 +53,7 @@ namespace ProPresenter.Tests
             var pasted = strategy.GetPastableItems().Cast<ClosedBezierPath>().ToList();
 
             var copy = Assert.Single(pasted);
-            Assert.Equal("Hello", copy.Text);
+            Assert.Equal("Hello", copy.Text.AllText);
             Assert.Equal(shape.Size, copy.Size);
             Assert.NotEqual(shape.ID, copy.ID);
             Assert.NotSame(shape, copy);

@@ -50,7 +50,7 @@ namespace ProPresenter.Tests
         }
 
         private static string[] SlideTexts(PresentationBase presentation) =>
-            presentation.DefaultArrangement.ArrangedCues.Select(c => ((CustomSlide)c.Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().First().Text).ToArray();
+            presentation.DefaultArrangement.ArrangedCues.Select(c => ((CustomSlide)c.Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().First().Text.AllText).ToArray();
 
         private static DocumentCue Presentation(string name, params string[] slides) => new DocumentCue(new DocumentOptions(name, string.Join("\n\n", slides)).Presentation);
 

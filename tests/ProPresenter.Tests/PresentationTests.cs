@@ -137,7 +137,7 @@ namespace ProPresenter.Tests
             quick.TextElements.Single().Text = "Amazing grace how sweet";
             quick.BreakToNewSlideCommand.Execute((quick.TextElements.Single(), 13));
             Assert.Equal(4, Cues.Length);
-            Assert.Equal(" how sweet", ((CustomSlide)Cues[1].Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().Single().Text);
+            Assert.Equal(" how sweet", ((CustomSlide)Cues[1].Source.SlideAction.Slide).Elements.OfType<ClosedBezierPath>().Single().Text.AllText);
             _doc.UndoStack.Undo();
             Assert.Equal(3, Cues.Length);
         }

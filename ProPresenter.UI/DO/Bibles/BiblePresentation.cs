@@ -139,7 +139,7 @@ namespace ProPresenter.DO.Bibles
 
             foreach (var (element, list) in texts)
             {
-                element.Text = string.Join("\n", list.Where(t => t.Length > 0));
+                element.Text.AllText = string.Join("\n", list.Where(t => t.Length > 0));
                 if (!options.PreserveFontColor)
                 {
                     element.TextColor = new Pro.Common.Utility.ColorValue(255, 255, 255, 255);

@@ -90,7 +90,7 @@ namespace ProPresenter.DO.Import
                     element = new ClosedBezierPath { Name = "Text", Position = new Vector2<double>(size.X * 0.05, size.Y * 0.05), Size = new Vector2<double>(size.X * 0.9, size.Y * 0.9) };
                     slide.Elements.Add(element);
                 }
-                element.Text = text;
+                element.Text.AllText = text;
             }
             return presentation;
         }

@@ -24,7 +24,7 @@ namespace ProPresenter.DO.Presentation
         /// <summary>Breaks the slide at the character of the text element: the text from there on goes to a copy of the slide put after it; one undo step.</summary>
         public void BreakSlideDocument(Cues.SlideCue cue, int charIndex, Slide.Custom.Elements.ClosedBezierPath element, bool after)
         {
-            var text = element.Text;
+            var text = element.Text.AllText;
             charIndex = System.Math.Clamp(charIndex, 0, text.Length);
             var copy = cue.Clone();
             var copied = (copy.SlideAction.Slide as Slide.Custom.CustomSlide)?.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().FirstOrDefault(e => e.ID == element.ID);
@@ -33,8 +33,8 @@ namespace ProPresenter.DO.Presentation
                 return;
             }
             UndoStack.BeginCommit(UndoActionTypes.AddCue.ToAction());
-            copied.Text = text.Substring(charIndex);
-            element.Text = text.Substring(0, charIndex);
+            copied.Text.AllText = text.Substring(charIndex);
+            element.Text.AllText = text.Substring(0, charIndex);
             InsertCues(new[] { copy }, cue, !after);
             UndoStack.EndCommit();
         }
@@ -49,12 +49,12 @@ namespace ProPresenter.DO.Presentation
             UndoStack.BeginCommit(UndoActionTypes.ModifyPresentation.ToAction());
             foreach (var slide in slides.ToList())
             {
-                var texts = slide.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Select(e => e.Text).ToList();
+                var texts = slide.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Select(e => e.Text.AllText).ToList();
                 var elements = System.Text.Json.JsonSerializer.Deserialize<System.Collections.ObjectModel.ObservableCollection<Slide.Custom.Elements.SlideElement>>(System.Text.Json.JsonSerializer.Serialize(template.Elements));
                 var i = 0;
                 foreach (var e in elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Where(_ => i < texts.Count))
                 {
-                    e.Text = texts[i++];
+                    e.Text.AllText = texts[i++];
                 }
                 var old = slide.Elements;
                 slide.Elements = elements;

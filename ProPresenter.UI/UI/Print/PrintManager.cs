@@ -31,7 +31,7 @@ namespace ProPresenter.UI.Print
         /// <summary>The slides' text of a presentation, one entry per slide in arrangement order: its text elements' text, line by line.</summary>
         public static IEnumerable<string> GetSlideTexts(IDocumentCue cue)
         {
-            return cue.DocumentAction.ActiveArrangement.ArrangedCues.Select(a => string.Join("\n", ((a.Source.SlideAction.Slide as CustomSlide)?.Elements ?? Enumerable.Empty<SlideElement>()).OfType<ClosedBezierPath>().Select(e => e.Text).Where(t => t.Length > 0)));
+            return cue.DocumentAction.ActiveArrangement.ArrangedCues.Select(a => string.Join("\n", ((a.Source.SlideAction.Slide as CustomSlide)?.Elements ?? Enumerable.Empty<SlideElement>()).OfType<ClosedBezierPath>().Select(e => e.Text.AllText).Where(t => t.Length > 0)));
         }
 
         /// <summary>Shows the printer's settings; true when the user chose to print.</summary>

@@ -28,7 +28,7 @@ namespace ProPresenter.UI.Thumbnails
                 context.DrawRectangle(new SolidColorBrush(background), null, new System.Windows.Rect(0, 0, width, slide.Size.Y * scale));
                 foreach (var element in ((slide as CustomSlide)?.Elements ?? Enumerable.Empty<SlideElement>()).OfType<ClosedBezierPath>())
                 {
-                    var text = new FormattedText(element.Text, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, new Typeface("Segoe UI"), 48 * scale, Brushes.White, 1.0)
+                    var text = new FormattedText(element.Text.AllText, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, new Typeface("Segoe UI"), 48 * scale, Brushes.White, 1.0)
                     {
                         MaxTextWidth = Math.Max(1, element.Size.X * scale)
                     };

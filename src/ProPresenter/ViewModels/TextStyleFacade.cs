@@ -20,9 +20,9 @@ using ProPresenter.DO.Slide.Custom.Elements.Shapes;
 using ProPresenter.DO.Themes;
 using ProPresenter.UI;
 using ProPresenter.UI.Controls;
-using ProPresenter.UI.Services;
+//using ProPresenter.UI.Services;
 using ProPresenter.UI.ViewModels;
-using ProPresenter.UI.Graphics;
+//using ProPresenter.UI.Graphics;
 
 namespace ProPresenter.ViewModels
 {

@@ -11,5 +11,13 @@ namespace ProPresenter.DO.Slide.Custom
             var texts = slide.Elements.OfType<TextElement>();
             return nonEmpty ? texts.FirstOrDefault(t => !string.IsNullOrEmpty(t.Text?.AllText)) : texts.FirstOrDefault();
         }
+
+        /// <summary>The slide's largest shape with text that lies inside the slide; null when it has none.</summary>
+        public static ClosedBezierPath GetLargestTextElementInBounds(this CustomSlide slide) =>
+            slide.Elements.OfType<ClosedBezierPath>()
+                .Where(e => e.Text.AllText.Length > 0 && e.Position.X >= 0 && e.Position.Y >= 0 &&
+                            e.Position.X + e.Size.X <= slide.Size.X && e.Position.Y + e.Size.Y <= slide.Size.Y)
+                .OrderByDescending(e => e.Size.X * e.Size.Y)
+                .FirstOrDefault();
     }
 }

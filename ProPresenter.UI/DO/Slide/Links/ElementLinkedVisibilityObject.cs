@@ -12,6 +12,6 @@ namespace ProPresenter.DO.Slide.Links
 
         public SlideElementBase Element { get; }
 
-        public override bool IsTrue() => Element is ClosedBezierPath path && path.Text.Length > 0;
+        public override bool IsTrue() => Element is ClosedBezierPath path && path.Text.AllText.Length > 0;
     }
 }

@@ -15,6 +15,6 @@ namespace ProPresenter.DO.Slide.Links
             set => Change(ref _element, value, v => Element = v);
         }
 
-        public string GetText() => Element?.TextLink.IsEnabled == true ? string.Empty : Element?.Text ?? string.Empty;
+        public string GetText() => Element?.TextLink.IsEnabled == true ? string.Empty : Element?.Text?.AllText ?? string.Empty;
     }
 }

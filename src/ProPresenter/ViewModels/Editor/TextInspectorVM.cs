@@ -12,14 +12,14 @@ namespace ProPresenter.ViewModels.Editor
 	using Pro.Common.Mathematics;
 	using Pro.Editor;
 	using Pro.UI.Components;
-	using Pro.UI.Controls.FormattedTextBox;
+	//using Pro.UI.Controls.FormattedTextBox;
 	using Pro.Text;
 	using ProPresenter.UI.Commands;
 	using ProPresenter.UI.SlideEditor.Inspectors;
 	using ProPresenter.UI.ViewModels;
 	using EditMode = ProPresenter.DO.EditMode;
 
-	public class TextInspectorVM : NotifyPropertyChangedBase, ITextInspectorVM
+	public partial class TextInspectorVM : NotifyPropertyChangedBase, ITextInspectorVM
 	{
 		private readonly ObservableCollection<ICanvasElement> _selectedElements;
 		private EditMode _editMode;

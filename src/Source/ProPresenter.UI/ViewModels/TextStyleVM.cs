@@ -86,10 +86,10 @@ namespace ProPresenter.ViewModels
 			=> ApplyChange(e => p.settingsChange(e.Text.Settings), p.undoType, p.autoFinalize);
 
 		private void ApplyParagraphSettings((Action<Pro.Text.ParagraphSettings> settingsChange, UndoActionTypes undoType, bool autoFinalize) p)
-			=> ApplyChange(e => e.Text.IterateParagraphs(Pro.Text.Range.All, paragraph => p.settingsChange(paragraph.Settings)), p.undoType, p.autoFinalize);
+			=> ApplyChange(e => e.Text.IterateParagraphs(Range.All, paragraph => p.settingsChange(paragraph.Settings)), p.undoType, p.autoFinalize);
 
 		private void ApplyRunSettings((Action<Pro.Text.RunSettings> settingsChange, UndoActionTypes undoType, bool autoFinalize) p)
-			=> ApplyChange(e => e.Text.IterateRuns(Pro.Text.Range.All, false, r => p.settingsChange(r.Settings)), p.undoType, p.autoFinalize);
+			=> ApplyChange(e => e.Text.IterateRuns(Range.All, false, r => p.settingsChange(r.Settings)), p.undoType, p.autoFinalize);
 
 		private void ApplyChange(Action<ClosedBezierPath> action, UndoActionTypes undoType, bool autoFinalize)
 		{

@@ -9,22 +9,40 @@ namespace ProPresenter.DO.Slide.Custom.Elements
     /// <summary>A closed shape of a slide that holds text, and whose fill can be linked to live content.</summary>
     public class ClosedBezierPath : SlideElementBase, ICanvasElement
     {
-        private string _text = string.Empty;
+        private Pro.Text.TextDocument _text;
         private ColorValue _textColor = new ColorValue(255, 255, 255, 255);
 
         public ClosedBezierPath()
         {
             FillLink = new FillLink(this);
+            Text = new Pro.Text.TextDocument();
+            LineFillMask = new Pro.Text.LineFillMask { Owner = this };
         }
 
         /// <summary>What fills the shape instead of its own fill, when linked.</summary>
         public FillLink FillLink { get; }
 
-        public string Text
+        /// <summary>The shape's rich text; a plain string sets it as one text with default settings.</summary>
+        public Pro.Text.TextDocument Text
         {
             get => _text;
-            set => Change(ref _text, value ?? string.Empty, v => Text = v);
+            set
+            {
+                Change(ref _text, value ?? new Pro.Text.TextDocument(), v => Text = v);
+                _text.Owner = this;
+            }
         }
+
+        /// <summary>The band of colour behind each line of the text.</summary>
+        [System.Text.Json.Serialization.JsonObjectCreationHandling(System.Text.Json.Serialization.JsonObjectCreationHandling.Populate)]
+        public Pro.Text.LineFillMask LineFillMask { get; }
+
+        /// <summary>The text's caret and selection while the editor edits it in place; null otherwise.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public UI.Controls.EditTextbox EditTextbox { get; set; }
+
+        [System.Text.Json.Serialization.JsonIgnore]
+        public bool IsInlineEditActive => IsEditModeActive && EditTextbox != null;
 
         public ColorValue TextColor
         {
@@ -63,7 +81,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
             ChildBuilds.Clear();
             if (RevealType != RevealType.None && BuildIn != null)
             {
-                Text.Split('\n').Skip(1).ForEach(_ => ChildBuilds.Add(new Builds.Build(this, true, BuildIn.SelectedTransition) { UndoStack = UndoStack }));
+                Text.AllText.Split('\n').Skip(1).ForEach(_ => ChildBuilds.Add(new Builds.Build(this, true, BuildIn.SelectedTransition) { UndoStack = UndoStack }));
             }
         }
 
@@ -75,7 +93,13 @@ namespace ProPresenter.DO.Slide.Custom.Elements
 
         /// <summary>Whether the editor is editing the shape's text (the inspectors then act on it first).</summary>
         [System.Text.Json.Serialization.JsonIgnore]
-        public bool IsEditModeActive { get; set; }
+        public bool IsEditModeActive
+        {
+            get => _isEditModeActive;
+            set => SetValue(ref _isEditModeActive, value, nameof(IsEditModeActive));
+        }
+
+        private bool _isEditModeActive;
 
         public AdditionalInfo AdditionalInfo { get; set; }
     }

@@ -10,6 +10,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
     [JsonDerivedType(typeof(RectangleShape), "rectangle")]
     [JsonDerivedType(typeof(ClosedBezierPath), "path")]
     [JsonDerivedType(typeof(TextElement), "text")]
+    [JsonDerivedType(typeof(TextShape), "textshape")]
     public abstract class SlideElement : ReversibleObject
     {
         private Vector2<double> _size;

@@ -1,0 +1,10 @@
+namespace Pro.Text
+{
+    public enum ParagraphAlignment
+    {
+        Left,
+        Center,
+        Right,
+        Justified
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pro.Text
+{
+    public enum TextVerticalAlignment
+    {
+        Top,
+        Middle,
+        Bottom
+    }
+}
