@@ -9,6 +9,7 @@ namespace Pro.Text
         public ParagraphSettings Settings { get; set; } = new ParagraphSettings();
         public List<Run> Runs { get; set; } = new List<Run> { new Run() };
 
+        [System.Text.Json.Serialization.JsonIgnore]
         public string Text => string.Concat(Runs.Select(r => r.Text));
 
         public Run First() => Runs[0];
