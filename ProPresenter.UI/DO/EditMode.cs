@@ -26,7 +26,7 @@ namespace ProPresenter.DO
         LayoutApplications,
         RemoteDisplay,
 
-        // The slide editor's: the shapes edited each as a whole, and a presentation's slides edited
+        // The slide editor's: Layer edits each shape as a whole, Edit edits a presentation's slides
         Layer,
         Edit
     }
