@@ -149,8 +149,6 @@ namespace ProPresenter.ViewModels
 
             switch (_mainLayoutVM.ActiveInlineView)
             {
-                case InlineType.LibraryPlaylist: case InlineType.Library:
-                    return GetCues(_mainLayoutVM.PresentationVM.ActivePresentation).SelectMany(GetSlideElements);
                 case InlineType.Presentation:
                 case InlineType.TemplateLibrary:
                 case InlineType.MediaLibrary:
