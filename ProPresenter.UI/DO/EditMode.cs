@@ -24,6 +24,10 @@ namespace ProPresenter.DO
         DesignPresentation,
         DesignTheme,
         LayoutApplications,
-        RemoteDisplay
+        RemoteDisplay,
+
+        // The slide editor's: Layer edits each shape as a whole, Edit edits a presentation's slides
+        Layer,
+        Edit
     }
 }
