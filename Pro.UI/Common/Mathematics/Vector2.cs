@@ -5,6 +5,11 @@ namespace Pro.Common.Mathematics
     {
         public static Vector2<T> Zero => default;
 
+        /// <summary>Both values the same: a square size.</summary>
+        public Vector2(T value) : this(value, value)
+        {
+        }
+
         public static Vector2<T> operator +(Vector2<T> a, Vector2<T> b) => new Vector2<T>(Combine(a.X, b.X, 1), Combine(a.Y, b.Y, 1));
 
         public static Vector2<T> operator -(Vector2<T> a, Vector2<T> b) => new Vector2<T>(Combine(a.X, b.X, -1), Combine(a.Y, b.Y, -1));

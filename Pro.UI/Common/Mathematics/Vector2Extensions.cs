@@ -8,6 +8,8 @@ namespace Pro.Common.Mathematics
             public Vector2<double> ComponentwiseQuotient(Vector2<double> other) => new Vector2<double>(v.X / other.X, v.Y / other.Y);
 
             public static Vector2<double> operator *(Vector2<double> a, double scalar) => new Vector2<double>(a.X * scalar, a.Y * scalar);
+
+            public static Vector2<double> operator /(Vector2<double> a, double scalar) => new Vector2<double>(a.X / scalar, a.Y / scalar);
         }
     }
 }

@@ -73,7 +73,32 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         public Fills.Fill Fill
         {
             get => _fill;
-            set => Change(ref _fill, value, v => Fill = v);
+            set => Change(ref _fill, Own(value), v => Fill = v);
+        }
+
+        private double _opacity = 1;
+        private ElementFlipMode _flipMode;
+
+        public double Opacity
+        {
+            get => _opacity;
+            set => Change(ref _opacity, value, v => Opacity = v);
+        }
+
+        public ElementFlipMode FlipMode
+        {
+            get => _flipMode;
+            set => Change(ref _flipMode, value, v => FlipMode = v);
+        }
+
+        /// <summary>Makes the element the owner of a part, whose changes then go on its undo stack.</summary>
+        protected T Own<T>(T part) where T : ElementPart
+        {
+            if (part != null)
+            {
+                part.Owner = this;
+            }
+            return part;
         }
     }
 }

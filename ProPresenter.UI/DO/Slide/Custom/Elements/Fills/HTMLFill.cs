@@ -3,6 +3,14 @@ namespace ProPresenter.DO.Slide.Custom.Elements.Fills
     /// <summary>A web page filling a shape.</summary>
     public class HTMLFill : Fill
     {
-        public string Url { get; set; }
+        private string _url;
+
+        public override FillType Type => FillType.HTML;
+
+        public string Url
+        {
+            get => _url;
+            set => Change(ref _url, value, v => Url = v);
+        }
     }
 }

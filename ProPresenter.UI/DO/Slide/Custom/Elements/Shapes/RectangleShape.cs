@@ -1,15 +1,10 @@
-using ProPresenter.DO.Slide.Custom.Elements.Fills;
-
 namespace ProPresenter.DO.Slide.Custom.Elements.Shapes
 {
-    public class RectangleShape : SlideElementBase
+    public class RectangleShape : ClosedBezierPath
     {
-        private Fill _fill;
-
-        public Fill Fill
+        public RectangleShape()
         {
-            get => _fill;
-            set => Change(ref _fill, value, v => Fill = v);
+            Points = new[] { new BezierPoint(0, 0), new BezierPoint(1, 0), new BezierPoint(1, 1), new BezierPoint(0, 1) };
         }
     }
 }

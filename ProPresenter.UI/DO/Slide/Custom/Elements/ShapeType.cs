@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Slide.Custom.Elements
+{
+    public enum ShapeType
+    {
+        Rectangle,
+        RoundedRectangle,
+        Ellipse,
+        Text
+    }
+}

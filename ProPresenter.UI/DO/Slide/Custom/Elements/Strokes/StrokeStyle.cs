@@ -1,0 +1,10 @@
+namespace ProPresenter.DO.Slide.Custom.Elements.Strokes
+{
+    public enum StrokeStyle
+    {
+        Solid,
+        Dash,
+        Dot,
+        DashDot
+    }
+}
