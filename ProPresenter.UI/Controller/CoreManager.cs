@@ -14,6 +14,7 @@ namespace ProPresenter.Controller
         {
             ProCore = proCore;
             NetworkCommandTrigger = new NetworkCommandTrigger();
+            ConnectLiveState();
         }
 
         public ProCoreInstance ProCore { get; }

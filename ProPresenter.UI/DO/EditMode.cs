@@ -17,6 +17,8 @@ namespace ProPresenter.DO
         Background,
         Border,
         Custom,
+        Selecting,
+        Feathering,
         Stream,
         Text,
         Link,

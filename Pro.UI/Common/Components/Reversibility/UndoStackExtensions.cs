@@ -11,9 +11,14 @@ namespace Pro.Common.Components.Reversibility
         }
     }
 
+}
+
+namespace Pro.Common.Components
+{
+    /// <summary>EndCommit as VisibilityLinkVM writes it (importing Pro.Common.Components only).</summary>
     public static class KeepCommittedUndoStackExtensions
     {
-        public static void EndCommit(this UndoStack stack, System.Action onUndo, System.Action onRedo, bool KeepCommitted)
+        public static void EndCommit(this Reversibility.UndoStack stack, System.Action onUndo, System.Action onRedo, bool KeepCommitted)
         {
             stack.EndCommit(onUndo, onRedo, autoFinalize: KeepCommitted);
         }

@@ -45,7 +45,21 @@ namespace ProPresenter.DO.Slide.Links
             }
         }
 
-        public bool IsEnabled => LinkedObject != null;
+        private bool _isShown = true;
+
+        /// <summary>Whether the linked content shows: linked, and not hidden with the shape's fill.</summary>
+        public bool IsEnabled
+        {
+            get => LinkedObject != null && _isShown;
+            set
+            {
+                var old = _isShown;
+                if (SetValue(nameof(IsEnabled), ref _isShown, value))
+                {
+                    _owner.UndoStack?.Record(() => IsEnabled = old, () => IsEnabled = value);
+                }
+            }
+        }
 
         private void LinkedObject_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) => LinkObjectUpdated?.Invoke();
     }

@@ -1,16 +1,16 @@
 using Pro.Common.Components;
 using Pro.DO;
-using Pro.DO.Network;
+//using Pro.DO.Network;
 using Pro.Editor;
 using Pro.UI;
 using Pro.UI.Components;
 using ProPresenter.DO.Analytics;
 using ProPresenter.DO.Slide.Links;
-using ProPresenter.DO.Slide.SlideDirectory;
+//using ProPresenter.DO.Slide.SlideDirectory;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Timer;
-using ProPresenter.Rendering.FrameBuffer.Components;
+//using ProPresenter.Rendering.FrameBuffer.Components;
 using ProPresenter.UI.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -19,9 +19,9 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Input;
 using ProPresenter.DO.LiveVideo;
-using ProPresenter.Controller.Media;
+//using ProPresenter.Controller.Media;
 using ProPresenter.DO;
-using ProPresenter.Controller.Media.RenderEngines;
+//using ProPresenter.Controller.Media.RenderEngines;
 
 namespace ProPresenter.ViewModels
 {

@@ -65,6 +65,10 @@ namespace ProPresenter.DO.Slide.Custom.Elements
             set => Change(ref _isAspectRatioLocked, value, v => IsAspectRatioLocked = v);
         }
 
+        /// <summary>The slide the element is on.</summary>
+        [JsonIgnore]
+        public CustomSlide Slide { get; internal set; }
+
         [JsonIgnore]
         public virtual bool SupportsRotation => true;
 

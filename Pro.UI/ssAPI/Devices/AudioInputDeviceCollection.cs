@@ -1,0 +1,8 @@
+using System.Collections.ObjectModel;
+
+namespace Pro.ssAPI.Devices
+{
+    public class AudioInputDeviceCollection : ObservableCollection<InputDevice>
+    {
+    }
+}

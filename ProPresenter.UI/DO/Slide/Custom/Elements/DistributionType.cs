@@ -1,0 +1,8 @@
+namespace ProPresenter.DO.Slide.Custom.Elements
+{
+    public enum DistributionType
+    {
+        Horizontal,
+        Vertical
+    }
+}
