@@ -10,6 +10,9 @@ namespace Pro.Common.Components.Reversibility
         [JsonIgnore]
         public UndoStack UndoStack { get; set; }
 
+        /// <summary>The undo stack that Change records on: the object's own, or its owner's for a part of it.</summary>
+        protected virtual UndoStack ChangeStack => UndoStack;
+
         /// <summary>Sets the field and records how to set the property back and again.</summary>
         protected bool Change<T>(ref T field, T value, Action<T> apply, [CallerMemberName] string propertyName = null)
         {
@@ -18,7 +21,7 @@ namespace Pro.Common.Components.Reversibility
             {
                 return false;
             }
-            UndoStack?.Record(() => apply(old), () => apply(value));
+            ChangeStack?.Record(() => apply(old), () => apply(value));
             return true;
         }
     }

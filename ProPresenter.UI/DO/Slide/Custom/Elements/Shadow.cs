@@ -5,19 +5,12 @@ namespace ProPresenter.DO.Slide.Custom.Elements
     /// <summary>The shadow a shape casts: a drop shadow falls at an angle, a glow all round.</summary>
     public class Shadow : ElementPart
     {
-        private bool _isEnabled;
         private ShadowType _type;
         private ColorValue _color = new ColorValue(255, 0, 0, 0);
         private double _angle = 315;
         private double _offset = 5;
         private double _radius = 5;
         private double _opacity = 0.75;
-
-        public bool IsEnabled
-        {
-            get => _isEnabled;
-            set => Change(ref _isEnabled, value, v => IsEnabled = v);
-        }
 
         public ShadowType Type
         {

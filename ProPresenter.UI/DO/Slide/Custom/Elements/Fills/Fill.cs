@@ -10,15 +10,12 @@ namespace ProPresenter.DO.Slide.Custom.Elements.Fills
     [JsonDerivedType(typeof(HTMLFill), "html")]
     public abstract class Fill : ElementPart
     {
-        private bool _isEnabled = true;
+        protected Fill()
+        {
+            IsEnabled = true;
+        }
 
         [JsonIgnore]
         public abstract FillType Type { get; }
-
-        public bool IsEnabled
-        {
-            get => _isEnabled;
-            set => Change(ref _isEnabled, value, v => IsEnabled = v);
-        }
     }
 }

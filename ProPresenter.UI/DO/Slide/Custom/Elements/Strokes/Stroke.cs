@@ -5,16 +5,9 @@ namespace ProPresenter.DO.Slide.Custom.Elements.Strokes
     /// <summary>The line drawn along a shape's outline.</summary>
     public class Stroke : ElementPart
     {
-        private bool _isEnabled;
         private StrokeStyle _style;
         private ColorValue _strokeColor = new ColorValue(255, 255, 255, 255);
         private double _strokeThickness = 1;
-
-        public bool IsEnabled
-        {
-            get => _isEnabled;
-            set => Change(ref _isEnabled, value, v => IsEnabled = v);
-        }
 
         public StrokeStyle Style
         {
