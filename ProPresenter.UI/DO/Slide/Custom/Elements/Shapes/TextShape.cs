@@ -1,11 +1,7 @@
 namespace ProPresenter.DO.Slide.Custom.Elements.Shapes
 {
-    /// <summary>A text box: a rectangle whose fill is off.</summary>
-    public class TextShape : RectangleShape
+    /// <summary>A text box: a shape made to hold text, whose style can be copied even while it is empty.</summary>
+    public class TextShape : ClosedBezierPath
     {
-        public TextShape()
-        {
-            Fill.IsEnabled = false;
-        }
     }
 }
