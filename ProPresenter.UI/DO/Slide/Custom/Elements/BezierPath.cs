@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text.Json.Serialization;
-using ProPresenter.DO.Slide.Custom.Elements.Fills;
 using ProPresenter.DO.Slide.Custom.Elements.Strokes;
 
 namespace ProPresenter.DO.Slide.Custom.Elements
@@ -19,8 +18,6 @@ namespace ProPresenter.DO.Slide.Custom.Elements
             Stroke = new Stroke();
             Shadow = new Shadow();
             Feather = new Feather();
-            // a closed path starts with a solid fill
-            Fill = PathType == BezierPathType.Closed ? FillGenerator.GenerateFill(FillType.Solid) : null;
         }
 
         [JsonIgnore]

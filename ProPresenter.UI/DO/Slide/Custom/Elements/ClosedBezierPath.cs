@@ -7,7 +7,7 @@ using ProPresenter.DO.Slide.Links;
 namespace ProPresenter.DO.Slide.Custom.Elements
 {
     /// <summary>A closed shape of a slide that holds text, and whose fill can be linked to live content.</summary>
-    public partial class ClosedBezierPath : BezierPath, ICanvasElement
+    public class ClosedBezierPath : BezierPath, ICanvasElement
     {
         private string _text = string.Empty;
         private ColorValue _textColor = new ColorValue(255, 255, 255, 255);
@@ -15,7 +15,13 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         public ClosedBezierPath()
         {
             FillLink = new FillLink(this);
+            Fill = Fills.FillGenerator.GenerateFill(Fills.FillType.Solid);
         }
+
+        public override BezierPathType PathType => BezierPathType.Closed;
+
+        [System.Text.Json.Serialization.JsonIgnore]
+        public virtual bool SupportsFill => true;
 
         /// <summary>What fills the shape instead of its own fill, when linked.</summary>
         public FillLink FillLink { get; }

@@ -17,10 +17,6 @@ namespace ProPresenter.DO.Slide.Custom.Elements
                 ShapeType.Text => new TextShape { Size = new Vector2<double>(slideSize.X * 0.8, slideSize.Y / 4) },
                 _ => throw new ArgumentOutOfRangeException(nameof(type))
             };
-            if (shape is TextShape)
-            {
-                shape.Fill.IsEnabled = false;
-            }
             shape.AutoPosition = true;
             return shape;
         }

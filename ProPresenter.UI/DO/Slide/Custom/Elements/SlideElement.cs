@@ -12,11 +12,11 @@ namespace ProPresenter.DO.Slide.Custom.Elements
     [JsonDerivedType(typeof(RectangleShape), "rectangle")]
     [JsonDerivedType(typeof(RoundedRectangleShape), "roundedRectangle")]
     [JsonDerivedType(typeof(EllipseShape), "ellipse")]
+    [JsonDerivedType(typeof(TextShape), "textShape")]
     [JsonDerivedType(typeof(CustomShape), "custom")]
     [JsonDerivedType(typeof(OpenBezierPath), "open")]
     [JsonDerivedType(typeof(ClosedBezierPath), "path")]
     [JsonDerivedType(typeof(TextElement), "text")]
-    [JsonDerivedType(typeof(TextShape), "textshape")]
     public abstract class SlideElement : ReversibleObject, ICanvasElement
     {
         private Vector2<double> _size;
