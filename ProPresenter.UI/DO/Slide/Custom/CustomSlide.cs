@@ -1,31 +1,13 @@
 using System.Collections.ObjectModel;
-using System.Linq;
-using Pro.Common.Collections;
 using ProPresenter.DO.Slide.Custom.Elements;
 
 namespace ProPresenter.DO.Slide.Custom
 {
     /// <summary>A slide made of elements the user places.</summary>
-    public class CustomSlide : SlideBase
+    public partial class CustomSlide : SlideBase
     {
         private ObservableCollection<SlideElement> _elements;
-
-        public CustomSlide()
-        {
-            Elements = new ObservableCollection<SlideElement>();
-        }
-
-        /// <summary>The slide's elements, the first drawn at the bottom; each knows its slide.</summary>
-        public ObservableCollection<SlideElement> Elements
-        {
-            get => _elements;
-            set
-            {
-                _elements = value;
-                value.ForEach(e => e.Slide = this);
-                value.CollectionChanged += (s, e) => e.NewItems?.OfType<SlideElement>().ForEach(n => n.Slide = this);
-            }
-        }
+        public ObservableCollection<SlideElement> Elements { get => _elements ??= Track(new ObservableCollection<SlideElement>()); set => _elements = Track(value); }
 
         public void AddElement(SlideElement element)
         {

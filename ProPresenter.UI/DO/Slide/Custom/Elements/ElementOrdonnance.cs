@@ -57,7 +57,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
             }
         }
 
-        private static void Reorder(ObservableCollection<SlideElement> elements, List<SlideElement> order)
+        private static void Reorder<T>(ObservableCollection<T> elements, List<T> order)
         {
             for (var i = 0; i < order.Count; i++)
             {
