@@ -4,9 +4,10 @@ using ProPresenter.DO.Slide.Custom.Elements;
 namespace ProPresenter.DO.Slide.Custom
 {
     /// <summary>A slide made of elements the user places.</summary>
-    public class CustomSlide : SlideBase
+    public partial class CustomSlide : SlideBase
     {
-        public ObservableCollection<SlideElement> Elements { get; set; } = new ObservableCollection<SlideElement>();
+        private ObservableCollection<SlideElement> _elements;
+        public ObservableCollection<SlideElement> Elements { get => _elements ??= Track(new ObservableCollection<SlideElement>()); set => _elements = Track(value); }
 
         public void AddElement(SlideElement element)
         {
