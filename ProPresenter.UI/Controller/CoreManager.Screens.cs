@@ -36,7 +36,7 @@ namespace ProPresenter.Controller
                 {
                     UpdateDevices();
                     ProCore.DevicesChanged += UpdateDevices;
-                    _outputConfiguration = new OutputConfiguration();
+                    _outputConfiguration = new OutputConfiguration { CaptureSettings = CaptureSettings };
                 }
                 return _outputConfiguration;
             }

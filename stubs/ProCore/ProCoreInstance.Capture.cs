@@ -26,6 +26,12 @@ namespace ProPresenterCore.ProCore.Interop
         kProScreenCaptureState_Error
     }
 
+    /// <summary>The capture states under the names of the core's older recording interface.</summary>
+    public static class ProScreenRecordingState
+    {
+        public const ProScreenCaptureState StateNotRecording = ProScreenCaptureState.kProScreenCaptureState_Off;
+    }
+
     public enum ProStreamStatus
     {
         None,

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using Pro.Common.Components;
+using Pro.Common.Components.Reversibility;
 using Pro.SerializationInterop.RVProtoData;
 
 namespace Pro.DO.Triggering
@@ -68,5 +69,9 @@ namespace Pro.DO.Triggering
         }
 
         object ICloneable.Clone() => Clone();
+
+        /// <summary>The undo stack of the action's edits (in the action dialog), which Undo acts on while it is edited.</summary>
+        [JsonIgnore]
+        public UndoStack UndoStack { get; } = new UndoStack();
     }
 }

@@ -15,7 +15,12 @@ namespace ProPresenter.DO.Analytics
         AudienceViewButton
 ,
         Preferences,
-        Reporting
+        Reporting,
+        NavigationBar,
+        NotepadView,
+        Timeline,
+        PropsLayout,
+        ThemePane
     }
 
     public static class PropsCreateEvent

@@ -49,20 +49,25 @@ namespace ProPresenter.DO.Export
             _path = path;
         }
 
-        public void StartExport()
+        /// <summary>Raised once the export is written.</summary>
+        public event Action ExportComplete;
+
+        public void StartExport() => ExportPrompt.Run(this, () =>
         {
             if (_themes != null)
             {
                 ExportThemes();
-                return;
             }
-            if (_playlists != null)
+            else if (_playlists != null)
             {
                 PlaylistArchive.Write(_playlists, _includeMedia, WithExtension(PlaylistArchive.Extension));
-                return;
             }
-            ExportPresentations();
-        }
+            else
+            {
+                ExportPresentations();
+            }
+            ExportComplete?.Invoke();
+        });
 
         /// <summary>Each theme as a folder of the archive: its Theme.json and its assets.</summary>
         private void ExportThemes()

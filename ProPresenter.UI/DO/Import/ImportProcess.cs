@@ -26,7 +26,9 @@ namespace ProPresenter.DO.Import
             _onCompleted = onCompleted;
         }
 
-        public void StartImport()
+        public void StartImport() => ImportPrompt.Run(this, ImportAll);
+
+        private void ImportAll()
         {
             foreach (var request in _requests)
             {

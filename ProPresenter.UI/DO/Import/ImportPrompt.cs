@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Playlists;
@@ -12,6 +13,7 @@ namespace ProPresenter.DO.Import
         private static Action<DocumentCue> _addToSelectedPlaylist;
         private static Action<DocumentCue, IPlaylist<ProPresenterCue>> _addToPlaylist;
         private static Action<ImportProcess> _importCompleted;
+        private static Action<ImportProcess> _importStarted;
 
         public static void SetSelectLibrary(Func<Library> selectLibrary) => _selectLibrary = selectLibrary;
 
@@ -20,6 +22,28 @@ namespace ProPresenter.DO.Import
         public static void SetAddToPlaylist(Action<DocumentCue, IPlaylist<ProPresenterCue>> add) => _addToPlaylist = add;
 
         public static void SetImportCompleted(Action<ImportProcess> completed) => _importCompleted = completed;
+
+        /// <summary>Sets who shows an import's progress while it runs (the main layout's import progress window).</summary>
+        public static void SetImportStarted(Action<ImportProcess> started) => _importStarted = started;
+
+        /// <summary>Runs the import, its progress shown while it runs when the process asks for that.</summary>
+        internal static void Run(ImportProcess process, Action import) => RunWithProgress(import, process.ShowProgressDialog && _importStarted != null ? () => _importStarted(process) : null);
+
+        /// <summary>
+        /// Runs the work. With a progress view to show and a UI loop to run on, the work is queued on that loop and
+        /// the view shown (a modal view runs the loop until the work is done and closes it); else it runs at once.
+        /// </summary>
+        internal static void RunWithProgress(Action work, Action showProgress)
+        {
+            var context = SynchronizationContext.Current;
+            if (showProgress == null || context == null)
+            {
+                work();
+                return;
+            }
+            context.Post(_ => work(), null);
+            showProgress();
+        }
 
         /// <summary>The library the user picks for an import; the first one when nothing asks.</summary>
         public static Library SelectLibrary() => _selectLibrary != null ? _selectLibrary() : DataVault.LibraryCollection.Count > 0 ? DataVault.LibraryCollection[0] : null;

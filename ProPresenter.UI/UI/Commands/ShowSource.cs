@@ -10,6 +10,10 @@ namespace ProPresenter.UI.Commands
         Output
 ,
         PreferencesWindow,
-        CCLIReporting
+        CCLIReporting,
+        NavigationBar,
+        NotepadView,
+        Timeline,
+        PropsLayout
     }
 }

@@ -5,7 +5,7 @@ using ProPresenter.DO.Cues;
 namespace ProPresenter.UI.ViewModels
 {
     /// <summary>The context menu of the slides of the presentation view.</summary>
-    public interface ICustomSlideMenuVM
+    public partial interface ICustomSlideMenuVM
     {
         ObservableCollection<ArrangedCue> SelectedSlides { get; }
         ArrangedCue SelectedSlide { get; set; }

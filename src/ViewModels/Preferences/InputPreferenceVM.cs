@@ -14,6 +14,7 @@ namespace ProPresenter.ViewModels.Preferences
     {
         private readonly IInputPreferenceService _service;
         private bool _isInputTabActive;
+        private LiveVideoInput _selectedVideoInput;
 
         public InputPreferenceVM(CoreManager manager, IInputPreferenceService service)
         {
@@ -33,5 +34,7 @@ namespace ProPresenter.ViewModels.Preferences
         public ICommand RemoveVideoInputCommand => new RelayCommand<LiveVideoInput>(_service.RemoveInput);
 
         public ICommand RemoveAudioInputCommand => new RelayCommand<AudioInput>(_service.RemoveInput);
+
+        public LiveVideoInput SelectedVideoInput { get => _selectedVideoInput; set => SetValue(ref _selectedVideoInput, value, nameof(SelectedVideoInput)); }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using Pro.Common.FileSystem;
 using Pro.Common.Logging;
+using Pro.Common.MessageService;
+using Pro.Common.ServiceManager;
 
 namespace ProPresenter.DO.Sync.Local
 {
@@ -28,7 +31,14 @@ namespace ProPresenter.DO.Sync.Local
             {
                 var to = target.GetFullPath(file);
                 Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(source.GetFullPath(file), to, true);
+                try
+                {
+                    File.Copy(source.GetFullPath(file), to, true);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    ServiceManager.GetInstance<IMessageService>()?.SendMessage(new SyncMessage(new FileSyncResult { FilePath = to, Status = IOResult.Unauthorized }));
+                }
             }
             Log.Info("Synced {0} {1}", up ? "up to" : "down from", _remote.Root);
             Completed?.Invoke();

@@ -4,7 +4,7 @@ using ProPresenter.DO.Cues;
 
 namespace ProPresenter.UI.ViewModels.CueInspector
 {
-    public interface IInfoVM
+    public partial interface IInfoVM
     {
         MediaCue ActiveMediaCue { get; set; }
 

@@ -1,7 +1,7 @@
 namespace ProPresenter.UI.ViewModels.Preferences
 {
     /// <summary>The Input tab: the live-video and audio inputs.</summary>
-    public interface IInputPreferenceVM
+    public partial interface IInputPreferenceVM
     {
         bool IsInputTabActive { get; set; }
     }

@@ -334,15 +334,15 @@ namespace ProPresenter.ViewModels
 			ExportPrompt.SetExportStarted(OnExportStarted);
 			DataVault.StagePresentation.ArrangementGroups.CollectionChanged += ArrangementGroups_CollectionChanged;
 			(from g in DataVault.StagePresentation.ArrangementGroups.OfType<CueGroup>()
-			select g.Cues).ForEach(delegate(ImmutableObservableCollection<SlideCue> cs)
+			select g.Cues).ForEach(delegate(INotifyCollectionChanged cs)
 			{
 				cs.CollectionChanged += Cues_CollectionChanged;
 			});
 			LinkAction("StartStopButtonLabel", delegate
 			{
 				ScreensMenuGroup screensMenu = InputActions.Instance.ScreensMenu;
-				(screensMenu.StartCapture.BindCommand as RelayCommand)?.NotifyCanExecuteChanged();
-				(screensMenu.StartCapture.BindCommand as RelayCommand)?.NotifyCanExecuteChanged();
+				(screensMenu.StartCapture.BindCommand as ICommand as RelayCommand)?.NotifyCanExecuteChanged();
+				(screensMenu.StopCapture.BindCommand as ICommand as RelayCommand)?.NotifyCanExecuteChanged();
 				OnPropertyChanged("StartStopButtonLabel");
 			});
 			_captureService.ScreenCaptureStatusChanged += Coremanager_OutputRecordingStatusChanged;
@@ -403,7 +403,7 @@ namespace ProPresenter.ViewModels
 			if (oldItems != null)
 			{
 				(from CueGroup g in oldItems.OfType<CueGroup>()
-				select g.Cues).ForEach(delegate(ImmutableObservableCollection<SlideCue> cs)
+				select g.Cues).ForEach(delegate(INotifyCollectionChanged cs)
 				{
 					cs.CollectionChanged -= Cues_CollectionChanged;
 				});
@@ -412,7 +412,7 @@ namespace ProPresenter.ViewModels
 			if (newItems != null)
 			{
 				(from CueGroup g in newItems.OfType<CueGroup>()
-				select g.Cues).ForEach(delegate(ImmutableObservableCollection<SlideCue> cs)
+				select g.Cues).ForEach(delegate(INotifyCollectionChanged cs)
 				{
 					cs.CollectionChanged += Cues_CollectionChanged;
 				});

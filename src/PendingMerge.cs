@@ -1,0 +1,126 @@
+// Placeholders for types that other branches own, so that MainLayoutVM compiles on branch `mainlayout`.
+// The lead deletes this file when merging. Owners:
+// - editor: PresentationEditorVM; EditorPreferences.ShowRuler, ShowTemplateGuidelines, ShowSlideGuidelines, ScaleToFit
+// - themes: TemplateEditorVM, MaskEditorVM, ITemplateEditorVM, IMaskEditorVM (MainLayoutVM uses AddCommand of both interfaces)
+// - text: TextStyleVM, TextStyleFacade, ITextStyleFacade, namespace Pro.Text
+// - actiondlg: ActionDialogVM, ActionDialogService, ActionDialogContentProvider
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using Pro.Common.Collections;
+using Pro.Common.Components.Reversibility;
+using Pro.DO.Triggering;
+using Pro.UI.Components;
+using ProPresenter.Controller.Outputs.Communication;
+using ProPresenter.DO;
+using ProPresenter.DO.Actions;
+using ProPresenter.DO.LiveVideo;
+using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Themes;
+using ProPresenter.UI.ViewModels;
+
+namespace Pro.Text
+{
+}
+
+namespace ProPresenter.DO.Preferences
+{
+    // EditorPreferences lives in ProPresenter.UI: its editor settings stand here as extension properties.
+    public static class EditorPreferencesPending
+    {
+        extension(EditorPreferences settings)
+        {
+            public bool ShowRuler { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public bool ShowTemplateGuidelines { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public bool ShowSlideGuidelines { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public bool ScaleToFit { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        }
+    }
+}
+
+namespace ProPresenter.UI.ViewModels
+{
+    public interface ITemplateEditorVM
+    {
+        ICommand<TemplateSlide> AddCommand { get; }
+    }
+
+    public interface IMaskEditorVM
+    {
+        ICommand<TemplateSlide> AddCommand { get; }
+    }
+
+    public interface ITextStyleFacade
+    {
+    }
+}
+
+namespace ProPresenter.ViewModels
+{
+    public class PresentationEditorVM : IPresentationEditorVM
+    {
+        public PresentationEditorVM(IEditorService service) => throw new NotImplementedException();
+        public event PropertyChangedEventHandler PropertyChanged { add => throw new NotImplementedException(); remove => throw new NotImplementedException(); }
+        public IShapeInspectorVM ShapeInspectorVM => throw new NotImplementedException();
+        public ISlideInspectorVM SlideInspectorVM => throw new NotImplementedException();
+        public EditMode EditMode { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public CustomPresentation Presentation { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public ObservableCollection<CustomSlide> Slides => throw new NotImplementedException();
+        public ImmutableObservableCollection<CustomSlide> SelectedSlides => throw new NotImplementedException();
+        public ICommand<TemplateSlide> AddCommand => throw new NotImplementedException();
+        public void SelectSlide(CustomSlide slide) => throw new NotImplementedException();
+    }
+
+    public class TemplateEditorVM : ITemplateEditorVM
+    {
+        public TemplateEditorVM(IEditorService service) => throw new NotImplementedException();
+        public event Action<UndoStack> StackChanged { add => throw new NotImplementedException(); remove => throw new NotImplementedException(); }
+        public Theme Theme { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public EditMode EditMode { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public ICommand<TemplateSlide> AddCommand => throw new NotImplementedException();
+    }
+
+    public class MaskEditorVM : IMaskEditorVM
+    {
+        public MaskEditorVM(IEditorService service) => throw new NotImplementedException();
+        public EditMode EditMode { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public ObservableCollection<CustomSlide> Slides => throw new NotImplementedException();
+        public ICommand<TemplateSlide> AddCommand => throw new NotImplementedException();
+        public void SelectSlide(CustomSlide slide) => throw new NotImplementedException();
+    }
+
+    public class TextStyleFacade : ITextStyleFacade
+    {
+        internal TextStyleFacade(IMainLayoutVM mainLayoutVM) => throw new NotImplementedException();
+    }
+
+    public class TextStyleVM : ITextStyleVM
+    {
+        public TextStyleVM(ITextStyleFacade textStyleFacade) => throw new NotImplementedException();
+        public ICommand<TargetStrategy> CopyTextStyleCommand => throw new NotImplementedException();
+        public ICommand<TargetStrategy> PasteTextStyleCommand => throw new NotImplementedException();
+        public ICommand ApplyTextStyleToAllSlidesCommand => throw new NotImplementedException();
+    }
+
+    public class ActionDialogService
+    {
+        public ActionDialogService(DeviceCollection devices, Action<LiveVideoInput> openLiveVideoSetup) => throw new NotImplementedException();
+    }
+
+    public class ActionDialogContentProvider
+    {
+        public ActionDialogContentProvider(ActionDialogService service) => throw new NotImplementedException();
+    }
+
+    public class ActionDialogVM
+    {
+        public ActionDialogVM(ActionDialogContentProvider contentProvider) => throw new NotImplementedException();
+        public void ShowActionDialog(FrameworkElement placementTarget, ActionBase action, IActionRepository repository, IEnumerable<IActionRepository> selectedItems, PlacementMode placement, HorizontalAlignment horizontalAlignment, VerticalAlignment verticalAlignment) => throw new NotImplementedException();
+        public void UpdatePlacementTarget(FrameworkElement placementTarget) => throw new NotImplementedException();
+    }
+}
