@@ -1,4 +1,6 @@
+using System.Windows.Data;
 using ProPresenter.UI.LibraryView;
+using ProPresenter.UI.SlideEditor;
 
 namespace ProPresenter.UI
 {
@@ -7,6 +9,7 @@ namespace ProPresenter.UI
     {
         private BibleView _bibleView;
         private LibraryPanel _libraryPanel;
+        private SlideEditorView _editorView;
 
         public void OnShowBibleViewCommand() => ActiveInlineView = InlineType.Bible;
 
@@ -14,19 +17,47 @@ namespace ProPresenter.UI
 
         private void ShowInlineView()
         {
-            if (ActiveInlineView == InlineType.Bible && VM != null)
+            var editor = EditorOf(ActiveInlineView);
+            if (VM == null)
+            {
+                PanelHost.Content = null;
+            }
+            else if (ActiveInlineView == InlineType.Bible)
             {
                 _bibleView ??= new BibleView { DataContext = VM.BibleVM };
                 PanelHost.Content = _bibleView;
             }
-            else if (VM != null)
+            else if (editor != null)
+            {
+                // The editors are read by name: the main layout VM has each (IMainLayoutVM names them where their issues land).
+                _editorView ??= new SlideEditorView();
+                _editorView.SetBinding(DataContextProperty, new Binding(editor) { Source = VM });
+                PanelHost.Content = _editorView;
+            }
+            else
             {
                 _libraryPanel ??= new LibraryPanel { DataContext = VM.LibraryVM };
                 PanelHost.Content = _libraryPanel;
             }
-            else
+        }
+
+        /// <summary>The editor of the pane: presentations (with stage layouts, props and reflow), themes (with the CCLI notice) or masks; none for the main view.</summary>
+        private static string EditorOf(InlineType pane)
+        {
+            switch (pane)
             {
-                PanelHost.Content = null;
+                case InlineType.Presentation:
+                case InlineType.StagePresentation:
+                case InlineType.PropsPresentation:
+                case InlineType.ReflowView:
+                    return "PresentationEditorVM";
+                case InlineType.ThemeEditor:
+                case InlineType.CCLIEditor:
+                    return "TemplateEditorVM";
+                case InlineType.MaskEditor:
+                    return "MaskEditorVM";
+                default:
+                    return null;
             }
         }
     }

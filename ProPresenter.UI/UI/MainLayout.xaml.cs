@@ -28,6 +28,7 @@ namespace ProPresenter.UI
             SetBinding(ActiveInlineViewProperty, new Binding(nameof(ActiveInlineView)) { Mode = BindingMode.TwoWay });
             PreviewKeyDown += (s, e) => HoldHotkey(e);
             DataContextChanged += (s, e) => ShowInlineView();
+            DataContextChanged += (s, e) => AnswerLayoutEvents(e);
         }
 
         /// <summary>The view in the centre, as the main layout VM sets it.</summary>
@@ -46,6 +47,7 @@ namespace ProPresenter.UI
             Log.Info("Main layout rendered");
             Keyboard.Focus(this);
             StartUpdatesAndRegistration();
+            StartOutputsAndMacros();
         }
 
         /// <summary>Holding Alt hides the slides' backgrounds; holding Ctrl+Shift shows the flip view.</summary>

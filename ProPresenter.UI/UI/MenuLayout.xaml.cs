@@ -23,10 +23,12 @@ namespace ProPresenter.UI
                 {
                     var item = new MenuItem { Header = action.Label, Command = action.BindCommand, InputGestureText = action.KeyboardGesture?.GestureText ?? string.Empty };
                     action.PropertyChanged += (s, e) => item.InputGestureText = action.KeyboardGesture?.GestureText ?? string.Empty;
+                    BindState(action, item);
                     menu.Items.Add(item);
                 }
                 MainMenu.Items.Add(menu);
             }
+            AddLists();
         }
     }
 }

@@ -18,6 +18,7 @@ using ProPresenter.UI.Theming;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels;
 using ProPresenter.ViewModels.Preferences;
+using ProPresenter.ViewModels.WhatsNew;
 using ProPresenterCore.ProCore.Interop;
 
 namespace ProPresenter
@@ -83,8 +84,14 @@ namespace ProPresenter
                 NetworkLinkVM.AssignService(new NetworkLinkService(LinkNetwork.Load()));
 
                 mainWindow = new MainWindow(messages, splash, outputController);
-                // The main layout issue makes the MainLayoutVM the window's DataContext here, from manager,
-                // outputController, communicationOutput, messages and registrationClient.
+                var mainLayoutVM = new MainLayoutVM(manager, outputController, communicationOutput, messages, registrationClient);
+                mainWindow.DataContext = mainLayoutVM;
+                mainWindow.ContentRendered += OnContentRendered;
+                void OnContentRendered(object sender, EventArgs e)
+                {
+                    mainWindow.ContentRendered -= OnContentRendered;
+                    ShowWelcome(mainLayoutVM.WelcomeVM, (WhatsNewVM)mainLayoutVM.WhatsNewVM);
+                }
 
                 messages.Received += m => Application.Current.Dispatcher.BeginInvoke(() =>
                 {

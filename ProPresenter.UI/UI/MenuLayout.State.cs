@@ -1,0 +1,67 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using Pro.UI.InputActions;
+using ProPresenter.DO.InputActionMap;
+
+namespace ProPresenter.UI
+{
+    // The state the menus show, bound to the menu layout VM (the DataContext): checks, labels and the lists of looks, stage layouts, timers and clear groups.
+    public partial class MenuLayout
+    {
+        /// <summary>Binds the item of the action to the state the VM keeps for it, if it has one.</summary>
+        private static void BindState(InputAction action, MenuItem item)
+        {
+            var actions = InputActions.Instance;
+            var check = action == actions.ScreensMenu.AudienceEnable ? "AudienceEnable"
+                : action == actions.ScreensMenu.StageEnable ? "StageEnable"
+                : action == actions.ScreensMenu.StopCapture ? "IsRecording"
+                : action == actions.EditorMenu.ShowRulers ? "IsRulerVisible"
+                : action == actions.EditorMenu.ShowTemplateGuides ? "ShowTemplateGuides"
+                : action == actions.EditorMenu.ShowSlideGuides ? "ShowSlidesGuides"
+                : action == actions.CalendarMenu.Enable ? "CalendarEnabled"
+                : null;
+            if (check != null)
+            {
+                item.SetBinding(MenuItem.IsCheckedProperty, new Binding(check) { Mode = BindingMode.OneWay });
+            }
+            if (action == actions.ScreensMenu.StartCapture)
+            {
+                item.SetBinding(HeaderedItemsControl.HeaderProperty, new Binding("StartStopButtonLabel"));
+            }
+            if (action == actions.ProMenu.Registration)
+            {
+                // Registering is offered while the program is unregistered.
+                item.SetBinding(UIElement.IsEnabledProperty, new Binding("IsRegistered") { Converter = new NotConverter() });
+            }
+        }
+
+        /// <summary>A submenu listing the VM's items by name.</summary>
+        private static MenuItem List(string header, string items)
+        {
+            var list = new MenuItem { Header = header, DisplayMemberPath = "Name" };
+            list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(items));
+            return list;
+        }
+
+        private void AddLists()
+        {
+            var screens = (MenuItem)MainMenu.Items[6];
+            screens.Items.Add(List("Looks", "AudienceLooks"));
+            screens.Items.Add(List("Stage Layouts", "StageLayouts"));
+            var logo = new MenuItem { Header = "Logo", Icon = new Image { Width = 32 } };
+            ((Image)logo.Icon).SetBinding(Image.SourceProperty, new Binding("LogoImageSource"));
+            screens.Items.Add(logo);
+            var presentation = (MenuItem)MainMenu.Items[3];
+            presentation.Items.Add(List("Clear Groups", "ClearGroups"));
+            presentation.Items.Add(List("Timers", "Timers"));
+        }
+
+        private sealed class NotConverter : IValueConverter
+        {
+            public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) => !(value is bool b && b);
+
+            public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) => !(value is bool b && b);
+        }
+    }
+}
