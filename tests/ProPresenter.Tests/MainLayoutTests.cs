@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Windows.Input;
+using Pro.Common.Components.Reversibility;
+using Pro.Common.Mathematics;
+using Pro.Registration;
+using Pro.UI.Utility;
+using ProPresenter.Controller;
+using ProPresenter.Controller.Outputs;
+using ProPresenter.DO;
+using ProPresenter.DO.Bibles;
+using ProPresenter.DO.Cues;
+using ProPresenter.DO.Export;
+using ProPresenter.DO.Import;
+using ProPresenter.DO.Playlists;
+using ProPresenter.DO.Presentation;
+using ProPresenter.UI;
+using ProPresenter.UI.Commands;
+using ProPresenter.UI.ViewModels;
+using ProPresenter.ViewModels;
+using ProPresenter.ViewModels.Capture;
+using ProPresenterCore.ProCore.Interop;
+using ProPresenterCore.ProCore.Interop.Triggering.Types;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    // MainLayoutVM's constructor builds VMs that need WPF (PresentationVM's dispatcher and fields, BibleVM's timer,
+    // the editors, CaptureController's dispatcher): the jobs run on a MainLayoutVM made without it, holding the parts each
+    // job uses, built as the constructor builds them (BibleVM and CaptureController without their WPF constructors). The main view's paths (PresentationVM) have no test.
+    public class MainLayoutTests : IDisposable
+    {
+        private readonly string _base = Path.Combine(Path.GetTempPath(), "ProPresenterTests-MainLayout-" + Guid.NewGuid());
+        private readonly CoreManager _manager;
+        private readonly MenuLayoutVM _menu;
+        private readonly MainLayoutVM _layout = (MainLayoutVM)RuntimeHelpers.GetUninitializedObject(typeof(MainLayoutVM));
+        private readonly BiblePresentation _bible = new BiblePresentation(null);
+
+        public MainLayoutTests()
+        {
+            CommonPaths.ChangeBaseFolder(_base);
+            _manager = new CoreManager(new ProCoreInstance(null));
+            var capture = Set(RuntimeHelpers.GetUninitializedObject(typeof(CaptureController)), "_capture", _manager);
+            _menu = new MenuLayoutVM(_manager, (CaptureController)capture, InlineType.MainView, new RegistrationClient());
+            Set(_layout, "_manager", _manager);
+            Set(_layout, "_menuLayoutVM", _menu);
+            Set(_layout, "_quickEditVM", new QuickEditVM(new NoPrompt()));
+            Set(_layout, "_bibleVM", Set(RuntimeHelpers.GetUninitializedObject(typeof(BibleVM)), "<WorkingPresentation>k__BackingField", _bible));
+            Set(_layout, "_transportStatusVM", new TransportStatusVM(_manager));
+        }
+
+        public void Dispose()
+        {
+            ExportPrompt.SetExportStarted(null);
+            ImportPrompt.SetImportStarted(null);
+            DO.Preferences.Advanced.Settings.SuppressVideoStart = false;
+        }
+
+        private static object Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+            return target;
+        }
+
+        private sealed class NoPrompt : IQuickEditPrompt
+        {
+            public void Show(Vector2<double> position) { }
+
+            public void Hide() { }
+        }
+
+        // Runs what is posted to it only when asked, as a UI loop does once the progress window is up.
+        private sealed class Loop : SynchronizationContext
+        {
+            public readonly List<Action> Queued = new List<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) => Queued.Add(() => d(state));
+        }
+
+        private CustomPresentation Open(CustomPresentation presentation)
+        {
+            _manager.ActivePlaylistItem = new DocumentCue(presentation, true, false);
+            return presentation;
+        }
+
+        [Fact]
+        public void Panes_SwitchOnlyWhenTheyCanEdit()
+        {
+            ICommand[] editors = { _layout.ShowEditorCommand, _layout.ShowReflowEditorCommand, _layout.ToggleEditorCommand, _layout.ToggleReflowEditorCommand };
+            Assert.All(editors, c => Assert.False(c.CanExecute(ShowSource.NavigationBar)));
+            Open(new MultiTracksPresentation { Authorized = false });
+            Assert.All(editors, c => Assert.False(c.CanExecute(ShowSource.NavigationBar)));
+            Open(new CustomPresentation());
+            Assert.All(editors, c => Assert.True(c.CanExecute(ShowSource.NavigationBar)));
+        }
+
+        [Fact]
+        public void NextAndPreviousSlide_RouteToThePaneInFront()
+        {
+            var bin = new MediaLibraryVM(_manager, new ssAPIOutput(_manager));
+            var video = Path.Combine(Directory.CreateDirectory(_base).FullName, "Loop.mp4");
+            var words = new[] { 16, 0x66747970, 0x69736f6d, 0, 36, 0x6d6f6f76, 28, 0x6d766864, 0, 0, 0, 1000, 20000 };
+            File.WriteAllBytes(video, words.SelectMany(w => BitConverter.GetBytes(w).Reverse()).ToArray());
+            bin.AddPlaylistCommand.Invoke();
+            bin.ImportFilesCommand.Invoke(new[] { video });
+            bin.TriggerMediaItemCommand.Invoke(((VisualPlaylist)bin.PlaylistVM.SelectedPlaylist).Items[0]);
+            var bar = _layout.TransportStatusVM.PresentationStatusVM;
+            _manager.ProCore.AdvanceAudio(1);
+            Assert.Equal(MediaStatus.Playing, bar.PlaybackStatus);
+
+            // With video starts suppressed, next slide pauses and plays the presentation's media instead.
+            DO.Preferences.Advanced.Settings.SuppressVideoStart = true;
+            _layout.TriggerNextSlideWithSuppressionCommand.Invoke();
+            _manager.ProCore.AdvanceAudio(1);
+            Assert.Equal(MediaStatus.Stopped, bar.PlaybackStatus);
+            _layout.TriggerNextSlideWithSuppressionCommand.Invoke();
+            _manager.ProCore.AdvanceAudio(1);
+            Assert.Equal(MediaStatus.Playing, bar.PlaybackStatus);
+
+            // Next and previous slide act in the show and Bible views only; add slide goes to the main view's presentation.
+            foreach (var pane in new[] { InlineType.Bible, InlineType.MainView, InlineType.ReflowView, InlineType.StagePresentation })
+            {
+                Set(_layout, "_activeInlineView", pane);
+                var shows = pane == InlineType.Bible || pane == InlineType.MainView;
+                Assert.Equal(shows, _layout.TriggerNextSlideCommand.CanExecute(null));
+                Assert.Equal(shows, _layout.TriggerPreviousSlideCommand.CanExecute(null));
+            }
+            Set(_layout, "_activeInlineView", InlineType.ReflowView);
+            Assert.False(_layout.AddSlideCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void UndoAndRedo_FollowThePaneInFront()
+        {
+            // Switching panes runs through PresentationVM (WPF): the menu's stack is set as MainLayoutVM sets it.
+            var song = new CustomPresentation();
+            var edits = new List<string>();
+            void Edit(UndoStack stack, string name) => stack.Record(() => edits.Add("undo " + name), () => edits.Add("redo " + name));
+            Edit(song.UndoStack, "song");
+            Edit(_bible.UndoStack, "bible");
+
+            _menu.ActiveUndoStack = _bible.UndoStack;
+            _menu.UndoCommand.Invoke();
+            _menu.RedoCommand.Invoke();
+            _menu.ActiveUndoStack = song.UndoStack;
+            _menu.UndoCommand.Invoke();
+            Assert.Equal(new[] { "undo bible", "redo bible", "undo song" }, edits);
+        }
+
+        [Fact]
+        public void ImportAndExport_ShowTheirProgressWhileTheyRun()
+        {
+            var loop = new Loop();
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(loop);
+            try
+            {
+                var shown = new List<object>();
+                ImportPrompt.SetImportStarted(p => shown.Add(p));
+                ExportPrompt.SetExportStarted(p => shown.Add(p));
+                var file = Path.Combine(Directory.CreateDirectory(_base).FullName, "Logo.png");
+                File.WriteAllBytes(file, new byte[8]);
+                var import = new ImportProcess(new[] { file }, _manager.ProCore);
+                var done = new List<string>();
+                import.ImportComplete += p => done.Add("imported");
+                import.StartImport();
+                Assert.Same(import, shown.Single());
+                Assert.Empty(done);
+                loop.Queued.ForEach(a => a());
+                Assert.Equal(new[] { "imported" }, done);
+                Assert.Equal("Logo", import.CompletedRequests.Single().FinalName);
+
+                var export = new ExportProcess(new[] { (IDocumentCue)new DocumentCue(new CustomPresentation { Name = "Out" }) }, DocumentExportOption.PlainText, Path.Combine(_base, "Out"));
+                export.ExportComplete += () => done.Add("exported");
+                export.StartExport();
+                Assert.Same(export, shown.Last());
+                loop.Queued.Last()();
+                Assert.Equal(new[] { "imported", "exported" }, done);
+                Assert.True(File.Exists(Path.Combine(_base, "Out.txt")));
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        [Fact]
+        public void MenuState_FollowsScreensLooksLayoutsAndRegistration()
+        {
+            _menu.AudienceEnable = true;
+            _menu.StageEnable = true;
+            Assert.True(_manager.AudienceEnable && _manager.StageEnable && _menu.IsOutputVisible);
+            _menu.AudienceEnable = false;
+            Assert.False(_manager.AudienceEnable || _menu.IsOutputVisible);
+            Assert.Same(_manager.OutputConfiguration.AudienceLooks, _menu.AudienceLooks);
+            Assert.Equal(DataVault.StagePresentation.ArrangementGroups.SelectMany(g => g.Cues), _menu.StageLayouts);
+            Assert.Same(DataVault.TimerDocument.Timers, _menu.Timers);
+            Assert.Same(DataVault.ClearGroups, _menu.ClearGroups);
+            Assert.False(_menu.IsRegistered);
+        }
+    }
+}
