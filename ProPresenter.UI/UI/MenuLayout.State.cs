@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Pro.UI.InputActions;
@@ -31,8 +30,8 @@ namespace ProPresenter.UI
             }
             if (action == actions.ProMenu.Registration)
             {
-                // Registering is offered while the program is unregistered.
-                item.SetBinding(UIElement.IsEnabledProperty, new Binding("IsRegistered") { Converter = new NotConverter() });
+                // While the program is unregistered the item offers to register it.
+                item.SetBinding(HeaderedItemsControl.HeaderProperty, new Binding("IsRegistered") { Converter = new RegistrationHeader(action.Label) });
             }
         }
 
@@ -57,11 +56,18 @@ namespace ProPresenter.UI
             presentation.Items.Add(List("Timers", "Timers"));
         }
 
-        private sealed class NotConverter : IValueConverter
+        private sealed class RegistrationHeader : IValueConverter
         {
-            public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) => !(value is bool b && b);
+            private readonly string _registered;
 
-            public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) => !(value is bool b && b);
+            public RegistrationHeader(string registered)
+            {
+                _registered = registered;
+            }
+
+            public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) => value is true ? _registered : "Register ProPresenter...";
+
+            public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) => throw new System.NotSupportedException();
         }
     }
 }
