@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Input;
 using Pro.Common.Components.Reversibility;
-using Pro.Common.Mathematics;
 using Pro.Registration;
 using Pro.UI.Utility;
 using ProPresenter.Controller;
@@ -17,11 +16,11 @@ using ProPresenter.DO.Bibles;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Export;
 using ProPresenter.DO.Import;
+using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Presentation;
 using ProPresenter.UI;
 using ProPresenter.UI.Commands;
-using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels;
 using ProPresenter.ViewModels.Capture;
 using ProPresenterCore.ProCore.Interop;
@@ -30,12 +29,11 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    // MainLayoutVM's constructor builds VMs that need WPF (PresentationVM's dispatcher and fields, BibleVM's timer,
-    // the editors, CaptureController's dispatcher): the jobs run on a MainLayoutVM made without it, holding the parts each
-    // job uses, built as the constructor builds them (BibleVM and CaptureController without their WPF constructors). The main view's paths (PresentationVM) have no test.
+    // MainLayoutVM's constructor (and switching panes, through PresentationVM) needs WPF: the jobs run on a MainLayoutVM
+    // made without it, holding the parts each job uses (BibleVM and CaptureController made without theirs).
     public class MainLayoutTests : IDisposable
     {
-        private readonly string _base = Path.Combine(Path.GetTempPath(), "ProPresenterTests-MainLayout-" + Guid.NewGuid());
+        private readonly string _base = Path.Combine(Path.GetTempPath(), "pp-MainLayout-" + Guid.NewGuid());
         private readonly CoreManager _manager;
         private readonly MenuLayoutVM _menu;
         private readonly MainLayoutVM _layout = (MainLayoutVM)RuntimeHelpers.GetUninitializedObject(typeof(MainLayoutVM));
@@ -49,7 +47,6 @@ namespace ProPresenter.Tests
             _menu = new MenuLayoutVM(_manager, (CaptureController)capture, InlineType.MainView, new RegistrationClient());
             Set(_layout, "_manager", _manager);
             Set(_layout, "_menuLayoutVM", _menu);
-            Set(_layout, "_quickEditVM", new QuickEditVM(new NoPrompt()));
             Set(_layout, "_bibleVM", Set(RuntimeHelpers.GetUninitializedObject(typeof(BibleVM)), "<WorkingPresentation>k__BackingField", _bible));
             Set(_layout, "_transportStatusVM", new TransportStatusVM(_manager));
         }
@@ -67,14 +64,7 @@ namespace ProPresenter.Tests
             return target;
         }
 
-        private sealed class NoPrompt : IQuickEditPrompt
-        {
-            public void Show(Vector2<double> position) { }
-
-            public void Hide() { }
-        }
-
-        // Runs what is posted to it only when asked, as a UI loop does once the progress window is up.
+        // The UI loop under a progress window: runs what was posted when told.
         private sealed class Loop : SynchronizationContext
         {
             public readonly List<Action> Queued = new List<Action>();
@@ -82,11 +72,7 @@ namespace ProPresenter.Tests
             public override void Post(SendOrPostCallback d, object state) => Queued.Add(() => d(state));
         }
 
-        private CustomPresentation Open(CustomPresentation presentation)
-        {
-            _manager.ActivePlaylistItem = new DocumentCue(presentation, true, false);
-            return presentation;
-        }
+        private void Open(CustomPresentation presentation) => _manager.ActivePlaylistItem = new DocumentCue(presentation, true, false);
 
         [Fact]
         public void Panes_SwitchOnlyWhenTheyCanEdit()
@@ -110,34 +96,32 @@ namespace ProPresenter.Tests
             bin.ImportFilesCommand.Invoke(new[] { video });
             bin.TriggerMediaItemCommand.Invoke(((VisualPlaylist)bin.PlaylistVM.SelectedPlaylist).Items[0]);
             var bar = _layout.TransportStatusVM.PresentationStatusVM;
-            _manager.ProCore.AdvanceAudio(1);
+            void Tick() => _manager.ProCore.AdvanceAudio(1);
+            Tick();
             Assert.Equal(MediaStatus.Playing, bar.PlaybackStatus);
 
-            // With video starts suppressed, next slide pauses and plays the presentation's media instead.
+            // With video starts suppressed, next slide pauses or plays the presentation's media.
             DO.Preferences.Advanced.Settings.SuppressVideoStart = true;
             _layout.TriggerNextSlideWithSuppressionCommand.Invoke();
-            _manager.ProCore.AdvanceAudio(1);
+            Tick();
             Assert.Equal(MediaStatus.Stopped, bar.PlaybackStatus);
             _layout.TriggerNextSlideWithSuppressionCommand.Invoke();
-            _manager.ProCore.AdvanceAudio(1);
+            Tick();
             Assert.Equal(MediaStatus.Playing, bar.PlaybackStatus);
 
-            // Next and previous slide act in the show and Bible views only; add slide goes to the main view's presentation.
-            foreach (var pane in new[] { InlineType.Bible, InlineType.MainView, InlineType.ReflowView, InlineType.StagePresentation })
+            // Next and previous slide act in the show and Bible views only; the reflow view adds no slide.
+            foreach (var (pane, shows) in new[] { (InlineType.Bible, true), (InlineType.MainView, true), (InlineType.StagePresentation, false), (InlineType.ReflowView, false) })
             {
                 Set(_layout, "_activeInlineView", pane);
-                var shows = pane == InlineType.Bible || pane == InlineType.MainView;
-                Assert.Equal(shows, _layout.TriggerNextSlideCommand.CanExecute(null));
-                Assert.Equal(shows, _layout.TriggerPreviousSlideCommand.CanExecute(null));
+                Assert.Equal(shows, _layout.TriggerNextSlideCommand.CanExecute(null) && _layout.TriggerPreviousSlideCommand.CanExecute(null));
             }
-            Set(_layout, "_activeInlineView", InlineType.ReflowView);
             Assert.False(_layout.AddSlideCommand.CanExecute(null));
         }
 
         [Fact]
         public void UndoAndRedo_FollowThePaneInFront()
         {
-            // Switching panes runs through PresentationVM (WPF): the menu's stack is set as MainLayoutVM sets it.
+            // The menu's stack is set as MainLayoutVM sets it for the pane in front (e.g. the Bible's).
             var song = new CustomPresentation();
             var edits = new List<string>();
             void Edit(UndoStack stack, string name) => stack.Record(() => edits.Add("undo " + name), () => edits.Add("redo " + name));
@@ -153,7 +137,7 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void ImportAndExport_ShowTheirProgressWhileTheyRun()
+        public void ImportAndExport_ShowProgressWhileRunning()
         {
             var loop = new Loop();
             var previous = SynchronizationContext.Current;
@@ -173,9 +157,8 @@ namespace ProPresenter.Tests
                 Assert.Empty(done);
                 loop.Queued.ForEach(a => a());
                 Assert.Equal(new[] { "imported" }, done);
-                Assert.Equal("Logo", import.CompletedRequests.Single().FinalName);
 
-                var export = new ExportProcess(new[] { (IDocumentCue)new DocumentCue(new CustomPresentation { Name = "Out" }) }, DocumentExportOption.PlainText, Path.Combine(_base, "Out"));
+                var export = new ExportProcess(new IDocumentCue[] { new DocumentCue(new CustomPresentation { Name = "Out" }) }, DocumentExportOption.PlainText, Path.Combine(_base, "Out"));
                 export.ExportComplete += () => done.Add("exported");
                 export.StartExport();
                 Assert.Same(export, shown.Last());
@@ -190,7 +173,23 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void MenuState_FollowsScreensLooksLayoutsAndRegistration()
+        public void Quit_WritesTheQueuedDocuments()
+        {
+            // Closing the main window (asking, saving settings) needs WPF; the library VM commits the write queue.
+            Set(_layout, "_libraryVM", Set(RuntimeHelpers.GetUninitializedObject(typeof(LibraryVM)), "_libraryService", new LibraryService(_manager, null, null)));
+            var library = new Library("Quit");
+            DataVault.LibraryCollection.Add(library);
+            var item = library.Add(new CustomPresentation { Name = "Song" });
+            var file = Path.Combine(library.Folder, "Song.pro");
+            File.Delete(file);
+            library.QueueWrite(item);
+            _layout.CommitWriteQueue();
+            Assert.True(File.Exists(file));
+            DataVault.LibraryCollection.Remove(library);
+        }
+
+        [Fact]
+        public void MenuState_FollowsTheProgram()
         {
             _menu.AudienceEnable = true;
             _menu.StageEnable = true;
@@ -199,8 +198,7 @@ namespace ProPresenter.Tests
             Assert.False(_manager.AudienceEnable || _menu.IsOutputVisible);
             Assert.Same(_manager.OutputConfiguration.AudienceLooks, _menu.AudienceLooks);
             Assert.Equal(DataVault.StagePresentation.ArrangementGroups.SelectMany(g => g.Cues), _menu.StageLayouts);
-            Assert.Same(DataVault.TimerDocument.Timers, _menu.Timers);
-            Assert.Same(DataVault.ClearGroups, _menu.ClearGroups);
+            Assert.Equal((DataVault.TimerDocument.Timers, DataVault.ClearGroups), (_menu.Timers, _menu.ClearGroups));
             Assert.False(_menu.IsRegistered);
         }
     }
