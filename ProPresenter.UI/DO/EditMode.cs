@@ -24,6 +24,13 @@ namespace ProPresenter.DO
         DesignPresentation,
         DesignTheme,
         LayoutApplications,
-        RemoteDisplay
+        RemoteDisplay,
+        Document,
+        ElementTemplate,
+        ElementLayoutTemplate,
+        StageLayoutTemplate,
+        LayoutEditor,
+        /// <summary>Editing the slides of a presentation, as the presentation editor names it.</summary>
+        Select = Presentation
     }
 }

@@ -85,6 +85,11 @@ namespace ProPresenter.DO
         VisibilityLinkToggle = 0x40260000,
         VisibilityLinkCriterion = 0x40270000,
         SetSlideCueTransition = 131072,
-        Duplicate = 262144
+        Duplicate = 262144,
+        Paste = 524288,
+        Add = 1048576,
+        Delete = 2097152,
+        MoveSlide = 4194304,
+        BreakTextToNew = 8388608
     }
 }

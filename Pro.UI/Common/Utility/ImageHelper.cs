@@ -1,4 +1,7 @@
 using System.IO;
+using System.Windows;
+using System.Windows.Media;
+using Pro.Common.Mathematics;
 using System.Windows.Media.Imaging;
 
 namespace Pro.Common.Utility
@@ -31,6 +34,20 @@ namespace Pro.Common.Utility
                 encoder.Save(stream);
                 return stream.ToArray();
             }
+        }
+
+        /// <summary>Lays the visual out at the size and draws it into a bitmap (frozen when asked, to cross threads).</summary>
+        public static BitmapSource RenderVisual(UIElement visual, Vector2<double> size, bool freeze)
+        {
+            visual.Measure(new Size(size.X, size.Y));
+            visual.Arrange(new Rect(0, 0, size.X, size.Y));
+            var bitmap = new RenderTargetBitmap((int)size.X, (int)size.Y, 96, 96, PixelFormats.Pbgra32);
+            bitmap.Render(visual);
+            if (freeze)
+            {
+                bitmap.Freeze();
+            }
+            return bitmap;
         }
     }
 }

@@ -4,7 +4,7 @@ using ProPresenter.DO.Slide.Custom.Elements;
 namespace ProPresenter.DO.Slide.Custom
 {
     /// <summary>A slide made of elements the user places.</summary>
-    public class CustomSlide : SlideBase
+    public partial class CustomSlide : SlideBase
     {
         public ObservableCollection<SlideElement> Elements { get; set; } = new ObservableCollection<SlideElement>();
 

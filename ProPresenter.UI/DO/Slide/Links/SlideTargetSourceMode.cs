@@ -5,7 +5,9 @@ namespace ProPresenter.DO.Slide.Links
     {
         CurrentSlide,
         Slide = CurrentSlide,
+        Current = CurrentSlide,
         FollowingSlide,
+        Next = FollowingSlide,
         TargetClipLabel,
         ShowPreview
     }

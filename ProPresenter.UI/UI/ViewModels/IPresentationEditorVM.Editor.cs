@@ -1,0 +1,6 @@
+namespace ProPresenter.UI.ViewModels
+{
+    public partial interface IPresentationEditorVM : ISlideEditorVM
+    {
+    }
+}
