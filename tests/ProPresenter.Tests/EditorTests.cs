@@ -106,16 +106,16 @@ namespace ProPresenter.Tests
         {
             var slide = new CustomSlide();
             var (a, b, c, d) = (new ClosedBezierPath(), new ClosedBezierPath(), new ClosedBezierPath(), new ClosedBezierPath());
-            new SlideElement[] { a, b, c, d }.ToList().ForEach(slide.Elements.Add);
+            new SlideElementBase[] { a, b, c, d }.ToList().ForEach(slide.Elements.Add);
 
             ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { a, b }, ZOrderDirection.BringUp);
-            Assert.Equal(new SlideElement[] { c, a, b, d }, slide.Elements);
+            Assert.Equal(new SlideElementBase[] { c, a, b, d }, slide.Elements);
             ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { c }, ZOrderDirection.BringToTop);
-            Assert.Equal(new SlideElement[] { a, b, d, c }, slide.Elements);
+            Assert.Equal(new SlideElementBase[] { a, b, d, c }, slide.Elements);
             ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { d }, ZOrderDirection.MoveDown);
-            Assert.Equal(new SlideElement[] { a, d, b, c }, slide.Elements);
+            Assert.Equal(new SlideElementBase[] { a, d, b, c }, slide.Elements);
             ElementOrdonnance.ChangeElementZOrder(slide.Elements, new[] { b, c }, ZOrderDirection.MoveToBottom);
-            Assert.Equal(new SlideElement[] { b, c, a, d }, slide.Elements);
+            Assert.Equal(new SlideElementBase[] { b, c, a, d }, slide.Elements);
         }
 
         [Fact]

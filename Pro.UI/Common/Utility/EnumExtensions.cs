@@ -4,7 +4,7 @@ using System.Reflection;
 
 namespace Pro.Common.Utility
 {
-    public static class EnumExtensions
+    public static partial class EnumExtensions
     {
         /// <summary>The value's [Description], or its name when it has none.</summary>
         public static string GetEnumDescription(this Enum value)

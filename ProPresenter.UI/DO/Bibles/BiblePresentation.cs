@@ -95,7 +95,7 @@ namespace ProPresenter.DO.Bibles
             var slide = new CustomSlide { Size = ActiveTemplate?.Size ?? Size };
             if (ActiveTemplate != null)
             {
-                slide.Elements = JsonSerializer.Deserialize<ObservableCollection<SlideElement>>(JsonSerializer.Serialize(ActiveTemplate.Elements));
+                slide.Elements = JsonSerializer.Deserialize<ObservableCollection<SlideElementBase>>(JsonSerializer.Serialize(ActiveTemplate.Elements));
             }
             var textElements = slide.Elements.OfType<ClosedBezierPath>().ToList();
             var texts = new Dictionary<ClosedBezierPath, List<string>>();

@@ -5,7 +5,7 @@ using System.Linq;
 namespace ProPresenter.DO.Cues
 {
     /// <summary>Slide cues on the clipboard, copied when they were copied.</summary>
-    public class SlidesCopyData : ICloneable
+    public class SlidesCopyData : ICloneable, Pro.Common.Components.ICloneable<SlidesCopyData>
     {
         public SlidesCopyData(IEnumerable<SlideCue> slides)
         {
@@ -18,6 +18,8 @@ namespace ProPresenter.DO.Cues
         {
             return new SlidesCopyData(Slides.Select(c => c.Clone()));
         }
+
+        SlidesCopyData Pro.Common.Components.ICloneable<SlidesCopyData>.Clone() => (SlidesCopyData)Clone();
     }
 
     public static class SlidesCopyDataExtensions

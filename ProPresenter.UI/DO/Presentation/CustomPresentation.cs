@@ -22,7 +22,7 @@ namespace ProPresenter.DO.Presentation
         public TemplateSlide Template { get; set; }
 
         /// <summary>Breaks the slide at the character of the text element: the text from there on goes to a copy of the slide put after it; one undo step.</summary>
-        public void BreakSlideDocument(Cues.SlideCue cue, int charIndex, Slide.Custom.Elements.ClosedBezierPath element, bool after)
+        public Cues.SlideCue BreakSlideDocument(Cues.SlideCue cue, int charIndex, Slide.Custom.Elements.ClosedBezierPath element, bool after)
         {
             var text = element.Text;
             charIndex = System.Math.Clamp(charIndex, 0, text.Length);
@@ -30,13 +30,14 @@ namespace ProPresenter.DO.Presentation
             var copied = (copy.SlideAction.Slide as Slide.Custom.CustomSlide)?.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().FirstOrDefault(e => e.ID == element.ID);
             if (copied == null)
             {
-                return;
+                return null;
             }
             UndoStack.BeginCommit(UndoActionTypes.AddCue.ToAction());
             copied.Text = text.Substring(charIndex);
             element.Text = text.Substring(0, charIndex);
             InsertCues(new[] { copy }, cue, !after);
             UndoStack.EndCommit();
+            return copy;
         }
 
         /// <summary>Gives the slides the template's elements and size, each text element keeping its text in order; one undo step.</summary>
@@ -50,7 +51,7 @@ namespace ProPresenter.DO.Presentation
             foreach (var slide in slides.ToList())
             {
                 var texts = slide.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Select(e => e.Text).ToList();
-                var elements = System.Text.Json.JsonSerializer.Deserialize<System.Collections.ObjectModel.ObservableCollection<Slide.Custom.Elements.SlideElement>>(System.Text.Json.JsonSerializer.Serialize(template.Elements));
+                var elements = System.Text.Json.JsonSerializer.Deserialize<System.Collections.ObjectModel.ObservableCollection<Slide.Custom.Elements.SlideElementBase>>(System.Text.Json.JsonSerializer.Serialize(template.Elements));
                 var i = 0;
                 foreach (var e in elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Where(_ => i < texts.Count))
                 {

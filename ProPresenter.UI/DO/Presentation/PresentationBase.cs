@@ -28,7 +28,7 @@ namespace ProPresenter.DO.Presentation
     /// A document of slide cues in groups, played in the order of its arrangement.
     /// Every change goes on its undo stack.
     /// </summary>
-    public abstract class PresentationBase : NotifyPropertyChangedBase, IClipboardTarget<SlidesCopyData>, IJsonOnDeserialized, ISizeableTarget
+    public abstract class PresentationBase : NotifyPropertyChangedBase, ICutPasteCollection<SlidesCopyData>, IJsonOnDeserialized, ISizeableTarget
     {
         private TransitionParameters _selectedTransition;
         private Vector2<double> _size = new Vector2<double>(1920.0, 1080.0);
@@ -73,13 +73,16 @@ namespace ProPresenter.DO.Presentation
             return AddCue(null, null);
         }
 
+        /// <summary>Adds a cue made from the template (a blank slide when null) at the end.</summary>
+        public SlideCue AddCue(TemplateSlide template) => AddCue(template, null);
+
         /// <summary>Adds a cue made from the template (a blank slide when null) before the given cue, or at the end.</summary>
         public SlideCue AddCue(TemplateSlide template, SlideCue before)
         {
             var slide = new CustomSlide { Size = template?.Size ?? Size };
             if (template != null)
             {
-                slide.Elements = JsonSerializer.Deserialize<ObservableCollection<SlideElement>>(JsonSerializer.Serialize(template.Elements));
+                slide.Elements = JsonSerializer.Deserialize<ObservableCollection<SlideElementBase>>(JsonSerializer.Serialize(template.Elements));
             }
             var cue = new SlideCue { Name = NextCueName() };
             cue.SlideAction.Slide = slide;

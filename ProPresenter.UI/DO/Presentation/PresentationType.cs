@@ -4,6 +4,7 @@ namespace ProPresenter.DO.Presentation
     {
         Custom,
         MultiTracks,
-        Imported
+        Imported,
+        Template
     }
 }

@@ -13,7 +13,7 @@ using ProPresenter.DO.Slide.Custom;
 namespace ProPresenter.DO.Themes
 {
     /// <summary>The themes, one folder each in the themes folder; a plain default one when there is none.</summary>
-    public class ThemeCollection : ObservableCollection<Theme>
+    public partial class ThemeCollection : ObservableCollection<Theme>
     {
         public const string DefaultThemeName = "Default";
 

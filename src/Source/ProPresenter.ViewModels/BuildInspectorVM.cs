@@ -22,7 +22,7 @@ using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels.Editor;
-using Pro.UI.Behaviors;
+//using Pro.UI.Behaviors;
 using Pro.UI.Components;
 
 namespace ProPresenter.ViewModels

@@ -33,12 +33,20 @@ namespace ProPresenter.DO.Slide.Custom
         /// <summary>Removes the elements; one undo step, whose undo puts each back where it was.</summary>
         public void RemoveElements(IEnumerable<SlideElementBase> elements, bool keepSelection)
         {
-            var removed = elements.Where(Elements.Contains).Select(e => (Element: (SlideElement)e, Index: Elements.IndexOf(e))).OrderBy(p => p.Index).ToList();
+            var removed = elements.Where(Elements.Contains).Select(e => (Element: e, Index: Elements.IndexOf(e))).OrderBy(p => p.Index).ToList();
             InCommit(UndoActionTypes.Delete, () =>
             {
                 removed.ForEach(p => Elements.Remove(p.Element));
                 UndoStack?.Record(() => removed.ForEach(p => Elements.Insert(p.Index, p.Element)), () => removed.ForEach(p => Elements.Remove(p.Element)));
             });
+        }
+
+        /// <summary>A cue that shows the slide, as the editor triggers it.</summary>
+        public Cues.SlideCue ToCue()
+        {
+            var cue = new Cues.SlideCue();
+            cue.SlideAction.Slide = this;
+            return cue;
         }
 
         private void InCommit(UndoActionTypes type, System.Action change)

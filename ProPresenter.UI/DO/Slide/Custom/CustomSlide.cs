@@ -6,9 +6,9 @@ namespace ProPresenter.DO.Slide.Custom
     /// <summary>A slide made of elements the user places.</summary>
     public partial class CustomSlide : SlideBase
     {
-        public ObservableCollection<SlideElement> Elements { get; set; } = new ObservableCollection<SlideElement>();
+        public ObservableCollection<SlideElementBase> Elements { get; set; } = new ObservableCollection<SlideElementBase>();
 
-        public void AddElement(SlideElement element)
+        public void AddElement(SlideElementBase element)
         {
             element.UndoStack = UndoStack;
             Elements.Add(element);

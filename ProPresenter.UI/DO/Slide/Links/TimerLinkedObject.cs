@@ -8,6 +8,11 @@ namespace ProPresenter.DO.Slide.Links
     {
         private TimerData _timerData;
 
+        public TimerLinkedObject(TimerData timerData)
+            : this(timerData, new ColorTrigger[0])
+        {
+        }
+
         public TimerLinkedObject(TimerData timerData, IEnumerable<ColorTrigger> colorTriggers)
         {
             _timerData = timerData;

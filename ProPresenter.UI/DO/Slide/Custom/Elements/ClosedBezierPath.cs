@@ -7,7 +7,7 @@ using ProPresenter.DO.Slide.Links;
 namespace ProPresenter.DO.Slide.Custom.Elements
 {
     /// <summary>A closed shape of a slide that holds text, and whose fill can be linked to live content.</summary>
-    public class ClosedBezierPath : BezierPath, ICanvasElement
+    public partial class ClosedBezierPath : BezierPath, ICanvasElement
     {
         private string _text = string.Empty;
         private ColorValue _textColor = new ColorValue(255, 255, 255, 255);

@@ -8,7 +8,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
     public static class ElementOrdonnance
     {
         /// <summary>Moves the selected elements one step or all the way up or down, keeping their order among themselves.</summary>
-        public static void ChangeElementZOrder(ObservableCollection<SlideElement> elements, IEnumerable<SlideElement> selected, ZOrderDirection direction)
+        public static void ChangeElementZOrder(ObservableCollection<SlideElementBase> elements, IEnumerable<SlideElementBase> selected, ZOrderDirection direction)
         {
             var chosen = elements.Where(selected.Contains).ToList();
             switch (direction)

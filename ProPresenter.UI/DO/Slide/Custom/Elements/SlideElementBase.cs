@@ -4,7 +4,14 @@ using System.Text.Json.Serialization;
 namespace ProPresenter.DO.Slide.Custom.Elements
 {
     /// <summary>A named element of a slide, that other settings (the Bible's translations) point to.</summary>
+    [JsonDerivedType(typeof(Shapes.RectangleShape), "rectangle")]
+    [JsonDerivedType(typeof(Shapes.RoundedRectangleShape), "roundedRectangle")]
+    [JsonDerivedType(typeof(Shapes.EllipseShape), "ellipse")]
+    [JsonDerivedType(typeof(Shapes.TextShape), "textShape")]
+    [JsonDerivedType(typeof(CustomShape), "custom")]
+    [JsonDerivedType(typeof(OpenBezierPath), "open")]
     [JsonDerivedType(typeof(ClosedBezierPath), "path")]
+    [JsonDerivedType(typeof(TextElement), "text")]
     public abstract class SlideElementBase : SlideElement, Pro.Common.Components.ICloneable<SlideElementBase>
     {
         private string _name = string.Empty;

@@ -1510,7 +1510,7 @@ namespace ProPresenter.ViewModels
         private void OnAddPCOLiveElementCommand()
         {
             var element = GenerateLinkedElement(new Vector2<double>(600, 300));
-            element.FillLink.LinkedObject = new PCOLiveLinkedObject();
+            element.FillLink.LinkedObject = new DO.PCO.PCOLiveLinkedObject();
             AddElement(element);
         }
 

@@ -12,5 +12,9 @@ namespace ProPresenter.DO.Slide.Custom.Elements.Fills
             get => _url;
             set => Change(ref _url, value, v => Url = v);
         }
+
+        /// <summary>The page as last drawn (PNG), shown until it is drawn again; not saved.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public byte[] Bitmap { get; set; }
     }
 }
