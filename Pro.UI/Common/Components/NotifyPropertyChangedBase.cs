@@ -40,7 +40,7 @@ namespace Pro.Common.Components
 
         protected bool SetValue<T>(string propertyName, ref T field, T value, Action<T, T> onChanged, Func<T, bool> canChange)
         {
-            return canChange(value) && SetValue(propertyName, ref field, value, onChanged);
+            return (canChange == null || canChange(value)) && SetValue(propertyName, ref field, value, onChanged);
         }
 
         protected bool SetValue<T>(ref T field, T value, string propertyName, Action<T, T> onChanged = null)

@@ -192,19 +192,36 @@ namespace ProPresenter.DO.Presentation
             return ArrangementGroups.Select(g => (g, g.Cues.ToList())).ToList();
         }
 
+        /// <summary>Brings the groups and their cues to the snapshot item by item, so that the views following them keep in step.</summary>
         private void Restore(List<(CueGroup Group, List<SlideCue> Cues)> snapshot)
         {
-            ArrangementGroups.Clear();
+            SyncTo(ArrangementGroups, snapshot.Select(s => s.Group).ToList());
             foreach (var (group, cues) in snapshot)
             {
-                group.Cues.Clear();
-                cues.ForEach(c => Attach(c, group));
-                ArrangementGroups.Add(group);
+                cues.ForEach(Attach);
+                SyncTo(group.Cues, cues);
             }
             DefaultArrangement.Rebuild(ArrangementGroups);
         }
 
-        private void Attach(SlideCue cue, CueGroup group)
+        private static void SyncTo<T>(ObservableCollection<T> list, List<T> target)
+        {
+            list.Where(i => !target.Contains(i)).ToList().ForEach(i => list.Remove(i));
+            for (var i = 0; i < target.Count; i++)
+            {
+                var at = list.IndexOf(target[i]);
+                if (at < 0)
+                {
+                    list.Insert(i, target[i]);
+                }
+                else if (at != i)
+                {
+                    list.Move(at, i);
+                }
+            }
+        }
+
+        private void Attach(SlideCue cue)
         {
             cue.UndoStack = UndoStack;
             cue.ParentPresentation = this;
@@ -213,7 +230,6 @@ namespace ProPresenter.DO.Presentation
             {
                 custom.Elements.ForEach(e => e.UndoStack = UndoStack);
             }
-            group.Cues.Add(cue);
         }
 
         /// <summary>The media of every slide's media actions, each file once.</summary>
