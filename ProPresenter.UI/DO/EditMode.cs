@@ -31,6 +31,10 @@ namespace ProPresenter.DO
         StageLayoutTemplate,
         LayoutEditor,
         /// <summary>Editing the slides of a presentation, as the presentation editor names it.</summary>
-        Select = Presentation
+        Select = Presentation,
+
+        // The slide editor's: the shapes edited each as a whole, and a presentation's slides edited
+        Layer,
+        Edit = Presentation
     }
 }
