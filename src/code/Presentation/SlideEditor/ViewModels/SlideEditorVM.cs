@@ -1535,7 +1535,7 @@ namespace ProPresenter.ViewModels
                     IsEnabled = true
                 }
             };
-            element.Text.IterateRuns(Pro.Text.Range.All, false,
+            element.Text.IterateRuns(System.Range.All, false,
                 r =>
                 {
                     r.Settings.Fill = new Pro.Text.SolidTextFill(Colors.White);
@@ -1570,7 +1570,7 @@ namespace ProPresenter.ViewModels
                     IsEnabled = true
                 }
             };
-            element.Text.IterateRuns(Pro.Text.Range.All, false,
+            element.Text.IterateRuns(System.Range.All, false,
                 r =>
                 {
                     r.Settings.Fill = new Pro.Text.SolidTextFill(Colors.White);
@@ -1602,7 +1602,7 @@ namespace ProPresenter.ViewModels
                     IsEnabled = true
                 }
             };
-            element.Text.IterateRuns(Pro.Text.Range.All, false,
+            element.Text.IterateRuns(System.Range.All, false,
                 r =>
                 {
                     r.Settings.Fill = new Pro.Text.SolidTextFill(Colors.White);
@@ -1632,7 +1632,7 @@ namespace ProPresenter.ViewModels
                     IsEnabled = linkedTextObject == null
                 }
             };
-            element.Text.IterateRuns(Pro.Text.Range.All, false,
+            element.Text.IterateRuns(System.Range.All, false,
                 r => r.Settings.Fill = new Pro.Text.SolidTextFill(Colors.White));
 
             element.FillLink.LinkedObject = linkedFillObject;
