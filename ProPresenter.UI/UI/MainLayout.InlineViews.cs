@@ -7,6 +7,7 @@ namespace ProPresenter.UI
     {
         private BibleView _bibleView;
         private LibraryPanel _libraryPanel;
+        private SlideEditor.PresentationEditorView _presentationEditorView;
 
         public void OnShowBibleViewCommand() => ActiveInlineView = InlineType.Bible;
 
@@ -18,6 +19,11 @@ namespace ProPresenter.UI
             {
                 _bibleView ??= new BibleView { DataContext = VM.BibleVM };
                 PanelHost.Content = _bibleView;
+            }
+            else if (ActiveInlineView is InlineType.Presentation or InlineType.StagePresentation or InlineType.PropsPresentation && VM != null)
+            {
+                _presentationEditorView ??= new SlideEditor.PresentationEditorView { DataContext = VM.PresentationEditorVM };
+                PanelHost.Content = _presentationEditorView;
             }
             else if (VM != null)
             {
