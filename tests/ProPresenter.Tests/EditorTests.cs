@@ -1,18 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Pro.Common.Mathematics;
+using Pro.DO.Storage;
 using Pro.UI.Utility;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Media;
 using ProPresenter.DO.OutputConfiguration;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Slide.Custom.Elements.Fills;
+using ProPresenter.DO.Slide.Custom.Elements.Shapes;
 using ProPresenter.DO.Slide.Links;
 using ProPresenter.UI;
 using ProPresenter.ViewModels;
@@ -21,7 +25,7 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>The editor's service and clipboard rule, built as MainLayoutVM builds them (SlideEditorVM is not in the build yet).</summary>
+    /// <summary>The editor's service, clipboard rule and media import, built as MainLayoutVM builds them.</summary>
     public class EditorTests
     {
         private readonly CoreManager _manager;
@@ -30,6 +34,15 @@ namespace ProPresenter.Tests
         private class CcliText : LinkedTextObjectBase
         {
             public override LinkedTextType LinkedTextType => LinkedTextType.CurrentCCLISong;
+        }
+
+        private class ImageClipboard : IClipboardProvider
+        {
+            public bool ContainsData<T>() => false;
+            public bool ContainsImage() => true;
+            public IEnumerable<T> GetData<T>() => null;
+            public void SetData<T>(T data) => throw new NotSupportedException();
+            public string GetImage() => "clip.png";
         }
 
         public EditorTests()
@@ -119,32 +132,30 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void SlidesAndElementsAddDeleteAndUndo_AndSlidesPasteIntoAnotherPresentation()
+        public void ClipboardImageBecomesAnImageElement()
         {
-            var presentation = new CustomPresentation();
-            var first = presentation.AddCue();
-            var second = presentation.AddCue();
-            presentation.RemoveCues(new[] { first });
-            Assert.Equal(new[] { second }, presentation.ArrangementGroups.SelectMany(g => g.Cues));
-            presentation.UndoStack.Undo();
-            Assert.Equal(new[] { first, second }, presentation.ArrangementGroups.SelectMany(g => g.Cues));
+            var image = Assert.IsType<RectangleShape>(Assert.Single(new PasteStrategy(new ImageClipboard()).GetPastableItems()));
+            Assert.EndsWith("clip.png", ((MediaFill)image.Fill).Media.SourceFile.FullPath);
+        }
+        [Fact]
+        public void DroppedAndPastedOutsideMediaIsCopiedIntoTheMediaFolder()
+        {
+            var editor = new PresentationEditorVM(_service) { EditMode = EditMode.Stage, Presentation = new CustomPresentation() };
+            editor.SelectSlide(editor.Slides.First());
+            string Image(string name)
+            {
+                var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + name);
+                File.WriteAllBytes(path, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 2, 128, 0, 0, 1, 104 });
+                return path;
+            }
 
-            var slide = (CustomSlide)first.SlideAction.Slide;
-            slide.AddElement(new ClosedBezierPath { Text = "Verse" });
-            Assert.Single(slide.Elements);
-            presentation.UndoStack.Undo();
-            Assert.Empty(slide.Elements);
+            // The element then goes in through AddElement, which names WPF's Colors: here only the import is seen.
+            editor.ImportMediaCommand.Execute((new[] { new FileInfo(Image("drop.png")) }, new Vector2<double>(100, 100)));
+            Assert.Single(Directory.GetFiles(CommonPaths.MediaAssets, "*drop.png"));
 
-            ClipboardManagerHelper.CopyFromCollection(new[] { second }.GetSlidesData());
-            var other = new CustomPresentation();
-            other.AddCue();
-            ClipboardManagerHelper.PasteIntoCollection<PresentationBase, SlidesCopyData>(other, 0);
-            var cues = other.ArrangementGroups.SelectMany(g => g.Cues).ToList();
-            Assert.Equal(2, cues.Count);
-            Assert.Equal(second.Name, cues[1].Name);
-            Assert.NotEqual(second.SlideAction.Slide.ID, cues[1].SlideAction.Slide.ID);
-            other.UndoStack.Undo();
-            Assert.Single(other.ArrangementGroups.SelectMany(g => g.Cues));
+            new ClipboardProvider().SetData(new SlideElementBase[] { new RectangleShape { Fill = new MediaFill { Media = new VisualMedia(new RelativePath(Image("pasted.png"), false)) } } });
+            editor.PasteElementsCommand.Execute(null);
+            Assert.Single(Directory.GetFiles(CommonPaths.MediaAssets, "*pasted.png"));
         }
     }
 }

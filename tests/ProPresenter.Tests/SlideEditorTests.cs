@@ -11,7 +11,6 @@ using ProPresenter.DO.Preferences;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
-using ProPresenter.DO.Slide.Custom.Elements.Fills;
 using ProPresenter.DO.Slide.Custom.Elements.Shapes;
 using ProPresenter.DO.Themes;
 using ProPresenter.UI.Controls;
@@ -23,13 +22,13 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>The presentation editor as MainLayoutVM builds it and opens it (EditPresentation: mode, presentation, first slide).</summary>
+    /// <summary>The presentation editor as MainLayoutVM builds and opens it (mode, presentation, first slide).</summary>
     public class SlideEditorTests
     {
         private readonly CoreManager _manager;
         private readonly Editor _editor;
 
-        /// <summary>Reaches the protected slide stepping that next/previous use beneath the keyboard.</summary>
+        // Next/previous read the keyboard (WPF): their slide stepping is reached beneath it.
         private class Editor : PresentationEditorVM
         {
             public Editor(IEditorService service) : base(service)
@@ -39,15 +38,6 @@ namespace ProPresenter.Tests
             public static CustomSlide Step(IEnumerable<CustomSlide> slides, CustomSlide from, bool forward) => GetSlideAtOffset(slides, from, forward);
         }
 
-        private class ImageClipboard : IClipboardProvider
-        {
-            public bool ContainsData<T>() => false;
-            public bool ContainsImage() => true;
-            public IEnumerable<T> GetData<T>() => null;
-            public void SetData<T>(T data) => throw new NotSupportedException();
-            public string GetImage() => "clip.png";
-        }
-
         public SlideEditorTests()
         {
             CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "slideeditor-" + Guid.NewGuid()));
@@ -55,16 +45,10 @@ namespace ProPresenter.Tests
             _editor = new Editor(new EditorService(_manager, new ssAPIOutput(_manager), new PasteStrategy()));
         }
 
-        private static CustomPresentation Presentation(int slides)
+        private CustomPresentation Open(int slides, EditMode mode = EditMode.Presentation)
         {
             var presentation = new CustomPresentation();
             Enumerable.Range(0, slides).ToList().ForEach(_ => presentation.AddCue());
-            return presentation;
-        }
-
-        private CustomPresentation Open(int slides, EditMode mode = EditMode.Presentation)
-        {
-            var presentation = Presentation(slides);
             _editor.EditMode = mode;
             _editor.Presentation = presentation;
             _editor.SelectSlide(_editor.Slides.First());
@@ -76,8 +60,7 @@ namespace ProPresenter.Tests
         {
             Open(3);
             var slides = _editor.Slides.ToList();
-            Assert.Equal(3, slides.Count);
-            Assert.Single(_editor.CueGroupKeys);
+            Assert.Equal((3, 1), (slides.Count, _editor.CueGroupKeys.Count));
             Assert.Same(slides[0], _editor.SelectedSlide);
 
             _editor.SelectSlideByIndexCommand.Execute(3);
@@ -89,14 +72,13 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void SlidesAddCopyPasteDeleteMoveAndApplyTemplate_EachOneUndoStep()
+        public void SlidesAddCopyPasteDeleteMoveApplyTemplate_UndoSteps()
         {
             var presentation = Open(2);
             var template = new TemplateSlide();
             template.Elements.Add(new RectangleShape { Name = "Title" });
             _editor.AddCommand.Execute(template);
-            Assert.Equal(3, _editor.Slides.Count);
-            Assert.Equal("Title", _editor.SelectedSlide.Elements.Single().Name);
+            Assert.Equal((3, "Title"), (_editor.Slides.Count, _editor.SelectedSlide.Elements.Single().Name));
             presentation.UndoStack.Undo();
             Assert.Equal(2, _editor.Slides.Count);
 
@@ -126,24 +108,23 @@ namespace ProPresenter.Tests
             Open(2);
             _editor.SelectAllSlidesCommand.Execute(null);
             _editor.CopyCommand.Execute(null);
-            var names = _editor.Slides.Select(s => s.ID).ToList();
+            var ids = _editor.Slides.Select(s => s.ID).ToList();
 
             var other = Open(1);
             Assert.True(_editor.PasteCommand.CanExecute(null));
             _editor.PasteCommand.Execute(null);
-            Assert.Equal(3, _editor.Slides.Count);
-            Assert.Equal(2, _editor.SelectedSlides.Count);
-            Assert.DoesNotContain(_editor.Slides, s => names.Contains(s.ID));
+            Assert.Equal((3, 2), (_editor.Slides.Count, _editor.SelectedSlides.Count));
+            Assert.DoesNotContain(_editor.Slides, s => ids.Contains(s.ID));
             other.UndoStack.Undo();
             Assert.Single(_editor.Slides);
         }
 
         [Fact]
-        public void ElementsAddHideLockCopyPasteDuplicateOrderDelete_AndUndo()
+        public void ElementsHideLockCopyPasteDuplicateOrderDelete_Undo()
         {
             var presentation = Open(1, EditMode.Stage);
             var slide = _editor.SelectedSlide;
-            // AddShapeCommand names WPF's Colors (black fill on stage layouts), so the shape goes in as it would
+            // AddShapeCommand names WPF's Colors: the shape goes in beneath it
             var shape = (RectangleShape)ElementHelper.ConstructShape(ShapeType.Rectangle, slide.Size);
             slide.AddElement(shape);
             _editor.SelectElementCommand.Execute(shape);
@@ -175,32 +156,25 @@ namespace ProPresenter.Tests
         [Fact]
         public void SplitsTextAtTheCaretToANewSlide_AndFitsTheShapeToItsText()
         {
-            var presentation = Presentation(1);
-            var slide = (CustomSlide)presentation.ArrangementGroups[0].Cues[0].SlideAction.Slide;
+            var presentation = Open(1);
             var text = new RectangleShape { Text = "Hello World", IsEditModeActive = true };
-            slide.AddElement(text);
-            _editor.EditMode = EditMode.Presentation;
-            _editor.Presentation = presentation;
-            _editor.SelectSlide(slide);
+            _editor.SelectedSlide.AddElement(text);
             _editor.SelectElementCommand.Execute(text);
             text.EditTextbox = new EditTextbox(text.Text);
             text.EditTextbox.Select(6, 0);
 
             _editor.BreakTextToNewSlideCommand.Execute(null);
-            Assert.Equal(2, _editor.Slides.Count);
-            Assert.Equal("Hello ", text.Text.AllText);
-            Assert.Same(_editor.Slides[1], _editor.SelectedSlide);
+            Assert.Equal(("Hello ", 2), (text.Text.AllText, _editor.Slides.IndexOf(_editor.SelectedSlide) + 1));
             Assert.Equal("World", _editor.SelectedSlide.Elements.OfType<ClosedBezierPath>().Single().Text.AllText);
             presentation.UndoStack.Undo();
             Assert.Single(_editor.Slides);
-
             _editor.FitToTextCommand.Execute(text);
-            var fontSize = text.Text.Attributes.RunSettings.FontSize;
-            Assert.Equal(new Vector2<double>(11 * fontSize * 0.55 + fontSize / 2, fontSize * 1.2 + fontSize / 2), text.Size);
+            var size = text.Text.Attributes.RunSettings.FontSize;
+            Assert.Equal(new Vector2<double>(11 * size * 0.55 + size / 2, size * 1.7), text.Size);
         }
 
         [Fact]
-        public void PenDrawsAnOpenPathIntoTheSlide_PointsRemovableAboveTheFewest()
+        public void PenDrawsAnOpenPath_PointsRemovableAboveTheFewest()
         {
             Open(1, EditMode.Stage);
             _editor.ActivatePenCommand.Execute(null);
@@ -231,9 +205,7 @@ namespace ProPresenter.Tests
 
             var saved = EditorPreferences.Load();
             Assert.NotEqual(guides, saved.ShowEdgeAlignmentGuidelines);
-            Assert.Equal(1.5, saved.ZoomFactor);
-            Assert.False(saved.ScaleToFit);
-            Assert.Equal(25, saved.CanvasGridSpacing);
+            Assert.Equal((1.5, false, 25.0), (saved.ZoomFactor, saved.ScaleToFit, saved.CanvasGridSpacing));
         }
 
         [Fact]
@@ -243,17 +215,9 @@ namespace ProPresenter.Tests
             _editor.SelectSlide(_editor.Slides[1]);
             _editor.TriggerSelectedSlideCommand.Execute(null);
             Assert.Equal(_editor.Slides[1].ID, _manager.ProCore.SlideLayer);
-
             var screen = new SingleScreenArrangement(ScreenTargetType.Stage, new PhysicalDevice { Width = 1920, Height = 1080 });
             _editor.ShowStageLayoutToTargetScreenCommand.Execute(screen);
             Assert.Same(_editor.Slides[1], _manager.OutputConfiguration.StageScreenLayoutMap.Single(p => p.Key == screen).Value.SlideAction.Slide);
-        }
-
-        [Fact]
-        public void ClipboardImageBecomesAnImageElement()
-        {
-            var image = Assert.IsType<RectangleShape>(Assert.Single(new PasteStrategy(new ImageClipboard()).GetPastableItems()));
-            Assert.EndsWith("clip.png", ((MediaFill)image.Fill).Media.SourceFile.FullPath);
         }
     }
 }

@@ -87,6 +87,8 @@ namespace ProPresenter.DO.Media
             if (reload && this is VisualMedia visual)
             {
                 visual.Drawing.PreviewSource = path;
+                visual.LoadMetadata(path);
+                return;
             }
             UpdateSource(path);
         }

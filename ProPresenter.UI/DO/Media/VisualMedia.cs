@@ -32,9 +32,9 @@ namespace ProPresenter.DO.Media
         /// <summary>Points the media at the file and has the media engine read its size and length.</summary>
         public void LoadMetadata(string path)
         {
-            UpdateSource(path);
             var info = ProPresenterCore.ProCore.Interop.ProCoreInstance.GetMediaInfo(path);
             Metadata = new MediaMetadata { FileSize = info.Size, Duration = System.TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height };
+            UpdateSource(path);
         }
 
         public VisualMedia()
