@@ -12,6 +12,7 @@ using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Media;
 using ProPresenter.DO.OutputConfiguration;
+using ProPresenter.DO.Preferences;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
@@ -156,6 +157,20 @@ namespace ProPresenter.Tests
             new ClipboardProvider().SetData(new SlideElementBase[] { new RectangleShape { Fill = new MediaFill { Media = new VisualMedia(new RelativePath(Image("pasted.png"), false)) } } });
             editor.PasteElementsCommand.Execute(null);
             Assert.Single(Directory.GetFiles(CommonPaths.MediaAssets, "*pasted.png"));
+        }
+
+        [Fact]
+        public void GuidesZoomAndGridPersistInTheEditorPreferences()
+        {
+            var editor = new PresentationEditorVM(_service);
+            var guides = editor.GuidelinesEnabled;
+            editor.ToggleAllGuidelinesCommand.Execute(null);
+            editor.ChangeZoomFactorCommand.Execute(1.5);
+            editor.CanvasGridSpacing = 25;
+
+            var saved = EditorPreferences.Load();
+            Assert.NotEqual(guides, saved.ShowEdgeAlignmentGuidelines);
+            Assert.Equal((1.5, false, 25.0), (saved.ZoomFactor, saved.ScaleToFit, saved.CanvasGridSpacing));
         }
     }
 }

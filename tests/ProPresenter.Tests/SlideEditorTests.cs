@@ -7,7 +7,6 @@ using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.OutputConfiguration;
-using ProPresenter.DO.Preferences;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
@@ -166,8 +165,13 @@ namespace ProPresenter.Tests
             _editor.BreakTextToNewSlideCommand.Execute(null);
             Assert.Equal(("Hello ", 2), (text.Text.AllText, _editor.Slides.IndexOf(_editor.SelectedSlide) + 1));
             Assert.Equal("World", _editor.SelectedSlide.Elements.OfType<ClosedBezierPath>().Single().Text.AllText);
+            _editor.SelectSlide(_editor.Slides[0]);
+            text.EditTextbox.Select(3, 0);
+            _editor.BreakTextToNextSlideCommand.Execute(null);
+            Assert.Equal("lo \nWorld", _editor.SelectedSlide.Elements.OfType<ClosedBezierPath>().Single().Text.AllText);
             presentation.UndoStack.Undo();
-            Assert.Single(_editor.Slides);
+            presentation.UndoStack.Undo();
+            Assert.Equal(("Hello World", 1), (text.Text.AllText, _editor.Slides.Count));
             _editor.FitToTextCommand.Execute(text);
             var size = text.Text.Attributes.RunSettings.FontSize;
             Assert.Equal(new Vector2<double>(11 * size * 0.55 + size / 2, size * 1.7), text.Size);
@@ -192,20 +196,6 @@ namespace ProPresenter.Tests
             Assert.True(_editor.RemovePointCommand.CanExecute(path.Points[1]));
             _editor.RemovePointCommand.Execute(path.Points[1]);
             Assert.False(_editor.RemovePointCommand.CanExecute(path.Points[1]));
-        }
-
-        [Fact]
-        public void GuidesZoomAndGridPersistInTheEditorPreferences()
-        {
-            Open(1);
-            var guides = _editor.GuidelinesEnabled;
-            _editor.ToggleAllGuidelinesCommand.Execute(null);
-            _editor.ChangeZoomFactorCommand.Execute(1.5);
-            _editor.CanvasGridSpacing = 25;
-
-            var saved = EditorPreferences.Load();
-            Assert.NotEqual(guides, saved.ShowEdgeAlignmentGuidelines);
-            Assert.Equal((1.5, false, 25.0), (saved.ZoomFactor, saved.ScaleToFit, saved.CanvasGridSpacing));
         }
 
         [Fact]

@@ -21,24 +21,36 @@ namespace ProPresenter.DO.Presentation
 
         public TemplateSlide Template { get; set; }
 
-        /// <summary>Breaks the slide at the character of the text element: the text from there on goes to a copy of the slide put after it; one undo step.</summary>
+        /// <summary>
+        /// Breaks the slide's text element at the character: the text from there on goes to a copy of the slide put after it,
+        /// or (not after) to the start of the same element of the next slide, when there is one; one undo step. Returns the slide it went to.
+        /// </summary>
         public Cues.SlideCue BreakSlideDocument(Cues.SlideCue cue, int charIndex, Slide.Custom.Elements.ClosedBezierPath element, bool after)
         {
             var text = element.Text.AllText;
             charIndex = System.Math.Clamp(charIndex, 0, text.Length);
-            var copy = cue.Clone();
-            var copied = (copy.SlideAction.Slide as Slide.Custom.CustomSlide)?.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().FirstOrDefault(e => e.ID == element.ID);
-            if (copied == null)
+            var next = after ? null : ArrangementGroups.SelectMany(g => g.Cues).SkipWhile(c => c != cue).Skip(1).FirstOrDefault();
+            var target = next ?? cue.Clone();
+            var index = TextElements(cue).IndexOf(element);
+            var into = TextElements(target).ElementAtOrDefault(index);
+            if (index < 0 || into == null)
             {
                 return null;
             }
             UndoStack.BeginCommit(UndoActionTypes.AddCue.ToAction());
-            copied.Text.AllText = text.Substring(charIndex);
+            var rest = into.Text.AllText;
+            into.Text.AllText = next == null || rest.Length == 0 ? text.Substring(charIndex) : text.Substring(charIndex) + "\n" + rest;
             element.Text.AllText = text.Substring(0, charIndex);
-            InsertCues(new[] { copy }, cue, !after);
+            if (next == null)
+            {
+                InsertCues(new[] { target }, cue, false);
+            }
             UndoStack.EndCommit();
-            return copy;
+            return target;
         }
+
+        private static List<Slide.Custom.Elements.ClosedBezierPath> TextElements(Cues.SlideCue cue) =>
+            (cue.SlideAction.Slide as Slide.Custom.CustomSlide)?.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().ToList() ?? new List<Slide.Custom.Elements.ClosedBezierPath>();
 
         /// <summary>Gives the slides the template's elements and size, each text element keeping its text in order; one undo step.</summary>
         public void ApplyTemplateToSlides(TemplateSlide template, IEnumerable<Slide.Custom.CustomSlide> slides)
