@@ -1,6 +1,0 @@
-namespace ProPresenter.UI.ViewModels
-{
-    public partial interface IPresentationEditorVM : ISlideEditorVM
-    {
-    }
-}
