@@ -35,7 +35,7 @@ namespace ProPresenter.DO
         /// <summary>Editing the slides of a presentation, as the presentation editor names it.</summary>
         Select = Presentation,
 
-        // The slide editor's: the shapes edited each as a whole, and a presentation's slides edited
+        // The slide editor's: Layer edits each shape as a whole, Edit edits a presentation's slides
         Layer,
         Edit = Presentation
     }
