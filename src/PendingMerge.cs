@@ -40,23 +40,6 @@ namespace ProPresenter.DO.Preferences
 
 namespace ProPresenter.ViewModels
 {
-    public class PresentationEditorVM : IPresentationEditorVM
-    {
-        public PresentationEditorVM(IEditorService service) => throw new NotImplementedException();
-        public event PropertyChangedEventHandler PropertyChanged { add => throw new NotImplementedException(); remove => throw new NotImplementedException(); }
-        public IShapeInspectorVM ShapeInspectorVM => throw new NotImplementedException();
-        public ISlideInspectorVM SlideInspectorVM => throw new NotImplementedException();
-        public EditMode EditMode { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
-        public CustomPresentation Presentation { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
-        public ObservableCollection<CustomSlide> Slides => throw new NotImplementedException();
-        public ImmutableObservableCollection<CustomSlide> SelectedSlides => throw new NotImplementedException();
-        public ICommand<TemplateSlide> AddCommand => throw new NotImplementedException();
-        public ObservableCollection<SlideElementBase> SelectedSlideElements => throw new NotImplementedException();
-        public ObservableCollection<Pro.Editor.ICanvasElement> SelectedCanvasElements => throw new NotImplementedException();
-        public ICommand<TemplateSlide> ApplyTemplateToSelectedSlidesCommand => throw new NotImplementedException();
-        public void SelectSlide(CustomSlide slide) => throw new NotImplementedException();
-    }
-
     public class TemplateEditorVM : ITemplateEditorVM
     {
         public TemplateEditorVM(IEditorService service) => throw new NotImplementedException();
@@ -64,6 +47,11 @@ namespace ProPresenter.ViewModels
         public Theme Theme { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
         public EditMode EditMode { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
         public ObservableCollection<CustomSlide> Slides => throw new NotImplementedException();
+        public CustomSlide SelectedSlide => throw new NotImplementedException();
+        public Pro.Editor.Canvas.ViewportRequestor ViewportRequestor => throw new NotImplementedException();
+        public ProPresenter.UI.SlideEditor.Pens.IPenTool ActivePen { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public ICommand<CustomSlide> SelectSlideCommand => throw new NotImplementedException();
+        public ICommand<SlideElementBase> SelectElementCommand => throw new NotImplementedException();
         public ICommand<TemplateSlide> AddCommand => throw new NotImplementedException();
         public ObservableCollection<SlideElementBase> SelectedSlideElements => throw new NotImplementedException();
         public ObservableCollection<Pro.Editor.ICanvasElement> SelectedCanvasElements => throw new NotImplementedException();
@@ -81,6 +69,11 @@ namespace ProPresenter.ViewModels
         public ObservableCollection<Pro.Editor.ICanvasElement> SelectedCanvasElements => throw new NotImplementedException();
         public event PropertyChangedEventHandler PropertyChanged { add => throw new NotImplementedException(); remove => throw new NotImplementedException(); }
         public ImmutableObservableCollection<CustomSlide> SelectedSlides => throw new NotImplementedException();
+        public CustomSlide SelectedSlide => throw new NotImplementedException();
+        public Pro.Editor.Canvas.ViewportRequestor ViewportRequestor => throw new NotImplementedException();
+        public ProPresenter.UI.SlideEditor.Pens.IPenTool ActivePen { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public ICommand<CustomSlide> SelectSlideCommand => throw new NotImplementedException();
+        public ICommand<SlideElementBase> SelectElementCommand => throw new NotImplementedException();
         public void SelectSlide(CustomSlide slide) => throw new NotImplementedException();
     }
 }

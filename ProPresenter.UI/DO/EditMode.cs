@@ -27,9 +27,16 @@ namespace ProPresenter.DO
         DesignTheme,
         LayoutApplications,
         RemoteDisplay,
+        Document,
+        ElementTemplate,
+        ElementLayoutTemplate,
+        StageLayoutTemplate,
+        LayoutEditor,
+        /// <summary>Editing the slides of a presentation, as the presentation editor names it.</summary>
+        Select = Presentation,
 
         // The slide editor's: Layer edits each shape as a whole, Edit edits a presentation's slides
         Layer,
-        Edit
+        Edit = Presentation
     }
 }

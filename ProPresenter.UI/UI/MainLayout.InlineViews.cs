@@ -1,8 +1,8 @@
 using System.Windows.Controls.Primitives;
-using System.Windows.Data;
 using ProPresenter.UI.LibraryView;
 using ProPresenter.UI.PresentationView;
 using ProPresenter.UI.SlideEditor;
+using ProPresenter.UI.ViewModels;
 
 namespace ProPresenter.UI
 {
@@ -11,7 +11,7 @@ namespace ProPresenter.UI
     {
         private BibleView _bibleView;
         private UniformGrid _mainView;
-        private SlideEditorView _editorView;
+        private PresentationEditorView _editorView;
 
         public void OnShowBibleViewCommand() => ActiveInlineView = InlineType.Bible;
 
@@ -19,21 +19,21 @@ namespace ProPresenter.UI
 
         private void ShowInlineView()
         {
-            var editor = EditorOf(ActiveInlineView);
             if (VM == null)
             {
                 PanelHost.Content = null;
+                return;
             }
-            else if (ActiveInlineView == InlineType.Bible)
+            var editor = EditorOf(ActiveInlineView);
+            if (ActiveInlineView == InlineType.Bible)
             {
                 _bibleView ??= new BibleView { DataContext = VM.BibleVM };
                 PanelHost.Content = _bibleView;
             }
             else if (editor != null)
             {
-                // The editors are read by name: the main layout VM has each (IMainLayoutVM names them where their issues land).
-                _editorView ??= new SlideEditorView();
-                _editorView.SetBinding(DataContextProperty, new Binding(editor) { Source = VM });
+                _editorView ??= new PresentationEditorView();
+                _editorView.DataContext = editor;
                 PanelHost.Content = _editorView;
             }
             else
@@ -45,7 +45,7 @@ namespace ProPresenter.UI
         }
 
         /// <summary>The editor of the pane: presentations (with stage layouts, props and reflow), themes (with the CCLI notice) or masks; none for the main view.</summary>
-        private static string EditorOf(InlineType pane)
+        private ISlideEditorVM EditorOf(InlineType pane)
         {
             switch (pane)
             {
@@ -53,12 +53,12 @@ namespace ProPresenter.UI
                 case InlineType.StagePresentation:
                 case InlineType.PropsPresentation:
                 case InlineType.ReflowView:
-                    return "PresentationEditorVM";
+                    return VM.PresentationEditorVM;
                 case InlineType.ThemeEditor:
                 case InlineType.CCLIEditor:
-                    return "TemplateEditorVM";
+                    return VM.TemplateEditorVM;
                 case InlineType.MaskEditor:
-                    return "MaskEditorVM";
+                    return VM.MaskEditorVM;
                 default:
                     return null;
             }

@@ -28,7 +28,7 @@ namespace ProPresenter.DO.Presentation
     /// A document of slide cues in groups, played in the order of its arrangement.
     /// Every change goes on its undo stack.
     /// </summary>
-    public abstract class PresentationBase : NotifyPropertyChangedBase, IClipboardTarget<SlidesCopyData>, IJsonOnDeserialized, ISizeableTarget
+    public abstract class PresentationBase : NotifyPropertyChangedBase, ICutPasteCollection<SlidesCopyData>, IJsonOnDeserialized, ISizeableTarget
     {
         private TransitionParameters _selectedTransition;
         private Vector2<double> _size = new Vector2<double>(1920.0, 1080.0);
@@ -73,13 +73,16 @@ namespace ProPresenter.DO.Presentation
             return AddCue(null, null);
         }
 
+        /// <summary>Adds a cue made from the template (a blank slide when null) at the end.</summary>
+        public SlideCue AddCue(TemplateSlide template) => AddCue(template, null);
+
         /// <summary>Adds a cue made from the template (a blank slide when null) before the given cue, or at the end.</summary>
         public SlideCue AddCue(TemplateSlide template, SlideCue before)
         {
             var slide = new CustomSlide { Size = template?.Size ?? Size };
             if (template != null)
             {
-                slide.Elements = JsonSerializer.Deserialize<ObservableCollection<SlideElement>>(JsonSerializer.Serialize(template.Elements));
+                slide.Elements = JsonSerializer.Deserialize<ObservableCollection<SlideElementBase>>(JsonSerializer.Serialize(template.Elements));
             }
             var cue = new SlideCue { Name = NextCueName() };
             cue.SlideAction.Slide = slide;
@@ -189,19 +192,36 @@ namespace ProPresenter.DO.Presentation
             return ArrangementGroups.Select(g => (g, g.Cues.ToList())).ToList();
         }
 
+        /// <summary>Brings the groups and their cues to the snapshot item by item, so that the views following them keep in step.</summary>
         private void Restore(List<(CueGroup Group, List<SlideCue> Cues)> snapshot)
         {
-            ArrangementGroups.Clear();
+            SyncTo(ArrangementGroups, snapshot.Select(s => s.Group).ToList());
             foreach (var (group, cues) in snapshot)
             {
-                group.Cues.Clear();
-                cues.ForEach(c => Attach(c, group));
-                ArrangementGroups.Add(group);
+                cues.ForEach(Attach);
+                SyncTo(group.Cues, cues);
             }
             DefaultArrangement.Rebuild(ArrangementGroups);
         }
 
-        private void Attach(SlideCue cue, CueGroup group)
+        private static void SyncTo<T>(ObservableCollection<T> list, List<T> target)
+        {
+            list.Where(i => !target.Contains(i)).ToList().ForEach(i => list.Remove(i));
+            for (var i = 0; i < target.Count; i++)
+            {
+                var at = list.IndexOf(target[i]);
+                if (at < 0)
+                {
+                    list.Insert(i, target[i]);
+                }
+                else if (at != i)
+                {
+                    list.Move(at, i);
+                }
+            }
+        }
+
+        private void Attach(SlideCue cue)
         {
             cue.UndoStack = UndoStack;
             cue.ParentPresentation = this;
@@ -210,7 +230,6 @@ namespace ProPresenter.DO.Presentation
             {
                 custom.Elements.ForEach(e => e.UndoStack = UndoStack);
             }
-            group.Cues.Add(cue);
         }
 
         /// <summary>The media of every slide's media actions, each file once.</summary>

@@ -6,10 +6,10 @@ namespace ProPresenter.DO.Slide.Custom
     /// <summary>A slide made of elements the user places.</summary>
     public partial class CustomSlide : SlideBase
     {
-        private ObservableCollection<SlideElement> _elements;
-        public ObservableCollection<SlideElement> Elements { get => _elements ??= Track(new ObservableCollection<SlideElement>()); set => _elements = Track(value); }
+        private ObservableCollection<SlideElementBase> _elements;
+        public ObservableCollection<SlideElementBase> Elements { get => _elements ??= Track(new ObservableCollection<SlideElementBase>()); set => _elements = Track(value); }
 
-        public void AddElement(SlideElement element)
+        public void AddElement(SlideElementBase element)
         {
             element.UndoStack = UndoStack;
             Elements.Add(element);
