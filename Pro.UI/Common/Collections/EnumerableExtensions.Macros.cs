@@ -23,11 +23,5 @@ namespace Pro.Common.Collections
         {
             return items.Where(i => i != null);
         }
-
-        /// <summary>Copies of the items, in their order.</summary>
-        public static IEnumerable<T> CloneItems<T>(this IEnumerable<T> items) where T : ICloneable
-        {
-            return items.Select(i => (T)i.Clone()).ToArray();
-        }
     }
 }

@@ -6,5 +6,7 @@ namespace Pro.Common.Collections
     public static class IEnumerableExtensions
     {
         public static void ForEach<T>(IEnumerable<T> items, Action<T> action) => EnumerableExtensions.ForEach(items, action);
+
+        public static IEnumerable<T> CloneItems<T>(IEnumerable<T> items) => CloneableExtensions.CloneItems(items);
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using Pro.Common.Collections;
+using Pro.Editor;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Themes;
@@ -9,8 +11,11 @@ using ProPresenter.DO.Themes;
 namespace ProPresenter.DO.Masks
 {
     /// <summary>The masks a screen look can lay over a screen, each a slide; changes go on its undo stack.</summary>
-    public class MaskCollection : ReversibleObservableCollection<SlideCue>
+    public class MaskCollection : ReversibleObservableCollection<SlideCue>, ICutPasteCollection<SlideCue>, IClipboardTarget<SlideCue>
     {
+        /// <summary>Pastes copies of the masks (their slides copied too, with IDs of their own) at the index.</summary>
+        public IEnumerable<SlideCue> Paste(IEnumerable<SlideCue> data, int index) => this.PasteCopies(data, index);
+
         /// <summary>Adds a blank mask at the end.</summary>
         public SlideCue Add() => Insert(Count, null);
 

@@ -4,12 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Pro.Common.Collections;
+using Pro.Editor;
 using ProPresenter.DO.Slide.Custom;
 
 namespace ProPresenter.DO.Themes
 {
     /// <summary>A named set of template slides, kept as a folder (its slides in Theme.json, its media in Assets), saved on each change.</summary>
-    public class Theme : ReversibleObservableCollection<TemplateSlide>
+    public class Theme : ReversibleObservableCollection<TemplateSlide>, ICutPasteCollection<TemplateSlide>, IClipboardTarget<TemplateSlide>
     {
         public const string FileName = "Theme.json";
 
@@ -23,7 +24,8 @@ namespace ProPresenter.DO.Themes
             get => _name;
             set
             {
-                if (_name == value)
+                var old = _name;
+                if (old == value)
                 {
                     return;
                 }
@@ -33,6 +35,7 @@ namespace ProPresenter.DO.Themes
                 {
                     return;
                 }
+                UndoStack.Record(() => Name = old, () => Name = value);
                 var folder = Path.Combine(Path.GetDirectoryName(Folder), value);
                 if (Directory.Exists(Folder) && !string.Equals(folder, Folder, StringComparison.OrdinalIgnoreCase))
                 {
@@ -60,19 +63,23 @@ namespace ProPresenter.DO.Themes
         /// <summary>Adds a blank template slide.</summary>
         public void Add()
         {
-            Add(new TemplateSlide { Name = NextSlideName() });
+            Add(new TemplateSlide());
         }
 
         /// <summary>Adds template slides made from copies of the slides.</summary>
         public void Add(IEnumerable<CustomSlide> slides)
         {
-            foreach (var slide in slides)
-            {
-                var template = JsonSerializer.Deserialize<TemplateSlide>(JsonSerializer.Serialize(slide, slide.GetType()));
-                template.ID = Guid.NewGuid();
-                template.Name = (slide as TemplateSlide)?.Name ?? NextSlideName();
-                Add(template);
-            }
+            slides.ToList().ForEach(s => Add(new TemplateSlide(s, true)));
+        }
+
+        /// <summary>Pastes copies of the templates, with IDs of their own, at the index.</summary>
+        public IEnumerable<TemplateSlide> Paste(IEnumerable<TemplateSlide> data, int index) => this.PasteCopies(data, index);
+
+        /// <summary>A template without a name is named after its place.</summary>
+        protected override void InsertItem(int index, TemplateSlide item)
+        {
+            item.Name ??= NextSlideName();
+            base.InsertItem(index, item);
         }
 
         public void Remove(IEnumerable<TemplateSlide> templates)

@@ -18,4 +18,13 @@ namespace Pro.Common.Components.Reversibility
             stack.EndCommit(onUndo, onRedo, autoFinalize: KeepCommitted);
         }
     }
+
+    public static class ReportUndoStackExtensions
+    {
+        /// <summary>EndCommit as the callers that name its last argument report write it: the commit closes and is reported as made.</summary>
+        public static void EndCommit(this UndoStack stack, System.Action onUndo, System.Action onRedo, bool report)
+        {
+            stack.EndCommit(onUndo, onRedo, autoFinalize: report);
+        }
+    }
 }
