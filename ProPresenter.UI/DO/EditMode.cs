@@ -24,6 +24,17 @@ namespace ProPresenter.DO
         DesignPresentation,
         DesignTheme,
         LayoutApplications,
-        RemoteDisplay
+        RemoteDisplay,
+        Document,
+        ElementTemplate,
+        ElementLayoutTemplate,
+        StageLayoutTemplate,
+        LayoutEditor,
+        /// <summary>Editing the slides of a presentation, as the presentation editor names it.</summary>
+        Select = Presentation,
+
+        // The slide editor's: the shapes edited each as a whole, and a presentation's slides edited
+        Layer,
+        Edit = Presentation
     }
 }

@@ -95,7 +95,7 @@ namespace ProPresenter.DO.Bibles
             var slide = new CustomSlide { Size = ActiveTemplate?.Size ?? Size };
             if (ActiveTemplate != null)
             {
-                slide.Elements = JsonSerializer.Deserialize<ObservableCollection<SlideElement>>(JsonSerializer.Serialize(ActiveTemplate.Elements));
+                slide.Elements = JsonSerializer.Deserialize<ObservableCollection<SlideElementBase>>(JsonSerializer.Serialize(ActiveTemplate.Elements));
             }
             var textElements = slide.Elements.OfType<ClosedBezierPath>().ToList();
             var texts = new Dictionary<ClosedBezierPath, List<string>>();
@@ -139,7 +139,7 @@ namespace ProPresenter.DO.Bibles
 
             foreach (var (element, list) in texts)
             {
-                element.Text = string.Join("\n", list.Where(t => t.Length > 0));
+                element.Text.AllText = string.Join("\n", list.Where(t => t.Length > 0));
                 if (!options.PreserveFontColor)
                 {
                     element.TextColor = new Pro.Common.Utility.ColorValue(255, 255, 255, 255);

@@ -22,21 +22,22 @@ namespace ProPresenter.DO.Presentation
         public TemplateSlide Template { get; set; }
 
         /// <summary>Breaks the slide at the character of the text element: the text from there on goes to a copy of the slide put after it; one undo step.</summary>
-        public void BreakSlideDocument(Cues.SlideCue cue, int charIndex, Slide.Custom.Elements.ClosedBezierPath element, bool after)
+        public Cues.SlideCue BreakSlideDocument(Cues.SlideCue cue, int charIndex, Slide.Custom.Elements.ClosedBezierPath element, bool after)
         {
-            var text = element.Text;
+            var text = element.Text.AllText;
             charIndex = System.Math.Clamp(charIndex, 0, text.Length);
             var copy = cue.Clone();
             var copied = (copy.SlideAction.Slide as Slide.Custom.CustomSlide)?.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().FirstOrDefault(e => e.ID == element.ID);
             if (copied == null)
             {
-                return;
+                return null;
             }
             UndoStack.BeginCommit(UndoActionTypes.AddCue.ToAction());
-            copied.Text = text.Substring(charIndex);
-            element.Text = text.Substring(0, charIndex);
+            copied.Text.AllText = text.Substring(charIndex);
+            element.Text.AllText = text.Substring(0, charIndex);
             InsertCues(new[] { copy }, cue, !after);
             UndoStack.EndCommit();
+            return copy;
         }
 
         /// <summary>Gives the slides the template's elements and size, each text element keeping its text in order; one undo step.</summary>
@@ -49,12 +50,12 @@ namespace ProPresenter.DO.Presentation
             UndoStack.BeginCommit(UndoActionTypes.ModifyPresentation.ToAction());
             foreach (var slide in slides.ToList())
             {
-                var texts = slide.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Select(e => e.Text).ToList();
-                var elements = System.Text.Json.JsonSerializer.Deserialize<System.Collections.ObjectModel.ObservableCollection<Slide.Custom.Elements.SlideElement>>(System.Text.Json.JsonSerializer.Serialize(template.Elements));
+                var texts = slide.Elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Select(e => e.Text.AllText).ToList();
+                var elements = System.Text.Json.JsonSerializer.Deserialize<System.Collections.ObjectModel.ObservableCollection<Slide.Custom.Elements.SlideElementBase>>(System.Text.Json.JsonSerializer.Serialize(template.Elements));
                 var i = 0;
                 foreach (var e in elements.OfType<Slide.Custom.Elements.ClosedBezierPath>().Where(_ => i < texts.Count))
                 {
-                    e.Text = texts[i++];
+                    e.Text.AllText = texts[i++];
                 }
                 var old = slide.Elements;
                 slide.Elements = elements;

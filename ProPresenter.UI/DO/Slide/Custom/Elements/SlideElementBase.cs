@@ -4,7 +4,14 @@ using System.Text.Json.Serialization;
 namespace ProPresenter.DO.Slide.Custom.Elements
 {
     /// <summary>A named element of a slide, that other settings (the Bible's translations) point to.</summary>
+    [JsonDerivedType(typeof(Shapes.RectangleShape), "rectangle")]
+    [JsonDerivedType(typeof(Shapes.RoundedRectangleShape), "roundedRectangle")]
+    [JsonDerivedType(typeof(Shapes.EllipseShape), "ellipse")]
+    [JsonDerivedType(typeof(Shapes.TextShape), "textShape")]
+    [JsonDerivedType(typeof(CustomShape), "custom")]
+    [JsonDerivedType(typeof(OpenBezierPath), "open")]
     [JsonDerivedType(typeof(ClosedBezierPath), "path")]
+    [JsonDerivedType(typeof(TextElement), "text")]
     public abstract class SlideElementBase : SlideElement, Pro.Common.Components.ICloneable<SlideElementBase>
     {
         private string _name = string.Empty;
@@ -73,7 +80,32 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         public Fills.Fill Fill
         {
             get => _fill;
-            set => Change(ref _fill, value, v => Fill = v);
+            set => Change(ref _fill, Own(value), v => Fill = v);
+        }
+
+        private double _opacity = 1;
+        private ElementFlipMode _flipMode;
+
+        public double Opacity
+        {
+            get => _opacity;
+            set => Change(ref _opacity, value, v => Opacity = v);
+        }
+
+        public ElementFlipMode FlipMode
+        {
+            get => _flipMode;
+            set => Change(ref _flipMode, value, v => FlipMode = v);
+        }
+
+        /// <summary>Makes the element the owner of a part, whose changes then go on its undo stack.</summary>
+        protected T Own<T>(T part) where T : ElementPart
+        {
+            if (part != null)
+            {
+                part.Owner = this;
+            }
+            return part;
         }
     }
 }
