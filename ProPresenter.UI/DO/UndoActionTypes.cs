@@ -90,6 +90,9 @@ namespace ProPresenter.DO
         Add = 1048576,
         Delete = 2097152,
         MoveSlide = 4194304,
-        BreakTextToNew = 8388608
+        BreakTextToNew = 8388608,
+        ReorderSlides = MoveSlide,
+        AddSlide = Add,
+        DeleteSlides = Delete
     }
 }
