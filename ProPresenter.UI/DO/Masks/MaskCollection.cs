@@ -16,6 +16,15 @@ namespace ProPresenter.DO.Masks
         /// <summary>Pastes copies of the masks (their slides copied too, with IDs of their own) at the index.</summary>
         public IEnumerable<SlideCue> Paste(IEnumerable<SlideCue> data, int index) => this.PasteCopies(data, index);
 
+        /// <summary>Removes the masks, but never the last one.</summary>
+        public void RemoveRange(IEnumerable<SlideCue> masks)
+        {
+            foreach (var mask in masks.ToList().Where(m => Count > 1))
+            {
+                Remove(mask);
+            }
+        }
+
         /// <summary>Adds a blank mask at the end.</summary>
         public SlideCue Add() => Insert(Count, null);
 

@@ -82,9 +82,10 @@ namespace ProPresenter.DO.Themes
             base.InsertItem(index, item);
         }
 
+        /// <summary>Removes the templates, but never the theme's last one.</summary>
         public void Remove(IEnumerable<TemplateSlide> templates)
         {
-            foreach (var template in templates.ToList())
+            foreach (var template in templates.ToList().Where(t => Count > 1))
             {
                 Remove(template);
             }
