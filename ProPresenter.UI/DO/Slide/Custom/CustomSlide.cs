@@ -6,7 +6,8 @@ namespace ProPresenter.DO.Slide.Custom
     /// <summary>A slide made of elements the user places.</summary>
     public partial class CustomSlide : SlideBase
     {
-        public ObservableCollection<SlideElementBase> Elements { get; set; } = new ObservableCollection<SlideElementBase>();
+        private ObservableCollection<SlideElementBase> _elements;
+        public ObservableCollection<SlideElementBase> Elements { get => _elements ??= Track(new ObservableCollection<SlideElementBase>()); set => _elements = Track(value); }
 
         public void AddElement(SlideElementBase element)
         {
