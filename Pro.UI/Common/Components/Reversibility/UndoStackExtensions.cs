@@ -11,6 +11,14 @@ namespace Pro.Common.Components.Reversibility
         }
     }
 
+    public static class ReportUndoStackExtensions
+    {
+        /// <summary>EndCommit as the callers that name its last argument report write it: the commit closes and is reported as made.</summary>
+        public static void EndCommit(this UndoStack stack, System.Action onUndo, System.Action onRedo, bool report)
+        {
+            stack.EndCommit(onUndo, onRedo, autoFinalize: report);
+        }
+    }
 }
 
 namespace Pro.Common.Components
