@@ -3,8 +3,9 @@ namespace ProPresenter.DO
     /// <summary>What the slide editor edits.</summary>
     public enum EditMode
     {
-        Slides,
+        // First: MainLayoutVM's ShowEditorCommand opens the editor in the mode `default`.
         Presentation,
+        Slides,
         Props,
         Prop = Props,
         Stage,

@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Pro.Common.Mathematics;
+using Pro.Registration;
+using ProPresenter.Controller;
+using ProPresenter.Controller.Outputs;
+using ProPresenter.DO;
+using ProPresenter.DO.Preferences;
+using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.DO.Slide.Custom.Elements.Shapes;
+using ProPresenter.UI;
+using ProPresenter.UI.Thumbnails;
+using ProPresenter.ViewModels;
+using ProPresenter.ViewModels.Capture;
+using ProPresenterCore.ProCore.Interop;
+using Xunit;
+
+namespace ProPresenter.Tests
+{
+    // MainLayoutVM opens the editor through EditPresentation, which reads the show view (PresentationVM, WPF):
+    // here the editor and the menu are handed the presentation and its stack as EditPresentation hands them.
+    public class PresentationEditorTests
+    {
+        private readonly MenuLayoutVM _menu;
+        private readonly PresentationEditorVM _editor;
+
+        public PresentationEditorTests()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "presentationeditor-" + Guid.NewGuid()));
+            var manager = new CoreManager(new ProCoreInstance(null));
+            var capture = RuntimeHelpers.GetUninitializedObject(typeof(CaptureController));
+            capture.GetType().GetField("_capture", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(capture, manager);
+            _menu = new MenuLayoutVM(manager, (CaptureController)capture, InlineType.MainView, new RegistrationClient());
+            _editor = new PresentationEditorVM(new EditorService(manager, new ssAPIOutput(manager), new PasteStrategy()));
+        }
+
+        // As EditPresentation: the mode (ShowEditorCommand hands `default`), the presentation, its first slide, the menu's stack.
+        private CustomPresentation Open(int slides, EditMode mode = default)
+        {
+            var presentation = new CustomPresentation();
+            Enumerable.Range(0, slides).ToList().ForEach(_ => presentation.AddCue());
+            _editor.EditMode = mode;
+            _editor.Presentation = presentation;
+            _editor.SelectSlide(_editor.Slides.First());
+            _menu.ActiveUndoStack = presentation.UndoStack;
+            return presentation;
+        }
+
+        [Fact]
+        public void ShownEditorEditsThePresentation_TheMenuUndoesAndRedoes_DragCopies()
+        {
+            Open(2);
+            var (first, second) = (_editor.Slides[0], _editor.Slides[1]);
+            Assert.Equal(EditMode.Presentation, _editor.EditMode);
+            Assert.True(_editor.BreakTextToNewSlideCommand.CanExecute(null));
+            Assert.False(_editor.MovePreviousSlideCommand.CanExecute(null));
+            Assert.True(_editor.MoveNextSlideCommand.CanExecute(null));
+
+            _editor.MoveSlidesCommand.Execute(new DragDropCommandParameters<CustomSlide, PresentationBase> { Items = new[] { first }, TargetItem = second, Copy = true });
+            Assert.Equal(3, _editor.Slides.Count);
+            var copy = _editor.Slides[2];
+            Assert.Equal((first, second), (_editor.Slides[0], _editor.Slides[1]));
+            Assert.NotEqual(first.ID, copy.ID);
+
+            _menu.UndoCommand.Execute(null);
+            Assert.Equal(new[] { first, second }, _editor.Slides);
+            _menu.RedoCommand.Execute(null);
+            Assert.Equal(3, _editor.Slides.Count);
+        }
+
+        [Fact]
+        public void CutElementPastesBack_AndTheCutUndoes()
+        {
+            var presentation = Open(1, EditMode.Stage);
+            var slide = _editor.SelectedSlide;
+            var shape = (RectangleShape)ElementHelper.ConstructShape(ShapeType.Rectangle, slide.Size);
+            slide.AddElement(shape);
+            _editor.SelectElementCommand.Execute(shape);
+
+            _editor.CutElementsCommand.Execute(null);
+            Assert.Empty(slide.Elements);
+            _editor.PasteElementsCommand.Execute(null);
+            var pasted = Assert.IsType<RectangleShape>(Assert.Single(slide.Elements));
+            Assert.NotEqual(shape.ID, pasted.ID);
+            presentation.UndoStack.Undo();
+            presentation.UndoStack.Undo();
+            Assert.Same(shape, Assert.Single(slide.Elements));
+        }
+
+        [Fact]
+        public void NewShapesAreShapedForTheSlide_BeneathAddShape()
+        {
+            // AddShapeCommand places the shape through AddElement, whose body names WPF's Colors.
+            var size = new Vector2<double>(1920, 1080);
+            var shapes = new[] { ShapeType.Rectangle, ShapeType.RoundedRectangle, ShapeType.Ellipse, ShapeType.Text }.Select(t => ElementHelper.ConstructShape(t, size)).ToList();
+            Assert.Equal(new[] { typeof(RectangleShape), typeof(RoundedRectangleShape), typeof(EllipseShape), typeof(TextShape) }, shapes.Select(s => s.GetType()));
+            Assert.All(shapes, s => Assert.True(s.AutoPosition));
+            Assert.Equal(new Vector2<double>(1536, 270), shapes[3].Size);
+        }
+
+        [Fact]
+        public void RulerFromTheMenuShowsInTheEditor_AndPersists()
+        {
+            var raised = false;
+            _editor.PropertyChanged += (s, e) => raised |= e.PropertyName == nameof(_editor.IsRulerVisible);
+            var shown = !_menu.IsRulerVisible;
+            _menu.IsRulerVisible = shown;
+            Assert.True(raised && _editor.IsRulerVisible == shown);
+            Assert.Equal(shown, EditorPreferences.Load().ShowRuler);
+            _editor.IsRulerVisible = !shown;
+            Assert.Equal(!shown, _menu.IsRulerVisible);
+        }
+    }
+}
