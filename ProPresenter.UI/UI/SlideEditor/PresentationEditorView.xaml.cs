@@ -1,11 +1,15 @@
 using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Pro.Common.Mathematics;
 using Pro.Editor.Canvas;
+using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.UI.Thumbnails;
 using ProPresenter.UI.ViewModels;
 
 namespace ProPresenter.UI.SlideEditor
@@ -56,6 +60,34 @@ namespace ProPresenter.UI.SlideEditor
             if (SlideList.SelectedItem is CustomSlide slide && slide != Editor?.SelectedSlide)
             {
                 Editor?.SelectSlideCommand.Execute(slide);
+            }
+        }
+
+        // Slides dragged onto another slide move after it (copied with Ctrl).
+        private void OnSlideDragged(object sender, MouseEventArgs e)
+        {
+            if (e.LeftButton == MouseButtonState.Pressed && Editor?.SelectedSlides.Any() == true)
+            {
+                DragDrop.DoDragDrop(SlideList, new DataObject(typeof(CustomSlide[]), Editor.SelectedSlides.ToArray()), DragDropEffects.Move | DragDropEffects.Copy);
+            }
+        }
+
+        private void OnSlideDropped(object sender, DragEventArgs e)
+        {
+            var copy = e.KeyStates.HasFlag(DragDropKeyStates.ControlKey);
+            if (e.Data.GetData(typeof(CustomSlide[])) is CustomSlide[] slides && (e.OriginalSource as FrameworkElement)?.DataContext is CustomSlide target && (copy || !slides.Contains(target)))
+            {
+                Editor.MoveSlidesCommand.Execute(new DragDropCommandParameters<CustomSlide, PresentationBase> { Items = slides, TargetItem = target, Copy = copy });
+            }
+        }
+
+        // Media files dropped on the slide become elements centred where they fall.
+        private void OnCanvasDropped(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetData(DataFormats.FileDrop) is string[] files)
+            {
+                var point = e.GetPosition(SlideCanvas);
+                Editor?.ImportMediaCommand.Execute((files.Select(f => new FileInfo(f)).ToArray(), new Vector2<double>(point.X, point.Y)));
             }
         }
 
