@@ -52,7 +52,7 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void ShownEditorEditsThePresentation_TheMenuUndoesAndRedoes_DragCopies()
+        public void ShownEditorEditsThePresentation_TheMenuUndoesAndRedoes_DragCopiesAndDeletes()
         {
             Open(2);
             var (first, second) = (_editor.Slides[0], _editor.Slides[1]);
@@ -71,6 +71,15 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { first, second }, _editor.Slides);
             _menu.RedoCommand.Execute(null);
             Assert.Equal(3, _editor.Slides.Count);
+
+            // A deleted slide hands the selection to the one before it, or else after it.
+            _editor.SelectSlide(second);
+            _editor.DeleteCommand.Execute(null);
+            Assert.Same(first, _editor.SelectedSlide);
+            _editor.DeleteCommand.Execute(null);
+            Assert.Equal(new[] { _editor.Slides.Single() }, _editor.SelectedSlides);
+            _menu.UndoCommand.Execute(null);
+            Assert.Equal((2, first), (_editor.Slides.Count, _editor.SelectedSlide));
         }
 
         [Fact]
