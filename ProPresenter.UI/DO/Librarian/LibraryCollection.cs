@@ -122,6 +122,7 @@ namespace ProPresenter.DO.Librarian
                 // Its folder is made with its first presentation.
                 Add(new Library(DefaultLibraryName));
             }
+            IndexDocuments();
         }
 
         private void OnPresentationNameChanged(DocumentCue item) => PresentationNameChanged?.Invoke(item);

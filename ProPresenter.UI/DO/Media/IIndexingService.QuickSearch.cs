@@ -7,5 +7,11 @@ namespace ProPresenter.DO.Media
 
         /// <summary>How many of them are indexed.</summary>
         int? CurrentIndexedCount { get; }
+
+        void Index(System.Collections.Generic.IEnumerable<string> files, System.Func<string, string> textOf);
+
+        bool IsIndexed(string file);
+
+        System.Collections.Generic.IEnumerable<string> Search(string text);
     }
 }

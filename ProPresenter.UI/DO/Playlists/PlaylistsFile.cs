@@ -99,8 +99,9 @@ namespace ProPresenter.DO.Playlists
 
         private static ItemRecord ToRecord(ProPresenterCue cue)
         {
-            var document = (cue as IDocumentCue)?.DocumentAction;
-            var media = (cue as IMediaCue)?.MediaAction?.Media;
+            var link = (cue as PlaceholderCue)?.PlaceholderAction;
+            var document = (cue as IDocumentCue)?.DocumentAction ?? link?.LinkedDocument?.DocumentAction;
+            var media = (cue as IMediaCue)?.MediaAction?.Media ?? link?.LinkedMedia;
             return new ItemRecord
             {
                 ID = cue.ID,
@@ -138,7 +139,7 @@ namespace ProPresenter.DO.Playlists
 
         private static ProPresenterCue FromRecord(ItemRecord record, bool keepIDs, bool pco)
         {
-            var document = record.Path == null || record.Kind != CueType.Document ? null : DataVault.LibraryCollection.FindDocument(new RelativePath(record.Path), out _);
+            var document = record.Path == null || record.MediaType != MediaType.Unknown || record.Kind is not (CueType.Document or CueType.Placeholder) ? null : DataVault.LibraryCollection.FindDocument(new RelativePath(record.Path), out _);
             ProPresenterCue cue;
             if (pco)
             {
@@ -156,7 +157,7 @@ namespace ProPresenter.DO.Playlists
                 cue = record.Kind switch
                 {
                     CueType.Header => new HeaderCue { HeaderAction = { Color = record.Color ?? default } },
-                    CueType.Placeholder => new PlaceholderCue(),
+                    CueType.Placeholder => Placeholder(document, record),
                     CueType.Media => new MediaCue(new MediaAction { Media = Media(record) }),
                     _ => document != null ? new DocumentCue(document.DocumentAction.Presentation, true, false) { DocumentAction = { Destination = record.Destination } } : new UnlinkedDocumentCue(new RelativePath(record.Path ?? string.Empty))
                 };
@@ -164,6 +165,20 @@ namespace ProPresenter.DO.Playlists
             cue.ID = keepIDs ? record.ID : Guid.NewGuid();
             cue.Name = record.Name;
             cue.IsHidden = record.IsHidden;
+            return cue;
+        }
+
+        private static PlaceholderCue Placeholder(DocumentCue document, ItemRecord record)
+        {
+            var cue = new PlaceholderCue();
+            if (document != null)
+            {
+                cue.PlaceholderAction.LinkDocument(document.DocumentAction.Presentation);
+            }
+            else if (record.MediaType != MediaType.Unknown)
+            {
+                cue.PlaceholderAction.LinkMedia(Media(record));
+            }
             return cue;
         }
 
