@@ -263,6 +263,23 @@ namespace ProPresenter.Tests
             Assert.Equal((SearchContext.SearchMode.Linking, placeholder), (search.Mode, search.Target));
         }
 
+        [Fact]
+        public void LinkedPlaceholdersAreSavedWithThePlaylist()
+        {
+            _doc.Name = "Linked";
+            DataVault.LibraryCollection[0].Add(_doc);
+            var playlist = new ProPresenter.DO.Playlists.GeneralPlaylist();
+            var cues = new[] { new PlaceholderCue(), new PlaceholderCue(), new PlaceholderCue() };
+            cues[0].PlaceholderAction.LinkDocument(_doc);
+            cues[1].PlaceholderAction.LinkMedia(ProPresenter.DO.Media.MediaHelper.CreateMedia("/m/intro.mp4"));
+            cues.ToList().ForEach(playlist.Items.Add);
+            ProPresenter.DO.Playlists.PlaylistsFile.Write(new[] { playlist });
+            var read = ((ProPresenter.DO.Playlists.GeneralPlaylist)ProPresenter.DO.Playlists.PlaylistsFile.Read().Single()).Items.Cast<PlaceholderCue>().Select(c => c.PlaceholderAction).ToArray();
+            Assert.Same(_doc, read[0].LinkedDocument.DocumentAction.Presentation);
+            Assert.Equal("/m/intro.mp4", read[1].LinkedMedia.Path);
+            Assert.False(read[2].LinkedDocument != null || read[2].LinkedMedia != null);
+        }
+
         // PresentationVM (WPF) triggers CurrentCues.ElementAtOrDefault(n - 1) or the hotkey's cue.
         private ArrangedCue Trigger(ArrangedCue first, ArrangedCue then)
         {

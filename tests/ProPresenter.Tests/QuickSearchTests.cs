@@ -112,6 +112,39 @@ namespace ProPresenter.Tests
             Assert.Empty(found.Items);
         }
 
+        [Fact]
+        public void LoadedLibrariesAreIndexedAndSearchedThroughTheIndexElseRead()
+        {
+            var index = new DO.Media.IndexingService();
+            ServiceManager.RegisterInstance<DO.Media.IIndexingService>(index);
+            var folder = Path.Combine(CommonPaths.Libraries, "Indexed");
+            PresentationFile.Write(Song("Blessed Assurance", "Perfect submission"), Path.Combine(folder, "Blessed Assurance.pro"));
+            var libraries = new LibraryCollection();
+            var song = libraries.Single(l => l.Name == "Indexed").Single();
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => index.IsIndexed(song.DocumentAction.Presentation.SourceFile.Path), 5000));
+            // Found through the index: a stand-in holding other text for the indexed file is not read.
+            var unread = new DocumentCue(Song("Blessed Assurance", "Other words"));
+            unread.DocumentAction.Presentation.SourceFile = song.DocumentAction.Presentation.SourceFile;
+            Assert.Same(unread, libraries.Search("submiss assur", new[] { unread }).Single());
+            Assert.Empty(libraries.Search("other", new[] { unread }));
+            var added = libraries[0].Add(Song("New", "Not yet indexed"));
+            Assert.Equal(added, libraries.Search("yet", libraries.SelectMany(l => l)).Single());
+        }
+
+        [Fact]
+        public void AMultiTracksSongLinksToAnItem()
+        {
+            // The services' link callbacks name PresentationVM, which needs WindowsBase to load; its LinkImportedFile looks the file up
+            // as PCOLiveVM's does (SongSelect's link: PCOTests), so the song imported beneath the import window links to a plan item.
+            var pco = Made<PCOLiveVM>();
+            var cue = new DO.Cues.PCO.PCOPlanCue();
+            var library = MultiTracksSetUp();
+            _manager.MultiTracksConsumer.Authorize("me@church.org", "secret");
+            MultiTracksHelper.Import(_manager.MultiTracksConsumer, new MultiTracksSearchResult { ID = "m1" }, 0, null, default, "Way Maker", library, null,
+                (file, process) => pco.LinkImportedFile(cue, file, process, DO.Analytics.PlaceholderLinkSource.QuickSearch), null);
+            Assert.Equal("Way Maker", cue.DocumentAction.Presentation.Name);
+        }
+
         private Library MultiTracksSetUp()
         {
             var folder = DO.Preferences.Services.Settings.MultiTracksFolder;

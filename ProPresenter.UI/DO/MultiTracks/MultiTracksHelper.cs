@@ -56,7 +56,7 @@ namespace ProPresenter.DO.MultiTracks
             }
             var item = library.Add(presentation);
             (playlist as LibraryPlaylistBase)?.AddPresentationItem(item);
-            completed?.Invoke(library.PathOf(presentation.Name), new ImportProcess(Enumerable.Empty<IImportRequest>()));
+            completed?.Invoke(library.PathOf(presentation.Name), new ImportProcess(Enumerable.Empty<IImportRequest>()) { SelectedLibrary = library });
             return item;
         }
     
