@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using Pro.UI.Utility;
 using ProPresenter.UI.ViewModels;
@@ -19,6 +20,17 @@ namespace ProPresenter.UI
         private IQuickSearchVM ViewModel => (IQuickSearchVM)DataContext;
 
         private void OnItemDoubleClick(object sender, MouseButtonEventArgs e) => ViewModel.ActivePage?.OpenItemCommand.Invoke();
+
+        /// <summary>The page's commands for several results (add to the playlist, link) act on its SelectedItems.</summary>
+        private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var page = (IQuickSearchPageVM)((ListBox)sender).DataContext;
+            page?.SelectedItems.Clear();
+            foreach (var item in ((ListBox)sender).SelectedItems)
+            {
+                page?.SelectedItems.Add(item);
+            }
+        }
 
         /// <summary>Hides instead of closing: the opener keeps the window and shows it again.</summary>
         protected override void OnClosing(CancelEventArgs e)
