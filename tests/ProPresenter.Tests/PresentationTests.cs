@@ -264,17 +264,16 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void LinkedPlaceholdersAreSavedWithThePlaylist()
+        public void LinkingAPlaceholderSavesItsPlaylistWithTheLink()
         {
             _doc.Name = "Linked";
             DataVault.LibraryCollection[0].Add(_doc);
-            var playlist = new ProPresenter.DO.Playlists.GeneralPlaylist();
+            var playlist = DataVault.LibraryPlaylistCollection.AddNewPlaylist("Sunday", null, 0);
             var cues = new[] { new PlaceholderCue(), new PlaceholderCue(), new PlaceholderCue() };
+            cues.ToList().ForEach(playlist.Items.Add);
             cues[0].PlaceholderAction.LinkDocument(_doc);
             cues[1].PlaceholderAction.LinkMedia(ProPresenter.DO.Media.MediaHelper.CreateMedia("/m/intro.mp4"));
-            cues.ToList().ForEach(playlist.Items.Add);
-            ProPresenter.DO.Playlists.PlaylistsFile.Write(new[] { playlist });
-            var read = ((ProPresenter.DO.Playlists.GeneralPlaylist)ProPresenter.DO.Playlists.PlaylistsFile.Read().Single()).Items.Cast<PlaceholderCue>().Select(c => c.PlaceholderAction).ToArray();
+            var read = ProPresenter.DO.Playlists.PlaylistsFile.Read().OfType<ProPresenter.DO.Playlists.GeneralPlaylist>().Single(p => p.ID == playlist.ID).Items.Cast<PlaceholderCue>().Select(c => c.PlaceholderAction).ToArray();
             Assert.Same(_doc, read[0].LinkedDocument.DocumentAction.Presentation);
             Assert.Equal("/m/intro.mp4", read[1].LinkedMedia.Path);
             Assert.False(read[2].LinkedDocument != null || read[2].LinkedMedia != null);
