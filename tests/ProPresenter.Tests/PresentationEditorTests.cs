@@ -8,6 +8,7 @@ using Pro.Registration;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
+using ProPresenter.DO.Export;
 using ProPresenter.DO.Preferences;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
@@ -24,7 +25,7 @@ namespace ProPresenter.Tests
 {
     // MainLayoutVM opens the editor through EditPresentation, which reads the show view (PresentationVM, WPF):
     // here the editor and the menu are handed the presentation and its stack as EditPresentation hands them.
-    public class PresentationEditorTests
+    public class PresentationEditorTests : IDisposable
     {
         private readonly MenuLayoutVM _menu;
         private readonly PresentationEditorVM _editor;
@@ -38,6 +39,9 @@ namespace ProPresenter.Tests
             _menu = new MenuLayoutVM(manager, (CaptureController)capture, InlineType.MainView, new RegistrationClient());
             _editor = new PresentationEditorVM(new EditorService(manager, new ssAPIOutput(manager), new PasteStrategy()));
         }
+
+        // The menu shows an export's progress in a WPF window: no other test's export may reach it.
+        public void Dispose() => ExportPrompt.SetExportStarted(null);
 
         // As EditPresentation: the mode (ShowEditorCommand hands `default`), the presentation, its first slide, the menu's stack.
         private CustomPresentation Open(int slides, EditMode mode = default)
