@@ -16,6 +16,7 @@ namespace ProPresenter.UI
                 old.ShowCalendar -= OnShowCalendar;
                 old.ShowOutputConfiguration -= OnOpenOutputConfigurationCommand;
                 old.OpenPreferences -= OnOpenPreferences;
+                old.ShowRegistration -= OnShowRegistration;
             }
             if (e.NewValue is IMainLayoutVM vm)
             {
@@ -23,6 +24,7 @@ namespace ProPresenter.UI
                 vm.ShowCalendar += OnShowCalendar;
                 vm.ShowOutputConfiguration += OnOpenOutputConfigurationCommand;
                 vm.OpenPreferences += OnOpenPreferences;
+                vm.ShowRegistration += OnShowRegistration;
             }
         }
 
@@ -64,5 +66,7 @@ namespace ProPresenter.UI
         private void OnShowCalendar(DO.Playlists.GeneralPlaylist playlist) => VM.CalendarVM.ShowCalendarCommand.Execute(playlist);
 
         private void OnOpenPreferences(int tab) => OnOpenPreferencesByIndexCommand((PreferencesTab)tab);
+
+        private void OnShowRegistration(bool showInput) => VM.RegistrationVM.OnShowRegistration(showInput);
     }
 }

@@ -46,7 +46,7 @@ namespace ProPresenter.UI
         {
             Log.Info("Main layout rendered");
             Keyboard.Focus(this);
-            StartUpdatesAndRegistration();
+            StartUpdates();
             StartOutputsAndMacros();
         }
 

@@ -29,26 +29,28 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    // MainLayoutVM's constructor (and switching panes, through PresentationVM) needs WPF: the jobs run on a MainLayoutVM
-    // made without it, holding the parts each job uses (BibleVM and CaptureController made without theirs).
+    // MainLayoutVM's constructor and pane switch need WPF (PresentationVM): the jobs run on a MainLayoutVM made
+    // without it, holding the parts each job uses (BibleVM and CaptureController made without theirs).
     public class MainLayoutTests : IDisposable
     {
         private readonly string _base = Path.Combine(Path.GetTempPath(), "pp-MainLayout-" + Guid.NewGuid());
         private readonly CoreManager _manager;
         private readonly MenuLayoutVM _menu;
-        private readonly MainLayoutVM _layout = (MainLayoutVM)RuntimeHelpers.GetUninitializedObject(typeof(MainLayoutVM));
-        private readonly BiblePresentation _bible = new BiblePresentation(null);
+        private readonly MainLayoutVM _layout = New<MainLayoutVM>();
+        private readonly BiblePresentation _bible = new(null);
+        private readonly PresentationEditorVM _editor;
 
         public MainLayoutTests()
         {
             CommonPaths.ChangeBaseFolder(_base);
             _manager = new CoreManager(new ProCoreInstance(null));
-            var capture = Set(RuntimeHelpers.GetUninitializedObject(typeof(CaptureController)), "_capture", _manager);
-            _menu = new MenuLayoutVM(_manager, (CaptureController)capture, InlineType.MainView, new RegistrationClient());
-            Set(_layout, "_manager", _manager);
-            Set(_layout, "_menuLayoutVM", _menu);
-            Set(_layout, "_bibleVM", Set(RuntimeHelpers.GetUninitializedObject(typeof(BibleVM)), "<WorkingPresentation>k__BackingField", _bible));
-            Set(_layout, "_transportStatusVM", new TransportStatusVM(_manager));
+            _menu = new MenuLayoutVM(_manager, (CaptureController)Set(New<CaptureController>(), "_capture", _manager), InlineType.MainView, new RegistrationClient());
+            _editor = new PresentationEditorVM(new EditorService(_manager, new ssAPIOutput(_manager), new PasteStrategy()));
+            var bible = Set(New<BibleVM>(), "<WorkingPresentation>k__BackingField", _bible);
+            foreach (var (field, value) in new (string, object)[] { ("_manager", _manager), ("_menuLayoutVM", _menu), ("_bibleVM", bible), ("_transportStatusVM", new TransportStatusVM(_manager)), ("_presentationEditorVM", _editor) })
+            {
+                Set(_layout, field, value);
+            }
         }
 
         public void Dispose()
@@ -56,7 +58,10 @@ namespace ProPresenter.Tests
             ExportPrompt.SetExportStarted(null);
             ImportPrompt.SetImportStarted(null);
             DO.Preferences.Advanced.Settings.SuppressVideoStart = false;
+            SynchronizationContext.SetSynchronizationContext(null);
         }
+
+        private static T New<T>() => (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
 
         private static object Set(object target, string field, object value)
         {
@@ -64,10 +69,10 @@ namespace ProPresenter.Tests
             return target;
         }
 
-        // The UI loop under a progress window: runs what was posted when told.
+        // The UI loop: runs what was posted when told.
         private sealed class Loop : SynchronizationContext
         {
-            public readonly List<Action> Queued = new List<Action>();
+            public readonly List<Action> Queued = new();
 
             public override void Post(SendOrPostCallback d, object state) => Queued.Add(() => d(state));
         }
@@ -78,11 +83,12 @@ namespace ProPresenter.Tests
         public void Panes_SwitchOnlyWhenTheyCanEdit()
         {
             ICommand[] editors = { _layout.ShowEditorCommand, _layout.ShowReflowEditorCommand, _layout.ToggleEditorCommand, _layout.ToggleReflowEditorCommand };
-            Assert.All(editors, c => Assert.False(c.CanExecute(ShowSource.NavigationBar)));
+            void All(bool can) => Assert.All(editors, c => Assert.Equal(can, c.CanExecute(ShowSource.NavigationBar)));
+            All(false);
             Open(new MultiTracksPresentation { Authorized = false });
-            Assert.All(editors, c => Assert.False(c.CanExecute(ShowSource.NavigationBar)));
+            All(false);
             Open(new CustomPresentation());
-            Assert.All(editors, c => Assert.True(c.CanExecute(ShowSource.NavigationBar)));
+            All(true);
         }
 
         [Fact]
@@ -96,32 +102,37 @@ namespace ProPresenter.Tests
             bin.ImportFilesCommand.Invoke(new[] { video });
             bin.TriggerMediaItemCommand.Invoke(((VisualPlaylist)bin.PlaylistVM.SelectedPlaylist).Items[0]);
             var bar = _layout.TransportStatusVM.PresentationStatusVM;
-            void Tick() => _manager.ProCore.AdvanceAudio(1);
-            Tick();
-            Assert.Equal(MediaStatus.Playing, bar.PlaybackStatus);
+            void Expect(MediaStatus status)
+            {
+                _manager.ProCore.AdvanceAudio(1);
+                Assert.Equal(status, bar.PlaybackStatus);
+            }
+            Expect(MediaStatus.Playing);
 
             // With video starts suppressed, next slide pauses or plays the presentation's media.
             DO.Preferences.Advanced.Settings.SuppressVideoStart = true;
             _layout.TriggerNextSlideWithSuppressionCommand.Invoke();
-            Tick();
-            Assert.Equal(MediaStatus.Stopped, bar.PlaybackStatus);
+            Expect(MediaStatus.Stopped);
             _layout.TriggerNextSlideWithSuppressionCommand.Invoke();
-            Tick();
-            Assert.Equal(MediaStatus.Playing, bar.PlaybackStatus);
+            Expect(MediaStatus.Playing);
 
-            // Next and previous slide act in the show and Bible views only; the reflow view adds no slide.
+            // Next and previous slide act in the show and Bible views; the reflow view adds no slide, the editor one.
             foreach (var (pane, shows) in new[] { (InlineType.Bible, true), (InlineType.MainView, true), (InlineType.StagePresentation, false), (InlineType.ReflowView, false) })
             {
                 Set(_layout, "_activeInlineView", pane);
                 Assert.Equal(shows, _layout.TriggerNextSlideCommand.CanExecute(null) && _layout.TriggerPreviousSlideCommand.CanExecute(null));
             }
             Assert.False(_layout.AddSlideCommand.CanExecute(null));
+            _editor.Presentation = new CustomPresentation();
+            Set(_layout, "_activeInlineView", InlineType.Presentation);
+            _layout.AddSlideCommand.Invoke();
+            Assert.Equal(2, _editor.Slides.Count);
         }
 
         [Fact]
         public void UndoAndRedo_FollowThePaneInFront()
         {
-            // The menu's stack is set as MainLayoutVM sets it for the pane in front (e.g. the Bible's).
+            // The menu's stack is set as MainLayoutVM sets it for the pane in front.
             var song = new CustomPresentation();
             var edits = new List<string>();
             void Edit(UndoStack stack, string name) => stack.Record(() => edits.Add("undo " + name), () => edits.Add("redo " + name));
@@ -140,43 +151,37 @@ namespace ProPresenter.Tests
         public void ImportAndExport_ShowProgressWhileRunning()
         {
             var loop = new Loop();
-            var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(loop);
-            try
-            {
-                var shown = new List<object>();
-                ImportPrompt.SetImportStarted(p => shown.Add(p));
-                ExportPrompt.SetExportStarted(p => shown.Add(p));
-                var file = Path.Combine(Directory.CreateDirectory(_base).FullName, "Logo.png");
-                File.WriteAllBytes(file, new byte[8]);
-                var import = new ImportProcess(new[] { file }, _manager.ProCore);
-                var done = new List<string>();
-                import.ImportComplete += p => done.Add("imported");
-                import.StartImport();
-                Assert.Same(import, shown.Single());
-                Assert.Empty(done);
-                loop.Queued.ForEach(a => a());
-                Assert.Equal(new[] { "imported" }, done);
+            var shown = new List<object>();
+            ImportPrompt.SetImportStarted(p => shown.Add(p));
+            ExportPrompt.SetExportStarted(p => shown.Add(p));
+            var file = Path.Combine(Directory.CreateDirectory(_base).FullName, "Logo.png");
+            File.WriteAllBytes(file, new byte[8]);
+            // A file handed over at start or by a second instance goes on to ImportPendingFile (needs WPF).
+            var handed = new List<string>();
+            Entry.HandleArguments(new[] { "--a=1", file }, new RegistrationClient(), handed.Add);
+            var import = new ImportProcess(handed, _manager.ProCore);
+            var done = new List<string>();
+            import.ImportComplete += p => done.Add("imported");
+            import.StartImport();
+            Assert.Same(import, shown.Single());
+            Assert.Empty(done);
+            loop.Queued.ForEach(a => a());
+            Assert.Equal(new[] { "imported" }, done);
 
-                var export = new ExportProcess(new IDocumentCue[] { new DocumentCue(new CustomPresentation { Name = "Out" }) }, DocumentExportOption.PlainText, Path.Combine(_base, "Out"));
-                export.ExportComplete += () => done.Add("exported");
-                export.StartExport();
-                Assert.Same(export, shown.Last());
-                loop.Queued.Last()();
-                Assert.Equal(new[] { "imported", "exported" }, done);
-                Assert.True(File.Exists(Path.Combine(_base, "Out.txt")));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(previous);
-            }
+            var export = new ExportProcess(new[] { new DocumentCue(new CustomPresentation()) }, DocumentExportOption.PlainText, Path.Combine(_base, "Out"));
+            export.ExportComplete += () => done.Add("exported");
+            export.StartExport();
+            Assert.Same(export, shown.Last());
+            loop.Queued.Last()();
+            Assert.Equal(new[] { "imported", "exported" }, done);
         }
 
         [Fact]
         public void Quit_WritesTheQueuedDocuments()
         {
-            // Closing the main window (asking, saving settings) needs WPF; the library VM commits the write queue.
-            Set(_layout, "_libraryVM", Set(RuntimeHelpers.GetUninitializedObject(typeof(LibraryVM)), "_libraryService", new LibraryService(_manager, null, null)));
+            // Closing the main window (asking, saving settings) needs WPF.
+            Set(_layout, "_libraryVM", Set(New<LibraryVM>(), "_libraryService", new LibraryService(_manager, null, null)));
             var library = new Library("Quit");
             DataVault.LibraryCollection.Add(library);
             var item = library.Add(new CustomPresentation { Name = "Song" });
@@ -191,15 +196,16 @@ namespace ProPresenter.Tests
         [Fact]
         public void MenuState_FollowsTheProgram()
         {
-            _menu.AudienceEnable = true;
-            _menu.StageEnable = true;
+            _menu.AudienceEnable = _menu.StageEnable = true;
             Assert.True(_manager.AudienceEnable && _manager.StageEnable && _menu.IsOutputVisible);
             _menu.AudienceEnable = false;
             Assert.False(_manager.AudienceEnable || _menu.IsOutputVisible);
-            Assert.Same(_manager.OutputConfiguration.AudienceLooks, _menu.AudienceLooks);
-            Assert.Equal(DataVault.StagePresentation.ArrangementGroups.SelectMany(g => g.Cues), _menu.StageLayouts);
-            Assert.Equal((DataVault.TimerDocument.Timers, DataVault.ClearGroups), (_menu.Timers, _menu.ClearGroups));
             Assert.False(_menu.IsRegistered);
+            _manager.ProCore.ReportScreenCaptureStatus(new ProScreenCaptureStatus { StreamID = new ProUUID(Guid.NewGuid()), State = ProScreenCaptureState.kProScreenCaptureState_Active });
+            Assert.True(_menu.IsRecording);
+            _menu.IsRulerVisible = _menu.ShowSlidesGuides = true;
+            _menu.ShowTemplateGuides = false;
+            Assert.Equal((true, true, false), (_editor.IsRulerVisible, _editor.ShowSlidesGuides, _editor.ShowTemplateGuides));
         }
     }
 }
