@@ -2,13 +2,20 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Input;
+using Pro.UI.Components;
 using Pro.Common.Versioning;
 using Pro.Interprocess;
 using Pro.Localization;
 using Pro.Registration;
 using ProPresenter.DO;
 using ProPresenter.UI;
+using ProPresenter.UI.ViewModels;
+using ProPresenter.UI.ViewModels.Welcome;
+using ProPresenter.UI.ViewModels.WhatsNew;
+using ProPresenter.ViewModels.WhatsNew;
 using Stubs.Services;
 using Xunit;
 using Preferences = ProPresenter.DO.Preferences;
@@ -102,6 +109,31 @@ namespace ProPresenter.Tests
             Assert.True(LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.GetCultureInfo("en"), out _));
 
             Assert.Equal("Version " + VersionInfo.FullDisplayAppVersion, new AboutInfo().Version);
+        }
+
+        private class Welcome : IWelcomeVM
+        {
+            public int Shown;
+
+            public IScreenSetupVM ScreenSetupVM => null;
+
+            public ICommand ShowWelcomeDialogCommand => new RelayCommand(() => Shown++);
+        }
+
+        [Fact]
+        public void WelcomeComesOnTheFirstLaunchOnly()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTest" + Guid.NewGuid().ToString("N")));
+            var settings = Preferences.App.Settings;
+            var welcome = new Welcome();
+            foreach (var first in new[] { true, false })
+            {
+                // Once the main window is up (as Entry.Run does on ContentRendered); this version's What's New was seen.
+                settings.LastVersion = settings.HighestVersion = VersionInfo.AppVersion.ToString();
+                settings.IsFirstLaunch = first;
+                Entry.ShowWelcome(welcome, new WhatsNewVM(null, DispatchProxy.Create<IWhatsNewPrompt, LibraryTests.NullProxy>()));
+            }
+            Assert.Equal(1, welcome.Shown);
         }
     }
 }
