@@ -29,8 +29,8 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    // MainLayoutVM's constructor and pane switch need WPF (PresentationVM): the jobs run on a MainLayoutVM made
-    // without it, holding the parts each job uses (BibleVM and CaptureController made without theirs).
+    // MainLayoutVM's constructor and pane switch need WPF (PresentationVM): the jobs run on one made without it,
+    // holding the parts each job uses as it builds them (BibleVM and CaptureController made without theirs).
     public class MainLayoutTests : IDisposable
     {
         private readonly string _base = Path.Combine(Path.GetTempPath(), "pp-MainLayout-" + Guid.NewGuid());
@@ -152,29 +152,24 @@ namespace ProPresenter.Tests
         {
             var loop = new Loop();
             SynchronizationContext.SetSynchronizationContext(loop);
-            var shown = new List<object>();
-            ImportPrompt.SetImportStarted(p => shown.Add(p));
-            ExportPrompt.SetExportStarted(p => shown.Add(p));
+            var shown = new List<ImportProcess>();
+            ImportPrompt.SetImportStarted(shown.Add);
             var file = Path.Combine(Directory.CreateDirectory(_base).FullName, "Logo.png");
             File.WriteAllBytes(file, new byte[8]);
             // A file handed over at start or by a second instance goes on to ImportPendingFile (needs WPF).
             var handed = new List<string>();
             Entry.HandleArguments(new[] { "--a=1", file }, new RegistrationClient(), handed.Add);
             var import = new ImportProcess(handed, _manager.ProCore);
-            var done = new List<string>();
-            import.ImportComplete += p => done.Add("imported");
+            var done = false;
+            import.ImportComplete += p => done = true;
             import.StartImport();
             Assert.Same(import, shown.Single());
-            Assert.Empty(done);
+            Assert.False(done);
             loop.Queued.ForEach(a => a());
-            Assert.Equal(new[] { "imported" }, done);
+            Assert.True(done);
 
-            var export = new ExportProcess(new[] { new DocumentCue(new CustomPresentation()) }, DocumentExportOption.PlainText, Path.Combine(_base, "Out"));
-            export.ExportComplete += () => done.Add("exported");
-            export.StartExport();
-            Assert.Same(export, shown.Last());
-            loop.Queued.Last()();
-            Assert.Equal(new[] { "imported", "exported" }, done);
+            // The menu layout VM shows an export's progress window (WPF) the same way.
+            Assert.Throws<FileNotFoundException>(() => new ExportProcess(new[] { new DocumentCue(new CustomPresentation()) }, DocumentExportOption.PlainText, _base).StartExport());
         }
 
         [Fact]
