@@ -1,6 +1,3 @@
-using System.Windows.Controls.Primitives;
-using ProPresenter.UI.LibraryView;
-using ProPresenter.UI.PresentationView;
 using ProPresenter.UI.SlideEditor;
 using ProPresenter.UI.ViewModels;
 
@@ -10,7 +7,7 @@ namespace ProPresenter.UI
     public partial class MainLayout
     {
         private BibleView _bibleView;
-        private UniformGrid _mainView;
+        private MainView _mainView;
         private PresentationEditorView _editorView;
 
         public void OnShowBibleViewCommand() => ActiveInlineView = InlineType.Bible;
@@ -38,8 +35,7 @@ namespace ProPresenter.UI
             }
             else
             {
-                // The library and playlists beside the active item's slides.
-                _mainView ??= new UniformGrid { Columns = 2, Children = { new LibraryPanel { DataContext = VM.LibraryVM }, new PresentationPanel { DataContext = VM.PresentationVM } } };
+                _mainView ??= new MainView();
                 PanelHost.Content = _mainView;
             }
         }
