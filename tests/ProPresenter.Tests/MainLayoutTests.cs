@@ -132,7 +132,7 @@ namespace ProPresenter.Tests
         [Fact]
         public void UndoAndRedo_FollowThePaneInFront()
         {
-            // The menu's stack is set as MainLayoutVM sets it for the pane in front.
+            // The stack set as MainLayoutVM does for the pane in front.
             var song = new CustomPresentation();
             var edits = new List<string>();
             void Edit(UndoStack stack, string name) => stack.Record(() => edits.Add("undo " + name), () => edits.Add("redo " + name));
@@ -156,7 +156,7 @@ namespace ProPresenter.Tests
             ImportPrompt.SetImportStarted(shown.Add);
             var file = Path.Combine(Directory.CreateDirectory(_base).FullName, "Logo.png");
             File.WriteAllBytes(file, new byte[8]);
-            // A file handed over at start or by a second instance goes on to ImportPendingFile (needs WPF).
+            // Files handed over at start or by a second instance go to ImportPendingFile (WPF).
             var handed = new List<string>();
             Entry.HandleArguments(new[] { "--a=1", file }, new RegistrationClient(), handed.Add);
             var import = new ImportProcess(handed, _manager.ProCore);
@@ -168,7 +168,7 @@ namespace ProPresenter.Tests
             loop.Queued.ForEach(a => a());
             Assert.True(done);
 
-            // The menu layout VM shows an export's progress window (WPF) the same way.
+            // An export's progress window is the menu layout VM's (WPF).
             Assert.Throws<FileNotFoundException>(() => new ExportProcess(new[] { new DocumentCue(new CustomPresentation()) }, DocumentExportOption.PlainText, _base).StartExport());
         }
 
@@ -198,9 +198,11 @@ namespace ProPresenter.Tests
             Assert.False(_menu.IsRegistered);
             _manager.ProCore.ReportScreenCaptureStatus(new ProScreenCaptureStatus { StreamID = new ProUUID(Guid.NewGuid()), State = ProScreenCaptureState.kProScreenCaptureState_Active });
             Assert.True(_menu.IsRecording);
-            _menu.IsRulerVisible = _menu.ShowSlidesGuides = true;
-            _menu.ShowTemplateGuides = false;
-            Assert.Equal((true, true, false), (_editor.IsRulerVisible, _editor.ShowSlidesGuides, _editor.ShowTemplateGuides));
+            foreach (var on in new[] { false, true })
+            {
+                _menu.IsRulerVisible = _menu.ShowSlidesGuides = _menu.ShowTemplateGuides = on;
+                Assert.Equal((on, on, on), (_editor.IsRulerVisible, _editor.ShowSlidesGuides, _editor.ShowTemplateGuides));
+            }
         }
     }
 }
