@@ -19,6 +19,9 @@ namespace ProPresenter.UI
                 : action == actions.EditorMenu.ShowTemplateGuides ? "ShowTemplateGuides"
                 : action == actions.EditorMenu.ShowSlideGuides ? "ShowSlidesGuides"
                 : action == actions.CalendarMenu.Enable ? "CalendarEnabled"
+                : action == actions.ViewMenu.Calendar ? "IsCalendarVisible"
+                : action == actions.PresentationMenu.SlideOnStageScreen ? "SlideOnStageDisplayOnly"
+                : action == actions.HelpMenu.AdvancedOnScreenStats ? "ShowAdvancedOnScreenStats"
                 : null;
             if (check != null)
             {
