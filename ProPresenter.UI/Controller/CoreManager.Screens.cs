@@ -37,6 +37,9 @@ namespace ProPresenter.Controller
                     UpdateDevices();
                     ProCore.DevicesChanged += UpdateDevices;
                     _outputConfiguration = new OutputConfiguration { CaptureSettings = CaptureSettings };
+                    // The core shows the live look (each screen's layers and mask), now and whenever it changes.
+                    _outputConfiguration.LiveLook.Changed += () => ProCore.SetAudienceLook(_outputConfiguration.LiveLook.Live);
+                    ProCore.SetAudienceLook(_outputConfiguration.LiveLook.Live);
                 }
                 return _outputConfiguration;
             }
@@ -262,7 +265,6 @@ namespace ProPresenter.Controller
         public void TriggerAudienceLook(AudienceLook look)
         {
             OutputConfiguration.LiveLook.MakeLive(look);
-            ProCore.SetAudienceLook(OutputConfiguration.LiveLook.Live);
         }
 
         #endregion

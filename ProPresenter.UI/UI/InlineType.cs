@@ -6,6 +6,8 @@ namespace ProPresenter.UI
         MainView,
         /// <summary>The show view, as the main window's hotkeys name it.</summary>
         Control = MainView,
+        /// <summary>The show view, whose selected slides the theme commands take (SlideSelectorStrategy).</summary>
+        PresentationEditor = MainView,
         Bible,
         CCLIEditor,
         ImmersiveSlideEditor,
@@ -15,7 +17,6 @@ namespace ProPresenter.UI
         MediaLibrary,
         MessagesPresentationEditor,
         Presentation,
-        PresentationEditor,
         PropsPresentation,
         Reflow,
         ReflowImage,

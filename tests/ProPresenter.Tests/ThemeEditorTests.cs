@@ -8,6 +8,8 @@ using Pro.UI.DialogService;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
+using ProPresenter.DO.CCLI;
+using ProPresenter.DO.Looks;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
@@ -123,23 +125,40 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void CcliTextureKeepsAtLeastOneCcliText()
+        public void DefaultCcliTextureHasACcliTextThatIsKept()
         {
-            DataVault.Themes.Add("CCLI");
-            var slide = DataVault.Themes.Last()[0];
-            var texts = Enumerable.Range(0, 2).Select(_ => new ClosedBezierPath()).ToList();
-            texts.ForEach(t => { t.TextLink.LinkedObject = new CCLITextLinkedObject(); slide.AddElement(t); });
+            Theme texture = new CCLIPresentation();
+            var slide = texture.Single();
+            var ccli = (ClosedBezierPath)slide.Elements.Single();
+            Assert.IsType<CCLITextLinkedObject>(ccli.TextLink.LinkedObject);
+            var other = new ClosedBezierPath();
+            slide.AddElement(other);
             _themes.EditMode = EditMode.CCLILicence;
-            _themes.Theme = DataVault.Themes.Last();
+            _themes.Theme = texture;
 
-            _themes.SelectElementCommand.Execute(texts[0]);
+            _themes.SelectElementCommand.Execute(other);
             _themes.DeleteElementsCommand.Execute(null);
-            _themes.SelectElementCommand.Execute(texts[1]);
+            _themes.SelectElementCommand.Execute(ccli);
             _themes.DeleteElementsCommand.Execute(null);
 
-            Assert.Equal(new[] { texts[1] }, slide.Elements);
+            Assert.Equal(new[] { ccli }, slide.Elements);
             Assert.Equal(1, _alerts);
             Assert.False(_themes.AddCommand.CanExecute(null) || _themes.DeleteCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void TheLiveLooksScreenMasksReachTheRendererAtStartAndOnChange()
+        {
+            var config = _manager.OutputConfiguration;
+            var mask = config.Masks.Add();
+            config.LiveLook.Live.GetScreenLook(config.AudienceArrangementScreens[0].ID).Mask = mask;
+
+            var core = new ProCoreInstance(null);
+            var reloaded = new CoreManager(core).OutputConfiguration;
+            Assert.Same(reloaded.Masks.Single(), ((AudienceLook)core.AudienceLook).ScreenLooks.Single().Mask);
+            Assert.Equal(mask.ID, reloaded.Masks.Single().ID);
+            reloaded.LiveLook.Reset();
+            Assert.Same(reloaded.LiveLook.Live, core.AudienceLook);
         }
 
         [Fact]

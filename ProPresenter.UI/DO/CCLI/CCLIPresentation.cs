@@ -1,6 +1,8 @@
 using System.IO;
 using System.Text.Json.Serialization;
 using Pro.Common.Components;
+using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.DO.Slide.Links;
 using ProPresenter.DO.Themes;
 
 namespace ProPresenter.DO.CCLI
@@ -30,8 +32,13 @@ namespace ProPresenter.DO.CCLI
             {
                 return Theme.Load(folder);
             }
+            // The default texture: one slide with one text showing the CCLI notice.
+            var slide = new TemplateSlide();
+            var text = (ClosedBezierPath)ElementHelper.ConstructShape(ShapeType.Text, slide.Size);
+            text.TextLink.LinkedObject = new CCLITextLinkedObject();
+            slide.AddElement(text);
             var theme = new Theme { Name = "CCLI", Folder = folder };
-            theme.Add();
+            theme.Add(slide);
             return theme;
         }
     }

@@ -25,8 +25,8 @@ namespace ProPresenter.DO.Looks
             get => _mask;
             set
             {
-                SetValue(nameof(Mask), ref _mask, value);
                 MaskID = value?.ID ?? Guid.Empty;
+                SetValue(nameof(Mask), ref _mask, value);
             }
         }
 
