@@ -1,6 +1,8 @@
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Pro.UI.InputActions;
+using ProPresenter.DO;
 using ProPresenter.DO.InputActionMap;
 
 namespace ProPresenter.UI
@@ -54,6 +56,24 @@ namespace ProPresenter.UI
             var presentation = (MenuItem)MainMenu.Items[3];
             presentation.Items.Add(List("Clear Groups", "ClearGroups"));
             presentation.Items.Add(List("Timers", "Timers"));
+            presentation.Items.Add(Themes());
+        }
+
+        /// <summary>The theme actions: new theme (blank or from the selected slides), and per theme edit, add the selected slides, delete.</summary>
+        private static MenuItem Themes()
+        {
+            var actions = InputActions.Instance.ProCommon;
+            var themes = new MenuItem { Header = "Themes" };
+            themes.Items.Add(new MenuItem { Header = actions.NewTheme.Label, Command = actions.NewTheme.BindCommand });
+            themes.Items.Add(new MenuItem { Header = actions.AddSelectionToNewTheme.Label, Command = actions.AddSelectionToNewTheme.BindCommand });
+            foreach (var action in new[] { actions.EditTheme, actions.AddSelectionToTheme, actions.DeleteTheme })
+            {
+                var style = new Style(typeof(MenuItem));
+                style.Setters.Add(new Setter(MenuItem.CommandProperty, action.BindCommand));
+                style.Setters.Add(new Setter(MenuItem.CommandParameterProperty, new Binding()));
+                themes.Items.Add(new MenuItem { Header = action.Label, ItemsSource = DataVault.Themes, DisplayMemberPath = "Name", ItemContainerStyle = style });
+            }
+            return themes;
         }
 
         private sealed class RegistrationHeader : IValueConverter
