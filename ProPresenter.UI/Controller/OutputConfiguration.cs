@@ -82,6 +82,8 @@ namespace ProPresenter.Controller
                 e.NewItems?.Cast<ScreenLook>().ToList().ForEach(l => l.PropertyChanged += (o, a) => Save());
                 Save();
             };
+            // One screen look (layers and mask) per audience screen, for the looks window to set.
+            AudienceArrangementScreens.ToList().ForEach(s => look.GetScreenLook(s.ID));
         }
 
         public void Save()

@@ -151,7 +151,7 @@ namespace ProPresenter.Tests
         {
             var config = _manager.OutputConfiguration;
             var mask = config.Masks.Add();
-            config.LiveLook.Live.GetScreenLook(config.AudienceArrangementScreens[0].ID).Mask = mask;
+            config.LiveLook.Live.ScreenLooks.Single().Mask = mask;
 
             var core = new ProCoreInstance(null);
             var reloaded = new CoreManager(core).OutputConfiguration;
