@@ -19,7 +19,8 @@ namespace ProPresenter.UI.Templates
 
         private void OnCreate(object sender, RoutedEventArgs e)
         {
-            if (_saveCommand.CanExecute(ThemeName.Text))
+            // A theme needs a name of its own: its folder is named after it.
+            if (!string.IsNullOrWhiteSpace(ThemeName.Text) && _saveCommand.CanExecute(ThemeName.Text))
             {
                 DialogResult = true;
                 _saveCommand.Execute(ThemeName.Text);
