@@ -14,8 +14,10 @@ using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Audio;
 using ProPresenter.DO.Communication;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Librarian;
 using ProPresenter.DO.LiveVideo;
 using ProPresenter.DO.Looks;
+using ProPresenter.DO.Macros;
 using ProPresenter.DO.Media;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
@@ -154,6 +156,31 @@ namespace ProPresenter.Tests
             vm.EditActionCommand.Invoke(live);
             dialog.OpenLiveVideoSetupCommand.Invoke();
             Assert.Same(input, opened);
+        }
+
+        [Fact]
+        public void DataEditsAreSavedWithTheSlideOrMacroAndUndone()
+        {
+            var (a, b) = (new TimerData(new Countdown()), new TimerData(new Countdown()));
+            new Library("L").Add(_doc);
+            var vm = SlideMenu();
+            vm.AddTimerActionCommand.Invoke(a);
+            var timer = (TimerAction)_edited.Single();
+            TimerAction Saved() => PresentationFile.Read(_doc.SourceFile.Path).ArrangementGroups.SelectMany(g => g.Cues).First().Actions.OfType<TimerAction>().Single();
+
+            vm.AssignActionDataCommand.Invoke(new ActionDataParameter { Action = timer, Data = b });
+            Assert.Equal(b.ID, Saved().TimerID);
+            timer.UndoStack.Undo(); // As the menu's Undo while the action is edited.
+            Assert.Equal((a.ID, a.ID), (timer.TimerID, Saved().TimerID));
+
+            // A macro's, from the action editor as MainLayoutVM builds it.
+            var macro = DataVault.Macros.AddMacro();
+            var dialog = new ActionDialogVM(new ActionDialogContentProvider(new ActionDialogService(null, null)));
+            var macros = new ActionsMenuVM(null, null, new Interactor(x => { macro.AddAction(x); return x; })) { SelectedItem = macro, SelectedItems = { macro } };
+            macros.ShowActionDialog += dialog.Edit;
+            macros.AddTimerActionCommand.Invoke(a);
+            dialog.AssignDataCommand.Invoke(b);
+            Assert.Equal(b.ID, ((TimerAction)MacroCollection.Load(DataVault.Macros.FilePath).Single(m => m.ID == macro.ID).Actions.Single()).TimerID);
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Text.Json.Serialization;
 using Pro.Common.Components;
 using Pro.Common.Components.Reversibility;
@@ -51,14 +53,20 @@ namespace Pro.DO.Triggering
         /// <summary>Sets the data the action targets, then hands the action on to be edited.</summary>
         public virtual void AssignData(object data, Action<ActionBase> edit)
         {
+            var before = PolymorphicJson.Clone(this);
             if (TakeData(data))
             {
+                var after = PolymorphicJson.Clone(this);
+                UndoStack.Record(() => CopyFrom(before), () => CopyFrom(after));
                 edit?.Invoke(this);
             }
         }
 
         /// <summary>Points the action at the data; false when the kind takes no such data.</summary>
         protected virtual bool TakeData(object data) => false;
+
+        /// <summary>Takes the saved state of the other action (undoing or redoing a data edit).</summary>
+        private void CopyFrom(ActionBase other) => GetType().GetProperties().Where(p => p.CanWrite && p.GetCustomAttribute<JsonIgnoreAttribute>() == null).ToList().ForEach(p => p.SetValue(this, p.GetValue(other)));
 
         /// <summary>A copy under a new ID.</summary>
         public virtual ActionBase Clone()
@@ -70,8 +78,8 @@ namespace Pro.DO.Triggering
 
         object ICloneable.Clone() => Clone();
 
-        /// <summary>The undo stack of the action's edits (in the action dialog), which Undo acts on while it is edited.</summary>
+        /// <summary>The undo stack of the action's edits (in the action dialog), which Undo acts on while it is edited: its slide's or macro's, whose changes are saved.</summary>
         [JsonIgnore]
-        public UndoStack UndoStack { get; } = new UndoStack();
+        public UndoStack UndoStack { get; set; } = new UndoStack();
     }
 }

@@ -49,6 +49,7 @@ namespace ProPresenter.DO.Cues
             var index = replaced.Any() ? Actions.IndexOf(replaced[0]) : Actions.Count;
             replaced.ToList().ForEach(a => Actions.Remove(a));
             Actions.Insert(index, action);
+            action.UndoStack = UndoStack ?? action.UndoStack;
             UndoStack?.Record(() => { Actions.Remove(action); replaced.Reverse().ToList().ForEach(a => Actions.Insert(index, a)); },
                 () => { replaced.ToList().ForEach(a => Actions.Remove(a)); Actions.Insert(index, action); });
         }

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Pro.Common.Components.Reversibility;
+using Pro.DO.Triggering;
 using Pro.Common.Logging;
 using Pro.Editor.Macros;
 using Pro.Editor;
@@ -26,6 +27,7 @@ namespace ProPresenter.DO.Macros
         public MacroCollection(string filePath = null)
         {
             FilePath = filePath;
+            UndoStack.Changed += Save;
         }
 
         public string FilePath { get; }
@@ -172,11 +174,17 @@ namespace ProPresenter.DO.Macros
             {
                 macro.PropertyChanged += OnMacroChanged;
                 macro.Actions.CollectionChanged += OnActionsChanged;
+                macro.Actions.ToList().ForEach(a => a.UndoStack = UndoStack);
             }
         }
 
         private void OnMacroChanged(object sender, PropertyChangedEventArgs e) => Save();
 
-        private void OnActionsChanged(object sender, NotifyCollectionChangedEventArgs e) => Save();
+        /// <summary>Saves the macro's actions; the data edits of the added ones go on the undo stack, and are saved with it.</summary>
+        private void OnActionsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            e.NewItems?.OfType<ActionBase>().ToList().ForEach(a => a.UndoStack = UndoStack);
+            Save();
+        }
     }
 }

@@ -226,6 +226,7 @@ namespace ProPresenter.DO.Presentation
             cue.UndoStack = UndoStack;
             cue.ParentPresentation = this;
             cue.SlideAction.Slide.UndoStack = UndoStack;
+            cue.Actions.ToList().ForEach(a => a.UndoStack = UndoStack);
             if (cue.SlideAction.Slide is CustomSlide custom)
             {
                 custom.Elements.ForEach(e => e.UndoStack = UndoStack);

@@ -2,7 +2,12 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Pro.DO.Triggering;
+using Pro.UI.Utility;
 using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Cues;
+using ProPresenter.UI.ActionPalette;
+using ProPresenter.UI.Thumbnails;
 using ProPresenter.UI.ViewModels;
 
 namespace ProPresenter.UI.PresentationView
@@ -13,6 +18,14 @@ namespace ProPresenter.UI.PresentationView
         public PresentationPanel()
         {
             InitializeComponent();
+            // The action editor opens at the slide's thumbnail.
+            DataContextChanged += (s, e) =>
+            {
+                if (ViewModel != null)
+                {
+                    ViewModel.FindThumbnailProvider = cue => this.FindVisualChild<Thumbnail>(t => t.DataContext == cue);
+                }
+            };
         }
 
         private IPresentationVM ViewModel => DataContext as IPresentationVM;
@@ -33,6 +46,16 @@ namespace ProPresenter.UI.PresentationView
             if (Keyboard.Modifiers == ModifierKeys.None && (e.OriginalSource as FrameworkElement)?.DataContext is ArrangedCue cue)
             {
                 ViewModel?.TriggerSlideCommand.Execute(cue);
+            }
+        }
+
+        /// <summary>Kinds dragged from the action palette: onto a slide they go to it, elsewhere in the list they make new slides.</summary>
+        private void OnDrop(object sender, DragEventArgs e)
+        {
+            var cue = (e.OriginalSource as DependencyObject)?.FindVisualParent<Thumbnail>(true)?.DataContext as ArrangedCue;
+            if (e.Data.GetData(typeof(ActionType[])) is ActionType[] types && ((FrameworkElement)sender).DataContext is IDocumentCue document)
+            {
+                ViewModel?.AddDroppedActionCommand.Execute((document, new ActionCommandParameters { TargetThumbnail = cue == null ? null : new Thumbnail { Source = cue }, ActionTypes = types }));
             }
         }
     }
