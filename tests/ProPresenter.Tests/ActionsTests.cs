@@ -216,6 +216,8 @@ namespace ProPresenter.Tests
 
             vm.ChangeMediaCueBehaviorCommand.Invoke(TriggerLayer.Foreground);
             Assert.Equal(TriggerLayer.Foreground, vm.MediaTriggerLayer);
+            _doc.UndoStack.Undo(); // A step of the presentation's undo stack, on which it is saved.
+            Assert.Equal(TriggerLayer.Background, Cues[1].Actions.OfType<MediaAction>().Single().TriggerLayer);
 
             vm.ConvertMediaCueCommand.Invoke();
             Assert.All(Cues.Take(2), c => Assert.IsType<MediaFill>(((RectangleShape)Assert.Single(((CustomSlide)c.SlideAction.Slide).Elements)).Fill));

@@ -37,7 +37,7 @@ namespace ProPresenter.DO.Actions
         public TriggerLayer TriggerLayer
         {
             get => _triggerLayer;
-            set => SetValue(ref _triggerLayer, value, nameof(TriggerLayer));
+            set => SetValue(ref _triggerLayer, value, nameof(TriggerLayer), (o, n) => UndoStack.Record(() => TriggerLayer = o, () => TriggerLayer = n));
         }
 
         [JsonIgnore]
