@@ -66,6 +66,8 @@ namespace ProPresenter.UI
             });
         }
 
+        private void OnContextMenuOpening(object sender, ContextMenuEventArgs e) => ViewModel.ContextMenuTarget = ItemUnder(e.OriginalSource as DependencyObject);
+
         private static object[] Items(object data) => data is IEnumerable list && !(data is string) ? list.Cast<object>().ToArray() : new[] { data };
 
         /// <summary>A drop on the top or bottom quarter of a macro goes between macros (new macros).</summary>

@@ -49,6 +49,13 @@ namespace ProPresenter.UI.PresentationView
             }
         }
 
+        /// <summary>The actions menu acts on the slide it was opened on (and the other selected ones).</summary>
+        private void OnSlideMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            ViewModel.CustomSlideMenuVM.SelectedSlide = ((FrameworkElement)sender).DataContext as ArrangedCue;
+            ViewModel.CustomSlideMenuVM.PlacementTarget = (FrameworkElement)sender;
+        }
+
         /// <summary>Kinds dragged from the action palette: onto a slide they go to it, elsewhere in the list they make new slides.</summary>
         private void OnDrop(object sender, DragEventArgs e)
         {
