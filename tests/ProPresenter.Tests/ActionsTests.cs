@@ -32,7 +32,6 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    // Drops on slides use the presentation provider for media too (the media one is issue 10's).
     public class ActionsTests
     {
         private readonly CoreManager _manager = new CoreManager(new ProCoreInstance(null));
@@ -59,6 +58,14 @@ namespace ProPresenter.Tests
             selected.ToList().ForEach(s => vm.SelectedItems.Add(s.Source));
             vm.ShowActionDialog += (a, i, s) => _edited.Add(a);
             return vm;
+        }
+
+        // As MainLayoutVM builds it for PresentationVM.
+        private static ActionDropOperation SlideDrop()
+        {
+            var provider = new PresentationActionRepositoryProvider();
+            return new ActionDropOperation(new MediaActionHandler(new PresentationMediaActionRepositoryProvider(), new PresentationActionRepositoryGroupStrategy(DataVault.GroupLabels)),
+                new PlaylistActionHandler(provider), new ActionHandler(provider));
         }
 
         private static MediaAction Media(string file, TriggerLayer layer = default) => new MediaAction(MediaHelper.CreateMedia(file)) { TriggerLayer = layer };
@@ -189,9 +196,7 @@ namespace ProPresenter.Tests
             // As ActionPaletteWindow drags them; PresentationVM and MacroCollectionVM make each kind with ActionFactory.
             var kinds = new[] { ActionType.Clear, ActionType.ClearGroup, ActionType.StageLayout, ActionType.SlideDestination, ActionType.Timer, ActionType.Message,
                 ActionType.Prop, ActionType.Playlist, ActionType.Communication, ActionType.AudioLook, ActionType.AudioInput, ActionType.Macro };
-            var provider = new PresentationActionRepositoryProvider();
-            var drop = new ActionDropOperation(new MediaActionHandler(provider, new PresentationActionRepositoryGroupStrategy(null)),
-                new PlaylistActionHandler(provider), new ActionHandler(provider));
+            var drop = SlideDrop();
             drop.Execute(kinds.Select(k => ActionFactory.ConstructAction(k, null)).ToList(), new DocumentCue(_doc), Cues[0], false, false, out var slide);
             Assert.Equal(kinds, Cues[0].Actions.Select(a => a.ActionType));
             Assert.Same(Cues[0], slide);
@@ -229,14 +234,13 @@ namespace ProPresenter.Tests
             var (first, last) = (Cues[0], Cues[2]);
             _doc.RemoveCues(new[] { Cues[1] });
             var document = new DocumentCue(_doc);
-            var provider = new PresentationActionRepositoryProvider();
-            var drop = new ActionDropOperation(new MediaActionHandler(provider, new PresentationActionRepositoryGroupStrategy(null)),
-                new PlaylistActionHandler(provider), new ActionHandler(provider));
+            var drop = SlideDrop();
             var files = new[] { "Songs/b.jpg", "Songs/a.mp3", "Photos/c.png", "Photos/notes.txt" }.Select(f => new FileInfo(Path.Combine("/in", f)));
 
             drop.Execute(files, document, first, false, true);
-            // A slide per folder, a media of each kind.
-            Assert.Equal(new[] { "", "b,a", "c", "" }, Cues.Select(c => string.Join(",", c.Actions.OfType<MediaAction>().Select(m => m.Media.Name))));
+            // A slide per file, named after it, in a group per folder.
+            Assert.Equal(new[] { "", "b", "a", "c", "" }, Cues.Select(c => string.Join(",", c.Actions.OfType<MediaAction>().Select(m => m.Media.Name))));
+            Assert.Equal("b", Cues[1].SlideAction.Label.Text);
             Assert.Equal(new[] { "Songs", "Photos" }, _doc.ArrangementGroups.Skip(1).Take(2).Select(g => g.Name));
 
             drop.Execute(new[] { ClearType.Audio.ToAction(), last.ToAction() }, document, first, false, false);
