@@ -66,7 +66,7 @@ namespace ProPresenter.UI
             });
         }
 
-        private void OnContextMenuOpening(object sender, ContextMenuEventArgs e) => ViewModel.ContextMenuTarget = ItemUnder(e.OriginalSource as DependencyObject);
+        private void OnContextMenuOpening(object sender, ContextMenuEventArgs e) => ViewModel.MenuTarget = ItemUnder(e.OriginalSource as DependencyObject);
 
         private static object[] Items(object data) => data is IEnumerable list && !(data is string) ? list.Cast<object>().ToArray() : new[] { data };
 

@@ -53,7 +53,7 @@ namespace ProPresenter.UI.PresentationView
         private void OnSlideMenuOpening(object sender, ContextMenuEventArgs e)
         {
             ViewModel.CustomSlideMenuVM.SelectedSlide = ((FrameworkElement)sender).DataContext as ArrangedCue;
-            ViewModel.CustomSlideMenuVM.PlacementTarget = (FrameworkElement)sender;
+            ViewModel.CustomSlideMenuVM.MenuTarget = sender;
         }
 
         /// <summary>Kinds dragged from the action palette: onto a slide they go to it, elsewhere in the list they make new slides.</summary>

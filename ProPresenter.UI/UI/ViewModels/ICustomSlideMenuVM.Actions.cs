@@ -1,10 +1,8 @@
-using System.Windows;
-
 namespace ProPresenter.UI.ViewModels
 {
     public partial interface ICustomSlideMenuVM
     {
-        /// <summary>The slide the menu was opened on, where the action editor opens.</summary>
-        FrameworkElement PlacementTarget { get; set; }
+        /// <summary>The slide (a FrameworkElement) the menu was opened on, where the action editor opens; object, so the VM loads without WPF.</summary>
+        object MenuTarget { set; }
     }
 }
