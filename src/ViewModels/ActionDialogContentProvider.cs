@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pro.DO.Triggering;
+using ProPresenter.Controller;
 using ProPresenter.DO;
 using ProPresenter.DO.Actions;
 using ProPresenter.DO.Cues;
@@ -38,6 +39,9 @@ namespace ProPresenter.ViewModels
                     break;
                 case StageAction _:
                     choices = Name(DataVault.StagePresentation.ArrangementGroups.SelectMany(g => g.Cues), l => l.Name);
+                    break;
+                case LookAction _:
+                    choices = Name(CoreManager.Current?.OutputConfiguration.AudienceLooks, l => l.Name);
                     break;
                 case AudioInputAction _:
                     choices = Name(OutputVault.AvailableAudioInputs, i => i.Name);

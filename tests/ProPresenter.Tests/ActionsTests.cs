@@ -163,6 +163,11 @@ namespace ProPresenter.Tests
             vm.EditActionCommand.Invoke(live);
             dialog.OpenLiveVideoSetupCommand.Invoke();
             Assert.Same(input, opened);
+
+            var look = new AudienceLook { Name = "Look" };
+            _manager.OutputConfiguration.AudienceLooks.Add(look);
+            vm.AddAudienceLookCommand.Invoke(look);
+            Assert.Contains(new KeyValuePair<string, object>("Look", look), dialog.Choices);
         }
 
         [Fact]
