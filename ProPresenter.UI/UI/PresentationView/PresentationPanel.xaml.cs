@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -56,13 +57,18 @@ namespace ProPresenter.UI.PresentationView
             ViewModel.CustomSlideMenuVM.MenuTarget = sender;
         }
 
-        /// <summary>Kinds dragged from the action palette: onto a slide they go to it, elsewhere in the list they make new slides.</summary>
+        /// <summary>Kinds dragged from the action palette, or media files: onto a slide they go to it, elsewhere in the list they make new slides.</summary>
         private void OnDrop(object sender, DragEventArgs e)
         {
             var cue = (e.OriginalSource as DependencyObject)?.FindVisualParent<Thumbnail>(true)?.DataContext as ArrangedCue;
-            if (e.Data.GetData(typeof(ActionType[])) is ActionType[] types && ((FrameworkElement)sender).DataContext is IDocumentCue document)
+            var document = (IDocumentCue)((FrameworkElement)sender).DataContext;
+            if (e.Data.GetData(typeof(ActionType[])) is ActionType[] types)
             {
                 ViewModel?.AddDroppedActionCommand.Execute((document, new ActionCommandParameters { TargetThumbnail = cue == null ? null : new Thumbnail { Source = cue }, ActionTypes = types }));
+            }
+            else if (e.Data.GetData(DataFormats.FileDrop) is string[] files)
+            {
+                ViewModel?.DropMediaFilesCommand.Execute((document, new DropMediaFilesCommandParameters { Files = files.Select(f => new FileInfo(f)).ToList(), TargetItem = cue?.Source }));
             }
         }
     }

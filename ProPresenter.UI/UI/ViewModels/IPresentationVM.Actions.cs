@@ -11,6 +11,8 @@ namespace ProPresenter.UI.ViewModels
     {
         ICommand<ValueTuple<IDocumentCue, ActionCommandParameters>> AddDroppedActionCommand { get; }
 
+        ICommand<ValueTuple<IDocumentCue, DropMediaFilesCommandParameters>> DropMediaFilesCommand { get; }
+
         /// <summary>The thumbnail that shows the slide, where the action editor opens.</summary>
         Func<ArrangedCue, Thumbnail> FindThumbnailProvider { get; set; }
     }
