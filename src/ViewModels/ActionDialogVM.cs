@@ -25,6 +25,7 @@ namespace ProPresenter.ViewModels
         private IEnumerable<KeyValuePair<string, object>> _choices;
         private bool _isOpen;
         private (IActionRepository Repository, ActionBase Action)[] _edited;
+        private ActionBase _saved;
 
         public ActionDialogVM(ActionDialogContentProvider contentProvider)
         {
@@ -47,7 +48,7 @@ namespace ProPresenter.ViewModels
         public bool IsOpen
         {
             get => _isOpen;
-            set => SetValue(ref _isOpen, value, nameof(IsOpen));
+            set => SetValue(ref _isOpen, value, nameof(IsOpen), (o, n) => RecordInPlaceEdit());
         }
 
         public ICommand<object> AssignDataCommand => new RelayCommand<object>(OnAssignDataCommand);
@@ -72,7 +73,9 @@ namespace ProPresenter.ViewModels
             var key = Key(action);
             var others = (repositories ?? Enumerable.Empty<IActionRepository>()).Where(r => r != repository)
                 .SelectMany(r => r.Actions.Where(a => a != action && Key(a) == key).Take(1).Select(a => (r, a)));
+            RecordInPlaceEdit();
             _edited = others.Prepend((repository, action)).ToArray();
+            _saved = PolymorphicJson.Clone(action);
             Action = action;
             Choices = _contentProvider.GetChoices(action, repository);
             IsOpen = true;
@@ -84,6 +87,7 @@ namespace ProPresenter.ViewModels
             {
                 edited.Action.AssignData(data, null);
             }
+            _saved = PolymorphicJson.Clone(Action);
         }
 
         private void OnRemoveActionCommand()
@@ -93,6 +97,17 @@ namespace ProPresenter.ViewModels
                 repository.RemoveAction(action);
             }
             IsOpen = false;
+        }
+
+        /// <summary>Puts what was changed in place in the editor (the MIDI command) on the action's undo stack, on which it is saved.</summary>
+        private void RecordInPlaceEdit()
+        {
+            if (Action != null && Key(Action) != Key(_saved))
+            {
+                var (action, before, after) = (Action, _saved, PolymorphicJson.Clone(Action));
+                action.UndoStack.Record(() => action.Restore(before), () => action.Restore(after));
+                _saved = after;
+            }
         }
 
         /// <summary>The action as saved, but for its ID: the same for the copies of one action in several slides.</summary>

@@ -178,16 +178,23 @@ namespace ProPresenter.Tests
             var vm = SlideMenu();
             vm.AddTimerActionCommand.Invoke(a);
             var timer = (TimerAction)_edited.Single();
-            TimerAction Saved() => PresentationFile.Read(_doc.SourceFile.Path).ArrangementGroups.SelectMany(g => g.Cues).First().Actions.OfType<TimerAction>().Single();
+            T Saved<T>() => PresentationFile.Read(_doc.SourceFile.Path).ArrangementGroups.SelectMany(g => g.Cues).First().Actions.OfType<T>().Single();
 
             vm.AssignActionDataCommand.Invoke(new ActionDataParameter { Action = timer, Data = b });
-            Assert.Equal(b.ID, Saved().TimerID);
+            Assert.Equal(b.ID, Saved<TimerAction>().TimerID);
             timer.UndoStack.Undo(); // As the menu's Undo while the action is edited.
-            Assert.Equal((a.ID, a.ID), (timer.TimerID, Saved().TimerID));
+            Assert.Equal((a.ID, a.ID), (timer.TimerID, Saved<TimerAction>().TimerID));
 
-            // A macro's, from the action editor as MainLayoutVM builds it.
-            var macro = DataVault.Macros.AddMacro();
+            // In the action editor as MainLayoutVM builds it: a MIDI command changed in place, and a macro's action.
             var dialog = new ActionDialogVM(new ActionDialogContentProvider(new ActionDialogService(null, null)));
+            var midi = new CommunicationAction { Command = new MIDICommand() };
+            Cues[0].AddAction(midi);
+            dialog.Edit(midi, Cues[0], null);
+            midi.Command.Note = 61;
+            dialog.IsOpen = false;
+            Assert.Equal(61, Saved<CommunicationAction>().Command.Note);
+
+            var macro = DataVault.Macros.AddMacro();
             var macros = new ActionsMenuVM(null, null, new Interactor(x => { macro.AddAction(x); return x; })) { SelectedItem = macro, SelectedItems = { macro } };
             macros.ShowActionDialog += dialog.Edit;
             macros.AddTimerActionCommand.Invoke(a);

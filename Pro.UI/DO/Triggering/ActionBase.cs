@@ -57,7 +57,7 @@ namespace Pro.DO.Triggering
             if (TakeData(data))
             {
                 var after = PolymorphicJson.Clone(this);
-                UndoStack.Record(() => CopyFrom(before), () => CopyFrom(after));
+                UndoStack.Record(() => Restore(before), () => Restore(after));
                 edit?.Invoke(this);
             }
         }
@@ -65,8 +65,8 @@ namespace Pro.DO.Triggering
         /// <summary>Points the action at the data; false when the kind takes no such data.</summary>
         protected virtual bool TakeData(object data) => false;
 
-        /// <summary>Takes the saved state of the other action (undoing or redoing a data edit).</summary>
-        private void CopyFrom(ActionBase other) => GetType().GetProperties().Where(p => p.CanWrite && p.GetCustomAttribute<JsonIgnoreAttribute>() == null).ToList().ForEach(p => p.SetValue(this, p.GetValue(other)));
+        /// <summary>Takes the saved state of the other action (undoing or redoing an edit).</summary>
+        public void Restore(ActionBase other) => GetType().GetProperties().Where(p => p.CanWrite && p.GetCustomAttribute<JsonIgnoreAttribute>() == null).ToList().ForEach(p => p.SetValue(this, p.GetValue(other)));
 
         /// <summary>A copy under a new ID.</summary>
         public virtual ActionBase Clone()
