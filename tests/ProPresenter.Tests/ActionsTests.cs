@@ -14,8 +14,10 @@ using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Audio;
 using ProPresenter.DO.Communication;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Librarian;
 using ProPresenter.DO.LiveVideo;
 using ProPresenter.DO.Looks;
+using ProPresenter.DO.Macros;
 using ProPresenter.DO.Media;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
@@ -30,7 +32,6 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    // Drops on slides use the presentation provider for media too (the media one is issue 10's).
     public class ActionsTests
     {
         private readonly CoreManager _manager = new CoreManager(new ProCoreInstance(null));
@@ -57,6 +58,14 @@ namespace ProPresenter.Tests
             selected.ToList().ForEach(s => vm.SelectedItems.Add(s.Source));
             vm.ShowActionDialog += (a, i, s) => _edited.Add(a);
             return vm;
+        }
+
+        // As MainLayoutVM builds it for PresentationVM.
+        private static ActionDropOperation SlideDrop()
+        {
+            var provider = new PresentationActionRepositoryProvider();
+            return new ActionDropOperation(new MediaActionHandler(new PresentationMediaActionRepositoryProvider(), new PresentationActionRepositoryGroupStrategy(DataVault.GroupLabels)),
+                new PlaylistActionHandler(provider), new ActionHandler(provider));
         }
 
         private static MediaAction Media(string file, TriggerLayer layer = default) => new MediaAction(MediaHelper.CreateMedia(file)) { TriggerLayer = layer };
@@ -154,6 +163,43 @@ namespace ProPresenter.Tests
             vm.EditActionCommand.Invoke(live);
             dialog.OpenLiveVideoSetupCommand.Invoke();
             Assert.Same(input, opened);
+
+            var look = new AudienceLook { Name = "Look" };
+            _manager.OutputConfiguration.AudienceLooks.Add(look);
+            vm.AddAudienceLookCommand.Invoke(look);
+            Assert.Contains(new KeyValuePair<string, object>("Look", look), dialog.Choices);
+        }
+
+        [Fact]
+        public void DataEditsAreSavedWithTheSlideOrMacroAndUndone()
+        {
+            var (a, b) = (new TimerData(new Countdown()), new TimerData(new Countdown()));
+            new Library("L").Add(_doc);
+            var vm = SlideMenu();
+            vm.AddTimerActionCommand.Invoke(a);
+            var timer = (TimerAction)_edited.Single();
+            T Saved<T>() => PresentationFile.Read(_doc.SourceFile.Path).ArrangementGroups.SelectMany(g => g.Cues).First().Actions.OfType<T>().Single();
+
+            vm.AssignActionDataCommand.Invoke(new ActionDataParameter { Action = timer, Data = b });
+            Assert.Equal(b.ID, Saved<TimerAction>().TimerID);
+            timer.UndoStack.Undo(); // As the menu's Undo while the action is edited.
+            Assert.Equal((a.ID, a.ID), (timer.TimerID, Saved<TimerAction>().TimerID));
+
+            // In the action editor as MainLayoutVM builds it: a MIDI command changed in place, and a macro's action.
+            var dialog = new ActionDialogVM(new ActionDialogContentProvider(new ActionDialogService(null, null)));
+            var midi = new CommunicationAction { Command = new MIDICommand() };
+            Cues[0].AddAction(midi);
+            dialog.Edit(midi, Cues[0], null);
+            midi.Command.Note = 61;
+            dialog.IsOpen = false;
+            Assert.Equal(61, Saved<CommunicationAction>().Command.Note);
+
+            var macro = DataVault.Macros.AddMacro();
+            var macros = new ActionsMenuVM(null, null, new Interactor(x => { macro.AddAction(x); return x; })) { SelectedItem = macro, SelectedItems = { macro } };
+            macros.ShowActionDialog += dialog.Edit;
+            macros.AddTimerActionCommand.Invoke(a);
+            dialog.AssignDataCommand.Invoke(b);
+            Assert.Equal(b.ID, ((TimerAction)MacroCollection.Load(DataVault.Macros.FilePath).Single(m => m.ID == macro.ID).Actions.Single()).TimerID);
         }
 
         [Fact]
@@ -162,9 +208,7 @@ namespace ProPresenter.Tests
             // As ActionPaletteWindow drags them; PresentationVM and MacroCollectionVM make each kind with ActionFactory.
             var kinds = new[] { ActionType.Clear, ActionType.ClearGroup, ActionType.StageLayout, ActionType.SlideDestination, ActionType.Timer, ActionType.Message,
                 ActionType.Prop, ActionType.Playlist, ActionType.Communication, ActionType.AudioLook, ActionType.AudioInput, ActionType.Macro };
-            var provider = new PresentationActionRepositoryProvider();
-            var drop = new ActionDropOperation(new MediaActionHandler(provider, new PresentationActionRepositoryGroupStrategy(null)),
-                new PlaylistActionHandler(provider), new ActionHandler(provider));
+            var drop = SlideDrop();
             drop.Execute(kinds.Select(k => ActionFactory.ConstructAction(k, null)).ToList(), new DocumentCue(_doc), Cues[0], false, false, out var slide);
             Assert.Equal(kinds, Cues[0].Actions.Select(a => a.ActionType));
             Assert.Same(Cues[0], slide);
@@ -189,6 +233,8 @@ namespace ProPresenter.Tests
 
             vm.ChangeMediaCueBehaviorCommand.Invoke(TriggerLayer.Foreground);
             Assert.Equal(TriggerLayer.Foreground, vm.MediaTriggerLayer);
+            _doc.UndoStack.Undo(); // A step of the presentation's undo stack, on which it is saved.
+            Assert.Equal(TriggerLayer.Background, Cues[1].Actions.OfType<MediaAction>().Single().TriggerLayer);
 
             vm.ConvertMediaCueCommand.Invoke();
             Assert.All(Cues.Take(2), c => Assert.IsType<MediaFill>(((RectangleShape)Assert.Single(((CustomSlide)c.SlideAction.Slide).Elements)).Fill));
@@ -200,14 +246,13 @@ namespace ProPresenter.Tests
             var (first, last) = (Cues[0], Cues[2]);
             _doc.RemoveCues(new[] { Cues[1] });
             var document = new DocumentCue(_doc);
-            var provider = new PresentationActionRepositoryProvider();
-            var drop = new ActionDropOperation(new MediaActionHandler(provider, new PresentationActionRepositoryGroupStrategy(null)),
-                new PlaylistActionHandler(provider), new ActionHandler(provider));
+            var drop = SlideDrop();
             var files = new[] { "Songs/b.jpg", "Songs/a.mp3", "Photos/c.png", "Photos/notes.txt" }.Select(f => new FileInfo(Path.Combine("/in", f)));
 
             drop.Execute(files, document, first, false, true);
-            // A slide per folder, a media of each kind.
-            Assert.Equal(new[] { "", "b,a", "c", "" }, Cues.Select(c => string.Join(",", c.Actions.OfType<MediaAction>().Select(m => m.Media.Name))));
+            // A slide per file, named after it, in a group per folder.
+            Assert.Equal(new[] { "", "b", "a", "c", "" }, Cues.Select(c => string.Join(",", c.Actions.OfType<MediaAction>().Select(m => m.Media.Name))));
+            Assert.Equal("b", Cues[1].SlideAction.Label.Text);
             Assert.Equal(new[] { "Songs", "Photos" }, _doc.ArrangementGroups.Skip(1).Take(2).Select(g => g.Name));
 
             drop.Execute(new[] { ClearType.Audio.ToAction(), last.ToAction() }, document, first, false, false);

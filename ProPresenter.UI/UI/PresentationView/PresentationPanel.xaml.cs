@@ -1,8 +1,14 @@
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Pro.DO.Triggering;
+using Pro.UI.Utility;
 using ProPresenter.DO.Arrangements;
+using ProPresenter.DO.Cues;
+using ProPresenter.UI.ActionPalette;
+using ProPresenter.UI.Thumbnails;
 using ProPresenter.UI.ViewModels;
 
 namespace ProPresenter.UI.PresentationView
@@ -13,6 +19,14 @@ namespace ProPresenter.UI.PresentationView
         public PresentationPanel()
         {
             InitializeComponent();
+            // The action editor opens at the slide's thumbnail.
+            DataContextChanged += (s, e) =>
+            {
+                if (ViewModel != null)
+                {
+                    ViewModel.FindThumbnailProvider = cue => this.FindVisualChild<Thumbnail>(t => t.DataContext == cue);
+                }
+            };
         }
 
         private IPresentationVM ViewModel => DataContext as IPresentationVM;
@@ -33,6 +47,28 @@ namespace ProPresenter.UI.PresentationView
             if (Keyboard.Modifiers == ModifierKeys.None && (e.OriginalSource as FrameworkElement)?.DataContext is ArrangedCue cue)
             {
                 ViewModel?.TriggerSlideCommand.Execute(cue);
+            }
+        }
+
+        /// <summary>The actions menu acts on the slide it was opened on (and the other selected ones).</summary>
+        private void OnSlideMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            ViewModel.CustomSlideMenuVM.SelectedSlide = ((FrameworkElement)sender).DataContext as ArrangedCue;
+            ViewModel.CustomSlideMenuVM.MenuTarget = sender;
+        }
+
+        /// <summary>Kinds dragged from the action palette, or media files: onto a slide they go to it, elsewhere in the list they make new slides.</summary>
+        private void OnDrop(object sender, DragEventArgs e)
+        {
+            var cue = (e.OriginalSource as DependencyObject)?.FindVisualParent<Thumbnail>(true)?.DataContext as ArrangedCue;
+            var document = (IDocumentCue)((FrameworkElement)sender).DataContext;
+            if (e.Data.GetData(typeof(ActionType[])) is ActionType[] types)
+            {
+                ViewModel?.AddDroppedActionCommand.Execute((document, new ActionCommandParameters { TargetThumbnail = cue == null ? null : new Thumbnail { Source = cue }, ActionTypes = types }));
+            }
+            else if (e.Data.GetData(DataFormats.FileDrop) is string[] files)
+            {
+                ViewModel?.DropMediaFilesCommand.Execute((document, new DropMediaFilesCommandParameters { Files = files.Select(f => new FileInfo(f)).ToList(), TargetItem = cue?.Source }));
             }
         }
     }
