@@ -1,8 +1,6 @@
 using System;
-using System.Collections.ObjectModel;
 using System.IO;
 using Pro.DO.Transitions;
-using Pro.Editor;
 using Pro.UI.DialogService;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
@@ -21,7 +19,7 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>The inspectors, built as SlideEditorVM and PresentationEditorVM build them (those are not in the build yet).</summary>
+    /// <summary>The inspectors of the slide editor as MainLayoutVM builds it (the slide inspector's media also built beneath it, with a media provider that needs no dialog).</summary>
     public class InspectorTests : IDisposable
     {
         private readonly CoreManager _manager;
@@ -43,14 +41,23 @@ namespace ProPresenter.Tests
             return (presentation, text);
         }
 
+        private PresentationEditorVM Editor(CustomPresentation presentation, SlideElementBase selected = null)
+        {
+            var editor = new PresentationEditorVM(new EditorService(_manager, new ssAPIOutput(_manager), new PasteStrategy())) { EditMode = EditMode.Document, Presentation = presentation };
+            editor.SelectSlide(editor.Slides[0]);
+            if (selected != null)
+            {
+                editor.SelectElementCommand.Execute(selected);
+            }
+            return editor;
+        }
+
         [Fact]
         public void ScrollingText_AsksToRemoveReveals_AndIsOneUndoCommit()
         {
             var (presentation, text) = PresentationWithText();
             text.RevealType = RevealType.Bullet;
-            var selected = new ObservableCollection<ICanvasElement>();
-            var vm = new ScrollingTextInspectorVM(selected, null);
-            selected.Add(text);
+            var vm = (ScrollingTextInspectorVM)((TextInspectorVM)Editor(presentation, text).TextInspectorVM).ScrollingTextInspectorVM;
             var answer = DefaultButtons.No;
             var asked = 0;
             MessageDialogService.Presenter = r => { asked++; return answer; };
@@ -80,7 +87,7 @@ namespace ProPresenter.Tests
         public void DocumentTransition_IsSetAndRemoved_CcliInfoFollowsHoW()
         {
             var (presentation, _) = PresentationWithText();
-            var vm = new DocumentInspectorVM(new ssAPIOutput(_manager)) { Presentation = presentation };
+            var vm = (DocumentInspectorVM)Editor(presentation).DocumentInspectorVM;
             var dissolve = new TransitionParameters("Dissolve", 1.5);
 
             vm.SelectedTransition = dissolve;
@@ -110,14 +117,12 @@ namespace ProPresenter.Tests
             var slide = (CustomSlide)presentation.ArrangementGroups[0].Cues[0].SlideAction.Slide;
             var b = new ClosedBezierPath { Name = "B", Text = "One\nTwo" };
             slide.AddElement(b);
-            var selected = new ObservableCollection<SlideElementBase>();
-            var vm = new BuildInspectorVM(selected, new ssAPIOutput(_manager), null) { SelectedSlide = slide, Builds = slide.Builds };
+            var editor = Editor(presentation, a);
+            var vm = (BuildInspectorVM)editor.BuildInspectorVM;
             var dissolve = new TransitionParameters("Dissolve", 1);
 
-            selected.Add(a);
             vm.BuildInTransition = dissolve;
-            selected.Clear();
-            selected.Add(b);
+            editor.SelectElementCommand.Execute(b);
             vm.BuildInTransition = dissolve;
             Assert.Equal(new IBuild[] { a.BuildIn, b.BuildIn }, slide.Builds);
             Assert.Contains(StartMode.AfterLast, vm.AvailableStartMode);
@@ -162,7 +167,9 @@ namespace ProPresenter.Tests
         [Fact]
         public void Slide_EnabledAndLabel_ReachTheCue()
         {
-            var (vm, cue) = SlideInspector();
+            var (presentation, _) = PresentationWithText();
+            var vm = (SlideInspectorVM)Editor(presentation).SlideInspectorVM;
+            var cue = presentation.ArrangementGroups[0].Cues[0];
             vm.ItemEnabled = false;
             Assert.False(cue.IsEnabled);
             vm.LabelEditorVM.Interactor.Apply("Chorus", "#FF0000FF");

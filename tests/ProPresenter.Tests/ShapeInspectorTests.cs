@@ -11,6 +11,7 @@ using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.LiveVideo;
 using ProPresenter.DO.Media;
+using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Slide.Custom.Elements.Fills;
@@ -23,18 +24,23 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>The shape inspector and its visibility link, built as the slide editor builds them (colours need WPF: not set here).</summary>
+    /// <summary>The shape inspector and its visibility link, from the slide editor as MainLayoutVM builds it (colours need WPF: not set here).</summary>
     public class ShapeInspectorTests
     {
         private readonly CoreManager _manager = new CoreManager(new ProCoreInstance(null));
-        private readonly ObservableCollection<ICanvasElement> _selected = new ObservableCollection<ICanvasElement>();
-        private readonly CustomSlide _slide = new CustomSlide { Size = new Vector2<double>(1920, 1080), UndoStack = new UndoStack() };
+        private readonly ObservableCollection<ICanvasElement> _selected;
+        private readonly CustomSlide _slide;
         private readonly ShapeInspectorVM _vm;
 
         public ShapeInspectorTests()
         {
             CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "shape-" + Guid.NewGuid()));
-            _vm = new ShapeInspectorVM(new ssAPIOutput(_manager), _selected) { SelectedSlide = _slide, EditMode = EditMode.Presentation };
+            var editor = new PresentationEditorVM(new EditorService(_manager, new ssAPIOutput(_manager), new PasteStrategy())) { EditMode = EditMode.Presentation };
+            var presentation = new CustomPresentation();
+            presentation.AddCue();
+            editor.Presentation = presentation;
+            editor.SelectSlide(editor.Slides[0]);
+            (_selected, _slide, _vm) = (editor.SelectedCanvasElements, editor.SelectedSlide, (ShapeInspectorVM)editor.ShapeInspectorVM);
         }
 
         private UndoStack Undo => _slide.UndoStack;
