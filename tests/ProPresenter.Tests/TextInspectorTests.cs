@@ -25,11 +25,11 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>Built as SlideEditorVM and MainLayoutVM build them; those answer through Fake.</summary>
+    /// <summary>From the slide editor as MainLayoutVM builds it; MainLayoutVM answers through Fake.</summary>
     public class TextInspectorTests
     {
         private readonly CustomPresentation _doc = new();
-        private readonly ObservableCollection<ICanvasElement> _selected = new();
+        private readonly ObservableCollection<ICanvasElement> _selected;
         private readonly TextInspectorVM _vm;
         private const UndoActionTypes Undo = UndoActionTypes.PropertiesChanged;
 
@@ -37,7 +37,8 @@ namespace ProPresenter.Tests
         {
             CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "text-" + Guid.NewGuid()));
             ProgramClipboard.Content = null;
-            _vm = new TextInspectorVM(_selected);
+            var editor = new PresentationEditorVM(new EditorService(new(new(null)), null, new PasteStrategy()));
+            (_selected, _vm) = (editor.SelectedCanvasElements, (TextInspectorVM)editor.TextInspectorVM);
         }
 
         private ClosedBezierPath AddText(string text, CustomSlide slide = null)
