@@ -1,11 +1,8 @@
 using System;
-using System.Collections.ObjectModel;
 using System.IO;
-using System.Linq;
 using Pro.Common.Components.Reversibility;
 using Pro.Common.Time;
 using Pro.DO.Storage;
-using Pro.Editor;
 using Pro.Localization;
 using ProPresenter.DO;
 using ProPresenter.DO.Slide.Custom;
@@ -18,20 +15,20 @@ using Xunit;
 
 namespace ProPresenter.Tests
 {
-    /// <summary>
-    /// The text links, through the link VMs as TextLinkVM builds them on the editor's selection
-    /// (TextLinkVM itself can't load without WPF: it makes StageMessageTextLinkVM, whose Color needs PresentationCore).
-    /// </summary>
+    /// <summary>The links, through the slide editor's TextLinkVM and its shape inspector's FillLinkVM (their kind lists are WPF collections: not read here).</summary>
     public class LinksTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "links-" + Guid.NewGuid());
-        private readonly ObservableCollection<ICanvasElement> _selected = new ObservableCollection<ICanvasElement>();
         private readonly ClosedBezierPath _shape = new ClosedBezierPath { Name = "Shape", UndoStack = new UndoStack() };
+        private readonly TextLinkVM _links;
+        private readonly FillLinkVM _fills;
 
         public LinksTests()
         {
             CommonPaths.ChangeBaseFolder(_folder);
-            _selected.Add(_shape);
+            var editor = new PresentationEditorVM(new EditorService(new(new(null)), null, new PasteStrategy()));
+            editor.SelectElementCommand.Execute(_shape);
+            (_links, _fills) = ((TextLinkVM)editor.TextLinkVM, (FillLinkVM)((ShapeInspectorVM)editor.ShapeInspectorVM).FillLinkVM);
         }
 
         public void Dispose()
@@ -44,9 +41,9 @@ namespace ProPresenter.Tests
         [Fact]
         public void ChoosingAKind_StoresItsSettingsOnTheElement_OneUndoEach()
         {
-            _shape.TextLink.IsEnabled = true;
+            _links.IsTextLinkEnabled = true;
             Assert.True(_shape.TextLink.IsEnabled);
-            var rss = new RssFeedLinkVM(_selected);
+            var rss = (RssFeedLinkVM)_links.RssFeedLinkVM;
             rss.Url = "https://example.com/feed";
             var feed = Assert.IsType<RssFeedLinkedObject>(_shape.TextLink.LinkedObject);
             rss.ContentMode = RssFeedContentMode.TitleAndDescription;
@@ -55,19 +52,19 @@ namespace ProPresenter.Tests
             Undo.Undo();
             Assert.Equal(RssFeedContentMode.Title, feed.ContentMode);
 
-            new SlideTextLinkVM(_selected).SlideTextSourceMode = SlideTextSourceMode.PresentationNotes;
+            ((SlideTextLinkVM)_links.SlideTextLinkVM).SlideTextSourceMode = SlideTextSourceMode.PresentationNotes;
             Assert.Equal(SlideTextSourceMode.PresentationNotes, ((SlideTextLinkedObject)_shape.TextLink.LinkedObject).TextSourceMode);
-            var video = new VideoCountdownLinkVM(_selected);
-            _shape.TextLink.LinkedObject = new VideoCountdownLinkedObject();
+            var video = (VideoCountdownLinkVM)_links.VideoCountdownLinkVM;
+            _links.LinkedTextType = LinkedTextType.VideoCountdown;
             video.IgnoreLoopVM.IgnoreLooping = true;
             video.CountdownSourceVM.Source = SourceType.CurrentTime;
             var countdown = (VideoCountdownLinkedObject)_shape.TextLink.LinkedObject;
             Assert.True(countdown.IgnoreLooping);
             Assert.Equal(SourceType.CurrentTime, countdown.Source);
-            new SlideCountTextLinkVM(_selected).SlideCountType = SlideCountType.Group;
+            ((SlideCountTextLinkVM)_links.SlideCountTextLinkVM).SlideCountType = SlideCountType.Group;
             Assert.Equal(SlideCountType.Group, ((SlideCountTextLinkedObject)_shape.TextLink.LinkedObject).SlideCountType);
 
-            _shape.TextLink.IsEnabled = false;
+            _links.IsTextLinkEnabled = false;
             Assert.False(_shape.TextLink.IsEnabled);
             Undo.Undo();
             Assert.True(_shape.TextLink.IsEnabled);
@@ -79,7 +76,7 @@ namespace ProPresenter.Tests
             Directory.CreateDirectory(_folder);
             var file = Path.Combine(_folder, "feed.txt");
             File.WriteAllText(file, "line one");
-            new FileFeedLinkVM(_selected).SourceFile = (RelativePath)file;
+            ((FileFeedLinkVM)_links.FileFeedLinkVM).SourceFile = (RelativePath)file;
             Assert.Equal("line one", ((FileFeedLinkedObject)_shape.TextLink.LinkedObject).GetFileText());
         }
 
@@ -91,9 +88,9 @@ namespace ProPresenter.Tests
             var timer = new TimerData(new Countdown { StartTime = TimeSlice.FromSeconds(90) });
             timer.Active.Now = () => now;
             DataVault.TimerDocument.Timers.Add(timer);
-            var vm = new TimerTextLinkVM(_selected);
-            var link = new TimerLinkedObject(timer, DO.Preferences.App.Settings.DefaultColorTriggers);
-            _shape.TextLink.LinkedObject = link;
+            var vm = (TimerTextLinkVM)_links.TimerTextLinkVM;
+            _links.TimerTextLinkCommand.Execute(timer);
+            var link = (TimerLinkedObject)_shape.TextLink.LinkedObject;
 
             vm.FormatDataVM.SelectedHourFormat = TimerFormatStyle.Hidden;
             vm.FormatDataVM.AddColorTriggerCommand.Execute(null);
@@ -110,8 +107,8 @@ namespace ProPresenter.Tests
         public void ClockLink_WritesItsFormat_AndKeepsDefaults()
         {
             Clock.Now = () => new DateTime(2026, 3, 4, 15, 7, 9);
-            _shape.TextLink.LinkedObject = new ClockTextLinkedObject(new ClockData());
-            var clock = new ClockTextLinkVM(_selected);
+            _links.LinkedTextType = LinkedTextType.ClockText;
+            var clock = (ClockTextLinkVM)_links.ClockTextLinkVM;
             clock.Use24HourFormat = true;
             clock.TimeFormat = FormatLength.Medium;
             var linked = (ClockTextLinkedObject)_shape.TextLink.LinkedObject;
@@ -127,7 +124,7 @@ namespace ProPresenter.Tests
         [Fact]
         public void FillLinks_SlideImageGroupAndLabelColour_AndRemoving()
         {
-            var image = new SlideImageLinkVM(_selected);
+            var image = (SlideImageLinkVM)_fills.SlideImageLinkVM;
             image.SlideTargetSourceMode = SlideTargetSourceMode.CurrentSlide;
             Assert.Equal(LinkedFillType.SlideImage, _shape.FillLink.LinkedObject.LinkedFillType);
             image.SlideTargetSourceMode = SlideTargetSourceMode.ShowPreview;
@@ -135,9 +132,9 @@ namespace ProPresenter.Tests
             Undo.Undo();
             Assert.Equal(SlideTargetSourceMode.CurrentSlide, image.SlideTargetSourceMode);
 
-            new GroupColorFillLinkVM(_selected).GroupSource = GroupSourceType.HighlightColor;
+            ((GroupColorFillLinkVM)_fills.GroupColorFillLinkVM).GroupSource = GroupSourceType.HighlightColor;
             Assert.Equal(LinkedFillType.PresentationGroupColor, _shape.FillLink.LinkedObject.LinkedFillType);
-            new SlideLabelColorFillLinkVM(_selected).TargetSource = SlideTargetSourceMode.TargetClipLabel;
+            ((SlideLabelColorFillLinkVM)_fills.SlideLabelColorFillLinkVM).TargetSource = SlideTargetSourceMode.TargetClipLabel;
             Assert.Equal(LinkedFillType.SlideGroupLabelColor, _shape.FillLink.LinkedObject.LinkedFillType);
 
             _shape.FillLink.LinkedObject = null;
@@ -147,7 +144,8 @@ namespace ProPresenter.Tests
         [Fact]
         public void FillLinkKinds_OnAShape_OneUndoEach()
         {
-            var vm = new FillLinkVM(_selected) { SelectedSlide = new CustomSlide { UndoStack = Undo } };
+            var vm = _fills;
+            vm.SelectedSlide = new CustomSlide { UndoStack = Undo };
             vm.SetLinkedFillCommand.Execute(LinkedFillType.ChordChartSlide);
             Assert.IsType<ChordChartLinkedObject>(_shape.FillLink.LinkedObject);
             vm.LinkedFillType = LinkedFillType.PCO;
@@ -164,7 +162,8 @@ namespace ProPresenter.Tests
             var slide = new CustomSlide { UndoStack = Undo };
             var other = new ClosedBezierPath { Name = "Other" };
             slide.Elements.Add(other);
-            var vm = new FillLinkVM(_selected) { SelectedSlide = slide }.ElementFillLinkVM as ElementFillLinkVM;
+            _fills.SelectedSlide = slide;
+            var vm = (ElementFillLinkVM)_fills.ElementFillLinkVM;
             vm.SelectElementCommand.Execute(other);
             Assert.Same(other, ((ElementLinkedFillObject)_shape.FillLink.LinkedObject).Element);
             Assert.Same(other, vm.LinkedElement);
