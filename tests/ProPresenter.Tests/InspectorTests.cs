@@ -111,7 +111,7 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void BuildAddedAndOrdered_DeliveryAsksWhenScrolling_SlideTransitionSet()
+        public void BuildAddedAndOrdered_DeliveryAsksWhenScrolling_RevealFromBuildOutDelay_SlideTransition()
         {
             var (presentation, a) = PresentationWithText();
             var slide = (CustomSlide)presentation.ArrangementGroups[0].Cues[0].SlideAction.Slide;
@@ -143,7 +143,13 @@ namespace ProPresenter.Tests
             vm.ChangeDeliveryCommand.Execute(RevealType.Bullet);
             Assert.Equal(RevealType.Bullet, b.RevealType);
             Assert.False(b.TextScroller.ShouldScrollText);
-            Assert.Single(b.ChildBuilds);
+            vm.ChangeRevealFromIndexCommand.Execute(Assert.Single(b.ChildBuilds));
+            Assert.Equal(1, b.RevealFromIndex);
+
+            vm.BuildOutTransition = dissolve;
+            vm.Delay = Pro.Common.Time.TimeSlice.FromSeconds(2);
+            Assert.Equal(2, b.BuildOut.Delay.TotalSeconds);
+            Assert.Contains(b.BuildOut, slide.Builds);
 
             vm.SlideTransitionHandler.SelectTransition(DataVault.Transitions.CutTransition);
             Assert.Equal(DataVault.Transitions.CutTransition.Preset.Parameters, slide.SelectedTransition);
