@@ -81,7 +81,7 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void TimerLink_FollowsTheTimer_AndItsColourTriggers()
+        public void TimerLink_FollowsTheTimer_AndItsColourTriggers_DefaultsSavedAndReset()
         {
             var start = new DateTime(2026, 1, 1, 10, 0, 0);
             var now = start;
@@ -101,6 +101,12 @@ namespace ProPresenter.Tests
             now = start.AddSeconds(35);
             Assert.Equal("00:55", link.GetText());
             Assert.Equal(new Pro.Common.Utility.ColorValue(255, 255, 0, 0), link.GetColor());
+
+            vm.FormatDataVM.SaveAsDefaultColorTriggersCommand.Execute(null);
+            link.FormatData.ColorTriggers.Clear();
+            vm.FormatDataVM.ResetToDefaultColorTriggersCommand.Execute(null);
+            Assert.Single(link.FormatData.ColorTriggers);
+            DO.Preferences.App.Settings.DefaultColorTriggers = new ColorTriggerCollection();
         }
 
         [Fact]
