@@ -163,10 +163,10 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void ElementFillLink_LinksAnotherShape()
+        public void ElementFillAndTextLinks_LinkAnotherShape()
         {
             var slide = new CustomSlide { UndoStack = Undo };
-            var other = new ClosedBezierPath { Name = "Other" };
+            var other = new ClosedBezierPath { Name = "Other", Text = "Verse" };
             slide.Elements.Add(other);
             _fills.SelectedSlide = slide;
             var vm = (ElementFillLinkVM)_fills.ElementFillLinkVM;
@@ -175,6 +175,10 @@ namespace ProPresenter.Tests
             Assert.Same(other, vm.LinkedElement);
             Undo.Undo();
             Assert.Null(_shape.FillLink.LinkedObject);
+
+            _links.SelectedSlide = slide;
+            _links.ElementTextLinkCommand.Execute(Assert.Single(_links.AvailableElementsCollection));
+            Assert.Equal("Verse", ((ElementTextLinkedObject)_shape.TextLink.LinkedObject).GetText());
         }
 
         [Fact]
