@@ -15,6 +15,7 @@ namespace ProPresenter.DO.Slide.Links
             set => Change(ref _autoAdvanceSource, value, v => AutoAdvanceSource = v);
         }
 
+        [System.Text.Json.Serialization.JsonInclude]
         public TimerFormatData TimerFormatData { get; private set; } = new TimerFormatData(TimerFormatStyle.Long, TimerFormatStyle.Long, TimerFormatStyle.Long, TimerFormatStyle.Hidden);
 
         public override ILinkedTextObject Clone()

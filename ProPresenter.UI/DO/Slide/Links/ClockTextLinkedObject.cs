@@ -33,6 +33,7 @@ namespace ProPresenter.DO.Slide.Links
             set => Change(ref _displayFormatText, value ?? string.Empty, v => DisplayFormatText = v);
         }
 
+        [System.Text.Json.Serialization.JsonIgnore]
         public ClockTokenCollection Tokens { get; } = new ClockTokenCollection();
 
         public string GetText() => DisplayFormatText.Replace(ClockPlaceholder, ClockData.Format(Clock.Now()));

@@ -7,6 +7,11 @@ namespace ProPresenter.DO.Slide.Links
     {
         private ClosedBezierPath _element;
 
+        [System.Text.Json.Serialization.JsonConstructor]
+        private ElementLinkedFillObject()
+        {
+        }
+
         public ElementLinkedFillObject(ClosedBezierPath element = null)
         {
             _element = element;
@@ -14,6 +19,12 @@ namespace ProPresenter.DO.Slide.Links
 
         public override LinkedFillType LinkedFillType => LinkedFillType.Element;
 
+        [System.Text.Json.Serialization.JsonInclude, System.Text.Json.Serialization.JsonPropertyName("ElementID")]
+        internal System.Guid SavedElementID { get => Element?.ID ?? _savedElementID; set => _savedElementID = value; }
+
+        private System.Guid _savedElementID;
+
+        [System.Text.Json.Serialization.JsonIgnore]
         public ClosedBezierPath Element
         {
             get => _element;

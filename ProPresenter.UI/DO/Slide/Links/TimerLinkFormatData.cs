@@ -18,10 +18,13 @@ namespace ProPresenter.DO.Slide.Links
             set => SetValue(nameof(Text), ref _text, value ?? string.Empty);
         }
 
+        [System.Text.Json.Serialization.JsonInclude]
         public TimerFormatData Style { get; private set; } = new TimerFormatData(TimerFormatStyle.Long, TimerFormatStyle.Long, TimerFormatStyle.Long, TimerFormatStyle.Hidden);
 
+        [System.Text.Json.Serialization.JsonIgnore]
         public TimerTokenCollection Tokens { get; } = new TimerTokenCollection();
 
+        [System.Text.Json.Serialization.JsonInclude]
         public ColorTriggerCollection ColorTriggers { get; private set; } = new ColorTriggerCollection();
 
         public string Format(TimeSlice time) => Text.Replace(TimePlaceholder, Style.FormatTime(time));

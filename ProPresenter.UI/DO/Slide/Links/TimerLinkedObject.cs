@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ProPresenter.DO.Timer;
 
 namespace ProPresenter.DO.Slide.Links
@@ -7,6 +8,11 @@ namespace ProPresenter.DO.Slide.Links
     public class TimerLinkedObject : LinkedTextObjectBase, ITimerFormattable
     {
         private TimerData _timerData;
+
+        [System.Text.Json.Serialization.JsonConstructor]
+        private TimerLinkedObject()
+        {
+        }
 
         public TimerLinkedObject(TimerData timerData)
             : this(timerData, new ColorTrigger[0])
@@ -21,13 +27,23 @@ namespace ProPresenter.DO.Slide.Links
 
         public override LinkedTextType LinkedTextType => LinkedTextType.TimerText;
 
+        [System.Text.Json.Serialization.JsonIgnore]
         public TimerData TimerData
         {
             get => _timerData;
             set => Change(ref _timerData, value, v => TimerData = v);
         }
 
+        [System.Text.Json.Serialization.JsonInclude]
         public TimerLinkFormatData FormatData { get; private set; } = new TimerLinkFormatData();
+
+        /// <summary>The saved form of the timer: its ID in the timers document.</summary>
+        [System.Text.Json.Serialization.JsonInclude]
+        private System.Guid TimerID
+        {
+            get => TimerData?.ID ?? System.Guid.Empty;
+            set => _timerData = DataVault.TimerDocument.Timers.FirstOrDefault(t => t.ID == value);
+        }
 
         public override ILinkedTextObject Clone()
         {

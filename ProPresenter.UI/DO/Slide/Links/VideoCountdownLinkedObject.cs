@@ -20,6 +20,7 @@ namespace ProPresenter.DO.Slide.Links
             set => Change(ref _ignoreLooping, value, v => IgnoreLooping = v);
         }
 
+        [System.Text.Json.Serialization.JsonInclude]
         public TimerLinkFormatData FormatData { get; private set; } = new TimerLinkFormatData();
 
         public override ILinkedTextObject Clone()

@@ -26,6 +26,7 @@ namespace ProPresenter.DO.Slide.Custom.Elements
         public virtual bool SupportsFill => true;
 
         /// <summary>What fills the shape instead of its own fill, when linked.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
         public FillLink FillLink { get; }
 
         /// <summary>The shape's rich text; a plain string sets it as one text with default settings.</summary>

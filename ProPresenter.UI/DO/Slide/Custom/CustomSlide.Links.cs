@@ -1,0 +1,13 @@
+using System.Linq;
+using System.Text.Json.Serialization;
+using ProPresenter.DO.Slide.Custom.Elements;
+
+namespace ProPresenter.DO.Slide.Custom
+{
+    public partial class CustomSlide : IJsonOnDeserialized
+    {
+        /// <summary>Once read from a file, the element links find the elements they name.</summary>
+        void IJsonOnDeserialized.OnDeserialized() =>
+            Elements.OfType<ClosedBezierPath>().ToList().ForEach(p => p.FindLinkedElements(id => Elements.FirstOrDefault(e => e.ID == id)));
+    }
+}
