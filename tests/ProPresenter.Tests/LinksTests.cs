@@ -22,13 +22,15 @@ namespace ProPresenter.Tests
         private readonly ClosedBezierPath _shape = new ClosedBezierPath { Name = "Shape", UndoStack = new UndoStack() };
         private readonly TextLinkVM _links;
         private readonly FillLinkVM _fills;
+        private readonly ShapeInspectorVM _shapeInspector;
 
         public LinksTests()
         {
             CommonPaths.ChangeBaseFolder(_folder);
             var editor = new PresentationEditorVM(new EditorService(new(new(null)), null, new PasteStrategy()));
             editor.SelectElementCommand.Execute(_shape);
-            (_links, _fills) = ((TextLinkVM)editor.TextLinkVM, (FillLinkVM)((ShapeInspectorVM)editor.ShapeInspectorVM).FillLinkVM);
+            (_links, _shapeInspector) = ((TextLinkVM)editor.TextLinkVM, (ShapeInspectorVM)editor.ShapeInspectorVM);
+            _fills = (FillLinkVM)_shapeInspector.FillLinkVM;
         }
 
         public void Dispose()
@@ -143,7 +145,7 @@ namespace ProPresenter.Tests
             ((SlideLabelColorFillLinkVM)_fills.SlideLabelColorFillLinkVM).TargetSource = SlideTargetSourceMode.TargetClipLabel;
             Assert.Equal(LinkedFillType.SlideGroupLabelColor, _shape.FillLink.LinkedObject.LinkedFillType);
 
-            _shape.FillLink.LinkedObject = null;
+            _shapeInspector.FillType = DO.Slide.Custom.Elements.Fills.FillType.Solid;
             Assert.False(_shape.FillLink.IsEnabled);
         }
     
