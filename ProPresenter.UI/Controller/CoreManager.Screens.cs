@@ -170,6 +170,7 @@ namespace ProPresenter.Controller
             }
             ProCore.SetLayerContent(ProLayerIndex.Slide, slide.Source);
             ActiveSlide = slide;
+            ShowLinkedTexts(slide.Source.SlideAction.Slide);
             LayerTriggered?.Invoke(ProLayerIndex.Slide, ProResourceState.Present);
         }
 

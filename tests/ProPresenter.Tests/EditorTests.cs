@@ -35,6 +35,8 @@ namespace ProPresenter.Tests
         private class CcliText : LinkedTextObjectBase
         {
             public override LinkedTextType LinkedTextType => LinkedTextType.CurrentCCLISong;
+
+            public override string GetText() => string.Empty;
         }
 
         private class ImageClipboard : IClipboardProvider

@@ -11,6 +11,7 @@ namespace ProPresenter.Controller.Playback
         {
             manager.ProCore.ShowSlide(slide.Source.SlideAction.Slide.ID, layerIndex, transition?.Name, transition?.Duration ?? 0.0);
             manager.ActiveSlides[OutputDestination.Primary] = slide;
+            manager.ShowLinkedTexts(slide.Source.SlideAction.Slide);
         }
     }
 }

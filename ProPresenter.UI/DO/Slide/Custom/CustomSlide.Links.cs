@@ -9,5 +9,14 @@ namespace ProPresenter.DO.Slide.Custom
         /// <summary>Once read from a file, the element links find the elements they name.</summary>
         void IJsonOnDeserialized.OnDeserialized() =>
             Elements.OfType<ClosedBezierPath>().ToList().ForEach(p => p.FindLinkedElements(id => Elements.FirstOrDefault(e => e.ID == id)));
+
+        private string _notes = string.Empty;
+
+        /// <summary>The slide's notes, which the notes links show.</summary>
+        public string Notes
+        {
+            get => _notes;
+            set => Change(ref _notes, value ?? string.Empty, v => Notes = v);
+        }
     }
 }

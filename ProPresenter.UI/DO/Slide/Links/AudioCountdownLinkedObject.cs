@@ -1,3 +1,5 @@
+using ProPresenterCore.ProCore.Interop;
+
 namespace ProPresenter.DO.Slide.Links
 {
     /// <summary>The time left in the audio playing.</summary>
@@ -21,6 +23,12 @@ namespace ProPresenter.DO.Slide.Links
             var copy = (AudioCountdownLinkedObject)base.Clone();
             copy.FormatData = FormatData.Clone();
             return copy;
+        }
+
+        public override string GetText()
+        {
+            var status = Manager?.ProCore.GetTransportStatus(ProLayerIndex.MediaAudio);
+            return status == null ? string.Empty : FormatData.Format(status.TimeRemaining);
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using Pro.Common.Time;
 using ProPresenter.DO.Timer;
 
 namespace ProPresenter.DO.Slide.Links
@@ -23,6 +25,18 @@ namespace ProPresenter.DO.Slide.Links
             var copy = (AutoAdvanceLinkedObject)base.Clone();
             copy.TimerFormatData = new TimerFormatData(TimerFormatData.HourFormat, TimerFormatData.MinuteFormat, TimerFormatData.SecondFormat, TimerFormatData.MillisecondFormat);
             return copy;
+        }
+
+        /// <summary>The time since the slide went out, or left before it advances; empty when it doesn't advance.</summary>
+        public override string GetText()
+        {
+            var next = Manager?.ActiveSlide?.Source.GotoNext;
+            if (next == null)
+            {
+                return string.Empty;
+            }
+            var elapsed = (Clock.Now() - Manager.SlideShownAt).TotalSeconds;
+            return TimerFormatData.FormatTime(AutoAdvanceSource == SourceType.CurrentTime ? elapsed : Math.Max(0.0, next.Time.TotalSeconds - elapsed));
         }
     }
 }

@@ -5,5 +5,7 @@ namespace ProPresenter.DO.Slide.Links
     {
 
         public override LinkedTextType LinkedTextType => LinkedTextType.CCLIText;
+
+        public override string GetText() => DataVault.CCLIPresentation.License ?? string.Empty;
     }
 }

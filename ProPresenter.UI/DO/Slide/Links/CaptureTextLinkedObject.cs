@@ -24,5 +24,12 @@ namespace ProPresenter.DO.Slide.Links
             copy.TimerFormatData = new TimerFormatData(TimerFormatData.HourFormat, TimerFormatData.MinuteFormat, TimerFormatData.SecondFormat, TimerFormatData.MillisecondFormat);
             return copy;
         }
+
+        /// <summary>The running capture's elapsed time or its status, as the program last showed them.</summary>
+        public override string GetText()
+        {
+            var info = Manager?.ProCore.CaptureInformation;
+            return CaptureTextType == CaptureTextType.ElapsedTime ? (info?.Elapsed is System.TimeSpan time ? TimerFormatData.FormatTime(time.TotalSeconds) : string.Empty) : info?.Status ?? string.Empty;
+        }
     }
 }

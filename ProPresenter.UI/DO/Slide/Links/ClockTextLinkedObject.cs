@@ -36,7 +36,7 @@ namespace ProPresenter.DO.Slide.Links
         [System.Text.Json.Serialization.JsonIgnore]
         public ClockTokenCollection Tokens { get; } = new ClockTokenCollection();
 
-        public string GetText() => DisplayFormatText.Replace(ClockPlaceholder, ClockData.Format(Clock.Now()));
+        public override string GetText() => DisplayFormatText.Replace(ClockPlaceholder, ClockData.Format(Clock.Now()));
 
         public override ILinkedTextObject Clone() => new ClockTextLinkedObject(_clockData.Copy()) { _displayFormatText = _displayFormatText };
     }

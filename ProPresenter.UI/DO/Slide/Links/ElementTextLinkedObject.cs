@@ -21,6 +21,6 @@ namespace ProPresenter.DO.Slide.Links
 
         private System.Guid _savedElementID;
 
-        public string GetText() => Element?.TextLink.IsEnabled == true ? string.Empty : Element?.Text?.AllText ?? string.Empty;
+        public override string GetText() => Element?.TextLink.IsEnabled == true ? string.Empty : Element?.Text?.AllText ?? string.Empty;
     }
 }

@@ -18,5 +18,7 @@ namespace ProPresenter.DO.Slide.Links
 
         /// <summary>The file's text as it is now; empty when the file is gone.</summary>
         public string GetFileText() => SourceFile?.IsValid == true ? File.ReadAllText(SourceFile) : string.Empty;
+
+        public override string GetText() => GetFileText();
     }
 }

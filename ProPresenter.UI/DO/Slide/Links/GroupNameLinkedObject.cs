@@ -17,5 +17,11 @@ namespace ProPresenter.DO.Slide.Links
             get => _groupSource;
             set => Change(ref _groupSource, value, v => GroupSource = v);
         }
+
+        public override string GetText()
+        {
+            var group = Manager?.ActiveSlide?.Group;
+            return (GroupSource == GroupSourceType.HighlightColor ? group?.Label.ColorCode : group?.Name) ?? string.Empty;
+        }
     }
 }

@@ -11,5 +11,8 @@ namespace ProPresenter.DO.Slide.Links
         UndoStack UndoStack { get; }
 
         ILinkedTextObject Clone();
+
+        /// <summary>The text the link shows now, read from the live state.</summary>
+        string GetText();
     }
 }

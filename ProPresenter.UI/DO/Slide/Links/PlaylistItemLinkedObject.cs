@@ -1,3 +1,5 @@
+using ProPresenter.DO.Cues;
+
 namespace ProPresenter.DO.Slide.Links
 {
     /// <summary>The name of a playlist item around the one on screen.</summary>
@@ -18,6 +20,14 @@ namespace ProPresenter.DO.Slide.Links
         {
             get => _showArrangement;
             set => Change(ref _showArrangement, value, v => ShowArrangement = v);
+        }
+
+        /// <summary>The item's name, with its arrangement's in brackets when so set.</summary>
+        public override string GetText()
+        {
+            var item = PlaylistItemSource == PlaylistItemSource.Next ? Manager?.NextPresentation : PlaylistItemSource == PlaylistItemSource.Previous ? Manager?.PreviousPresentation : Manager?.ActivePlaylistItem;
+            var arrangement = ShowArrangement ? (item as IDocumentCue)?.DocumentAction?.ActiveArrangement?.Name : null;
+            return string.IsNullOrEmpty(arrangement) ? item?.Name ?? string.Empty : $"{item.Name} ({arrangement})";
         }
     }
 }

@@ -17,5 +17,8 @@ namespace ProPresenter.DO.Slide.Links
             get => _source;
             set => Change(ref _source, value, v => Source = v);
         }
+
+        public override string GetText() =>
+            (Source == SourceType.PlaylistName ? Manager?.ActiveLibraryPlaylist?.Name : (Manager?.ActiveSlidePresentation ?? Manager?.ActiveSlide?.Source.ParentPresentation)?.Name) ?? string.Empty;
     }
 }

@@ -5,5 +5,7 @@ namespace ProPresenter.DO.Slide.Links
     {
 
         public override LinkedTextType LinkedTextType => LinkedTextType.PresentationNotesText;
+
+        public override string GetText() => SlideOf(Manager?.ActiveSlide)?.Notes ?? string.Empty;
     }
 }

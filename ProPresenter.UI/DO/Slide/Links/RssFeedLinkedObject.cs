@@ -1,3 +1,7 @@
+using System;
+using System.Linq;
+using System.Xml.Linq;
+
 namespace ProPresenter.DO.Slide.Links
 {
     /// <summary>The items of an RSS feed.</summary>
@@ -25,6 +29,20 @@ namespace ProPresenter.DO.Slide.Links
         {
             get => _textDelimiter;
             set => Change(ref _textDelimiter, value, v => TextDelimiter = v);
+        }
+
+        /// <summary>The feed's items read from its address (a web, file: or local path), joined by the delimiter; empty while it can't be read.</summary>
+        public override string GetText()
+        {
+            try
+            {
+                var items = XDocument.Load(Url).Descendants("item").Select(i => ContentMode == RssFeedContentMode.TitleAndDescription ? $"{(string)i.Element("title")}: {(string)i.Element("description")}" : (string)i.Element("title"));
+                return string.Join(TextDelimiter, items);
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
         }
     }
 }

@@ -17,5 +17,7 @@ namespace ProPresenter.DO.Slide.Links
             get => _targetSource;
             set => Change(ref _targetSource, value, v => TargetSource = v);
         }
+
+        public override string GetText() => Manager?.LinkedSlide(TargetSource)?.Source.Label?.Text ?? string.Empty;
     }
 }

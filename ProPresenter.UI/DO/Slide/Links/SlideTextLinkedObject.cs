@@ -1,3 +1,6 @@
+using System.Linq;
+using ProPresenter.DO.Slide.Custom.Elements;
+
 namespace ProPresenter.DO.Slide.Links
 {
     /// <summary>The text or notes of the current or following slide.</summary>
@@ -37,6 +40,18 @@ namespace ProPresenter.DO.Slide.Links
         {
             get => _elementMatchPattern;
             set => Change(ref _elementMatchPattern, value ?? string.Empty, v => ElementMatchPattern = v);
+        }
+
+        /// <summary>The slide's notes, or the text of its elements (those whose name holds the pattern) that show their own text, a line each.</summary>
+        public override string GetText()
+        {
+            var slide = SlideOf(Manager?.LinkedSlide(TargetSourceMode));
+            if (TextSourceMode == SlideTextSourceMode.PresentationNotes)
+            {
+                return slide?.Notes ?? string.Empty;
+            }
+            var texts = slide?.Elements.OfType<ClosedBezierPath>().Where(p => !p.TextLink.IsEnabled && p.Name.Contains(ElementMatchPattern)).Select(p => p.Text?.AllText);
+            return texts == null ? string.Empty : string.Join("\n", texts.Where(t => !string.IsNullOrEmpty(t)));
         }
     }
 }

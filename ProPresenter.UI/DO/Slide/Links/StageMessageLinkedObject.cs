@@ -29,5 +29,7 @@ namespace ProPresenter.DO.Slide.Links
             get => FlashColorValue;
             set => FlashColorValue = value;
         }
+
+        public override string GetText() => Manager?.ProCore.StageMessage ?? string.Empty;
     }
 }

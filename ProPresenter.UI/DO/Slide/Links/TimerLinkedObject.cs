@@ -53,7 +53,7 @@ namespace ProPresenter.DO.Slide.Links
         }
 
         /// <summary>The timer's time now, as the link's format writes it.</summary>
-        public string GetText() => TimerData?.Active == null ? string.Empty : FormatData.Format(TimerData.Active.RunningTime);
+        public override string GetText() => TimerData?.Active == null ? string.Empty : FormatData.Format(TimerData.Active.RunningTime);
 
         /// <summary>The colour the text takes now, if a trigger has been reached.</summary>
         public Pro.Common.Utility.ColorValue? GetColor() => TimerData?.Active == null ? null : FormatData.ColorTriggers.ColorAt(TimerData.Active.RunningTime.TotalSeconds);

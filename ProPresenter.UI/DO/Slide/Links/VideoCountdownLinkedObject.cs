@@ -1,3 +1,5 @@
+using ProPresenterCore.ProCore.Interop;
+
 namespace ProPresenter.DO.Slide.Links
 {
     /// <summary>The time left (or gone) in the video on screen.</summary>
@@ -28,6 +30,12 @@ namespace ProPresenter.DO.Slide.Links
             var copy = (VideoCountdownLinkedObject)base.Clone();
             copy.FormatData = FormatData.Clone();
             return copy;
+        }
+
+        public override string GetText()
+        {
+            var status = Manager?.ProCore.GetTransportStatus(ProLayerIndex.Video);
+            return status == null ? string.Empty : FormatData.Format(Source == SourceType.CurrentTime ? status.TimeElapsed : status.TimeRemaining);
         }
     }
 }
