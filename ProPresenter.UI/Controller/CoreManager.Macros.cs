@@ -26,6 +26,7 @@ namespace ProPresenter.Controller
         public void ShowSlide(SlideBase slide)
         {
             ProCore.SetLayerContent(ProLayerIndex.Slide, slide);
+            ShowLinkedTexts(slide);
         }
 
         /// <summary>Sends a device action's MIDI command to its device.</summary>
