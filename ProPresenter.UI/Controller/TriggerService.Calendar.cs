@@ -6,13 +6,8 @@ namespace ProPresenter.Controller
 {
     public partial class TriggerService
     {
-        public void TriggerSlide(ArrangedCue slide)
-        {
-            if (slide != null)
-            {
-                _manager.ActiveSlide = slide;
-            }
-        }
+        /// <summary>A calendar event's slide goes out as a clicked one does.</summary>
+        public void TriggerSlide(ArrangedCue slide) => TriggerSlide(slide, new Triggering.SlideTriggerOptions(false, false, null), 0);
 
         public void TriggerBackground(MediaCue cue, Playlist<ProPresenterCue> playlist)
         {

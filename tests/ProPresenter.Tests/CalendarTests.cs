@@ -3,6 +3,7 @@ using ProPresenter.DO;
 using ProPresenter.DO.Actions;
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Calendar;
+using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Macros;
 using ProPresenter.DO.Media;
@@ -210,7 +211,9 @@ namespace ProPresenter.Tests
         {
             var manager = new CoreManager(new ProCoreInstance(null));
             var service = new CalendarService(manager, null);
-            var slide = new ArrangedCue();
+            var presentation = new CustomPresentation();
+            presentation.AddCue();
+            var slide = presentation.DefaultArrangement.ArrangedCues[0];
             Event triggered = null;
             service.EventTriggered += e =>
             {
@@ -222,6 +225,7 @@ namespace ProPresenter.Tests
             DataVault.Calendar.ExecuteEvent(e);
             Assert.Same(e, triggered);
             Assert.Same(slide, manager.ActiveSlide);
+            Assert.Equal(slide.Source.SlideAction.Slide.ID, manager.ProCore.SlideLayer);
         }
 
         private class FakeClock : TimeProvider
