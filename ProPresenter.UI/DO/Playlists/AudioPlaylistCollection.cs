@@ -1,13 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Collections.Specialized;
-using System.ComponentModel;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
-using Pro.Common.Components.Reversibility;
-using Pro.Common.Logging;
 using Pro.UI.Components.Reversibility;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Media;
@@ -18,36 +10,11 @@ namespace ProPresenter.DO.Playlists
     /// The playlists and folders of the audio bin, saved to their file under <see cref="CommonPaths"/> on
     /// each change and read again when the base folder moves.
     /// </summary>
-    public class AudioPlaylistCollection : ObservableCollection<IPlaylist<MediaCue>>
+    public class AudioPlaylistCollection : MediaPlaylistCollection
     {
-        private bool _loading;
-
-        public AudioPlaylistCollection()
+        public AudioPlaylistCollection() : base("AudioPlaylists.json")
         {
-            UndoStack.Changed += Save;
-            CollectionChanged += OnChildrenChanged;
-            Load();
-            CommonPaths.BaseFolderChanged += f =>
-            {
-                Load();
-                LocationChanged?.Invoke(f);
-            };
         }
-
-        public static string FilePath => Path.Combine(CommonPaths.Base, "Media", "AudioPlaylists.json");
-
-        /// <summary>Raised with the new folder after the playlists were read from it.</summary>
-        public event Action<string> LocationChanged;
-
-        /// <summary>Raised with the playlist that was added or removed.</summary>
-        public event Action<IPlaylist<MediaCue>> CollectionModified;
-
-        public UndoStack UndoStack { get; } = new UndoStack();
-
-        /// <summary>Every playlist, those in folders too.</summary>
-        public IEnumerable<Playlist<MediaCue>> Playlists => PlaylistHelper.GetPlaylists(this);
-
-        public IEnumerable<IPlaylist<T>> GetPlaylists<T>() where T : class => Playlists.OfType<IPlaylist<T>>().ToArray();
 
         public IPlaylist<MediaCue> CreatePlaylist() => AddNewPlaylist("", null, Count);
 
@@ -79,24 +46,7 @@ namespace ProPresenter.DO.Playlists
             list.InsertReversibly(index < 0 || index > list.Count ? list.Count : index, playlist, UndoStack);
         }
 
-        private void OnChildrenChanged(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            foreach (var item in e.NewItems?.OfType<object>() ?? Enumerable.Empty<object>())
-            {
-                Attach(item);
-            }
-            if (sender == this)
-            {
-                foreach (var playlist in (e.NewItems ?? e.OldItems)?.OfType<IPlaylist<MediaCue>>() ?? Enumerable.Empty<IPlaylist<MediaCue>>())
-                {
-                    CollectionModified?.Invoke(playlist);
-                }
-            }
-            Save();
-        }
-
-        /// <summary>Follows the changes of a playlist, folder or track, to save them (once, however often it comes in).</summary>
-        private void Attach(object item)
+        protected override void Attach(object item)
         {
             switch (item)
             {
@@ -130,47 +80,14 @@ namespace ProPresenter.DO.Playlists
 
         private void OnAudioTypeChanged(AudioMedia media) => Save();
 
-        private void OnItemChanged(object sender, PropertyChangedEventArgs e) => Save();
-
-        public void Save()
-        {
-            if (_loading)
-            {
-                return;
-            }
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Select(ToNode).ToList()));
-        }
-
-        private void Load()
-        {
-            _loading = true;
-            try
-            {
-                Clear();
-                if (File.Exists(FilePath))
-                {
-                    JsonSerializer.Deserialize<List<Node>>(File.ReadAllText(FilePath))?.ForEach(n => Add(FromNode(n)));
-                }
-            }
-            catch (Exception ex)
-            {
-                Log.Warning("Could not read {0}: {1}", FilePath, ex.Message);
-            }
-            finally
-            {
-                _loading = false;
-            }
-        }
-
-        private static Node ToNode(IPlaylist<MediaCue> playlist)
+        protected override Node ToNode(IPlaylist<MediaCue> playlist)
         {
             return playlist is AudioGroupPlaylist folder
                 ? new Node { ID = folder.ID, Name = folder.Name, Children = folder.Select(ToNode).ToList() }
                 : new Node { ID = playlist.ID, Name = playlist.Name, Items = ((AudioPlaylist)playlist).Items.ToList() };
         }
 
-        private static IPlaylist<MediaCue> FromNode(Node node)
+        protected override IPlaylist<MediaCue> FromNode(Node node)
         {
             if (node.Children != null)
             {
@@ -181,18 +98,6 @@ namespace ProPresenter.DO.Playlists
             var playlist = new AudioPlaylist { ID = node.ID, Name = node.Name };
             node.Items?.ForEach(playlist.Items.Add);
             return playlist;
-        }
-
-        /// <summary>A playlist or folder as the file holds it.</summary>
-        private class Node
-        {
-            public Guid ID { get; set; }
-
-            public string Name { get; set; }
-
-            public List<MediaCue> Items { get; set; }
-
-            public List<Node> Children { get; set; }
         }
     }
 }

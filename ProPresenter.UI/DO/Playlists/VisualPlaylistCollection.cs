@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using System.ComponentModel;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
-using Pro.Common.Components.Reversibility;
-using Pro.Common.Logging;
 using Pro.UI.Components.Reversibility;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Media;
@@ -18,42 +12,17 @@ namespace ProPresenter.DO.Playlists
     /// The playlists, folders and hot folders of the media bin, saved to their file under <see cref="CommonPaths"/>
     /// on each change and read again when the base folder moves.
     /// </summary>
-    public class VisualPlaylistCollection : ObservableCollection<IPlaylist<MediaCue>>
+    public class VisualPlaylistCollection : MediaPlaylistCollection
     {
-        private bool _loading;
-
-        public VisualPlaylistCollection()
+        public VisualPlaylistCollection() : base("MediaPlaylists.json")
         {
-            UndoStack.Changed += Save;
-            CollectionChanged += OnChildrenChanged;
-            Load();
-            CommonPaths.BaseFolderChanged += f =>
-            {
-                Load();
-                LocationChanged?.Invoke(f);
-            };
         }
-
-        public static string FilePath => Path.Combine(CommonPaths.Base, "Media", "MediaPlaylists.json");
-
-        /// <summary>Raised with the new folder after the playlists were read from it.</summary>
-        public event Action<string> LocationChanged;
-
-        /// <summary>Raised with the playlist that was added or removed.</summary>
-        public event Action<IPlaylist<MediaCue>> CollectionModified;
-
-        public UndoStack UndoStack { get; } = new UndoStack();
 
         /// <summary>The media downloaded from the media store.</summary>
         public VisualPlaylist DownloadPlaylist { get; } = new VisualPlaylist { ID = new Guid("6f1d1a5e-0000-4000-8000-000000000001"), Name = "Downloads" };
 
         /// <summary>The live video inputs, as media.</summary>
         public VisualPlaylist LiveVideoPlaylist { get; } = new VisualPlaylist { ID = new Guid("6f1d1a5e-0000-4000-8000-000000000002"), Name = "Live Video" };
-
-        /// <summary>Every playlist, those in folders too.</summary>
-        public IEnumerable<Playlist<MediaCue>> Playlists => PlaylistHelper.GetPlaylists(this);
-
-        public IEnumerable<IPlaylist<T>> GetPlaylists<T>() where T : class => Playlists.OfType<IPlaylist<T>>().ToArray();
 
         /// <summary>The first playlist (not folder), in folders too; null when there is none.</summary>
         public VisualPlaylist FirstOrDefault() => Playlists.OfType<VisualPlaylist>().FirstOrDefault();
@@ -79,24 +48,7 @@ namespace ProPresenter.DO.Playlists
             this.RemoveReversibly(playlist, UndoStack);
         }
 
-        private void OnChildrenChanged(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            foreach (var item in e.NewItems?.OfType<object>() ?? Enumerable.Empty<object>())
-            {
-                Attach(item);
-            }
-            if (sender == this)
-            {
-                foreach (var playlist in (e.NewItems ?? e.OldItems)?.OfType<IPlaylist<MediaCue>>() ?? Enumerable.Empty<IPlaylist<MediaCue>>())
-                {
-                    CollectionModified?.Invoke(playlist);
-                }
-            }
-            Save();
-        }
-
-        /// <summary>Follows the changes of a playlist, folder or item, to save them (once, however often it comes in).</summary>
-        private void Attach(object item)
+        protected override void Attach(object item)
         {
             switch (item)
             {
@@ -130,7 +82,7 @@ namespace ProPresenter.DO.Playlists
             }
         }
 
-        private void OnItemChanged(object sender, PropertyChangedEventArgs e)
+        protected override void OnItemChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName != nameof(VisualPlaylist.FilteredItems))
             {
@@ -138,39 +90,13 @@ namespace ProPresenter.DO.Playlists
             }
         }
 
-        public void Save()
+        protected override void ClearItems()
         {
-            if (_loading)
-            {
-                return;
-            }
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Select(ToNode).ToList()));
+            this.OfType<SmartPlaylist>().ToList().ForEach(p => p.Dispose());
+            base.ClearItems();
         }
 
-        private void Load()
-        {
-            _loading = true;
-            try
-            {
-                this.OfType<SmartPlaylist>().ToList().ForEach(p => p.Dispose());
-                Clear();
-                if (File.Exists(FilePath))
-                {
-                    JsonSerializer.Deserialize<List<Node>>(File.ReadAllText(FilePath))?.ForEach(n => Add(FromNode(n)));
-                }
-            }
-            catch (Exception ex)
-            {
-                Log.Warning("Could not read {0}: {1}", FilePath, ex.Message);
-            }
-            finally
-            {
-                _loading = false;
-            }
-        }
-
-        private static Node ToNode(IPlaylist<MediaCue> playlist)
+        protected override Node ToNode(IPlaylist<MediaCue> playlist)
         {
             switch (playlist)
             {
@@ -183,7 +109,7 @@ namespace ProPresenter.DO.Playlists
             }
         }
 
-        private static IPlaylist<MediaCue> FromNode(Node node)
+        protected override IPlaylist<MediaCue> FromNode(Node node)
         {
             if (node.Children != null)
             {
@@ -198,22 +124,6 @@ namespace ProPresenter.DO.Playlists
             var playlist = new VisualPlaylist { ID = node.ID, Name = node.Name };
             node.Items?.ForEach(playlist.Items.Add);
             return playlist;
-        }
-
-        /// <summary>A playlist, hot folder or folder as the file holds it.</summary>
-        private class Node
-        {
-            public Guid ID { get; set; }
-
-            public string Name { get; set; }
-
-            public List<MediaCue> Items { get; set; }
-
-            public List<Node> Children { get; set; }
-
-            public string TargetPath { get; set; }
-
-            public ImportLayer Behavior { get; set; }
         }
     }
 }
