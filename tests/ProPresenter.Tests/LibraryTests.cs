@@ -305,6 +305,8 @@ namespace ProPresenter.Tests
             plan.Items.Add(new PCOPlanItem { ID = "i1", Title = "Welcome", Kind = PCOPlanItemKind.Header });
             plan.Items.Add(new PCOPlanItem { ID = "i2", Title = "Amazing Grace", Kind = PCOPlanItemKind.Song });
             server.SavePlan(plan);
+            File.WriteAllText(Path.Combine(DO.Preferences.Services.Settings.PlanningCenterFolderPath, "Accounts.json"), "{\"me@church.org\":\"secret\"}");
+            _manager.PCOConsumer.Authorize("me@church.org", "secret");
             var playlist = Playlists.AddNewPCOPlaylist(new PCOPlan { ID = "p1" }, null, 0);
             var service = new LibraryService(_manager);
             _manager.PCOConsumer.RefreshPCOPlan(playlist.PCOPlan, p =>

@@ -116,6 +116,22 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
+        public void RefreshAndUploadWhileSignedOutAskForSignInAndLeaveThePlanAlone()
+        {
+            var consumer = _manager.PCOConsumer;
+            var asked = 0;
+            consumer.RequestPCOLogin += () => asked++;
+            var refreshed = false;
+            consumer.RefreshPCOPlan(_plan, p => refreshed = true);
+            var cue = new PCOPlanCue { PCOItemID = "i2" };
+            cue.LinkDocument(NewPresentation("Amazing Grace").DocumentAction.Presentation);
+            consumer.Upload(_plan, cue);
+            Assert.False(refreshed);
+            Assert.Equal(2, asked);
+            Assert.Null(_server.GetPlan("p1").Items[1].Attachment);
+        }
+
+        [Fact]
         public void LinkAPlaceholderToMediaAPresentationADroppedFileOrASongAndUnlinkIt()
         {
             var vm = NewVM();

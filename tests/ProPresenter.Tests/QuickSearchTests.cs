@@ -207,6 +207,24 @@ namespace ProPresenter.Tests
             Assert.False(refreshed.OwnedByCurrentCustomer);
         }
 
+        [Fact]
+        public void AMultiTracksImportHasItsSlidesAndReloadsAsASongLicensedOnlyToItsOwner()
+        {
+            var library = MultiTracksSetUp();
+            var consumer = _manager.MultiTracksConsumer;
+            consumer.Authorize("me@church.org", "secret");
+            var item = MultiTracksHelper.Import(consumer, new MultiTracksSearchResult { ID = "m1" }, 2, null, default, "Way Maker", library, null, null, null);
+            Assert.Equal(2, item.DocumentAction.ActiveArrangement.ArrangedCues.Count);
+
+            var reloaded = (MultiTracksPresentation)new Library(library.Name).Single().DocumentAction.Presentation;
+            Assert.False(reloaded.IsAvailable);
+            consumer.RefreshAuthorization(reloaded);
+            Assert.True(reloaded.IsAvailable);
+            reloaded.SongID = "m2";
+            consumer.RefreshAuthorization(reloaded);
+            Assert.False(reloaded.IsAvailable);
+        }
+
         // The pages' and services' constructors make WPF views and timers: each is made without them, given its fields.
         private static T Made<T>(params (string Name, object Value)[] fields)
         {

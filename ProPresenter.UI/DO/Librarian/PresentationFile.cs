@@ -21,7 +21,7 @@ namespace ProPresenter.DO.Librarian
         public static void Write(PresentationBase presentation, string path)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, JsonSerializer.Serialize((object)presentation));
+            File.WriteAllText(path, JsonSerializer.Serialize(presentation, presentation is MultiTracksPresentation ? typeof(CustomPresentation) : presentation.GetType()));
             presentation.SourceFile = new RelativePath(path);
         }
     }

@@ -22,7 +22,7 @@ namespace ProPresenter.DO.MultiTracks
 
         public void RefreshAuthorization(MultiTracksPresentation presentation)
         {
-            presentation.Authorized = IsAuthorized;
+            RefreshAuthorization(presentation, false, null, null);
         }
     }
 }

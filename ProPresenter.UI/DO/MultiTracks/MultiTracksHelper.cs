@@ -66,15 +66,14 @@ namespace ProPresenter.DO.MultiTracks
             var presentation = new MultiTracksPresentation { Name = name, Template = template };
             foreach (var section in sections)
             {
-                var group = new CueGroup { Name = section.Key };
+                presentation.ArrangementGroups.Add(new CueGroup { Name = section.Key });
                 var size = linesPerSlide > 0 ? linesPerSlide : Math.Max(1, section.Value.Count);
                 for (var i = 0; i < section.Value.Count; i += size)
                 {
                     var slide = new CustomSlide { Size = template?.Size ?? presentation.Size };
                     slide.Elements.Add(new TextElement { Size = slide.Size, Text = new ElementText(string.Join("\r\n", section.Value.Skip(i).Take(size))) });
-                    group.Cues.Add(new SlideCue { Name = section.Key, SlideAction = { Slide = slide }, ParentPresentation = presentation });
+                    presentation.InsertCues(new[] { new SlideCue { Name = section.Key, SlideAction = { Slide = slide } } }, null, false);
                 }
-                presentation.ArrangementGroups.Add(group);
             }
             return presentation;
         }

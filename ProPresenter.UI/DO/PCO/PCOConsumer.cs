@@ -118,6 +118,10 @@ namespace ProPresenter.DO.PCO
         /// <summary>Fetches the plan again; the callback gets it, or null when the plan is gone.</summary>
         public void RefreshPCOPlan(PCOPlan plan, Action<PCOPlan> refreshed)
         {
+            if (!EnsureAuthorized())
+            {
+                return;
+            }
             IsPCOBusy = true;
             var result = _service.GetPlan(plan.ID);
             IsPCOBusy = false;
@@ -131,7 +135,7 @@ namespace ProPresenter.DO.PCO
         public void Upload(PCOPlan plan, PCOCueBase cue)
         {
             var file = cue.DocumentAction?.Presentation?.SourceFile?.Path;
-            if (plan == null || cue.PCOItemID == null || file == null)
+            if (plan == null || cue.PCOItemID == null || file == null || !EnsureAuthorized())
             {
                 return;
             }

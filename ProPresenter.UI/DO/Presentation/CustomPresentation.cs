@@ -7,6 +7,7 @@ using ProPresenter.DO.Themes;
 namespace ProPresenter.DO.Presentation
 {
     /// <summary>A presentation of custom slides that the user builds in the editor.</summary>
+    [System.Text.Json.Serialization.JsonDerivedType(typeof(MultiTracksPresentation), "multiTracks")]
     public class CustomPresentation : PresentationBase
     {
         public CustomPresentation()

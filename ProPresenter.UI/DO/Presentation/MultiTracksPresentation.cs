@@ -5,7 +5,15 @@ namespace ProPresenter.DO.Presentation
     {
         public override bool IsAvailable => Authorized;
 
-        public bool Authorized { get; set; }
+        /// <summary>Decided by the service on each load (<c>MultiTracksConsumer.RefreshAuthorization</c>), never kept in the file.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public bool Authorized
+        {
+            get => _authorized;
+            set => SetValue(ref _authorized, value, nameof(Authorized), () => OnPropertyChanged(nameof(IsAvailable)));
+        }
+
+        private bool _authorized;
 
         /// <summary>The MultiTracks song the presentation was imported from.</summary>
         public string SongID { get; set; }
