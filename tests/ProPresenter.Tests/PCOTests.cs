@@ -170,9 +170,12 @@ namespace ProPresenter.Tests
         public void OpeningAnItemsAttachmentsShowsItsGroupInTheAttachmentManager()
         {
             var vm = NewVM();
-            vm.PCOConsumer.Authorize("me@church.org", "secret");
             var file = NewPresentation("Amazing Grace").DocumentAction.Presentation.SourceFile.Path;
             _server.Upload("p1", "i2", file);
+            vm.PCOConsumer.Authorize("me@church.org", "secret");
+            // Opened from its menu action, the manager shows the PCO Live plan's attachments.
+            vm.ActivePlan = vm.PCOOrganization.Items.Single();
+            Assert.Equal("i2", _attachments.AllAttachmentGroups.Single(g => g.Attachments.Any()).ReferenceObject.ID);
             var playlist = Import(vm);
             var cue = playlist.Items[1];
             Assert.False(vm.OpenAttachmentsCommand.CanExecute(new SlideCue()));

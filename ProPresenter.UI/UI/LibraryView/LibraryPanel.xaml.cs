@@ -1,9 +1,14 @@
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
+using Pro.Common.Utility;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Cues.PCO;
 using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Playlists;
+using ProPresenter.UI.PresentationView;
 using ProPresenter.UI.ViewModels;
 
 namespace ProPresenter.UI.LibraryView
@@ -16,7 +21,27 @@ namespace ProPresenter.UI.LibraryView
             InitializeComponent();
         }
 
+        /// <summary>The colours the item menu offers a header.</summary>
+        public static ColorPair[] HeaderColors { get; } = new[] { Colors.Gray, Colors.Red, Colors.Orange, Colors.Gold, Colors.Green, Colors.DodgerBlue, Colors.Purple }
+            .Select(c => new ColorPair(null, c)).ToArray();
+
         private ILibraryVM ViewModel => DataContext as ILibraryVM;
+
+        /// <summary>Files dropped on a Planning Center item link to it.</summary>
+        private void OnItemDrop(object sender, DragEventArgs e)
+        {
+            var command = (CueList.Tag as IMainLayoutVM)?.PCOLiveVM?.LinkDropFilesCommand;
+            if (!(((FrameworkElement)sender).DataContext is PCOCueBase cue) || !(e.Data.GetData(DataFormats.FileDrop) is string[] files) || command == null)
+            {
+                return;
+            }
+            var parameters = new LinkCommandParameters(cue, files.Select(f => new FileInfo(f)));
+            if (command.CanExecute(parameters))
+            {
+                command.Execute(parameters);
+                e.Handled = true;
+            }
+        }
 
         private void OnLibrarySelectionChanged(object sender, SelectionChangedEventArgs e)
         {

@@ -8,5 +8,7 @@ namespace ProPresenter.UI.ViewModels
         ICommand ShowPlanBrowserCommand { get; }
 
         PCOObject SelectedPlan { get; set; }
+
+        Pro.UI.Components.ICommand<PresentationView.LinkCommandParameters> LinkDropFilesCommand { get; }
     }
 }

@@ -419,6 +419,7 @@ namespace ProPresenter.ViewModels
             var plan = (PCOPlan)newValue;
 
             _manager.PCOLiveActivePlan = plan;
+            _attachmentManagerVM.ActivePlan = plan;
 
             App.Settings.SelectedPCOLiveServiceTypeID = plan.ServiceTypeID;
             App.Settings.SelectedPCOLivePlanID = plan.ID;
