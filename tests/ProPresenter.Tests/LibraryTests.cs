@@ -192,13 +192,25 @@ namespace ProPresenter.Tests
             Assert.True(File.Exists(library.PathOf("Song 2")));
             var playlist = Playlists.AddNewPlaylist("Sunday", null, 0);
             ClipboardManagerHelper.PasteIntoCollection(playlist, -1);
-            Assert.NotSame(song, playlist.Single());
+            var pasted = playlist.Single();
+            Assert.NotSame(song, pasted);
+            // LibraryVM pastes at the index after the selection: at 0 with none.
+            ClipboardManagerHelper.PasteIntoCollection(playlist, 0);
+            Assert.Same(pasted, playlist.Items[1]);
 
             var other = Libraries.Add("Other");
             NewPresentation(other, "Song");
             MessageDialogService.Presenter = r => ImportHelper.ConflictButtons.Skip;
             ImportHelper.ResolveConflict("Song", (string)other.Location, out var all, out var skip, out var overwrite, out var abort, FileExistsResult.ReplaceOrSkip);
             Assert.True(skip && !all && !overwrite && !abort);
+
+            // Copy to Library: a skipped clash leaves the next item, which has none, to be copied.
+            var fresh = NewPresentation(library, "Fresh");
+            var vm = VM();
+            vm.SelectedCues.Add(song);
+            vm.SelectedCues.Add(fresh);
+            vm.AddToLibraryCommand.Execute(other);
+            Assert.Single(other, d => d.Name == "Fresh");
 
             bool replace = true, copying = false;
             Libraries.MoveTo(library, other, new[] { song }, ref replace, ref copying);
@@ -227,6 +239,35 @@ namespace ProPresenter.Tests
             Assert.Single(target, d => d.Name == "Hymn");
             Assert.True(File.Exists(target.PathOf("Hymn")));
             Assert.Equal("clip", playlist.Single().Name);
+        }
+
+        /// <summary>LibraryVM without its WPF constructor: what its item commands use.</summary>
+        private LibraryVM VM()
+        {
+            var vm = (LibraryVM)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(LibraryVM));
+            typeof(LibraryVM).GetField("_manager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, _manager);
+            typeof(LibraryVM).GetField("_libraryService", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, new LibraryService(_manager, null, null));
+            typeof(LibraryVM).GetField("<SelectedCues>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, new System.Collections.ObjectModel.ObservableCollection<ProPresenterCue>());
+            return vm;
+        }
+
+        [Fact]
+        public void APresentationDroppedOnAPlaylistIsAddedOnceLinkedToTheLibrarysCopy()
+        {
+            var source = Libraries.Add("Source");
+            NewPresentation(source, "Hymn");
+            var file = Path.Combine(_base, "Hymn.pro");
+            File.Copy(source.PathOf("Hymn"), file);
+            var playlist = Playlists.AddNewPlaylist("Sunday", null, 0);
+            // Onto a library (the playlist active), then with none named: the library asked for takes it.
+            var drop = new ProPresenter.UI.LibraryView.DropFilesCommandParameters { Filenames = new[] { file }, TargetPlaylist = playlist, TargetLibrary = Libraries.First() };
+            VM().DropFilesCommand.Execute(drop);
+            var item = Assert.IsType<DocumentCue>(Assert.Single(playlist));
+            Assert.Same(Libraries.First().Single(d => d.Name == "Hymn").DocumentAction.Presentation, item.DocumentAction.Presentation);
+            drop.TargetLibrary = null;
+            VM().DropFilesCommand.Execute(drop);
+            Assert.Same(Libraries.First().Single(d => d.Name == "Hymn 2").DocumentAction.Presentation, ((DocumentCue)playlist.Items[1]).DocumentAction.Presentation);
+            Assert.Equal(2, playlist.Count());
         }
 
         [Fact]

@@ -257,7 +257,8 @@ namespace ProPresenter.DO.Import
                 request.TargetLibrary = library;
                 request.FinalName = item.Name;
             }
-            if (SelectedPlaylist is Playlist<ProPresenterCue> playlist)
+            // A file's item goes into the playlist by its request's completion (the drop puts it where it was dropped).
+            if (request == null && SelectedPlaylist is Playlist<ProPresenterCue> playlist)
             {
                 playlist.Items.Add(new DocumentCue(item.DocumentAction.Presentation, true, false));
             }
@@ -277,10 +278,15 @@ namespace ProPresenter.DO.Import
 
             public FileImportRequest Request => _request;
 
+            /// <summary>Reads the document in before the request's completion is called, with the library's copy once there is one.</summary>
             public void Import()
             {
+                var completed = _request.CompleteCallback;
+                _request.CompleteCallback = null;
                 _request.Import();
                 _import(_request);
+                _request.CompleteCallback = completed;
+                completed?.Invoke(_request.Path, _request.TargetLibrary?.PathOf(_request.FinalName) ?? _request.Path);
             }
 
             public override string ToString() => _request.Path;

@@ -51,11 +51,11 @@ namespace ProPresenter.DO.Playlists
             }
         }
 
-        /// <summary>Inserts copies of the items after the item at the index (at the end when below zero).</summary>
+        /// <summary>Inserts copies of the items at the index (at the end when below zero).</summary>
         public IEnumerable<T> Paste(IEnumerable<T> data, int index)
         {
             var copies = data.Select(i => i is ICloneable c ? (T)c.Clone() : i).ToList();
-            DroppedInto(copies, index < 0 ? Items.Count : index + 1);
+            DroppedInto(copies, index < 0 ? Items.Count : index);
             return copies;
         }
 

@@ -886,7 +886,7 @@ namespace ProPresenter.ViewModels
                                                        }
                                                        else
                                                        {
-                                                           var library = process.SelectedLibrary;
+                                                           var library = request.TargetLibrary ?? process.SelectedLibrary;
                                                            var libraryItem = library?.FirstOrDefault(d => d.Name == Path.GetFileNameWithoutExtension(request.FinalName));
                                                            if (libraryItem != null)
                                                            {
@@ -983,6 +983,7 @@ namespace ProPresenter.ViewModels
                     }
                     else if (skip)
                     {
+                        skip = false;
                         continue;
                     }
                     yield return presentation;
