@@ -20,8 +20,7 @@ namespace ProPresenter.Controller
                 {
                     if (destination.Destination == SlideDestinationType.AnnouncementLayer)
                     {
-                        _manager.ProCore.SetLayerContent(CoreManager.LayerIndex(ClearType.Announcements), slide.Source);
-                        _manager.ActiveSlides[OutputDestination.Announcements] = slide;
+                        Playback.SlidePlayback.ShowAnnouncement(_manager, slide);
                     }
                     continue;
                 }

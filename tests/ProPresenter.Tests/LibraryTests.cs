@@ -281,9 +281,22 @@ namespace ProPresenter.Tests
             presentation.ChangeSize(new Vector2<double>(1280, 720));
             song.DocumentAction.Destination = OutputDestination.Announcements;
             Assert.Same(presentation.DefaultArrangement, song.DocumentAction.ActiveArrangement);
+            var playlist = Playlists.AddNewPlaylist("Sunday", null, 0);
+            playlist.AddPresentationItem(song);
+            ((DocumentCue)playlist.Single()).DocumentAction.Destination = OutputDestination.Primary;
 
             Reload();
-            Assert.Equal(1280, Libraries.First().Single().DocumentAction.Presentation.Size.X);
+            var item = Libraries.First().Single();
+            Assert.Equal(1280, item.DocumentAction.Presentation.Size.X);
+            // The library item's destination is in its .pro, the playlist item's own in the playlist.
+            Assert.Equal(OutputDestination.Announcements, item.DocumentAction.Destination);
+            Assert.Equal(OutputDestination.Primary, ((DocumentCue)Playlists.AllPlaylists.OfType<GeneralPlaylist>().Single().Single()).DocumentAction.Destination);
+            // Its slides go out on the announcement layer.
+            var slide = item.DocumentAction.ActiveArrangement.ArrangedCues[0];
+            _manager.ActiveSlideParent = item;
+            new TriggerService(_manager).TriggerSlide(slide, new SlideTriggerOptions(false, false, item.DocumentAction.Presentation), 0);
+            Assert.Same(slide, _manager.ActiveSlides[OutputDestination.Announcements]);
+            Assert.Null(_manager.ActiveSlides[OutputDestination.Primary]);
         }
 
         [Fact]

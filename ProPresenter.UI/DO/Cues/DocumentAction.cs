@@ -1,11 +1,13 @@
+using Pro.Common.Components;
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Presentation;
 
 namespace ProPresenter.DO.Cues
 {
-    public class DocumentAction
+    public class DocumentAction : NotifyPropertyChangedBase
     {
         private Arrangement _activeArrangement;
+        private OutputDestination _destination;
 
         public PresentationBase Presentation { get; set; }
 
@@ -17,7 +19,11 @@ namespace ProPresenter.DO.Cues
         }
 
         /// <summary>Where the presentation is shown: the presentation layers or the announcement layer.</summary>
-        public OutputDestination Destination { get; set; }
+        public OutputDestination Destination
+        {
+            get => _destination;
+            set => SetValue(ref _destination, value, nameof(Destination));
+        }
 
         public PresentationType PresentationType => Presentation is MultiTracksPresentation ? PresentationType.MultiTracks : PresentationType.Custom;
     }

@@ -6,15 +6,26 @@ namespace ProPresenter.DO.Cues
     /// <summary>A presentation as an item of a library or playlist.</summary>
     public partial class DocumentCue : ProPresenterCue, IDocumentCue
     {
+        private DocumentAction _documentAction;
+
         /// <summary>A library's item: its ID is its presentation's, so that it is found again after a restart.</summary>
         public DocumentCue(PresentationBase presentation)
         {
-            DocumentAction = new DocumentAction { Presentation = presentation };
+            DocumentAction = new DocumentAction { Presentation = presentation, Destination = presentation.Destination };
             Name = presentation.Name;
             ID = presentation.ID;
         }
 
-        public DocumentAction DocumentAction { get; private set; }
+        /// <summary>A change of its destination is a change of the item, which its library and playlist keep.</summary>
+        public DocumentAction DocumentAction
+        {
+            get => _documentAction;
+            private set
+            {
+                _documentAction = value;
+                value.PropertyChanged += (s, e) => OnPropertyChanged(nameof(DocumentAction));
+            }
+        }
 
         public override CueType Type => CueType.Document;
 

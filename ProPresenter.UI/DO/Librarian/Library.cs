@@ -125,6 +125,11 @@ namespace ProPresenter.DO.Librarian
             };
             item.PropertyChanged += (s, e) =>
             {
+                if (e.PropertyName == nameof(DocumentCue.DocumentAction) && Contains(item) && presentation.Destination != item.DocumentAction.Destination)
+                {
+                    presentation.Destination = item.DocumentAction.Destination;
+                    PresentationFile.Write(presentation, presentation.SourceFile.Path);
+                }
                 if (e.PropertyName == nameof(DocumentCue.Name) && Contains(item) && !string.IsNullOrWhiteSpace(item.Name) && PathOf(item.Name) != presentation.SourceFile.Path)
                 {
                     var name = item.Name.DuplicateName(this.Where(d => d != item), d => d.Name);

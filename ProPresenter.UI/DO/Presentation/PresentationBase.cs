@@ -400,5 +400,8 @@ namespace ProPresenter.DO.Presentation
         }
     
         public CCLIInfo CCLIInfo { get; set; } = new CCLIInfo();
+
+        /// <summary>Where the slides of its library item go out (an item of a playlist has its own).</summary>
+        public OutputDestination Destination { get; set; }
     }
 }
