@@ -13,12 +13,14 @@ namespace ProPresenter.Controller
         {
             _manager.ActiveMediaPlaylist = playlist;
             _manager.ActiveBackground = cue;
+            _manager.TriggerMedia(cue);
         }
 
         public void TriggerAudio(MediaCue cue, Playlist<ProPresenterCue> playlist)
         {
             _manager.ActiveMediaPlaylist = playlist;
             _manager.ActiveAudio = cue;
+            _manager.PlayAudio(cue, null);
         }
     }
 }

@@ -321,6 +321,7 @@ namespace ProPresenter.Tests
             service.TriggerBackground(cue, playlist, CueLocation.Library);
             Assert.Same(cue, _manager.ActiveBackground);
             Assert.Same(playlist, _manager.ActiveMediaPlaylist);
+            Assert.Same(cue.MediaAction.Media, _manager.ProCore.GetLayerContent(ProLayerIndex.ProLayerGraphics1));
         }
 
         [Fact]
@@ -397,6 +398,7 @@ namespace ProPresenter.Tests
             var cue = playlist.InsertMediaItem(Path.Combine(_base, "song.mp3"), 0);
             service.Calendar.TriggerMedia(cue.MediaAction, playlist);
             Assert.Same(cue.MediaAction, _manager.ActiveAudio.MediaAction);
+            Assert.Equal(cue.MediaAction.Media.Path, _manager.ProCore.GetLayerContent(ProLayerIndex.MediaAudio));
         }
 
         public class NullProxy : DispatchProxy
