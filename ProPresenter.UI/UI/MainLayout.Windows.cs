@@ -79,10 +79,10 @@ namespace ProPresenter.UI
             OpenKeyMappingWindow();
         }
 
-        /// <summary>Opens the print window for the selected item; a blank one only prompts.</summary>
+        /// <summary>Opens the print window for the selected presentations (as the slide image export takes them); a blank one only prompts.</summary>
         public void OnPrintCommand()
         {
-            var target = new[] { VM.PresentationVM.ActivePlaylistItem }.OfType<ProPresenter.DO.Cues.IDocumentCue>().ToList();
+            var target = VM.LibraryVM.SelectedActiveCues.ToList();
             if (VM.PrintVM.SetPrintTargetCommmand.CanExecute(target))
             {
                 VM.PrintVM.SetPrintTargetCommmand.Execute(target);

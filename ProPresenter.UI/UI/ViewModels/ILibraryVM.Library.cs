@@ -45,5 +45,8 @@ namespace ProPresenter.UI.ViewModels
         ICommand<MediaCue> TriggerMediaItemCommand { get; }
         ICommand<ProPresenterCue> HideItemCommand { get; }
         ICommand<ProPresenterCue> ShowItemCommand { get; }
+
+        /// <summary>The selected presentations (the active one when none is selected).</summary>
+        IEnumerable<IDocumentCue> SelectedActiveCues { get; }
     }
 }
