@@ -239,6 +239,14 @@ namespace ProPresenter.Tests
             Assert.Single(target, d => d.Name == "Hymn");
             Assert.True(File.Exists(target.PathOf("Hymn")));
             Assert.Equal("clip", playlist.Single().Name);
+
+            // Dropped on a library (the playlist active), then with none named: one item each, linked to the library's copy.
+            var drop = new ProPresenter.UI.LibraryView.DropFilesCommandParameters { Filenames = new[] { file }, TargetPlaylist = playlist, TargetLibrary = target };
+            VM().DropFilesCommand.Execute(drop);
+            drop.TargetLibrary = null;
+            VM().DropFilesCommand.Execute(drop);
+            Assert.Equal(new[] { "Hymn 2", "Hymn 3" }, playlist.Skip(1).Select(c => ((DocumentCue)c).DocumentAction.Presentation.Name));
+            Assert.All(playlist.Skip(1), c => Assert.Contains(((DocumentCue)c).DocumentAction.Presentation, target.Select(d => d.DocumentAction.Presentation)));
         }
 
         /// <summary>LibraryVM without its WPF constructor: what its item commands use.</summary>
@@ -249,25 +257,6 @@ namespace ProPresenter.Tests
             typeof(LibraryVM).GetField("_libraryService", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, new LibraryService(_manager, null, null));
             typeof(LibraryVM).GetField("<SelectedCues>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, new System.Collections.ObjectModel.ObservableCollection<ProPresenterCue>());
             return vm;
-        }
-
-        [Fact]
-        public void APresentationDroppedOnAPlaylistIsAddedOnceLinkedToTheLibrarysCopy()
-        {
-            var source = Libraries.Add("Source");
-            NewPresentation(source, "Hymn");
-            var file = Path.Combine(_base, "Hymn.pro");
-            File.Copy(source.PathOf("Hymn"), file);
-            var playlist = Playlists.AddNewPlaylist("Sunday", null, 0);
-            // Onto a library (the playlist active), then with none named: the library asked for takes it.
-            var drop = new ProPresenter.UI.LibraryView.DropFilesCommandParameters { Filenames = new[] { file }, TargetPlaylist = playlist, TargetLibrary = Libraries.First() };
-            VM().DropFilesCommand.Execute(drop);
-            var item = Assert.IsType<DocumentCue>(Assert.Single(playlist));
-            Assert.Same(Libraries.First().Single(d => d.Name == "Hymn").DocumentAction.Presentation, item.DocumentAction.Presentation);
-            drop.TargetLibrary = null;
-            VM().DropFilesCommand.Execute(drop);
-            Assert.Same(Libraries.First().Single(d => d.Name == "Hymn 2").DocumentAction.Presentation, ((DocumentCue)playlist.Items[1]).DocumentAction.Presentation);
-            Assert.Equal(2, playlist.Count());
         }
 
         [Fact]
