@@ -5,8 +5,8 @@ namespace ProPresenter.DO
 {
     public static partial class OutputVault
     {
-        public static AudioInputCollection AvailableAudioInputs { get; } = new AudioInputCollection();
+        public static AudioInputCollection AvailableAudioInputs => Preferences.Display.Settings.AudioInputs;
 
-        public static LiveVideoInputCollection AvailableLiveVideoInputs { get; } = new LiveVideoInputCollection();
+        public static LiveVideoInputCollection AvailableLiveVideoInputs => Preferences.Display.Settings.VideoInputs;
     }
 }

@@ -5,11 +5,11 @@ using Pro.Common.Time;
 
 namespace ProPresenter.UI
 {
-    /// <summary>Shows a <see cref="TimeSlice"/> as hh:mm:ss and reads it back from such text.</summary>
+    /// <summary>Shows a <see cref="TimeSlice"/> as hh:mm:ss (or in the TimeSpan format the parameter names) and reads it back from such text.</summary>
     public class TimeSliceTextConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-            => value is TimeSlice time ? TimeSliceHelper.TimeSliceToString(time) : string.Empty;
+            => value is TimeSlice time ? parameter is string format ? time.ToTimeSpan().ToString(format, CultureInfo.InvariantCulture) : TimeSliceHelper.TimeSliceToString(time) : string.Empty;
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
             => TimeSpan.TryParse(value as string, CultureInfo.InvariantCulture, out var span) ? TimeSlice.FromTimeSpan(span) : Binding.DoNothing;
