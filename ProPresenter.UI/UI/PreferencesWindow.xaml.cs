@@ -5,7 +5,7 @@ using ProPresenter.UI.ViewModels;
 
 namespace ProPresenter.UI
 {
-    /// <summary>The preferences window, bound to the preferences VM; it hides on close, saving the settings, and shows again.</summary>
+    /// <summary>The preferences window, bound to the preferences VM; it hides on close, saving the settings (once the network passwords pass), and shows again.</summary>
     public partial class PreferencesWindow : Window
     {
         public PreferencesWindow(IPreferencesVM viewModel)
@@ -18,6 +18,12 @@ namespace ProPresenter.UI
         protected override void OnClosing(CancelEventArgs e)
         {
             e.Cancel = true;
+            var viewModel = (IPreferencesVM)DataContext;
+            if (!viewModel.NetworkPreferenceVM.ValidatePassword())
+            {
+                viewModel.SelectedTab = (int)PreferencesTab.NetworkTab;
+                return;
+            }
             Hide();
             DO.Preferences.Advanced.Settings.UpdateSettingsFile();
             DO.Preferences.Display.Settings.UpdateSettingsFile();

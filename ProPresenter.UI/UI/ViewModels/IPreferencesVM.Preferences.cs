@@ -6,5 +6,7 @@ namespace ProPresenter.UI.ViewModels
         int SelectedTab { get; set; }
 
         bool IsWindowOpen { get; set; }
+
+        Preferences.INetworkPreferenceVM NetworkPreferenceVM { get; }
     }
 }
