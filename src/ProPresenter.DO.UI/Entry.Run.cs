@@ -78,7 +78,7 @@ namespace ProPresenter
                         }
                     }));
 
-                var serverStateHandler = new ServerStateHandler();
+                var serverStateHandler = new ServerStateHandler(Preferences.Network.Settings);
                 MessagesVM.AssignServerStateHandler(serverStateHandler);
                 NetworkPreferenceVM.AssignServerStateHandler(serverStateHandler);
                 NetworkLinkVM.AssignService(new NetworkLinkService(LinkNetwork.Load()));
