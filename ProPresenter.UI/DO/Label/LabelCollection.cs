@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -9,7 +10,7 @@ using Pro.DO.Label;
 
 namespace ProPresenter.DO.Label
 {
-    /// <summary>Labels kept in &lt;CommonPaths.Base&gt;/Labels/&lt;name&gt;.json, written on every change.</summary>
+    /// <summary>Labels kept in &lt;CommonPaths.Base&gt;/Labels/&lt;name&gt;.json, written on every change (a label renamed too).</summary>
     public abstract class LabelCollection<T> : ObservableCollection<T> where T : LabelBase
     {
         private readonly string _name;
@@ -44,11 +45,30 @@ namespace ProPresenter.DO.Label
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             base.OnCollectionChanged(e);
+            foreach (T label in e.NewItems ?? Array.Empty<T>())
+            {
+                label.PropertyChanged -= OnLabelChanged;
+                label.PropertyChanged += OnLabelChanged;
+            }
             if (!_loading)
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-                File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Select(l => new Saved { Text = l.Text, ColorCode = l.ColorCode }).ToArray()));
+                Save();
             }
+        }
+
+        /// <summary>A label renamed in the list is saved with it.</summary>
+        private void OnLabelChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (Contains((T)sender))
+            {
+                Save();
+            }
+        }
+
+        private void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Select(l => new Saved { Text = l.Text, ColorCode = l.ColorCode }).ToArray()));
         }
 
         private class Saved
