@@ -39,6 +39,7 @@ namespace ProPresenter.ViewModels
         private MediaAction CreateAction(FileInfo file)
         {
             var action = new MediaAction(MediaHelper.CreateMedia(file.FullName));
+            DO.Preferences.Import.Settings.ApplyTo(action);
             if (_convertToForeground && action.IsGraphicMedia)
             {
                 action.TriggerLayer = TriggerLayer.Foreground;
