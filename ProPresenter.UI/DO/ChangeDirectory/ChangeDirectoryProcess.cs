@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Pro.Common.Components;
@@ -9,7 +10,8 @@ namespace ProPresenter.DO.ChangeDirectory
 {
     /// <summary>
     /// Moves every document of the base folder to a new one, file by file, then makes it the base folder.
-    /// Completed comes on the thread that started the move.
+    /// Completed comes on the thread that started the move, also when it failed (<see cref="Error"/>): then the
+    /// files moved go back and the base folder stays. The logs (whose file is open) stay where they are.
     /// </summary>
     public class ChangeDirectoryProcess : NotifyPropertyChangedBase
     {
@@ -43,12 +45,23 @@ namespace ProPresenter.DO.ChangeDirectory
 
         public Task Task { get; private set; }
 
+        /// <summary>Why the move failed; null when it succeeded.</summary>
+        public Exception Error { get; private set; }
+
         public void Start()
         {
             var context = SynchronizationContext.Current;
             Task = Task.Run(() =>
             {
-                Move();
+                try
+                {
+                    Move();
+                }
+                catch (Exception ex)
+                {
+                    Error = ex;
+                    Log.Error(ex);
+                }
                 if (context != null)
                 {
                     context.Post(_ => Finish(), null);
@@ -64,21 +77,37 @@ namespace ProPresenter.DO.ChangeDirectory
         private void Move()
         {
             var source = Path.GetFullPath(_sourceFolder);
-            var files = Directory.Exists(source) ? Directory.GetFiles(source, "*", SearchOption.AllDirectories) : Array.Empty<string>();
-            for (var i = 0; i < files.Length; i++)
+            var logs = Path.Combine(source, "Logs") + Path.DirectorySeparatorChar;
+            var files = Directory.Exists(source) ? Directory.GetFiles(source, "*", SearchOption.AllDirectories).Where(f => !f.StartsWith(logs)).ToArray() : Array.Empty<string>();
+            var moved = 0;
+            try
             {
-                CurrentFile = Path.GetRelativePath(source, files[i]);
-                var target = Path.Combine(_targetFolder, CurrentFile);
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Move(files[i], target, true);
-                Progress = (i + 1) / (double)files.Length;
+                for (; moved < files.Length; moved++)
+                {
+                    CurrentFile = Path.GetRelativePath(source, files[moved]);
+                    var target = Path.Combine(_targetFolder, CurrentFile);
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Move(files[moved], target, true);
+                    Progress = (moved + 1) / (double)files.Length;
+                }
+            }
+            catch
+            {
+                for (var i = 0; i < moved; i++)
+                {
+                    File.Move(Path.Combine(_targetFolder, Path.GetRelativePath(source, files[i])), files[i], true);
+                }
+                throw;
             }
             Log.Info("Moved {0} files from {1} to {2}", files.Length, source, _targetFolder);
         }
 
         private void Finish()
         {
-            CommonPaths.ChangeBaseFolder(_targetFolder);
+            if (Error == null)
+            {
+                CommonPaths.ChangeBaseFolder(_targetFolder);
+            }
             Progress = 1;
             Completed?.Invoke(this);
         }
