@@ -4,12 +4,14 @@ using System.ComponentModel;
 using Pro.Common.Components;
 using Pro.Common.OAuth;
 using Pro.Common.Utility;
-using Stubs.Services;
 
 namespace ProPresenter.DO.Resi
 {
     public class ResiController : NotifyPropertyChangedBase, IResiController
     {
+        /// <summary>Resi's own web site, whose pages (more info, manage, support) open in the browser.</summary>
+        private const string ResiSite = "https://resi.io/";
+
         private readonly IResiPlugin _plugin;
         private readonly UpdateClient _updateClient;
         private readonly IWebClient _webClient;
@@ -106,11 +108,11 @@ namespace ProPresenter.DO.Resi
 
         public bool CanShowMoreInfo() => InternetAccessCheck.IsInternetAvailable();
 
-        public void ShowMoreInfo() => ProcessHelper.StartProcess(ResiService.Site + "propresenter");
+        public void ShowMoreInfo() => ProcessHelper.StartProcess(ResiSite + "propresenter");
 
-        public void Manage() => ProcessHelper.StartProcess(ResiService.Site + "control");
+        public void Manage() => ProcessHelper.StartProcess(ResiSite + "control");
 
-        public void NavigateSupportLink() => ProcessHelper.StartProcess(AuthorizationState == CredentialState.Registered ? ResiService.Site + "support" : ResiService.Site);
+        public void NavigateSupportLink() => ProcessHelper.StartProcess(AuthorizationState == CredentialState.Registered ? ResiSite + "support" : ResiSite);
 
         private void Plugin_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
