@@ -7,7 +7,9 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using Pro.Common.FileSystem;
 using Pro.Common.Time;
+using Pro.DO.Triggering;
 using Pro.Localization;
+using Pro.ssAPI;
 using Pro.UI.DialogService;
 using ProPresenter.Controller;
 using ProPresenter.Controller.NetworkAPI.Receive;
@@ -19,8 +21,10 @@ using ProPresenter.DO.ChangeDirectory;
 using ProPresenter.DO.Communication.MIDI;
 using ProPresenter.DO.Label;
 using ProPresenter.DO.Media;
+using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Preferences;
 using ProPresenter.DO.Sync.Local;
+using ProPresenter.ViewModels;
 using ProPresenter.ViewModels.Preferences;
 using ProPresenterCore.ProCore.Interop;
 using Xunit;
@@ -77,6 +81,9 @@ namespace ProPresenter.Tests
 
             Assert.Equal("Bridge", Assert.Single(new SlideLabelCollection()).Text);
             Assert.DoesNotContain(new GroupLabelCollection(), l => l.Text == "Verse");
+
+            DataVault.SlideLabels[0].Text = "Ending"; // the name edited in the list
+            Assert.Equal("Ending", Assert.Single(new SlideLabelCollection()).Text);
         }
 
         [Fact]
@@ -110,6 +117,20 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
+        public void InputTabKeepsItsInputsAcrossRestarts()
+        {
+            var vm = new InputPreferenceVM(_manager, new InputPreferenceService());
+            OutputVault.AvailableLiveVideoInputs.InputCount = 0;
+            OutputVault.AvailableAudioInputs.Clear();
+            vm.AddVideoInputCommand.Execute(null);
+            vm.AddAudioInputCommand.Execute(null);
+
+            Display.Settings.UpdateSettingsFile();
+            var loaded = Display.Load();
+            Assert.Equal(("Video Input 1", "Audio Input 1"), (Assert.Single(loaded.VideoInputs).Name, Assert.Single(loaded.AudioInputs).Name));
+        }
+
+        [Fact]
         public void DevicesTabAddsConnectsAndMapsMIDIDevices()
         {
             var output = new CommunicationOutput(_manager);
@@ -131,8 +152,10 @@ namespace ProPresenter.Tests
         [Fact]
         public void NetworkPortBlankIsTheDefaultAndPasswordsAreChecked()
         {
-            NetworkPreferenceVM.AssignServerStateHandler(new ServerStateHandler());
+            NetworkPreferenceVM.AssignServerStateHandler(new ServerStateHandler(Network.Settings)); // as Entry.Run makes it
             var vm = new NetworkPreferenceVM(null, null); // NetworkLinkVM's own prompt is WPF
+            Network.Settings.LocalIPAddress = "192.168.1.20";
+            Assert.Equal("192.168.1.20", vm.IpAddress);
             vm.IsEnableNetwork = true;
             vm.Port = null;
             Assert.Equal(52273, Network.Settings.NetworkPort);
@@ -191,15 +214,23 @@ namespace ProPresenter.Tests
             App.Settings.PCOSessionCookie = null;
             var vm = (ServicesPreferenceVM)RuntimeHelpers.GetUninitializedObject(typeof(ServicesPreferenceVM));
             typeof(ServicesPreferenceVM).GetField("_manager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, _manager);
-            Assert.All(new[] { vm.PCOLoginLabel, vm.SongSelectLoginLabel, vm.MultiTracksLoginLabel }, l => Assert.Equal("GLOBAL_LOGIN_title", l));
+            Assert.All(new[] { vm.PCOLoginLabel, vm.SongSelectLoginLabel, vm.MultiTracksLoginLabel }, l => Assert.Equal("Log In", l));
 
             var folder = Services.Settings.PlanningCenterFolderPath;
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "Accounts.json"), "{\"me@church.org\":\"secret\"}");
             Assert.True(_manager.PCOConsumer.Authorize("me@church.org", "secret"));
-            Assert.Equal(("GLOBAL_LOGOUT_title", "me@church.org"), (vm.PCOLoginLabel, vm.PCOUsername));
-            Assert.Equal("GLOBAL_LOGIN_title", vm.SongSelectLoginLabel);
+            Assert.Equal(("Log Out", "me@church.org"), (vm.PCOLoginLabel, vm.PCOUsername));
+            Assert.Equal("Log In", vm.SongSelectLoginLabel);
             _manager.PCOConsumer.Deauthorize();
+        }
+
+        [Fact]
+        public void TheTabsStringsAreThere()
+        {
+            Assert.All(new[] { "LABEL_PREFERENCES_DEFAULT_NEW_LABEL_NAME_title", "LABEL_PREFERENCES_DEFAULT_NEW_GROUP_NAME_title", "GENERAL_PREFERENCES_CCLI_REPORTING_RESET_ALERT_message" },
+                k => Assert.NotEqual(k, LocalizedStrings.Get(k)));
+            Assert.Equal("Last note received: 60 (velocity 100)", LocalizedStrings.Get("DEVICES_PREFERENCES_MIDI_MAP_LAST_NOTE_label", 60, 100));
         }
 
         [Fact]
@@ -209,6 +240,24 @@ namespace ProPresenter.Tests
 
             Import.Settings.UpdateSettingsFile();
             Assert.Equal((ImportLayer.Foreground, ImportDurationType.Fixed), (Import.Load().VideoLayer, Import.Load().ImportDurationType));
+
+            // An imported file takes them: into the media bin, and dropped on a presentation.
+            (vm.ImageDurationTime, vm.ImageNextBehavior, vm.ForegroundScaleBehavior) = (TimeSlice.FromSeconds(7), CompletionTargetType.Next, ScaleBehavior.Stretch);
+            (vm.VideoPlaybackBehavior, vm.VideoEndBehavior, vm.VideoNextBehavior) = (PlaybackBehaviorType.Stop, EndBehaviorType.FadeToBlack, CompletionTargetType.First);
+            Directory.CreateDirectory(Base);
+            var (image, video) = (Path.Combine(Base, "a.png"), Path.Combine(Base, "b.mp4"));
+            File.WriteAllText(image, "");
+            File.WriteAllText(video, "");
+            var playlist = new VisualPlaylist();
+            var imageCue = playlist.ImportMedia(image);
+            var videoCue = playlist.ImportMedia(video);
+            Assert.Equal((TriggerLayer.Background, 7.0, CompletionTargetType.Next, ScaleBehavior.Fill),
+                (imageCue.MediaAction.TriggerLayer, imageCue.MediaAction.Duration.TotalSeconds, imageCue.CompletionTarget.Type, imageCue.MediaAction.VisualMedia.Drawing.ScaleBehavior));
+            Assert.Equal((TriggerLayer.Foreground, PlaybackBehaviorType.Stop, EndBehaviorType.FadeToBlack, CompletionTargetType.First, ScaleBehavior.Stretch),
+                (videoCue.MediaAction.TriggerLayer, videoCue.MediaAction.VideoMedia.Transport.PlaybackBehaviorType, videoCue.MediaAction.VideoMedia.Video.EndBehavior, videoCue.CompletionTarget.Type, videoCue.MediaAction.VisualMedia.Drawing.ScaleBehavior));
+            var dropped = new PresentationMediaFileProvider(new[] { new FileInfo(video) }, null, false).GetActions();
+            Assert.Equal(TriggerLayer.Foreground, Assert.Single(dropped).TriggerLayer);
+            (vm.VideoLayer, vm.ImportDurationType, vm.VideoPlaybackBehavior) = (ImportLayer.Background, ImportDurationType.None, PlaybackBehaviorType.Loop);
         }
 
         [Fact]
@@ -219,6 +268,9 @@ namespace ProPresenter.Tests
             var song = Path.Combine(CommonPaths.Libraries, "Default", "Song.json");
             Directory.CreateDirectory(Path.GetDirectoryName(song));
             File.WriteAllText(song, "song");
+            var log = Path.Combine(CommonPaths.Logs, "ProPresenter.log");
+            Directory.CreateDirectory(CommonPaths.Logs);
+            File.WriteAllText(log, "log");
             Assert.True(PermissionChecker.HasReadWritePermission(target));
             var process = new ChangeDirectoryProcess(target, null);
             var done = new ManualResetEventSlim();
@@ -228,6 +280,19 @@ namespace ProPresenter.Tests
             Assert.Equal(target, CommonPaths.Base);
             Assert.Equal("song", File.ReadAllText(Path.Combine(target, "Libraries", "Default", "Song.json")));
             Assert.False(File.Exists(song));
+            Assert.True(File.Exists(log)); // its file is open while the program runs
+
+            // A move that fails still completes, puts the files back and keeps the base folder.
+            var blocked = Fresh("ProPresenterTests-Blocked-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(blocked, "Libraries", "Default", "Song.json"));
+            process = new ChangeDirectoryProcess(blocked, null);
+            done.Reset();
+            process.Completed += p => done.Set();
+            process.Start();
+            Assert.True(done.Wait(5000));
+            Assert.NotNull(process.Error);
+            Assert.Equal(target, CommonPaths.Base);
+            Assert.True(File.Exists(Path.Combine(target, "Libraries", "Default", "Song.json")));
         }
 
         private static string Fresh(string name)
