@@ -15,7 +15,10 @@ namespace ProPresenter.DO.Preferences
             {
                 _defaultColorTriggers = new ColorTriggerCollection();
                 _defaultColorTriggers.Add(Pro.Common.Collections.CloneableExtensions.CloneItems(value));
-                UpdateSettingsFile();
+                if (ReferenceEquals(this, Settings))
+                {
+                    UpdateSettingsFile();
+                }
             }
         }
 
@@ -26,7 +29,10 @@ namespace ProPresenter.DO.Preferences
             set
             {
                 _defaultClockData = value?.Copy();
-                UpdateSettingsFile();
+                if (ReferenceEquals(this, Settings))
+                {
+                    UpdateSettingsFile();
+                }
             }
         }
     }
