@@ -47,8 +47,11 @@ namespace ProPresenter
                 }
 
                 InitializeAnalytics(args);
+                FollowReportingSettings();
                 RegisterServices();
                 InitWPF();
+                // What the view models capture from here on posts to the UI thread.
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Threading.DispatcherSynchronizationContext(Application.Current.Dispatcher));
                 InitCEF();
                 if (Preferences.App.Settings.IsFirstLaunch)
                 {
