@@ -5,8 +5,9 @@ namespace ProPresenter.UI.Welcome
     {
         Uninitiated,
         Optional,
-        Required,
         Migrating,
-        Completed
+        Completed,
+        /// <summary>The welcome wizard's name for a finished migration: Continue moves on from it.</summary>
+        Required = Completed
     }
 }
