@@ -781,6 +781,11 @@ namespace ProPresenter.ViewModels
 				case InlineType.MainView:
 					_menuLayoutVM.ActiveUndoStack = _presentationVM.ActivePresentation?.UndoStack;
 					break;
+				case InlineType.ReflowView:
+					_presentationEditorVM.EditMode = EditMode.Presentation;
+					_presentationEditorVM.Presentation = (CustomPresentation)((IDocumentCue)_manager.ActivePlaylistItem).DocumentAction.Presentation;
+					_menuLayoutVM.ActiveUndoStack = _presentationEditorVM.Presentation.UndoStack;
+					break;
 				case InlineType.ThemeEditor:
 				case InlineType.CCLIEditor:
 					_menuLayoutVM.ActiveUndoStack = _templateEditorVM.Theme?.UndoStack;
