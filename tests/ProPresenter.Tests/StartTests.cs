@@ -11,6 +11,7 @@ using Pro.Interprocess;
 using Pro.Localization;
 using Pro.Registration;
 using ProPresenter.DO;
+using ProPresenter.DO.Themes;
 using ProPresenter.UI;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.UI.ViewModels.Welcome;
@@ -84,8 +85,22 @@ namespace ProPresenter.Tests
             var general = Preferences.General.Load();
             Assert.Equal("French", general.SelectedLanguage);
             Assert.False(general.EnableAnalytics);
+            // Reading leaves the file as it was: read twice.
+            Preferences.App.Load();
             Assert.True(Preferences.App.Load().ShowAdvancedOnScreenStats);
             Assert.Equal(5432, Preferences.Network.Load().NetworkPort);
+        }
+
+        [Fact]
+        public void FirstLaunchInstallsTheBundledTheme()
+        {
+            CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "ProPresenterTest" + Guid.NewGuid().ToString("N")));
+            // As Main does before Run: the program's folder is the current one.
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            typeof(Entry).GetMethod("LoadPackagedContent", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+
+            var theme = new ThemeCollection(CommonPaths.Themes).Single();
+            Assert.Equal(("Plain", "Text"), (theme.Name, theme.Slides.Single().Elements.Single().Name));
         }
 
         [Fact]
@@ -109,6 +124,8 @@ namespace ProPresenter.Tests
             Assert.True(LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.GetCultureInfo("en"), out _));
 
             Assert.Equal("Version " + VersionInfo.FullDisplayAppVersion, new AboutInfo().Version);
+            // What's New's theme download and the main window's file-access alert.
+            Assert.All(new[] { "ERROR_NO_NETWORK", "WHATS_NEW_WINDOW_DOWNLOAD_THEME_ERROR_title", "GLOBAL_UNAUTHORIZED_FILE_ACCESS_windows_dialog" }, k => Assert.NotEqual(k, LocalizedStrings.Get(k)));
         }
 
         private class Welcome : IWelcomeVM

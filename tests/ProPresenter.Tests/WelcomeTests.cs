@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Pro.Registration;
+using Pro.Reporting;
 using Pro.UI.Utility;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
@@ -84,6 +85,8 @@ namespace ProPresenter.Tests
 
             vm.Complete();
             WaitFor(() => vm.Status == MigrationStatus.Completed);
+            // The wizard's Continue moves on from Required.
+            Assert.Equal(MigrationStatus.Required, vm.Status);
 
             Assert.Equal(100, vm.ImportProgress);
             var sunday = DataVault.LibraryCollection.Single(l => l.Name == "Sunday");
@@ -112,13 +115,16 @@ namespace ProPresenter.Tests
         [Fact]
         public void SettingsPageSetsTheGeneralSettings()
         {
+            // As Entry.Run does: the reporting follows the settings as they change.
+            Entry.FollowReportingSettings();
             var settings = Preferences.General.Settings;
             settings.ShowHoW = settings.EnableCrashReporting = settings.EnableAnalytics = true;
             var vm = new SettingsVM();
             vm.IncludeHoWIntegrations = vm.EnableCrashReporting = vm.EnableAnalytics = false;
-            Assert.False(settings.ShowHoW || settings.EnableCrashReporting || settings.EnableAnalytics);
+            Assert.False(settings.ShowHoW || settings.EnableCrashReporting || settings.EnableAnalytics || Stargazer.EnableCrashReporting || Stargazer.EnableAnalytics);
             settings.EnableAnalytics = true;
-            Assert.True(vm.EnableAnalytics);
+            Assert.True(vm.EnableAnalytics && Stargazer.EnableAnalytics);
+            settings.EnableAnalytics = false;
         }
 
         [Fact]
