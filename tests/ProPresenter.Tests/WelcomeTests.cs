@@ -124,7 +124,7 @@ namespace ProPresenter.Tests
             Assert.False(settings.ShowHoW || settings.EnableCrashReporting || settings.EnableAnalytics || Stargazer.EnableCrashReporting || Stargazer.EnableAnalytics);
             settings.EnableAnalytics = true;
             Assert.True(vm.EnableAnalytics && Stargazer.EnableAnalytics);
-            settings.EnableAnalytics = false;
+            settings.EnableAnalytics = false; // off again for the tests that follow
         }
 
         [Fact]
