@@ -14,8 +14,10 @@ namespace ProPresenter.Controller
             {
                 return;
             }
-            var transition = slide.Source.SlideAction?.Slide?.SelectedTransition ?? options.Presentation?.SelectedTransition ?? (options.Presentation is BiblePresentation ? _manager.BibleTransition : _manager.ForegroundTransition);
+            var presentation = options.Presentation ?? slide.Source.ParentPresentation;
+            var transition = slide.Source.SlideAction?.Slide?.SelectedTransition ?? presentation?.SelectedTransition ?? (presentation is BiblePresentation ? _manager.BibleTransition : _manager.ForegroundTransition);
             _manager.ActiveSlidePresentation = options.Presentation;
+            _manager.ActiveSlideParent = ItemOf(slide);
             SlidePlayback.Show(_manager, slide, transition, index);
             if (!options.SkipActions)
             {

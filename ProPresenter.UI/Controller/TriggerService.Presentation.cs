@@ -1,5 +1,6 @@
 using System.Linq;
 using ProPresenter.Controller.Triggering;
+using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
 
 namespace ProPresenter.Controller
@@ -40,6 +41,13 @@ namespace ProPresenter.Controller
             }
             _manager.ActiveSlideParent = (ProPresenterCue)item;
             TriggerSlide(next, new SlideTriggerOptions(false, false, item.DocumentAction.Presentation), 0);
+        }
+
+        /// <summary>The item whose slides hold the slide: the one on screen, the active one, else another of the playlist; null when none does.</summary>
+        private ProPresenterCue ItemOf(ArrangedCue slide)
+        {
+            var items = new[] { _manager.ActiveSlideParent, _manager.ActivePlaylistItem }.Concat(_manager.ActiveLibraryPlaylist ?? Enumerable.Empty<ProPresenterCue>());
+            return items.FirstOrDefault(i => (i as IDocumentCue)?.DocumentAction?.ActiveArrangement?.ArrangedCues.Contains(slide) == true);
         }
     }
 }

@@ -47,11 +47,14 @@ namespace ProPresenter.Tests
 
         private IList<SlideCue> Cues => _doc.DefaultArrangement.ArrangedCues.Select(a => a.Source).ToList();
 
-        // The actions menu of the first two slides, as CustomSlideMenuVM makes it.
+        // The actions menu of the first two slides, as CustomSlideMenuVM makes it, with a MIDI device made as the preferences make it.
         private ActionsMenuVM SlideMenu()
         {
             var selected = new ObservableCollection<ArrangedCue>(_doc.DefaultArrangement.ArrangedCues.Take(2));
-            var vm = new ActionsMenuVM(_manager.OutputConfiguration.AudienceLooks, new DeviceCollection { new Device { Type = DeviceType.MIDIInput } },
+            var devices = new DeviceCollection();
+            devices.Clear();
+            devices.AddMIDIDevice();
+            var vm = new ActionsMenuVM(_manager.OutputConfiguration.AudienceLooks, devices,
                 new Interactor(a => _doc.AddSlideAction(selected.Select(s => s.Source), a, selected[0])),
                 _media = new PresentationMediaStrategy(selected) { SelectedPresentation = _doc });
             vm.SelectedItem = selected[0].Source;

@@ -87,6 +87,15 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
+        public void NewSlideLandsAfterTheSelectedOne()
+        {
+            // The show view's new slide (PresentationVM.AddSlide) hands AddCue its last selected slide as the editor does.
+            Open(3);
+            _editor.AddCommand.Execute(null);
+            Assert.Equal((4, _editor.Slides[1]), (_editor.Slides.Count, _editor.SelectedSlide));
+        }
+
+        [Fact]
         public void CutElementPastesBack_AndTheCutUndoes()
         {
             var presentation = Open(1, EditMode.Stage);

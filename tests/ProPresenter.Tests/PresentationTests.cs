@@ -206,6 +206,10 @@ namespace ProPresenter.Tests
             service.TriggerPreviousSlide();
             Assert.Same(Cues[2], manager.ActiveSlide);
             Assert.Same(first, manager.ActivePlaylistItem);
+            // A slide clicked in another item (as PresentationVM triggers it): next goes on from there.
+            service.TriggerSlide(second.DefaultArrangement.ArrangedCues[0], new Controller.Triggering.SlideTriggerOptions(true, false, null, null, null, null), 0);
+            service.TriggerNextSlide();
+            Assert.Same(second.DefaultArrangement.ArrangedCues[1], manager.ActiveSlide);
             var header = new HeaderCue();
             playlist.Items.Add(header);
             manager.TriggerHeaderAction(header.HeaderAction);
@@ -234,7 +238,7 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void SlidesGoOutWithTheirOwnOrTheGlobalTransition()
+        public void SlidesGoOutWithTheirOwnTheirPresentationsOrTheGlobalTransition()
         {
             DO.Preferences.App.Settings.GlobalForegroundTransitionType = TransitionStoreType.Advanced;
             Assert.Equal(TransitionStoreType.Advanced, DO.Preferences.App.Load().GlobalForegroundTransitionType);
@@ -245,6 +249,9 @@ namespace ProPresenter.Tests
             Cues[1].Source.SlideAction.Slide.SelectedTransition = new TransitionParameters("Push", 1);
             new TriggerService(manager).TriggerSlide(Cues[1], options, 0);
             Assert.Equal("Push", manager.ProCore.SlideLayerTransition);
+            _doc.SelectedTransition = new TransitionParameters("Wipe", 1);
+            new TriggerService(manager).TriggerSlide(Cues[2], options, 0);
+            Assert.Equal("Wipe", manager.ProCore.SlideLayerTransition);
         }
 
         [Fact]

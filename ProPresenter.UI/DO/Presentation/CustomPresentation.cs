@@ -82,9 +82,7 @@ namespace ProPresenter.DO.Presentation
         {
             var order = (arrangement ?? DefaultArrangement).ArrangedCues;
             var last = selected?.OrderBy(s => order.IndexOf(s)).LastOrDefault()?.Source;
-            var cues = ArrangementGroups.SelectMany(g => g.Cues).ToList();
-            var before = last == null ? null : cues.ElementAtOrDefault(cues.IndexOf(last) + 1);
-            return AddCue(template, before);
+            return AddCue(template, last);
         }
     }
 }

@@ -76,8 +76,8 @@ namespace ProPresenter.DO.Presentation
         /// <summary>Adds a cue made from the template (a blank slide when null) at the end.</summary>
         public SlideCue AddCue(TemplateSlide template) => AddCue(template, null);
 
-        /// <summary>Adds a cue made from the template (a blank slide when null) before the given cue, or at the end.</summary>
-        public SlideCue AddCue(TemplateSlide template, SlideCue before)
+        /// <summary>Adds a cue made from the template (a blank slide when null) after the given cue, or at the end.</summary>
+        public SlideCue AddCue(TemplateSlide template, SlideCue after)
         {
             var slide = new CustomSlide { Size = template?.Size ?? Size };
             if (template != null)
@@ -88,8 +88,8 @@ namespace ProPresenter.DO.Presentation
             cue.SlideAction.Slide = slide;
             ChangeStructure(UndoActionTypes.AddCue, () =>
             {
-                var group = GroupOf(before) ?? LastGroup();
-                var index = before == null ? group.Cues.Count : group.Cues.IndexOf(before);
+                var group = GroupOf(after) ?? LastGroup();
+                var index = after == null ? group.Cues.Count : group.Cues.IndexOf(after) + 1;
                 group.Cues.Insert(index, cue);
             });
             return cue;
