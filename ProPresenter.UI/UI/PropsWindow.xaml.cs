@@ -52,15 +52,7 @@ namespace ProPresenter.UI
 
         private void OnGlobalTransitionClick(object sender, RoutedEventArgs e)
         {
-            _ = new SelectorPopup
-            {
-                OutputController = ViewModel.OutputController,
-                PlacementTarget = (UIElement)sender,
-                SelectedTransition = ViewModel.SelectedTransition,
-                TransitionHandler = ViewModel.TransitionHandler,
-                StaysOpen = false,
-                IsOpen = true
-            };
+            SelectorPopup.Open((UIElement)sender, ViewModel.OutputController, ViewModel.SelectedTransition, ViewModel.TransitionHandler);
         }
 
         private void OnMouseDown(object sender, MouseButtonEventArgs e)

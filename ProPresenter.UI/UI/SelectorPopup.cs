@@ -20,6 +20,20 @@ namespace ProPresenter.UI
 
         public ssAPIOutput OutputController { get; set; }
 
+        /// <summary>Opens at the target, on the choice of the handler, and closes on a click elsewhere.</summary>
+        public static void Open(System.Windows.UIElement target, ssAPIOutput outputController, TransitionParameters selected, TransitionHandler handler)
+        {
+            _ = new SelectorPopup
+            {
+                OutputController = outputController,
+                PlacementTarget = target,
+                SelectedTransition = selected,
+                TransitionHandler = handler,
+                StaysOpen = false,
+                IsOpen = true
+            };
+        }
+
         public TransitionParameters SelectedTransition { get; set; }
 
         public TransitionHandler TransitionHandler

@@ -85,7 +85,7 @@ namespace ProPresenter.Tests
             Select(0, 2);
             _menu.ToggleEnabledCommand.Execute(null);
             Assert.False(Cues[2].Source.IsEnabled);
-            Assert.Equal("PRESENTATION_CONTEXT_MENU_ENABLE_title", _menu.ToggleEnabledHeader);
+            Assert.Equal(Pro.Localization.LocalizedStrings.Get("PRESENTATION_CONTEXT_MENU_ENABLE_title"), _menu.ToggleEnabledHeader);
             _doc.UndoStack.Undo();
             Assert.True(Cues[2].IsEnabled);
         }

@@ -13,8 +13,10 @@ namespace ProPresenter.UI.ActionsMenu
             InitializeComponent();
         }
 
+        private void OnPick(object sender, RoutedEventArgs e) => Pick(sender, e);
+
         /// <summary>Hands the item picked in a submenu to the submenu's command (its Tag).</summary>
-        private void OnPick(object sender, RoutedEventArgs e)
+        public static void Pick(object sender, RoutedEventArgs e)
         {
             var command = (ICommand)((MenuItem)sender).Tag;
             var item = ((FrameworkElement)e.OriginalSource).DataContext;

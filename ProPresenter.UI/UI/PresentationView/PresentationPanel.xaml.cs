@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -7,6 +8,8 @@ using Pro.DO.Triggering;
 using Pro.UI.Utility;
 using ProPresenter.DO.Arrangements;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Presentation;
+using ProPresenter.UI.ActionsMenu;
 using ProPresenter.UI.ActionPalette;
 using ProPresenter.UI.Thumbnails;
 using ProPresenter.UI.ViewModels;
@@ -29,7 +32,37 @@ namespace ProPresenter.UI.PresentationView
             };
         }
 
+        private Point? _dragStart;
+
         private IPresentationVM ViewModel => DataContext as IPresentationVM;
+
+        private void OnPick(object sender, RoutedEventArgs e) => ActionsMenuItem.Pick(sender, e);
+
+        private void OnGlobalTransitionClick(object sender, RoutedEventArgs e)
+        {
+            SelectorPopup.Open((UIElement)sender, ViewModel.OutputController, ViewModel.SelectedTransition, ViewModel.TransitionHandler);
+        }
+
+        /// <summary>Hands the placeholder item to the link command of the control (its Tag).</summary>
+        private static void Link(object sender, LinkCommandParameters parameters)
+        {
+            var command = (ICommand)((FrameworkElement)sender).Tag;
+            if (command.CanExecute(parameters))
+            {
+                command.Execute(parameters);
+            }
+        }
+
+        private void OnLink(object sender, RoutedEventArgs e) => Link(sender, new LinkCommandParameters((ProPresenterCue)((FrameworkElement)sender).DataContext));
+
+        /// <summary>Files dropped on a placeholder item are imported and linked to it.</summary>
+        private void OnPlaceholderDrop(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetData(DataFormats.FileDrop) is string[] files)
+            {
+                Link(sender, new LinkCommandParameters((ProPresenterCue)((FrameworkElement)sender).DataContext, files.Select(f => new FileInfo(f)).ToList()));
+            }
+        }
 
         private void OnSlidesSelected(object sender, SelectionChangedEventArgs e)
         {
@@ -57,12 +90,42 @@ namespace ProPresenter.UI.PresentationView
             ViewModel.CustomSlideMenuVM.MenuTarget = sender;
         }
 
-        /// <summary>Kinds dragged from the action palette, or media files: onto a slide they go to it, elsewhere in the list they make new slides.</summary>
+        private void OnSlidePressed(object sender, MouseButtonEventArgs e) => _dragStart = e.GetPosition((IInputElement)sender);
+
+        /// <summary>The list's selected slides are dragged once the mouse moves far enough with the button down.</summary>
+        private void OnSlideDragged(object sender, MouseEventArgs e)
+        {
+            var slides = ((ListBox)sender).SelectedItems.OfType<ArrangedCue>().ToArray();
+            if (_dragStart == null || e.LeftButton != MouseButtonState.Pressed || slides.Length == 0)
+            {
+                return;
+            }
+            var moved = e.GetPosition((IInputElement)sender) - _dragStart.Value;
+            if (Math.Abs(moved.X) > SystemParameters.MinimumHorizontalDragDistance || Math.Abs(moved.Y) > SystemParameters.MinimumVerticalDragDistance)
+            {
+                _dragStart = null;
+                DragDrop.DoDragDrop((DependencyObject)sender, new DataObject(typeof(ArrangedCue[]), slides), DragDropEffects.Move | DragDropEffects.Copy);
+            }
+        }
+
+        /// <summary>Slides dragged onto a slide move before or after it (copied with Ctrl), or are copied in from another presentation;
+        /// kinds dragged from the action palette, or media files: onto a slide they go to it, elsewhere in the list they make new slides.</summary>
         private void OnDrop(object sender, DragEventArgs e)
         {
-            var cue = (e.OriginalSource as DependencyObject)?.FindVisualParent<Thumbnail>(true)?.DataContext as ArrangedCue;
+            var thumbnail = (e.OriginalSource as DependencyObject)?.FindVisualParent<Thumbnail>(true);
+            var cue = thumbnail?.DataContext as ArrangedCue;
             var document = (IDocumentCue)((FrameworkElement)sender).DataContext;
-            if (e.Data.GetData(typeof(ActionType[])) is ActionType[] types)
+            if (e.Data.GetData(typeof(ArrangedCue[])) is ArrangedCue[] slides)
+            {
+                var presentation = document.DocumentAction.Presentation;
+                var copy = e.KeyStates.HasFlag(DragDropKeyStates.ControlKey);
+                if (cue != null && (copy || !slides.Contains(cue)))
+                {
+                    var command = slides.All(s => s.Source.ParentPresentation == presentation) ? ViewModel.MoveToCommand : ViewModel.DroppedIntoCommand;
+                    command.Execute(new DragDropCommandParameters<ArrangedCue, PresentationBase> { Items = slides, TargetItem = cue, Source = presentation, Copy = copy, DroppedBefore = e.GetPosition(thumbnail).X < thumbnail.ActualWidth / 2 });
+                }
+            }
+            else if (e.Data.GetData(typeof(ActionType[])) is ActionType[] types)
             {
                 ViewModel?.AddDroppedActionCommand.Execute((document, new ActionCommandParameters { TargetThumbnail = cue == null ? null : new Thumbnail { Source = cue }, ActionTypes = types }));
             }
