@@ -285,7 +285,7 @@ namespace ProPresenter.Tests
             service.ToText(new IDocumentCue[] { song });
             service.Playlists(new IPlaylist<ProPresenterCue>[] { playlist });
             Assert.True(File.Exists(Path.Combine(export, "Song.pro")));
-            Assert.Contains("Slide 1", File.ReadAllText(Path.Combine(export, "Song.txt")));
+            Assert.StartsWith("Song", File.ReadAllText(Path.Combine(export, "Song.txt")));
             Assert.Single(ZipFile.OpenRead(Path.Combine(export, "Song.proBundle")).Entries);
 
             var target = Libraries.Add("Imported");

@@ -174,7 +174,7 @@ namespace ProPresenter.Tests
             var item = MultiTracksHelper.Import(consumer, found.Items[1], new Key(Note.G, Scale.Major), 2, null, default, "Way Maker", library, null, null, e => error = e);
             var presentation = (MultiTracksPresentation)item.DocumentAction.Presentation;
             Assert.Equal(Note.G, presentation.Key.Note);
-            Assert.Equal(new[] { "a\r\nb", "c" }, presentation.ArrangementGroups.Single().Cues.Select(c => ((CustomSlide)c.SlideAction.Slide).GetPrimaryTextElement(true).Text.AllText));
+            Assert.Equal(new[] { "a\r\nb", "c" }, presentation.ArrangementGroups.Single().Cues.Select(c => ((CustomSlide)c.SlideAction.Slide).GetText()));
             Assert.True(presentation.IsAvailable);
             Assert.True(library.DoesPresentationExist("Way Maker"));
         }

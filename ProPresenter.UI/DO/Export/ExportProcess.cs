@@ -10,6 +10,7 @@ using ProPresenter.DO.Cues;
 using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Playlists;
 using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Themes;
 
 namespace ProPresenter.DO.Export
@@ -127,14 +128,14 @@ namespace ProPresenter.DO.Export
 
         private static string Json(PresentationBase presentation) => System.Text.Json.JsonSerializer.Serialize((object)presentation);
 
-        /// <summary>The presentation's name, then each group's name and its slides in order.</summary>
+        /// <summary>The presentation's name, then each group's name and its slides' texts in order.</summary>
         private static string ToText(PresentationBase presentation)
         {
             var text = new StringBuilder().AppendLine(presentation.Name);
             foreach (var group in presentation.ArrangementGroups)
             {
                 text.AppendLine().AppendLine(string.IsNullOrEmpty(group.Name) ? "-" : group.Name);
-                group.Cues.ToList().ForEach(c => text.AppendLine(c.Name));
+                group.Cues.ToList().ForEach(c => text.AppendLine((c.SlideAction.Slide as CustomSlide)?.GetText()));
             }
             return text.ToString();
         }

@@ -5,7 +5,6 @@ using Pro.Common.Components;
 using Pro.Common.Mathematics;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
-using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Themes;
 
 namespace ProPresenter.DO.Import
@@ -84,13 +83,7 @@ namespace ProPresenter.DO.Import
             {
                 var slide = (CustomSlide)presentation.AddCue(Template, null).SlideAction.Slide;
                 slide.Size = size;
-                var element = slide.Elements.OfType<ClosedBezierPath>().FirstOrDefault();
-                if (element == null)
-                {
-                    element = new ClosedBezierPath { Name = "Text", Position = new Vector2<double>(size.X * 0.05, size.Y * 0.05), Size = new Vector2<double>(size.X * 0.9, size.Y * 0.9) };
-                    slide.Elements.Add(element);
-                }
-                element.Text.AllText = text;
+                slide.SetText(text);
             }
             return presentation;
         }

@@ -8,6 +8,7 @@ using Pro.Common.Components;
 using Pro.Common.Logging;
 using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Presentation;
+using ProPresenter.DO.Slide.Custom;
 using ProPresenterCore.ProCore.Interop;
 
 namespace ProPresenter.DO.Migration
@@ -108,7 +109,7 @@ namespace ProPresenter.DO.Migration
             return library;
         }
 
-        /// <summary>A presentation of the .pro6 document: a slide per RVDisplaySlide, named by its label or text.</summary>
+        /// <summary>A presentation of the .pro6 document: a slide per RVDisplaySlide with its text, named by its label or text.</summary>
         private static PresentationBase Read(string file)
         {
             try
@@ -122,7 +123,12 @@ namespace ProPresenter.DO.Migration
                         text = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(text));
                     }
                     var label = (string)slide.Attribute("label");
-                    presentation.AddCue().Name = string.IsNullOrEmpty(label) ? text ?? string.Empty : label;
+                    var cue = presentation.AddCue();
+                    cue.Name = string.IsNullOrEmpty(label) ? text ?? string.Empty : label;
+                    if (text != null)
+                    {
+                        ((CustomSlide)cue.SlideAction.Slide).SetText(text);
+                    }
                 }
                 return presentation;
             }

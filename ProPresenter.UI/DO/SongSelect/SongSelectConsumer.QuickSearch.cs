@@ -38,7 +38,7 @@ namespace ProPresenter.DO.SongSelect
         /// <summary>The presentation's slides' texts, a blank line between groups.</summary>
         public static string LyricsOf(PresentationBase presentation)
         {
-            IEnumerable<string> texts(IEnumerable<Cues.SlideCue> cues) => cues.Select(c => (c.SlideAction.Slide as CustomSlide)?.GetPrimaryTextElement(true)?.Text.AllText).Where(t => !string.IsNullOrWhiteSpace(t));
+            IEnumerable<string> texts(IEnumerable<Cues.SlideCue> cues) => cues.Select(c => (c.SlideAction.Slide as CustomSlide)?.GetText()).Where(t => !string.IsNullOrWhiteSpace(t));
             return string.Join("\r\n\r\n", presentation.ArrangementGroups.Select(g => string.Join("\r\n", texts(g.Cues))).Where(t => t.Length > 0));
         }
     }

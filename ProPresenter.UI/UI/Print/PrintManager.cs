@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Print;
 using ProPresenter.DO.Slide.Custom;
-using ProPresenter.DO.Slide.Custom.Elements;
 
 namespace ProPresenter.UI.Print
 {
@@ -28,10 +27,10 @@ namespace ProPresenter.UI.Print
 
         private PrintDialog PrintDialog => _printDialog ??= new PrintDialog();
 
-        /// <summary>The slides' text of a presentation, one entry per slide in arrangement order: its text elements' text, line by line.</summary>
+        /// <summary>The slides' text of a presentation, one entry per slide in arrangement order.</summary>
         public static IEnumerable<string> GetSlideTexts(IDocumentCue cue)
         {
-            return cue.DocumentAction.ActiveArrangement.ArrangedCues.Select(a => string.Join("\n", ((a.Source.SlideAction.Slide as CustomSlide)?.Elements ?? Enumerable.Empty<SlideElement>()).OfType<ClosedBezierPath>().Select(e => e.Text.AllText).Where(t => t.Length > 0)));
+            return cue.DocumentAction.ActiveArrangement.ArrangedCues.Select(a => (a.Source.SlideAction.Slide as CustomSlide)?.GetText() ?? string.Empty);
         }
 
         /// <summary>Shows the printer's settings; true when the user chose to print.</summary>

@@ -1,15 +1,25 @@
 using System.Linq;
+using Pro.Common.Mathematics;
 using ProPresenter.DO.Slide.Custom.Elements;
 
 namespace ProPresenter.DO.Slide.Custom
 {
     public static class CustomSlideExtensions
     {
-        /// <summary>The slide's first text element (the first with text when nonEmpty); null when it has none.</summary>
-        public static TextElement GetPrimaryTextElement(this CustomSlide slide, bool nonEmpty)
+        /// <summary>The slide's text: the texts of its text elements and text shapes, in order, one per line; empty when it has none.</summary>
+        public static string GetText(this CustomSlide slide) =>
+            string.Join("\n", slide.Elements.Select(e => (e as TextElement)?.Text?.AllText ?? (e as ClosedBezierPath)?.Text?.AllText).Where(t => !string.IsNullOrWhiteSpace(t)));
+
+        /// <summary>Puts the text in the slide's first shape, or in a new text shape inset from the slide's edges when it has none.</summary>
+        public static void SetText(this CustomSlide slide, string text)
         {
-            var texts = slide.Elements.OfType<TextElement>();
-            return nonEmpty ? texts.FirstOrDefault(t => !string.IsNullOrEmpty(t.Text?.AllText)) : texts.FirstOrDefault();
+            var element = slide.Elements.OfType<ClosedBezierPath>().FirstOrDefault();
+            if (element == null)
+            {
+                element = new ClosedBezierPath { Name = "Text", Position = new Vector2<double>(slide.Size.X * 0.05, slide.Size.Y * 0.05), Size = new Vector2<double>(slide.Size.X * 0.9, slide.Size.Y * 0.9) };
+                slide.Elements.Add(element);
+            }
+            element.Text.AllText = text;
         }
 
         /// <summary>The slide's largest shape with text that lies inside the slide; null when it has none.</summary>

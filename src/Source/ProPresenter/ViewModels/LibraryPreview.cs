@@ -166,7 +166,7 @@ namespace ProPresenter.ViewModels
 
         private static string ParseContent(IEnumerable<CustomSlide> slides)
         {
-            string text(CustomSlide s) => s.GetPrimaryTextElement(false)?.Text?.AllText.Trim();
+            string text(CustomSlide s) => s.GetText().Trim();
 
             return string.Join("\r\n", slides.Select(text).Where(IsValid));
         }
