@@ -19,6 +19,8 @@ using ProPresenter.DO.PowerPoint;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
+using ProPresenter.DO.Slide.Custom.Elements.Fills;
+using ProPresenter.DO.SongSelect;
 using ProPresenter.UI.Print;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels;
@@ -120,6 +122,39 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
+        public void EveryReaderSeesTheTextOfShapesAndTextElements()
+        {
+            var song = new CustomPresentation { Name = "Song" };
+            ((CustomSlide)song.AddCue().SlideAction.Slide).SetText("typed in the editor");
+            ((CustomSlide)song.AddCue().SlideAction.Slide).Elements.Add(new TextElement { Text = new ElementText("from MultiTracks") });
+            var cue = new DocumentCue(song);
+            var expected = new[] { "typed in the editor", "from MultiTracks" };
+
+            Assert.Equal(expected, PrintManager.GetSlideTexts(cue));
+            Assert.Equal(string.Join("\r\n", expected), SongSelectConsumer.LyricsOf(song)); // search and its index
+            Assert.Equal(string.Join("\r\n", expected), new LibraryPreviewVM(null) { SelectedPresentation = song }.Content);
+            var text = Path.Combine(_folder, "Song.txt");
+            new ExportProcess(new[] { cue }, DocumentExportOption.PlainText, text).StartExport();
+            Assert.Equal(expected, File.ReadAllLines(text).Skip(3));
+        }
+
+        [Fact]
+        public void PowerPointImportMakesASlidePerPowerPointSlideFilledWithItsImage()
+        {
+            var pptx = Path.Combine(_folder, "Talk.pptx");
+            using (var zip = ZipFile.Open(pptx, ZipArchiveMode.Create))
+            {
+                new[] { "ppt/presentation.xml", "ppt/slides/slide1.xml", "ppt/slides/slide2.xml", "ppt/slides/_rels/slide1.xml.rels" }.ToList().ForEach(e => zip.CreateEntry(e).Open().Dispose());
+            }
+
+            new ImportProcess(new[] { pptx }, _manager.ProCore) { SelectedLibrary = _library }.StartImport();
+
+            var slides = Assert.Single(_library).DocumentAction.Presentation.ArrangementGroups.SelectMany(g => g.Cues).Select(c => (CustomSlide)c.SlideAction.Slide).ToList();
+            Assert.Equal(2, slides.Count);
+            Assert.All(slides, s => Assert.True(File.Exists(((MediaFill)s.Elements.Single().Fill).Media.SourceFile.FullPath)));
+        }
+
+        [Fact]
         public void PowerPointNeedsPowerPointOrAValidViewer()
         {
             Assert.False(PowerPointHelper.IsPowerPointInstalled());
@@ -157,6 +192,25 @@ namespace ProPresenter.Tests
             vm.ReplaceLibraryCommand.Execute(old);
             DialogHelper.PathPresenter = null;
             Assert.Equal(("Songs", Path.Combine(_folder, "new")), (vm.Libraries[0].Name, vm.Libraries[0].Folder));
+        }
+
+        [Fact]
+        public void Pro6MigrationKeepsEachSlidesText()
+        {
+            var name = "Hymns " + Guid.NewGuid();
+            var text = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("Amazing grace"));
+            Directory.CreateDirectory(Path.Combine(_folder, "pro6", name));
+            WriteFile(Path.Combine("pro6", name, "Grace.pro6"), $"<RVPresentationDocument><array><RVDisplaySlide label=\"Verse\"><RVTextElement PlainText=\"{text}\" /></RVDisplaySlide></array></RVPresentationDocument>");
+            ProPresenter.DO.Preferences.Import.Settings.ProPresenter6Folder = Path.Combine(_folder, "pro6");
+            var process = new MigrationProcess();
+            process.RefreshFolders();
+            var done = new System.Threading.ManualResetEventSlim();
+            process.MigrateComplete += done.Set;
+
+            process.StartMigration(false, false, false, false, false, null, null);
+
+            Assert.True(done.Wait(10000));
+            Assert.Equal(new[] { "Amazing grace" }, SlideTexts(DataVault.LibraryCollection.Single(l => l.Name == name).Single().DocumentAction.Presentation));
         }
 
         private class Confirmed : IExportImagesPrompt

@@ -12,6 +12,7 @@ using Pro.UI.Templates;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
+using ProPresenter.DO.Import;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Themes;
 using ProPresenter.UI.ViewModels;
@@ -132,8 +133,15 @@ namespace ProPresenter.Tests
 
             _vm.ExportThemeCommand.Execute(null);
 
-            using var zip = ZipFile.OpenRead(_prompt.Path + ".proTheme");
-            Assert.Equal(new[] { "A/" + Theme.FileName }, zip.Entries.Select(e => e.FullName));
+            using (var zip = ZipFile.OpenRead(_prompt.Path + ".proTheme"))
+            {
+                Assert.Equal(new[] { "A/" + Theme.FileName }, zip.Entries.Select(e => e.FullName));
+            }
+
+            // Imported back (File > Import, or the file opened) it is a theme again.
+            DataVault.Themes.Remove(a);
+            new ImportProcess(new[] { _prompt.Path + ".proTheme" }, null).StartImport();
+            Assert.Equal(a.Select(s => s.ID), DataVault.Themes.Single(t => t.Name == "A").Select(s => s.ID));
         }
 
         [Fact]

@@ -160,7 +160,8 @@ namespace ProPresenter.Tests
             {
                 new ImportProcess(new FileImportRequest(file)) { ResolveConflictProvider = IntroVM.ResolveThemeConflict }.StartImport();
             }
-            Assert.Equal(2, Directory.GetFiles(CommonPaths.Themes, "*.proTheme").Length);
+            Assert.Equal(new[] { "United", "United 2" }, DataVault.Themes.Select(t => t.Name).Where(n => n.StartsWith("United")));
+            Assert.Equal("Lyrics", DataVault.Themes.Single(t => t.Name == "United 2").Single().Name);
         }
 
         [Fact]

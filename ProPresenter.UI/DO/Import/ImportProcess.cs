@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text.Json;
+using Pro.Common.FileSystem;
 using Pro.Common.Logging;
 using ProPresenter.DO.Cues;
 using ProPresenter.DO.Import.Requests;
@@ -59,7 +60,7 @@ namespace ProPresenter.DO.Import
         public ImportProcess(FileImportRequest request)
             : this(new IImportRequest[] { request })
         {
-            if (string.Equals(System.IO.Path.GetExtension(request.Path), ".proTheme", StringComparison.OrdinalIgnoreCase))
+            if (IsTheme(request.Path))
             {
                 _requests[0] = new ThemeImport(this, request.Path);
             }
@@ -83,26 +84,43 @@ namespace ProPresenter.DO.Import
                 _path = path;
             }
 
+            /// <summary>Unpacks each theme of the archive (a folder each) into the themes folder, then reads the themes again.</summary>
             public void Import()
             {
-                var target = System.IO.Path.Combine(CommonPaths.Themes, System.IO.Path.GetFileName(_path));
-                var overwrite = false;
-                if (System.IO.File.Exists(target))
+                using (var zip = ZipFile.OpenRead(_path))
                 {
-                    _process.ResolveConflictProvider(RequestHandlerType.Theme, System.IO.Path.GetFileNameWithoutExtension(_path), out _, out var skip, out overwrite, out var abort);
-                    if (skip || abort)
+                    foreach (var theme in zip.Entries.Where(e => e.Name.Length > 0).GroupBy(e => e.FullName.Split('/')[0]))
                     {
-                        return;
+                        var target = Path.Combine(CommonPaths.Themes, theme.Key);
+                        if (Directory.Exists(target))
+                        {
+                            _process.ResolveConflictProvider(RequestHandlerType.Theme, theme.Key, out _, out var skip, out var overwrite, out var abort);
+                            if (abort)
+                            {
+                                break;
+                            }
+                            if (skip)
+                            {
+                                continue;
+                            }
+                            if (overwrite)
+                            {
+                                Directory.Delete(target, true);
+                            }
+                            else
+                            {
+                                target = Path.Combine(CommonPaths.Themes, Pro.Common.Strings.StringExtensions.DuplicateName(theme.Key, Directory.GetDirectories(CommonPaths.Themes), Path.GetFileName));
+                            }
+                        }
+                        foreach (var entry in theme)
+                        {
+                            var file = Path.Combine(target, entry.FullName.Substring(theme.Key.Length + 1));
+                            Directory.CreateDirectory(Path.GetDirectoryName(file));
+                            entry.ExtractToFile(file);
+                        }
                     }
                 }
-                if (overwrite)
-                {
-                    System.IO.File.Copy(_path, target, true);
-                }
-                else
-                {
-                    Pro.DO.Storage.FileStorage.CopyInto(_path, CommonPaths.Themes);
-                }
+                DataVault.Themes.Load(CommonPaths.Themes);
             }
 
             public override string ToString() => _path;
@@ -131,7 +149,7 @@ namespace ProPresenter.DO.Import
         {
             ProCore = proCore;
             _fileRequests.AddRange(requests);
-            _requests.AddRange(_fileRequests.Select(r => IsDocumentFile(r.Path) ? new DocumentFileRequest(r, ImportDocumentFile) : (IImportRequest)r));
+            _requests.AddRange(_fileRequests.Select(r => IsDocumentFile(r.Path) ? new DocumentFileRequest(r, ImportDocumentFile) : IsTheme(r.Path) ? new ThemeImport(this, r.Path) : (IImportRequest)r));
             _onCompleted = ImportTextDocuments;
         }
 
@@ -183,8 +201,10 @@ namespace ProPresenter.DO.Import
         private static bool IsDocumentFile(string path)
         {
             var extension = Path.GetExtension(path);
-            return new[] { TextExtension, PresentationExtension, BundleExtension }.Any(e => string.Equals(e, extension, StringComparison.OrdinalIgnoreCase));
+            return new[] { TextExtension, PresentationExtension, BundleExtension }.Concat(FileFilters.PowerPointExtensions).Any(e => string.Equals(e, extension, StringComparison.OrdinalIgnoreCase));
         }
+
+        private static bool IsTheme(string path) => FileFilters.HasExtension(path, new[] { FileFilters.ProThemeExtension });
 
         private void ImportDocumentFile(FileImportRequest request)
         {
@@ -201,6 +221,10 @@ namespace ProPresenter.DO.Import
             else if (string.Equals(extension, PresentationExtension, StringComparison.OrdinalIgnoreCase))
             {
                 AddPresentation(ReadPresentation(File.ReadAllText(request.Path), request.Name), request);
+            }
+            else if (FileFilters.HasExtension(request.Path, FileFilters.PowerPointExtensions))
+            {
+                AddPresentation(PowerPoint.PowerPointHelper.Import(request.Path, request.Name), request);
             }
             else
             {
