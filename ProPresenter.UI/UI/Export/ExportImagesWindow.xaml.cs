@@ -12,7 +12,11 @@ namespace ProPresenter.UI.Export
 
         private void OnExport(object sender, RoutedEventArgs e)
         {
-            DialogResult = true;
+            // The images need a folder to go into.
+            if (!string.IsNullOrWhiteSpace(Folder.Text))
+            {
+                DialogResult = true;
+            }
         }
     }
 }
