@@ -180,7 +180,7 @@ namespace ProPresenter.ViewModels
 		{
 			var firstSelectedLook = SelectedLooks.OrderBy(AudienceLooks.IndexOf).FirstOrDefault();
 			var next = AudienceLooks.GetPrevious(firstSelectedLook) ?? AudienceLooks.GetNext(firstSelectedLook);
-			SelectedLooks.ForEach(look => AudienceLooks.Remove(look));
+			SelectedLooks.ToList().ForEach(look => AudienceLooks.Remove(look));
 			SelectLook(next);
 		}
 
@@ -243,7 +243,7 @@ namespace ProPresenter.ViewModels
 		{
 			SelectedLooks.Clear();
 			SelectedLook = look;
-			SelectedLooks.Add(look);
+			if (!SelectedLooks.Contains(look)) SelectedLooks.Add(look);
 		}
 	}
 }
