@@ -28,8 +28,6 @@ namespace ProPresenter.DO
         DesignPresentation,
         DesignTheme,
         LayoutApplications,
-        RemoteDisplay,
-        Document,
         ElementTemplate,
         ElementLayoutTemplate,
         StageLayoutTemplate,
@@ -39,6 +37,10 @@ namespace ProPresenter.DO
 
         // The slide editor's: Layer edits each shape as a whole, Edit edits a presentation's slides
         Layer,
-        Edit = Presentation
+        Edit = Presentation,
+        /// <summary>The CCLI texture editor, as the text links name it.</summary>
+        RemoteDisplay = TextureEditor,
+        /// <summary>Editing a presentation's slides, as the slide editor names it.</summary>
+        Document = Presentation
     }
 }

@@ -11,7 +11,6 @@ namespace ProPresenter.UI
         Bible,
         CCLIEditor,
         ImmersiveSlideEditor,
-        Library,
         LibraryPlaylist,
         MaskEditor,
         MediaLibrary,
@@ -23,9 +22,12 @@ namespace ProPresenter.UI
         ReflowText,
         ReflowView,
         StagePresentation,
-        TemplateEditor,
         TemplateEditorStage,
         TemplateLibrary,
-        ThemeEditor
+        ThemeEditor,
+        /// <summary>The show view with its library, as the text style commands name it.</summary>
+        Library = MainView,
+        /// <summary>The theme editor, as the text style commands name it.</summary>
+        TemplateEditor = ThemeEditor
     }
 }

@@ -32,13 +32,6 @@ namespace ProPresenter.Tests
         private readonly CoreManager _manager;
         private readonly EditorService _service;
 
-        private class CcliText : LinkedTextObjectBase
-        {
-            public override LinkedTextType LinkedTextType => LinkedTextType.CurrentCCLISong;
-
-            public override string GetText() => string.Empty;
-        }
-
         private class ImageClipboard : IClipboardProvider
         {
             public bool ContainsData<T>() => false;
@@ -60,7 +53,7 @@ namespace ProPresenter.Tests
         {
             var shape = new ClosedBezierPath { Name = "Title", Text = "Hello", Size = new Vector2<double>(100, 50) };
             var ccli = new ClosedBezierPath { Name = "CCLI" };
-            ccli.TextLink.LinkedObject = new CcliText();
+            ccli.TextLink.LinkedObject = new CCLITextLinkedObject();
             new ClipboardProvider().SetData(new SlideElementBase[] { shape, ccli });
 
             var strategy = _service.PasteStrategy;

@@ -9,12 +9,14 @@ using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Export;
+using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Preferences;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide.Custom;
 using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.DO.Slide.Custom.Elements.Shapes;
 using ProPresenter.UI;
+using ProPresenter.UI.SlideEditor;
 using ProPresenter.UI.Thumbnails;
 using ProPresenter.ViewModels;
 using ProPresenter.ViewModels.Capture;
@@ -84,6 +86,38 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { _editor.Slides.Single() }, _editor.SelectedSlides);
             _menu.UndoCommand.Execute(null);
             Assert.Equal((2, first), (_editor.Slides.Count, _editor.SelectedSlide));
+        }
+
+        [Fact]
+        public void InspectorsOfTheMode_StageLayoutOrDocumentSlideAndBuild()
+        {
+            Open(1, EditMode.Stage);
+            Assert.Equal((InspectorTab.StageLayout, InspectorTab.StageLayout), (_editor.AvailableInspectorTabs, _editor.SelectedInspectorTab));
+
+            Open(1);
+            Assert.Equal((InspectorTab.Document | InspectorTab.Slide, InspectorTab.Document), (_editor.AvailableInspectorTabs, _editor.SelectedInspectorTab));
+            var text = new ClosedBezierPath();
+            _editor.SelectedSlide.AddElement(text);
+            _editor.SelectElementCommand.Execute(text);
+            Assert.True(_editor.AvailableInspectorTabs.HasFlag(InspectorTab.Build));
+        }
+
+        [Fact]
+        public void DocumentBackground_IsOneUndoStep_SavedAndShown()
+        {
+            var presentation = Open(1);
+            new Library("Songs").Add(presentation);
+            var raised = false;
+            _editor.PropertyChanged += (s, e) => raised |= e.PropertyName == nameof(_editor.UseSecondaryBackground);
+
+            _editor.UseSecondaryBackground = true;
+            presentation.BackgroundColor = new Pro.Common.Utility.ColorValue(255, 10, 20, 30);
+            var saved = PresentationFile.Read(presentation.SourceFile.Path);
+            Assert.Equal((true, presentation.BackgroundColor), (saved.UseBackgroundColor, saved.BackgroundColor));
+            Assert.True(raised);
+            _menu.UndoCommand.Execute(null);
+            _menu.UndoCommand.Execute(null);
+            Assert.False(presentation.UseBackgroundColor);
         }
 
         [Fact]

@@ -151,6 +151,24 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
+        public void TextStyle_CopiesAndPastesInTheThemeEditor_AndIsOfferedInTheShowView()
+        {
+            var (a, b) = (AddText("Source"), AddText("B"));
+            a.Text.IterateRuns(Range.All, false, r => r.Settings.FontSize = 40);
+            var theme = Fake.Create<ITemplateEditorVM>(("SelectedCanvasElements", new ObservableCollection<ICanvasElement> { a }),
+                ("SelectedSlideElements", new ObservableCollection<SlideElementBase> { b }));
+            var main = Fake.Create<IMainLayoutVM>(("ActiveInlineView", InlineType.ThemeEditor), ("TemplateEditorVM", theme), ("PresentationEditorVM", Fake.Create<IPresentationEditorVM>()));
+            var vm = new TextStyleVM(new TextStyleFacade(main));
+
+            vm.CopyTextStyleCommand.Execute(TargetStrategy.ElementOnly);
+            vm.PasteTextStyleCommand.Execute(TargetStrategy.ElementOnly);
+            Assert.Equal(40, Size(b));
+
+            ((Fake)(object)main).Values["ActiveInlineView"] = InlineType.MainView;
+            Assert.True(vm.CanShowTextStylePopover);
+        }
+
+        [Fact]
         public void ApplyTemplate_StylesSelectedSlides_KeepingTheirText()
         {
             var slide = (CustomSlide)_doc.AddCue().SlideAction.Slide;

@@ -140,6 +140,8 @@ namespace ProPresenter.Tests
             _themes.DeleteElementsCommand.Execute(null);
             _themes.SelectElementCommand.Execute(ccli);
             _themes.DeleteElementsCommand.Execute(null);
+            _themes.TextLinkVM.IsTextLinkEnabled = false;
+            Assert.True(ccli.TextLink.IsEnabled);
 
             Assert.Equal(new[] { ccli }, slide.Elements);
             Assert.Equal(1, _alerts);

@@ -306,10 +306,31 @@ namespace ProPresenter.DO.Presentation
         [JsonIgnore]
         public virtual bool IsAvailable => true;
 
-        /// <summary>Whether the slides show the document's background color (where they have none of their own).</summary>
-        public bool UseBackgroundColor { get; set; }
+        private bool _useBackgroundColor;
+        private Pro.Common.Utility.ColorValue _backgroundColor = new Pro.Common.Utility.ColorValue(255, 0, 0, 0);
 
-        public Pro.Common.Utility.ColorValue BackgroundColor { get; set; } = new Pro.Common.Utility.ColorValue(255, 0, 0, 0);
+        /// <summary>Whether the slides show the document's background color (where they have none of their own).</summary>
+        public bool UseBackgroundColor
+        {
+            get => _useBackgroundColor;
+            set => Record(ref _useBackgroundColor, value, v => UseBackgroundColor = v);
+        }
+
+        public Pro.Common.Utility.ColorValue BackgroundColor
+        {
+            get => _backgroundColor;
+            set => Record(ref _backgroundColor, value, v => BackgroundColor = v);
+        }
+
+        /// <summary>Sets the field, tells the change and records how to set the property back and again.</summary>
+        private void Record<T>(ref T field, T value, Action<T> apply, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            var old = field;
+            if (SetValue(ref field, value, propertyName))
+            {
+                UndoStack.Record(() => apply(old), () => apply(value));
+            }
+        }
 
         /// <summary>The arrangement that plays; null for the default one.</summary>
         [JsonIgnore]

@@ -24,7 +24,7 @@ namespace ProPresenter.DO.Slide.Links
         CaptureText,
         CCLIText,
         CCLI = CCLIText,
-        CurrentCCLISong,
+        CurrentCCLISong = CCLIText,
         AutoAdvanceCountdown,
         AudioCountdown
     }

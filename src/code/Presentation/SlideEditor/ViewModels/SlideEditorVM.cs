@@ -316,7 +316,7 @@ namespace ProPresenter.ViewModels
         /// </summary>
         public Boolean ShowFullAddMenu
         {
-            get => EditMode != EditMode.Presentation;
+            get => EditMode != EditMode.Stage;
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace ProPresenter.ViewModels
         /// </summary>
         public Boolean IsTemplateEditMode
         {
-            get => EditMode == EditMode.ElementTemplate || EditMode == EditMode.ElementLayoutTemplate || EditMode == EditMode.StageLayoutTemplate || EditMode == EditMode.Presentation;
+            get => EditMode == EditMode.ElementTemplate || EditMode == EditMode.ElementLayoutTemplate || EditMode == EditMode.StageLayoutTemplate || EditMode == EditMode.Stage;
         }
 
         /// <summary>
@@ -508,7 +508,7 @@ namespace ProPresenter.ViewModels
                         case EditMode.Props:
                             tab |= InspectorTab.Props;
                             break;
-                        case EditMode.Presentation:
+                        case EditMode.Stage:
                             tab |= InspectorTab.StageLayout;
                             break;
                         case EditMode.LayoutEditor:
@@ -581,7 +581,7 @@ namespace ProPresenter.ViewModels
                 InspectorTab selectedElement = EditMode switch
                 {
                     EditMode.Props => hasElementSelected ? SelectedShapeTab : _selectedPropTab,
-                    EditMode.Presentation => hasElementSelected ? SelectedShapeTab : InspectorTab.StageLayout,
+                    EditMode.Stage => hasElementSelected ? SelectedShapeTab : InspectorTab.StageLayout,
                     EditMode.LayoutEditor => hasElementSelected ? SelectedShapeTab : InspectorTab.SlideLayout,
                     EditMode.ElementTemplate or EditMode.ElementLayoutTemplate or EditMode.StageLayoutTemplate => hasElementSelected ? SelectedShapeTab : _selectedTemplateTab,
                     _ => hasElementSelected ? SelectedShapeTab : SelectedDocumentTab
@@ -1096,7 +1096,7 @@ namespace ProPresenter.ViewModels
 
             SlideInspectorVM = new SlideInspectorVM(new FillMediaProvider(
                 new FillMediaValidator(),
-                () => EditMode is EditMode.Presentation ? FileFilters.ImageOnlyFilter : FileFilters.VisualFilter,
+                () => EditMode is EditMode.Stage ? FileFilters.ImageOnlyFilter : FileFilters.VisualFilter,
                 () => MediaRoot
             ));
 
@@ -1105,7 +1105,7 @@ namespace ProPresenter.ViewModels
             var shapeInspectorVM = new ShapeInspectorVM(Service.OutputController, SelectedCanvasElements);
             shapeInspectorVM.SetMediaProvider(new FillMediaProvider(
                 new FillMediaValidator(),
-                () => EditMode is EditMode.Presentation ? FileFilters.ImageOnlyFilter : FileFilters.VisualFilter,
+                () => EditMode is EditMode.Stage ? FileFilters.ImageOnlyFilter : FileFilters.VisualFilter,
                 () => MediaRoot
             ));
             ShapeInspectorVM = shapeInspectorVM;
@@ -1306,7 +1306,7 @@ namespace ProPresenter.ViewModels
         {
             PlaceElement(newShape);
 
-            if (newShape.PathType == BezierPathType.ClosedBezier && EditMode == EditMode.Presentation && ((ClosedBezierPath)newShape).Fill.Type == FillType.SolidColor)
+            if (newShape.PathType == BezierPathType.ClosedBezier && EditMode == EditMode.Stage && ((ClosedBezierPath)newShape).Fill.Type == FillType.SolidColor)
             {
                 ((SolidColorFill)((ClosedBezierPath)newShape).Fill).Color = Colors.Black;
             }
@@ -1335,7 +1335,7 @@ namespace ProPresenter.ViewModels
         {
             OpenFileDialog dialog = new OpenFileDialog
             {
-                Filter = EditMode == EditMode.Presentation ? FileFilters.ImageOnlyFilter : FileFilters.VisualFilter
+                Filter = EditMode == EditMode.Stage ? FileFilters.ImageOnlyFilter : FileFilters.VisualFilter
             };
             if (dialog.ShowDialog() == true)
             {
