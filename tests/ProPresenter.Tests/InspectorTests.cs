@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
 using Pro.DO.Transitions;
 using Pro.UI.DialogService;
 using ProPresenter.Controller;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Cues;
+using ProPresenter.DO.Label;
+using ProPresenter.DO.Librarian;
 using ProPresenter.DO.Media;
 using ProPresenter.DO.Presentation;
 using ProPresenter.DO.Slide;
@@ -153,6 +156,21 @@ namespace ProPresenter.Tests
 
             vm.SlideTransitionHandler.SelectTransition(DataVault.Transitions.CutTransition);
             Assert.Equal(DataVault.Transitions.CutTransition.Preset.Parameters, slide.SelectedTransition);
+
+            // Saved with their elements, found again by ID.
+            var loaded = (CustomSlide)Reloaded(presentation).ArrangementGroups[0].Cues[0].SlideAction.Slide;
+            Assert.Equal(slide.Builds.Cast<Build>().Select(c => (c.Element.ID, c.IsBuildIn, c.Start, c.Delay, c.SelectedTransition)),
+                loaded.Builds.Cast<Build>().Select(c => (c.Element.ID, c.IsBuildIn, c.Start, c.Delay, c.SelectedTransition)));
+            var loadedB = (ClosedBezierPath)loaded.Elements[1];
+            Assert.Equal((loadedB.BuildIn, loadedB.BuildOut), (loaded.Builds[1], loaded.Builds[2]));
+            Assert.Single(loadedB.ChildBuilds);
+        }
+
+        private static CustomPresentation Reloaded(CustomPresentation presentation)
+        {
+            var path = Path.Combine(CommonPaths.Base, Guid.NewGuid() + ".pro");
+            PresentationFile.Write(presentation, path);
+            return PresentationFile.Read(path);
         }
         private class FakeMediaProvider : IMediaProvider
         {
@@ -180,6 +198,17 @@ namespace ProPresenter.Tests
             Assert.False(cue.IsEnabled);
             vm.LabelEditorVM.Interactor.Apply("Chorus", "#FF0000FF");
             Assert.Equal("Chorus", vm.SelectedLabel.Text);
+
+            // One label: the cue's, which the show view and the label link read, with an undo step, saved.
+            vm.SelectedLabel = new ActionLabel("Verse") { ColorCode = "#FF00FF00" };
+            Assert.Equal("Verse", cue.Label.Text);
+            var raised = false;
+            vm.PropertyChanged += (s, e) => raised |= e.PropertyName == nameof(vm.SelectedLabel);
+            presentation.UndoStack.Undo();
+            Assert.True(raised);
+            Assert.Equal(("Chorus", "Chorus"), (cue.Label.Text, vm.SelectedLabel.Text));
+            var saved = Reloaded(presentation).ArrangementGroups[0].Cues[0].Label;
+            Assert.Equal(("Chorus", "#FF0000FF"), (saved.Text, saved.ColorCode));
         }
 
         [Fact]

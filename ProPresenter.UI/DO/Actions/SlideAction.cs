@@ -24,13 +24,40 @@ namespace ProPresenter.DO.Actions
         }
 
         private ActionLabel _label;
+        private Cues.SlideCue _cue;
 
-        /// <summary>The slide's label (saved as its text).</summary>
+        /// <summary>The cue whose slide the action shows: the label is the cue's.</summary>
+        internal Cues.SlideCue Cue
+        {
+            set
+            {
+                _cue = value;
+                value.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == nameof(Label))
+                    {
+                        OnPropertyChanged(nameof(Label));
+                    }
+                };
+            }
+        }
+
+        /// <summary>The slide's label: its cue's (with an undo step), or, for an action of no cue, its own (saved as its text).</summary>
         [System.Text.Json.Serialization.JsonIgnore]
         public ActionLabel Label
         {
-            get => _label;
-            set => SetValue(ref _label, value, nameof(Label));
+            get => _cue != null ? _cue.Label : _label;
+            set
+            {
+                if (_cue != null)
+                {
+                    _cue.Label = value;
+                }
+                else
+                {
+                    SetValue(ref _label, value, nameof(Label));
+                }
+            }
         }
 
         public string LabelText

@@ -10,7 +10,13 @@ namespace ProPresenter.DO.Cues
     /// <summary>A cue that shows a slide.</summary>
     public partial class SlideCue : ProPresenterCue
     {
-        public SlideAction SlideAction { get; set; } = new SlideAction();
+        private SlideAction _slideAction;
+
+        public SlideAction SlideAction
+        {
+            get => _slideAction ??= new SlideAction { Cue = this };
+            set => (_slideAction = value).Cue = this;
+        }
 
         /// <summary>A deep copy with IDs of its own, not yet in a document.</summary>
         public new SlideCue Clone()

@@ -27,7 +27,7 @@ namespace ProPresenter.DO.Label
                 var cue = _single.Target();
                 if (cue != null)
                 {
-                    cue.SlideAction.Label = label;
+                    cue.Label = label;
                 }
                 return;
             }

@@ -21,6 +21,9 @@ namespace ProPresenter.DO.Slide.Builds
 
         public SlideElementBase Element { get; }
 
+        /// <summary>A build read from a file is given no stack: its changes go on its element's.</summary>
+        protected override UndoStack ChangeStack => UndoStack ?? Element.UndoStack;
+
         public bool IsBuildIn { get; }
 
         public StartMode Start { get => _start; set => Change(ref _start, value, v => Start = v); }

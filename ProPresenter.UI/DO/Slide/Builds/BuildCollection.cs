@@ -74,7 +74,7 @@ namespace ProPresenter.DO.Slide.Builds
             }
         }
 
-        private void Attach(Build build, int index = -1)
+        internal void Attach(Build build, int index = -1)
         {
             if (build.IsBuildIn)
             {

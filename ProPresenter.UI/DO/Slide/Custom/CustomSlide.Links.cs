@@ -6,9 +6,12 @@ namespace ProPresenter.DO.Slide.Custom
 {
     public partial class CustomSlide : IJsonOnDeserialized
     {
-        /// <summary>Once read from a file, the element links find the elements they name.</summary>
-        void IJsonOnDeserialized.OnDeserialized() =>
+        /// <summary>Once read from a file, the element links and the builds find the elements they name.</summary>
+        void IJsonOnDeserialized.OnDeserialized()
+        {
             Elements.OfType<ClosedBezierPath>().ToList().ForEach(p => p.FindLinkedElements(id => Elements.FirstOrDefault(e => e.ID == id)));
+            RestoreBuilds();
+        }
 
         private string _notes = string.Empty;
 
