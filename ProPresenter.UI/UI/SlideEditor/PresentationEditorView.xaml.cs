@@ -43,6 +43,8 @@ namespace ProPresenter.UI.SlideEditor
         {
             if (e.PropertyName == nameof(ISlideEditorVM.SelectedSlide))
             {
+                // The canvas shows another slide: what was selected on the last one is no longer.
+                Editor?.SelectedCanvasElements.Clear();
                 UpdateViewport();
             }
         }

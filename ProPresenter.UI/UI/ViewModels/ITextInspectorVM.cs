@@ -1,5 +1,6 @@
 using ProPresenter.DO;
 using ProPresenter.UI.Commands;
+using Pro.UI.Components;
 
 namespace ProPresenter.UI.ViewModels
 {
@@ -8,5 +9,10 @@ namespace ProPresenter.UI.ViewModels
     {
         EditMode EditMode { get; set; }
         CommandTargetType CommandTargetType { get; set; }
+
+        ICommand<DocumentSettingsCommandParameters> ApplyDocumentSettingsCommand { get; }
+        ICommand<ParagraphSettingsCommandParameters> ApplyParagraphSettingsCommand { get; }
+        ICommand<RunSettingsCommandParameters> ApplyRunSettingsCommand { get; }
+        ICommand<LineFillMaskCommandParameters> ApplyLineFillMaskSettingsCommand { get; }
     }
 }
