@@ -74,8 +74,13 @@ namespace NetworkLinkStandIn
             return peer.Answer == LinkAnswer.Fail ? throw new IOException(peer.Name + " closed the connection") : peer.Answer;
         }
 
-        /// <summary>The machine joins the group, or leaves its group for none (empty name).</summary>
-        public void SetGroup(LinkPeer peer, string groupName) => peer.GroupName = groupName ?? string.Empty;
+        /// <summary>The machine joins the group, or leaves its group for none (empty name); the peers are written back to <see cref="FilePath"/>.</summary>
+        public void SetGroup(LinkPeer peer, string groupName)
+        {
+            peer.GroupName = groupName ?? string.Empty;
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(this));
+        }
 
         public void Invite(LinkPeer from) => InvitationReceived?.Invoke(from);
     }

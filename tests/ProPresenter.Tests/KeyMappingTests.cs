@@ -8,6 +8,7 @@ using Pro.UI.DialogService;
 using Pro.UI.InputActions;
 using ProPresenter.DO;
 using ProPresenter.DO.InputActionMap;
+using ProPresenter.DO.Label;
 using ProPresenter.UI.ViewModels;
 using ProPresenter.ViewModels;
 using ProPresenter.ViewModels.Preferences;
@@ -146,6 +147,39 @@ namespace ProPresenter.Tests
             Assert.Equal("Ctrl+N", newPresentation.KeyboardGestureText);
             Assert.Null(Actions.EditMenu.KeyMapping.KeyboardGesture);
             Assert.DoesNotContain(new InputActions().SelectMany(g => g), a => a.IsCustomized);
+        }
+
+        [Fact]
+        public void MacrosPropsClearGroupsAndGroupLabelsEachHaveAShortcutThatFollowsThem()
+        {
+            var actions = new InputActions();
+            var macro = DataVault.Macros.AddMacro();
+            var group = DataVault.ClearGroups.AddClearGroup();
+            var prop = DataVault.PropsPresentation.AddCue();
+            var label = new GroupLabel("Bridge " + Guid.NewGuid());
+            DataVault.GroupLabels.Add(label);
+
+            Assert.Same(macro, Assert.IsType<MacroInputAction>(Assert.Single(actions.Macros)).Macro);
+            Assert.Same(group, Assert.IsType<ClearGroupInputAction>(Assert.Single(actions.ClearGroups)).ClearGroup);
+            Assert.Contains(actions.Props, a => ((PropInputAction)a).Prop == prop);
+            Assert.Contains(actions.GroupLabels, a => ((GroupLabelInputAction)a).GroupName == label.Text);
+            var vm = new KeyMappingVM();
+            vm.SetFilterTypeCommand.Execute(FilterType.Control);
+            Assert.Contains("Clear Groups/" + group.Name, Shown(vm));
+
+            // A renamed macro keeps its shortcut under its new name.
+            actions.Macros[0].KeyboardGesture = new VirtualKeyGesture(VirtualKey.F5);
+            macro.Name = "Intro";
+            Assert.Equal(("Intro", new VirtualKeyGesture(VirtualKey.F5)), (actions.Macros.Single().Label, actions.Macros.Single().KeyboardGesture));
+
+            DataVault.Macros.RemoveMacros(new[] { macro });
+            DataVault.ClearGroups.RemoveClearGroups(new[] { group });
+            DataVault.PropsPresentation.RemoveCues(new[] { prop });
+            DataVault.GroupLabels.Remove(label);
+            Assert.Empty(actions.Macros);
+            Assert.Empty(actions.ClearGroups);
+            Assert.DoesNotContain(actions.Props, a => ((PropInputAction)a).Prop == prop);
+            Assert.DoesNotContain(actions.GroupLabels, a => ((GroupLabelInputAction)a).GroupName == label.Text);
         }
 
         [Fact]

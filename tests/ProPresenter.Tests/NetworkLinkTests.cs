@@ -84,9 +84,13 @@ namespace ProPresenter.Tests
             _context.Run();
 
             Assert.Equal("Stage", vm.GroupName);
-            Assert.Equal("Mac", Assert.Single(vm.GroupMembers).Name);
+            Assert.Equal(("Mac", ConnectionStatus.Connected), (Assert.Single(vm.GroupMembers).Name, vm.GroupMembers.Single().Status));
             Assert.Equal("Stage", _network.Peers[0].GroupName);
             Assert.Equal("Stage", Network.Settings.LinkGroupName);
+
+            // After a restart the machines still know their group.
+            NetworkLinkVM.AssignService(new NetworkLinkService(LinkNetwork.Load()));
+            Assert.Equal(ConnectionStatus.Connected, Assert.Single(new NetworkLinkVM(_user).GroupMembers).Status);
         }
 
         [Theory]

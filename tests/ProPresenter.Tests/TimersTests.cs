@@ -14,6 +14,7 @@ using ProPresenter.ViewModels;
 using ProPresenterCore.ProCore.Interop;
 using Xunit;
 using App = ProPresenter.DO.Preferences.App;
+using Network = ProPresenter.DO.Preferences.Network;
 
 namespace ProPresenter.Tests
 {
@@ -27,6 +28,7 @@ namespace ProPresenter.Tests
             CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "pp-timers-" + Guid.NewGuid()));
             LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.InvariantCulture, out _);
             _vm = new TimerCollectionVM(new CoreManager(new ProCoreInstance(null)));
+            Network.Settings.EnableNetwork = Network.Settings.EnableLink = true;
         }
 
         private ITimerVM Find(Guid id) => _vm.Timers.Single(t => t.ID == id);
@@ -106,7 +108,12 @@ namespace ProPresenter.Tests
         [Fact]
         public void EditsChangeTheTimerAreSavedAndTellLinkedMachines()
         {
+            Network.Settings.EnableLink = false;
             var timer = Add();
+            timer.Name = "Unlinked " + timer.ID;
+            _vm.StartCommand.Execute(timer.ID);
+            Assert.DoesNotContain(NetworkLinkPeers.Received, m => m.ID == timer.ID);
+            Network.Settings.EnableLink = true;
             var name = "Sermon " + Guid.NewGuid();
             timer.Name = name;
             timer.EndTime = TimeSlice.FromSeconds(90);

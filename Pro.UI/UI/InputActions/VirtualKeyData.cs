@@ -30,7 +30,9 @@ namespace Pro.UI.InputActions
         /// <summary>True when the WPF key can be a shortcut key, giving its virtual key.</summary>
         public static bool IsSupported(this Key key, out VirtualKey virtualKey)
         {
-            return Enum.TryParse(key.ToString(), out virtualKey) && virtualKey != VirtualKey.None;
+            // By value: some keys have two names (Return and Enter), and either may come back from ToString.
+            virtualKey = Array.Find(Enum.GetValues<VirtualKey>(), v => v != VirtualKey.None && v.GetData().Key == key);
+            return virtualKey != VirtualKey.None;
         }
     }
 }

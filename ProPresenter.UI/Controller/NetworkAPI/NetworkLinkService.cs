@@ -84,7 +84,7 @@ namespace ProPresenter.Controller.NetworkAPI
             }
         }
 
-        private static bool Active => Settings.EnableNetwork && Settings.EnableLink;
+        internal static bool Active => Settings.EnableNetwork && Settings.EnableLink;
 
         public void AddConnection(string ip, int port, string groupName)
         {
@@ -185,6 +185,7 @@ namespace ProPresenter.Controller.NetworkAPI
                 _group.Add(_self);
             }
             _group.Add(MemberOf(peer));
+            UpdateStatuses();
             Save();
             return null;
         }

@@ -8,6 +8,8 @@ namespace ProPresenter.DO.InputActionMap
         public GroupLabelGroup()
             : base("Group Labels")
         {
+            var labels = DataVault.GroupLabels;
+            Follow(labels, () => labels, l => l.Text, l => new GroupLabelInputAction(l.Text));
         }
     }
 }
