@@ -41,9 +41,9 @@ namespace ProPresenter.UI
         }
 
         /// <summary>A submenu listing the VM's items by name.</summary>
-        private static MenuItem List(string header, string items)
+        private static MenuItem List(string header, string items, string name = "Name")
         {
-            var list = new MenuItem { Header = header, DisplayMemberPath = "Name" };
+            var list = new MenuItem { Header = header, DisplayMemberPath = name };
             list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(items));
             return list;
         }
@@ -57,8 +57,14 @@ namespace ProPresenter.UI
             ((Image)logo.Icon).SetBinding(Image.SourceProperty, new Binding("LogoImageSource"));
             screens.Items.Add(logo);
             var presentation = (MenuItem)MainMenu.Items[3];
-            presentation.Items.Add(List("Clear Groups", "ClearGroups"));
-            presentation.Items.Add(List("Timers", "Timers"));
+            var clearGroups = List("Clear Groups", "ClearGroups");
+            // Each group triggers through the output VM of the main layout that holds the menu.
+            clearGroups.ItemContainerStyle = new Style(typeof(MenuItem));
+            clearGroups.ItemContainerStyle.Setters.Add(new Setter(MenuItem.CommandProperty,
+                new Binding("DataContext.OutputVM.TriggerClearGroupCommand") { RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(MainLayout), 1) }));
+            clearGroups.ItemContainerStyle.Setters.Add(new Setter(MenuItem.CommandParameterProperty, new Binding()));
+            presentation.Items.Add(clearGroups);
+            presentation.Items.Add(List("Timers", "Timers", "Source.Name"));
             presentation.Items.Add(Themes());
         }
 

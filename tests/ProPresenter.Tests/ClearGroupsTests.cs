@@ -53,6 +53,28 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
+        public void AddsRemovesAndEditsAreUndone()
+        {
+            var groups = new ClearGroupCollection(NewFile());
+            var group = groups.AddClearGroup();
+            group.Name = "A";
+            group.ToggleClearTarget(ClearType.Prop);
+            groups.RemoveClearGroups(new[] { group });
+
+            groups.UndoStack.Undo();
+            Assert.Same(group, groups.Single());
+            groups.UndoStack.Undo();
+            Assert.Empty(group.ClearTargets);
+            groups.UndoStack.Undo();
+            Assert.Equal(LocalizedStrings.Get("CLEAR_GROUPS_DEFAULT_NAME"), group.Name);
+            groups.UndoStack.Undo();
+            Assert.Empty(groups);
+            groups.UndoStack.Redo();
+            groups.UndoStack.Redo();
+            Assert.Equal(new[] { "A" }, Names(ClearGroupCollection.Load(groups.FilePath)));
+        }
+
+        [Fact]
         public void CutThenPasteInsertsCopiesAfterTheSelection()
         {
             var groups = new ClearGroupCollection(NewFile());

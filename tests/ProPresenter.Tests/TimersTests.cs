@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Pro.Common.Collections;
+using Pro.Common.Components.Reversibility;
 using Pro.Common.Time;
 using Pro.Localization;
 using ProPresenter.Controller;
@@ -134,6 +135,33 @@ namespace ProPresenter.Tests
             toTime.TimeFormat = TimeFormat.PM;
             Assert.Equal(TimeFormat.PM, ((CountdownToTime)Data(timer.ID).Source).TimeFormat);
             Assert.Contains("\"$type\": \"countdownToTime\"", Saved);
+        }
+
+        [Fact]
+        public void AddsRemovesAndEditsAreUndoneOnTheStackTheWindowHandsOn()
+        {
+            UndoStack stack = null;
+            _vm.StackChanged += s => stack = s;
+            _vm.GotFocusCommand.Execute(null);
+            var before = stack.Commits.Count;
+            var timer = Add();
+            var name = timer.Name;
+            timer.Name = "Sermon";
+            timer.TimerTypeSelectorVM.SelectedTimerType = TimerType.Elapsed;
+            _vm.RemoveTimerCommand.Execute(timer.ID);
+
+            stack.Undo();
+            Assert.IsType<ElapsedTimerVM>(Find(timer.ID));
+            stack.Undo();
+            Assert.IsType<CountdownTimerVM>(Find(timer.ID));
+            stack.Undo();
+            Assert.Equal(name, Data(timer.ID).Source.Name);
+            while (stack.Commits.Count > before)
+            {
+                stack.Undo();
+            }
+            Assert.DoesNotContain(_vm.Timers, t => t.ID == timer.ID);
+            Assert.DoesNotContain(timer.ID.ToString(), Saved);
         }
 
         [Fact]

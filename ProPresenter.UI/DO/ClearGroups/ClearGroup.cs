@@ -4,6 +4,7 @@ using System.Text.Json.Serialization;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Pro.Common.Components;
+using Pro.Common.Components.Reversibility;
 using Pro.Common.Utility;
 using Pro.UI.Controls;
 using ProPresenter.DO.Actions;
@@ -11,10 +12,10 @@ using ProPresenter.DO.Actions;
 namespace ProPresenter.DO.ClearGroups
 {
     /// <summary>
-    /// A named set of layers to clear and timelines to stop at once, with its icon.
+    /// A named set of layers to clear and timelines to stop at once, with its icon; its edits go on its collection's undo stack.
     /// </summary>
     [JsonConverter(typeof(ClearGroupJsonConverter))]
-    public partial class ClearGroup : NotifyPropertyChangedBase, ICloneable
+    public partial class ClearGroup : ReversibleObject, ICloneable
     {
         private object _icon;
 
@@ -68,9 +69,11 @@ namespace ProPresenter.DO.ClearGroups
             get => (BitmapSource)(_icon ??= Data.IconData == null ? null : ImageHelper.ToBitmapSource(Data.IconData));
             set
             {
+                var old = Icon;
                 _icon = value;
                 Data.IconData = value == null ? null : ImageHelper.ToPngBytes(value);
                 OnPropertyChanged(nameof(Icon));
+                UndoStack?.Record(() => Icon = old, () => Icon = value);
             }
         }
 
@@ -96,6 +99,7 @@ namespace ProPresenter.DO.ClearGroups
                 Data.ClearTargets.Add(target);
             }
             OnPropertyChanged(nameof(ClearTargets));
+            UndoStack?.Record(() => ToggleClearTarget(target), () => ToggleClearTarget(target));
         }
 
         public void ToggleTimelineTarget(OutputDestination target)
@@ -105,6 +109,7 @@ namespace ProPresenter.DO.ClearGroups
                 Data.TimelineTargets.Add(target);
             }
             OnPropertyChanged(nameof(TimelineTargets));
+            UndoStack?.Record(() => ToggleTimelineTarget(target), () => ToggleTimelineTarget(target));
         }
 
         /// <summary>A copy with the same name, targets and icon.</summary>
@@ -118,6 +123,7 @@ namespace ProPresenter.DO.ClearGroups
             {
                 store(value);
                 OnPropertyChanged(propertyName);
+                UndoStack?.Record(() => Set(value, current, store, propertyName), () => Set(current, value, store, propertyName));
             }
         }
     }

@@ -13,7 +13,7 @@ using Pro.Localization;
 namespace ProPresenter.DO.ClearGroups
 {
     /// <summary>
-    /// The clear groups, in order, with unique names; saved to their file on every change.
+    /// The clear groups, in order, with unique names; saved to their file on every change. Adds, removes and edits go on the undo stack.
     /// </summary>
     public class ClearGroupCollection : ObservableCollection<ClearGroup>
     {
@@ -78,22 +78,27 @@ namespace ProPresenter.DO.ClearGroups
             return group;
         }
 
+        /// <summary>Removes the groups, in one step of the undo stack.</summary>
         public void RemoveClearGroups(ClearGroup[] groups)
         {
+            UndoStack.BeginCommit(new UndoAction(LocalizedStrings.Get("UNDO_DELETE_CLEAR_GROUPS")));
             foreach (var group in groups)
             {
                 Remove(group);
             }
+            UndoStack.EndCommit();
         }
 
         /// <summary>Inserts the groups, in order, from the index on.</summary>
         public void InsertClearGroups(ClearGroup[] groups, int index)
         {
             index = Math.Max(0, Math.Min(index, Count));
+            UndoStack.BeginCommit(new UndoAction(null, true));
             foreach (var group in groups)
             {
                 Insert(index++, group);
             }
+            UndoStack.EndCommit();
         }
 
         /// <summary>Every group comes in with a name no other group has.</summary>
@@ -106,7 +111,15 @@ namespace ProPresenter.DO.ClearGroups
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             e.OldItems?.OfType<ClearGroup>().ToList().ForEach(g => g.PropertyChanged -= Group_PropertyChanged);
-            e.NewItems?.OfType<ClearGroup>().ToList().ForEach(g => g.PropertyChanged += Group_PropertyChanged);
+            e.NewItems?.OfType<ClearGroup>().ToList().ForEach(g =>
+            {
+                g.PropertyChanged += Group_PropertyChanged;
+                g.UndoStack = UndoStack;
+            });
+            if (!_isLoading)
+            {
+                UndoStack.RecordListChange<ClearGroup>(e, Insert, g => Remove(g));
+            }
             base.OnCollectionChanged(e);
             Save();
         }

@@ -152,18 +152,7 @@ namespace ProPresenter.DO.Macros
             {
                 return;
             }
-            if (e.Action == NotifyCollectionChangedAction.Add)
-            {
-                var macro = (ProPresenterMacro)e.NewItems[0];
-                var index = e.NewStartingIndex;
-                UndoStack.Record(() => Remove(macro), () => Insert(index, macro));
-            }
-            else if (e.Action == NotifyCollectionChangedAction.Remove)
-            {
-                var macro = (ProPresenterMacro)e.OldItems[0];
-                var index = e.OldStartingIndex;
-                UndoStack.Record(() => Insert(index, macro), () => Remove(macro));
-            }
+            UndoStack.RecordListChange<ProPresenterMacro>(e, Insert, m => Remove(m));
         }
 
         private void Watch(ProPresenterMacro macro, bool watch)

@@ -14,7 +14,7 @@ namespace ProPresenter.DO.Timer
         public TimeFormat TimeFormat
         {
             get => _timeFormat;
-            set => SetValue(ref _timeFormat, value, nameof(TimeFormat));
+            set => Change(ref _timeFormat, value, v => TimeFormat = v);
         }
 
         /// <summary>The end time on a 24-hour clock.</summary>

@@ -13,7 +13,7 @@ namespace ProPresenter.DO.Timer
         public bool HasEndTime
         {
             get => _hasEndTime;
-            set => SetValue(ref _hasEndTime, value, nameof(HasEndTime));
+            set => Change(ref _hasEndTime, value, v => HasEndTime = v);
         }
 
         protected override TimeSlice End => EndTime;

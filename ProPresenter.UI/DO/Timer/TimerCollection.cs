@@ -18,6 +18,8 @@ namespace ProPresenter.DO.Timer
 
         public bool Remove(TimerData timer) => Items.Remove(timer);
 
+        public void Insert(int index, TimerData timer) => Items.Insert(index, timer);
+
         public TimerData AddNewCountdownTimer(string name, TimeSlice startTime, bool isOverRunAllowed)
         {
             var timer = new TimerData(new Countdown { Name = name, StartTime = startTime, IsOverRunAllowed = isOverRunAllowed });

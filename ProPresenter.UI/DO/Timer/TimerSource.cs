@@ -20,26 +20,26 @@ namespace ProPresenter.DO.Timer
         public string Name
         {
             get => _name;
-            set => SetValue(ref _name, value, nameof(Name));
+            set => Change(ref _name, value, v => Name = v);
         }
 
         /// <summary>Whether the timer runs on past its end.</summary>
         public bool IsOverRunAllowed
         {
             get => _isOverRunAllowed;
-            set => SetValue(ref _isOverRunAllowed, value, nameof(IsOverRunAllowed));
+            set => Change(ref _isOverRunAllowed, value, v => IsOverRunAllowed = v);
         }
 
         public TimeSlice StartTime
         {
             get => _startTime;
-            set => SetValue(ref _startTime, value, nameof(StartTime));
+            set => Change(ref _startTime, value, v => StartTime = v);
         }
 
         public TimeSlice EndTime
         {
             get => _endTime;
-            set => SetValue(ref _endTime, value, nameof(EndTime));
+            set => Change(ref _endTime, value, v => EndTime = v);
         }
 
         /// <summary>How the running time is written.</summary>

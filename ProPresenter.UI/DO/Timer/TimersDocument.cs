@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using Pro.Common.Components.Reversibility;
 using Pro.Common.Logging;
@@ -10,7 +11,8 @@ using Pro.Common.Logging;
 namespace ProPresenter.DO.Timer
 {
     /// <summary>
-    /// The timers document (<see cref="DataVault.TimerDocument"/>), kept in a JSON file, saved at each change of its timers' list or settings.
+    /// The timers document (<see cref="DataVault.TimerDocument"/>), kept in a JSON file, saved at each change of its timers' list or settings;
+    /// the timers added and removed and their settings' edits go on its undo stack.
     /// Not named TimerDocument: files that import both DataVault statically and this namespace name the property.
     /// </summary>
     public class TimersDocument
@@ -35,6 +37,7 @@ namespace ProPresenter.DO.Timer
             {
                 Watch(e.OldItems, false);
                 Watch(e.NewItems, true);
+                UndoStack.RecordListChange<TimerData>(e, Timers.Insert, t => Timers.Remove(t));
                 Save();
             };
             Watch(timers, true);
@@ -62,6 +65,7 @@ namespace ProPresenter.DO.Timer
                 {
                     timer.SourceChanged += OnSourceChanged;
                     timer.Source.PropertyChanged += OnSourcePropertyChanged;
+                    timer.Source.UndoStack = UndoStack;
                 }
             }
         }
@@ -70,6 +74,9 @@ namespace ProPresenter.DO.Timer
         {
             oldValue.PropertyChanged -= OnSourcePropertyChanged;
             newValue.PropertyChanged += OnSourcePropertyChanged;
+            newValue.UndoStack = UndoStack;
+            var timer = Timers.First(t => t.Source == newValue);
+            UndoStack.Record(() => timer.Source = (TimerSource)oldValue, () => timer.Source = (TimerSource)newValue);
             Save();
         }
 

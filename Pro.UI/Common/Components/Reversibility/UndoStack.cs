@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 
 namespace Pro.Common.Components.Reversibility
@@ -70,6 +71,23 @@ namespace Pro.Common.Components.Reversibility
             if (_open == null)
             {
                 Push(commit);
+            }
+        }
+
+        /// <summary>Records an item added to or removed from a list, with how to put it back at its place and take it out.</summary>
+        public void RecordListChange<T>(NotifyCollectionChangedEventArgs e, Action<int, T> insert, Action<T> remove)
+        {
+            if (e.Action == NotifyCollectionChangedAction.Add)
+            {
+                var item = (T)e.NewItems[0];
+                var index = e.NewStartingIndex;
+                Record(() => remove(item), () => insert(index, item));
+            }
+            else if (e.Action == NotifyCollectionChangedAction.Remove)
+            {
+                var item = (T)e.OldItems[0];
+                var index = e.OldStartingIndex;
+                Record(() => insert(index, item), () => remove(item));
             }
         }
 
