@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Pro.Common.Collections;
+using Pro.Common.Components.Reversibility;
 using Pro.Common.Time;
 using Pro.Localization;
 using ProPresenter.Controller;
@@ -14,6 +15,7 @@ using ProPresenter.ViewModels;
 using ProPresenterCore.ProCore.Interop;
 using Xunit;
 using App = ProPresenter.DO.Preferences.App;
+using Network = ProPresenter.DO.Preferences.Network;
 
 namespace ProPresenter.Tests
 {
@@ -27,6 +29,7 @@ namespace ProPresenter.Tests
             CommonPaths.ChangeBaseFolder(Path.Combine(Path.GetTempPath(), "pp-timers-" + Guid.NewGuid()));
             LocalizedStrings.Load(Path.Combine(AppContext.BaseDirectory, "resources", "Localizations"), CultureInfo.InvariantCulture, out _);
             _vm = new TimerCollectionVM(new CoreManager(new ProCoreInstance(null)));
+            Network.Settings.EnableNetwork = Network.Settings.EnableLink = true;
         }
 
         private ITimerVM Find(Guid id) => _vm.Timers.Single(t => t.ID == id);
@@ -106,7 +109,12 @@ namespace ProPresenter.Tests
         [Fact]
         public void EditsChangeTheTimerAreSavedAndTellLinkedMachines()
         {
+            Network.Settings.EnableLink = false;
             var timer = Add();
+            timer.Name = "Unlinked " + timer.ID;
+            _vm.StartCommand.Execute(timer.ID);
+            Assert.DoesNotContain(NetworkLinkPeers.Received, m => m.ID == timer.ID);
+            Network.Settings.EnableLink = true;
             var name = "Sermon " + Guid.NewGuid();
             timer.Name = name;
             timer.EndTime = TimeSlice.FromSeconds(90);
@@ -127,6 +135,33 @@ namespace ProPresenter.Tests
             toTime.TimeFormat = TimeFormat.PM;
             Assert.Equal(TimeFormat.PM, ((CountdownToTime)Data(timer.ID).Source).TimeFormat);
             Assert.Contains("\"$type\": \"countdownToTime\"", Saved);
+        }
+
+        [Fact]
+        public void AddsRemovesAndEditsAreUndoneOnTheStackTheWindowHandsOn()
+        {
+            UndoStack stack = null;
+            _vm.StackChanged += s => stack = s;
+            _vm.GotFocusCommand.Execute(null);
+            var before = stack.Commits.Count;
+            var timer = Add();
+            var name = timer.Name;
+            timer.Name = "Sermon";
+            timer.TimerTypeSelectorVM.SelectedTimerType = TimerType.Elapsed;
+            _vm.RemoveTimerCommand.Execute(timer.ID);
+
+            stack.Undo();
+            Assert.IsType<ElapsedTimerVM>(Find(timer.ID));
+            stack.Undo();
+            Assert.IsType<CountdownTimerVM>(Find(timer.ID));
+            stack.Undo();
+            Assert.Equal(name, Data(timer.ID).Source.Name);
+            while (stack.Commits.Count > before)
+            {
+                stack.Undo();
+            }
+            Assert.DoesNotContain(_vm.Timers, t => t.ID == timer.ID);
+            Assert.DoesNotContain(timer.ID.ToString(), Saved);
         }
 
         [Fact]
