@@ -98,7 +98,7 @@ namespace ProPresenter.Controller
             _transportStatusChanged?.Invoke(address, status);
             if (status.IsAtEnd)
             {
-                var cue = ActiveAudioItems.FirstOrDefault(c => c.MediaAction.ID == address.Slot);
+                var cue = ActiveAudioItems.FirstOrDefault(c => c.MediaAction.ID == address.Slot && AudioAddress(c).Layer == address.Layer);
                 if (cue != null)
                 {
                     OnAudioEnded(cue);

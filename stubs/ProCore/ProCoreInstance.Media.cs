@@ -1,6 +1,7 @@
 // Stand-in for the native core's media engine and renderer for visual media: it puts media on a layer,
 // keeps its play state and position (moved on with the clock, as for audio), and lets callers play,
-// pause and seek. It reads what it can of a file: its size, an MP4/MOV's or WAV's length, a PNG's size.
+// pause and seek. It reads what it can of a file: its size, an MP4/MOV's or WAV's length, an MP4/MOV's frame
+// rate, a PNG's size.
 // It renders nothing and makes no thumbnails.
 using System;
 using System.IO;
@@ -28,6 +29,8 @@ namespace ProPresenterCore.ProCore.Interop
         public int Width { get; set; }
 
         public int Height { get; set; }
+
+        public double Fps { get; set; }
     }
 
     public partial class ProCoreInstance
@@ -118,6 +121,7 @@ namespace ProPresenterCore.ProCore.Interop
                 else if (head.Length >= 8 && Encoding.ASCII.GetString(head, 4, 4) == "ftyp")
                 {
                     info.Duration = Mp4Duration(reader.BaseStream);
+                    info.Fps = Mp4FrameRate(reader, 0, reader.BaseStream.Length, null);
                 }
             }
             catch (IOException)
@@ -164,6 +168,66 @@ namespace ProPresenterCore.ProCore.Interop
                     break;
                 }
                 stream.Position = start + size;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// The frame rate of an MP4/MOV's video track (the trak whose hdlr says "vide"): its frames (stbl/stts) per
+        /// second of its time scale (mdhd); 0 when it has none. Track gathers what was read of the track so far:
+        /// its time scale, frames, their length in ticks, and 1 when it is video.
+        /// </summary>
+        private static double Mp4FrameRate(BinaryReader reader, long start, long end, double[] track)
+        {
+            var stream = reader.BaseStream;
+            for (var at = start; at + 8 <= end;)
+            {
+                stream.Position = at;
+                var box = reader.ReadBytes(8);
+                long size = (uint)BigEndian(box, 0);
+                if (size < 8 || at + size > stream.Length)
+                {
+                    break;
+                }
+                switch (Encoding.ASCII.GetString(box, 4, 4))
+                {
+                    case "moov":
+                    case "mdia":
+                    case "minf":
+                    case "stbl":
+                        var rate = Mp4FrameRate(reader, at + 8, at + size, track);
+                        if (rate > 0)
+                        {
+                            return rate;
+                        }
+                        break;
+                    case "trak":
+                        var read = new double[4];
+                        Mp4FrameRate(reader, at + 8, at + size, read);
+                        if (read[3] == 1 && read[2] > 0)
+                        {
+                            return read[0] * read[1] / read[2];
+                        }
+                        break;
+                    case "mdhd" when track != null:
+                        reader.ReadBytes(reader.ReadByte() == 1 ? 19 : 11);
+                        track[0] = (uint)BigEndian(reader.ReadBytes(4), 0);
+                        break;
+                    case "hdlr" when track != null:
+                        reader.ReadBytes(8);
+                        track[3] = Encoding.ASCII.GetString(reader.ReadBytes(4)) == "vide" ? 1 : 0;
+                        break;
+                    case "stts" when track != null:
+                        reader.ReadBytes(4);
+                        for (var entries = BigEndian(reader.ReadBytes(4), 0); entries > 0 && stream.Position + 8 <= at + size; entries--)
+                        {
+                            var frames = (uint)BigEndian(reader.ReadBytes(4), 0);
+                            track[1] += frames;
+                            track[2] += frames * (double)(uint)BigEndian(reader.ReadBytes(4), 0);
+                        }
+                        break;
+                }
+                at += size;
             }
             return 0;
         }

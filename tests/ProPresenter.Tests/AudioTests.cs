@@ -248,6 +248,18 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
+        public void InspectingThePlayingTrackLeavesItPlaying()
+        {
+            var cue = Tracks("a")[0];
+            _vm.TriggerMediaItemCommand.Execute(cue);
+            var control = (ViewModels.CueInspector.CIMediaControlVM)new CueInspectorVM(_manager, null) { ActiveMediaCue = cue }.CIMediaControlVM;
+            control.ScrubCommand.Execute(90.0);
+            control.PlayCIMediaCommand.Execute(null);
+            _manager.ProCore.AdvanceAudio(10);
+            Assert.Same(cue, _vm.ActiveAudioItem);
+        }
+
+        [Fact]
         public void HeaderCountsTracksAndTotalLengthAndShowsTheTracksFile()
         {
             var cues = Tracks("a", "b");

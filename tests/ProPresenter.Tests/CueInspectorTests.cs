@@ -53,7 +53,7 @@ namespace ProPresenter.Tests
 
         private void Add(string effect, EffectParameters target = null) => Fx.UpdateEffectCommand.Invoke(new EffectCommandParameters { NewEffect = Fx.AvailableEffects.First(e => e.ID == effect), TargetEffectParameters = target, IsReplace = target != null });
 
-        // A 20 s MP4 (ftyp, moov/mvhd) or a 100x50 PNG header.
+        // A 20 s MP4 (ftyp, moov/mvhd, a 25 fps video trak: mdia/mdhd, hdlr, minf/stbl/stts) or a 100x50 PNG header.
         private MediaCue Media(MediaBase media, string file, params int[] words)
         {
             File.WriteAllBytes(file = Path.Combine(_folder, file), words.SelectMany(w => BitConverter.GetBytes(w).Reverse()).ToArray());
@@ -61,7 +61,8 @@ namespace ProPresenter.Tests
             return new MediaCue(media);
         }
 
-        private MediaCue Video(string name = "clip") => Media(new VideoMedia(), name + ".mp4", 16, 0x66747970, 0x69736f6d, 0, 36, 0x6d6f6f76, 28, 0x6d766864, 0, 0, 0, 1000, 20000);
+        private MediaCue Video(string name = "clip") => Media(new VideoMedia(), name + ".mp4", 16, 0x66747970, 0x69736f6d, 0, 140, 0x6d6f6f76, 28, 0x6d766864, 0, 0, 0, 1000, 20000,
+            104, 0x7472616b, 96, 0x6d646961, 28, 0x6d646864, 0, 0, 0, 25, 500, 20, 0x68646c72, 0, 0, 0x76696465, 40, 0x6d696e66, 32, 0x7374626c, 24, 0x73747473, 0, 1, 500, 1);
 
         private MediaCue Image() => Media(new VisualMedia { MediaType = MediaType.Image }, "still.png", unchecked((int)0x89504e47), 0x0d0a1a0a, 13, 0x49484452, 100, 50);
 
@@ -104,7 +105,7 @@ namespace ProPresenter.Tests
 
             var cue = _vm.ActiveMediaCue = Video();
             info.RenameMediaCommand.Invoke("Intro");
-            Assert.Equal(("Intro", "MP4", 20.0, cue.MediaAction.Media.Path), (cue.MediaAction.Name, info.FileType, info.Duration.TotalSeconds, info.FilePath));
+            Assert.Equal(("Intro", "Intro", "MP4", 20.0, 25.0, cue.MediaAction.Media.Path), (cue.MediaAction.Name, cue.Name, info.FileType, info.Duration.TotalSeconds, info.FPS, info.FilePath));
 
             Control.ScrubCommand.Invoke(25.0);
             info.SetToCurrentFrameCommand.Invoke();
@@ -171,9 +172,16 @@ namespace ProPresenter.Tests
             Fx.SaveAsNewEffectPresetCommand.Invoke();
             Assert.Equal((1, 1), (_alerts, Fx.PresetCollection.Count));
 
+            // Rule: the bin keeps its items' effects; a preset saved again or renamed is written.
+            Add("Blur");
+            Fx.SaveEffectsPresetCommand.Invoke();
+            preset.Name = "Warm";
+            Assert.Equal(2, ((VideoMedia)new VisualPlaylistCollection().Playlists.Last().Items[0].MediaAction.Media).Drawing.Effects.Count());
+            Assert.Equal(("Warm", 2), (new EffectsPresetCollection().Single().Name, new EffectsPresetCollection().Single().Count()));
+
             _vm.ActiveMediaCue = second;
             Fx.SetEffectsPresetCommand.Invoke(preset);
-            Assert.Equal((1, preset.ID), (Fx.MediaEffects.Count(), Fx.MediaEffects.ID));
+            Assert.Equal((2, preset.ID), (Fx.MediaEffects.Count(), Fx.MediaEffects.ID));
             Fx.UnlinkPresetCommand.Invoke();
             Assert.Null(Fx.MediaEffects.ID);
             Fx.SetEffectsPresetCommand.Invoke(preset);

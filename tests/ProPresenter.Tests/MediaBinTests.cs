@@ -92,7 +92,8 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { "A", "B" }, playlist.Items.Select(c => c.Name));
 
             _vm.AddPlaylistCommand.Invoke();
-            Bin.AddLiveVideoMediaCommand.Invoke(new LiveVideoInput());
+            Bin.AddLiveVideoMediaCommand.Invoke(new LiveVideoInput { Name = "Camera" });
+            Assert.Equal("Camera", _vm.Items.Single().Name);
             _vm.TriggerMediaItemCommand.Invoke(_vm.Items.Single());
             Assert.Same(_vm.Items.Single(), _manager.ActiveLiveVideo);
         }
@@ -171,6 +172,8 @@ namespace ProPresenter.Tests
             var store = new UI.MediaLibrary.MediaStoreVM();
             store.Offers.ToList().ForEach(store.DownloadCommand.Invoke);
             Assert.Equal("Loop", DataVault.VisualPlaylistCollection.DownloadPlaylist.Items.Single().Name);
+            var saved = new VisualPlaylistCollection();
+            Assert.Equal(("Loop", 0), (saved.DownloadPlaylist.Items.Single().Name, saved.Count));
             Assert.Equal(new[] { true, false }, store.Downloads.Select(d => d.Done));
         }
 

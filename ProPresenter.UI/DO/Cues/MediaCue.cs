@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using ProPresenter.DO.Actions;
 using ProPresenter.DO.Media;
 
@@ -14,10 +15,36 @@ namespace ProPresenter.DO.Cues
         public MediaCue(MediaAction mediaAction)
         {
             MediaAction = mediaAction;
-            Name = mediaAction?.Name;
         }
 
-        public MediaAction MediaAction { get; set; }
+        private MediaAction _mediaAction;
+
+        /// <summary>What the item plays; the item's name follows the action's.</summary>
+        public MediaAction MediaAction
+        {
+            get => _mediaAction;
+            set
+            {
+                if (_mediaAction != null)
+                {
+                    _mediaAction.PropertyChanged -= OnActionChanged;
+                }
+                _mediaAction = value;
+                if (value != null)
+                {
+                    value.PropertyChanged += OnActionChanged;
+                    Name = value.Name;
+                }
+            }
+        }
+
+        private void OnActionChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(MediaAction.Name))
+            {
+                Name = MediaAction.Name;
+            }
+        }
 
         public MediaCue(MediaBase media)
             : this(new MediaAction(media))

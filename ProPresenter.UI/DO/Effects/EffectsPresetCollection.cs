@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -36,6 +37,23 @@ namespace ProPresenter.DO.Effects
             Remove(preset);
             Save();
         }
+
+        /// <summary>A preset renamed or saved again is written too.</summary>
+        protected override void InsertItem(int index, EffectsCollection item)
+        {
+            base.InsertItem(index, item);
+            item.PropertyChanged += OnPresetChanged;
+            item.CollectionChanged += OnPresetChanged;
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            this[index].PropertyChanged -= OnPresetChanged;
+            this[index].CollectionChanged -= OnPresetChanged;
+            base.RemoveItem(index);
+        }
+
+        private void OnPresetChanged(object sender, EventArgs e) => Save();
 
         public void Save()
         {

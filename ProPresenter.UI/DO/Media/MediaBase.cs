@@ -122,7 +122,7 @@ namespace ProPresenter.DO.Media
         public void UpdateSource(Pro.DO.Storage.RelativePath path, bool reload)
         {
             var info = ProPresenterCore.ProCore.Interop.ProCoreInstance.GetMediaInfo(path);
-            Metadata = new MediaMetadata { FileSize = info.Size, Duration = TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height };
+            Metadata = new MediaMetadata { FileSize = info.Size, Duration = TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height, FPS = info.Fps };
             UpdateSource((string)path, reload);
         }
     }

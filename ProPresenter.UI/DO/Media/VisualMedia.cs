@@ -33,7 +33,7 @@ namespace ProPresenter.DO.Media
         public void LoadMetadata(string path)
         {
             var info = ProPresenterCore.ProCore.Interop.ProCoreInstance.GetMediaInfo(path);
-            Metadata = new MediaMetadata { FileSize = info.Size, Duration = System.TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height };
+            Metadata = new MediaMetadata { FileSize = info.Size, Duration = System.TimeSpan.FromSeconds(info.Duration), Width = info.Width, Height = info.Height, FPS = info.Fps };
             UpdateSource(path);
         }
 

@@ -66,6 +66,9 @@ namespace ProPresenter.DO.Playlists
             Save();
         }
 
+        /// <summary>Playlists saved in the file with the others but kept out of the list (the media bin's downloads).</summary>
+        protected virtual IEnumerable<IPlaylist<MediaCue>> KeptApart => Enumerable.Empty<IPlaylist<MediaCue>>();
+
         /// <summary>Follows the changes of a playlist, folder or item, to save them (once, however often it comes in).</summary>
         protected abstract void Attach(object item);
 
@@ -78,7 +81,7 @@ namespace ProPresenter.DO.Playlists
                 return;
             }
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Select(ToNode).ToList()));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(this.Concat(KeptApart).Select(ToNode).ToList()));
         }
 
         private void Load()
@@ -89,7 +92,7 @@ namespace ProPresenter.DO.Playlists
                 Clear();
                 if (File.Exists(FilePath))
                 {
-                    JsonSerializer.Deserialize<List<Node>>(File.ReadAllText(FilePath))?.ForEach(n => Add(FromNode(n)));
+                    JsonSerializer.Deserialize<List<Node>>(File.ReadAllText(FilePath))?.Select(FromNode).Except(KeptApart).ToList().ForEach(Add);
                 }
             }
             catch (Exception ex)

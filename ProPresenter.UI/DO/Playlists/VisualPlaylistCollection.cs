@@ -16,6 +16,7 @@ namespace ProPresenter.DO.Playlists
     {
         public VisualPlaylistCollection() : base("MediaPlaylists.json")
         {
+            Attach(DownloadPlaylist);
         }
 
         /// <summary>The media downloaded from the media store.</summary>
@@ -23,6 +24,8 @@ namespace ProPresenter.DO.Playlists
 
         /// <summary>The live video inputs, as media.</summary>
         public VisualPlaylist LiveVideoPlaylist { get; } = new VisualPlaylist { ID = new Guid("6f1d1a5e-0000-4000-8000-000000000002"), Name = "Live Video" };
+
+        protected override IEnumerable<IPlaylist<MediaCue>> KeptApart => new[] { DownloadPlaylist };
 
         /// <summary>The first playlist (not folder), in folders too; null when there is none.</summary>
         public VisualPlaylist FirstOrDefault() => Playlists.OfType<VisualPlaylist>().FirstOrDefault();
@@ -68,7 +71,13 @@ namespace ProPresenter.DO.Playlists
                 case MediaCue cue:
                     cue.UndoStack = UndoStack;
                     var media = cue.MediaAction?.Media;
-                    new INotifyPropertyChanged[] { cue, cue.MediaAction, (media as ITransportMedia)?.Transport, (media as IVideoMedia)?.Video, (media as VisualMedia)?.Drawing }.ToList().ForEach(Follow);
+                    var effects = (media as VisualMedia)?.Drawing.Effects;
+                    new INotifyPropertyChanged[] { cue, cue.MediaAction, (media as ITransportMedia)?.Transport, (media as IVideoMedia)?.Video, (media as VisualMedia)?.Drawing, effects }.ToList().ForEach(Follow);
+                    if (effects != null)
+                    {
+                        effects.CollectionChanged -= OnChildrenChanged;
+                        effects.CollectionChanged += OnChildrenChanged;
+                    }
                     break;
             }
         }
@@ -93,6 +102,7 @@ namespace ProPresenter.DO.Playlists
         protected override void ClearItems()
         {
             this.OfType<SmartPlaylist>().ToList().ForEach(p => p.Dispose());
+            DownloadPlaylist.Items.Clear();
             base.ClearItems();
         }
 
@@ -121,7 +131,7 @@ namespace ProPresenter.DO.Playlists
             {
                 return new SmartPlaylist(node.TargetPath) { ID = node.ID, Name = node.Name, Behavior = node.Behavior };
             }
-            var playlist = new VisualPlaylist { ID = node.ID, Name = node.Name };
+            var playlist = node.ID == DownloadPlaylist.ID ? DownloadPlaylist : new VisualPlaylist { ID = node.ID, Name = node.Name };
             node.Items?.ForEach(playlist.Items.Add);
             return playlist;
         }
