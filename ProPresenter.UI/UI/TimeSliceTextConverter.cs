@@ -5,11 +5,14 @@ using Pro.Common.Time;
 
 namespace ProPresenter.UI
 {
-    /// <summary>Shows a <see cref="TimeSlice"/> as hh:mm:ss and reads it back from such text.</summary>
+    /// <summary>
+    /// Shows a <see cref="TimeSlice"/> as hh:mm:ss and reads it back from such text; with the parameter "Parse" it
+    /// reads the text as one (null when it is none), for a command's parameter.
+    /// </summary>
     public class TimeSliceTextConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-            => value is TimeSlice time ? TimeSliceHelper.TimeSliceToString(time) : string.Empty;
+            => parameter as string == "Parse" ? (object)(ConvertBack(value, targetType, null, culture) as TimeSlice?) : value is TimeSlice time ? TimeSliceHelper.TimeSliceToString(time) : string.Empty;
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
             => TimeSpan.TryParse(value as string, CultureInfo.InvariantCulture, out var span) ? TimeSlice.FromTimeSpan(span) : Binding.DoNothing;
