@@ -57,9 +57,11 @@ namespace ProPresenter.UI
 
         private void OnTracksSelected(object sender, SelectionChangedEventArgs e)
         {
-            e.RemovedItems.OfType<MediaCue>().ToList().ForEach(c => ViewModel.PlaylistVM.SelectedPlaylistItems.Remove(c));
-            e.AddedItems.OfType<MediaCue>().ToList().ForEach(ViewModel.PlaylistVM.SelectedPlaylistItems.Add);
+            MediaItemSelection.Update(ViewModel.PlaylistVM.SelectedPlaylistItems, e);
         }
+
+        /// <summary>Opens the media inspector on the selected tracks.</summary>
+        private void OnInspect(object sender, RoutedEventArgs e) => MediaItemSelection.Inspect(ViewModel.PlaylistVM.SelectedPlaylistItems);
 
         private void OnTrackDoubleClick(object sender, MouseButtonEventArgs e)
         {

@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Win32;
 using Pro.Common.FileSystem;
@@ -34,13 +36,47 @@ namespace ProPresenter.UI
             VM.ActivateCommand.Invoke();
         }
 
-        private void OnPlaylistSelected(object sender, RoutedPropertyChangedEventArgs<object> e)
+        private Point? _dragStart;
+
+        private void OnPlaylistSelected(object sender, RoutedPropertyChangedEventArgs<object> e) => SelectPlaylist(e.NewValue);
+
+        private void OnDownloadsSelected(object sender, SelectionChangedEventArgs e) => SelectPlaylist(((ListBox)sender).SelectedItem);
+
+        private void SelectPlaylist(object selected)
         {
             VM.PlaylistVM.SelectedPlaylists.Clear();
-            if (e.NewValue is IPlaylist<MediaCue> playlist)
+            if (selected is IPlaylist<MediaCue> playlist)
             {
                 VM.PlaylistVM.SelectedPlaylists.Add(playlist);
                 VM.PlaylistVM.SelectedPlaylist = playlist;
+            }
+        }
+
+        private void OnItemsSelected(object sender, SelectionChangedEventArgs e)
+        {
+            MediaItemSelection.Update(VM.PlaylistVM.SelectedPlaylistItems, e);
+        }
+
+        /// <summary>Opens the media inspector on the selected items.</summary>
+        private void OnInspect(object sender, RoutedEventArgs e) => MediaItemSelection.Inspect(VM.PlaylistVM.SelectedPlaylistItems);
+
+        private void OnItemMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            _dragStart = ItemsControl.ContainerFromElement(ItemList, e.OriginalSource as DependencyObject) != null ? e.GetPosition(ItemList) : (Point?)null;
+        }
+
+        /// <summary>Drags the selected items (MediaCue[]) to the props, the macros or another view.</summary>
+        private void OnItemMouseMove(object sender, MouseEventArgs e)
+        {
+            if (_dragStart == null || e.LeftButton != MouseButtonState.Pressed)
+            {
+                return;
+            }
+            var moved = e.GetPosition(ItemList) - _dragStart.Value;
+            if (Math.Abs(moved.X) > SystemParameters.MinimumHorizontalDragDistance || Math.Abs(moved.Y) > SystemParameters.MinimumVerticalDragDistance)
+            {
+                _dragStart = null;
+                DragDrop.DoDragDrop(ItemList, new DataObject(typeof(MediaCue[]), VM.PlaylistVM.SelectedPlaylistItems.ToArray()), DragDropEffects.Copy);
             }
         }
 

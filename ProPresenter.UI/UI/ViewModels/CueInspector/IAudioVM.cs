@@ -9,5 +9,7 @@ namespace ProPresenter.UI.ViewModels.CueInspector
         bool ShouldFadeIn { get; set; }
 
         bool ShouldFadeOut { get; set; }
+
+        Pro.DO.Audio.AudioMap<Pro.DO.Audio.MediaChannel, Pro.DO.Audio.Bus> AudioMap { get; }
     }
 }

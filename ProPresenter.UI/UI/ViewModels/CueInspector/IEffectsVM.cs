@@ -17,5 +17,9 @@ namespace ProPresenter.UI.ViewModels.CueInspector
         ICommand RemoveAllEffectsCommand { get; }
 
         ICommand SaveAsNewEffectPresetCommand { get; }
+
+        Pro.UI.Components.ICommand<ProPresenter.UI.CueInspector.EffectCommandParameters> UpdateEffectCommand { get; }
+
+        Pro.UI.Components.ICommand<ProPresenter.UI.CueInspector.EffectCommandParameters> RemoveEffectCommand { get; }
     }
 }
