@@ -76,8 +76,8 @@ namespace ProPresenter.DO.Presentation
         /// <summary>Adds a cue made from the template (a blank slide when null) at the end.</summary>
         public SlideCue AddCue(TemplateSlide template) => AddCue(template, null);
 
-        /// <summary>Adds a cue made from the template (a blank slide when null) before the given cue, or at the end.</summary>
-        public SlideCue AddCue(TemplateSlide template, SlideCue before)
+        /// <summary>Adds a cue made from the template (a blank slide when null) after the given cue, or at the end.</summary>
+        public SlideCue AddCue(TemplateSlide template, SlideCue after)
         {
             var slide = new CustomSlide { Size = template?.Size ?? Size };
             if (template != null)
@@ -88,8 +88,8 @@ namespace ProPresenter.DO.Presentation
             cue.SlideAction.Slide = slide;
             ChangeStructure(UndoActionTypes.AddCue, () =>
             {
-                var group = GroupOf(before) ?? LastGroup();
-                var index = before == null ? group.Cues.Count : group.Cues.IndexOf(before);
+                var group = GroupOf(after) ?? LastGroup();
+                var index = after == null ? group.Cues.Count : group.Cues.IndexOf(after) + 1;
                 group.Cues.Insert(index, cue);
             });
             return cue;
@@ -306,10 +306,31 @@ namespace ProPresenter.DO.Presentation
         [JsonIgnore]
         public virtual bool IsAvailable => true;
 
-        /// <summary>Whether the slides show the document's background color (where they have none of their own).</summary>
-        public bool UseBackgroundColor { get; set; }
+        private bool _useBackgroundColor;
+        private Pro.Common.Utility.ColorValue _backgroundColor = new Pro.Common.Utility.ColorValue(255, 0, 0, 0);
 
-        public Pro.Common.Utility.ColorValue BackgroundColor { get; set; } = new Pro.Common.Utility.ColorValue(255, 0, 0, 0);
+        /// <summary>Whether the slides show the document's background color (where they have none of their own).</summary>
+        public bool UseBackgroundColor
+        {
+            get => _useBackgroundColor;
+            set => Record(ref _useBackgroundColor, value, v => UseBackgroundColor = v);
+        }
+
+        public Pro.Common.Utility.ColorValue BackgroundColor
+        {
+            get => _backgroundColor;
+            set => Record(ref _backgroundColor, value, v => BackgroundColor = v);
+        }
+
+        /// <summary>Sets the field, tells the change and records how to set the property back and again.</summary>
+        private void Record<T>(ref T field, T value, Action<T> apply, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            var old = field;
+            if (SetValue(ref field, value, propertyName))
+            {
+                UndoStack.Record(() => apply(old), () => apply(value));
+            }
+        }
 
         /// <summary>The arrangement that plays; null for the default one.</summary>
         [JsonIgnore]
