@@ -55,12 +55,16 @@ namespace ProPresenter.UI.PresentationView
 
         private void OnLink(object sender, RoutedEventArgs e) => Link(sender, new LinkCommandParameters((ProPresenterCue)((FrameworkElement)sender).DataContext));
 
-        /// <summary>Files dropped on a placeholder item are imported and linked to it.</summary>
+        /// <summary>Files dropped on a placeholder item are imported and linked to it; a media bin item is linked as it is.</summary>
         private void OnPlaceholderDrop(object sender, DragEventArgs e)
         {
             if (e.Data.GetData(DataFormats.FileDrop) is string[] files)
             {
                 Link(sender, new LinkCommandParameters((ProPresenterCue)((FrameworkElement)sender).DataContext, files.Select(f => new FileInfo(f)).ToList()));
+            }
+            else if (e.Data.GetData(typeof(MediaCue[])) is MediaCue[] media)
+            {
+                ViewModel.LinkMediaCommand.Invoke(new LinkCommandParameters((ProPresenterCue)((FrameworkElement)sender).DataContext) { Media = media.FirstOrDefault()?.MediaAction.Media });
             }
         }
 
@@ -88,6 +92,7 @@ namespace ProPresenter.UI.PresentationView
         {
             ViewModel.CustomSlideMenuVM.SelectedSlide = ((FrameworkElement)sender).DataContext as ArrangedCue;
             ViewModel.CustomSlideMenuVM.MenuTarget = sender;
+            ((Thumbnail)sender).Source = ViewModel.CustomSlideMenuVM.SelectedSlide;
         }
 
         private void OnSlidePressed(object sender, MouseButtonEventArgs e) => _dragStart = e.GetPosition((IInputElement)sender);

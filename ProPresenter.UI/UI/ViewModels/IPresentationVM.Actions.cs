@@ -29,5 +29,7 @@ namespace ProPresenter.UI.ViewModels
         TransitionHandler TransitionHandler { get; }
 
         ssAPIOutput OutputController { get; }
+
+        ICommand<PresentationView.LinkCommandParameters> LinkMediaCommand { get; }
     }
 }
