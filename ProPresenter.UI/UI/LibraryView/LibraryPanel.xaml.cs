@@ -43,6 +43,15 @@ namespace ProPresenter.UI.LibraryView
             }
         }
 
+        /// <summary>A double-click on a media or audio item triggers it (the item handles the click, so no input binding of the list sees it).</summary>
+        private void OnCueDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (CueList.SelectedItem is MediaCue cue)
+            {
+                ViewModel?.TriggerMediaItemCommand.Execute(cue);
+            }
+        }
+
         private void OnLibrarySelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (ViewModel == null)
