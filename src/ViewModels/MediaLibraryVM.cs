@@ -87,7 +87,7 @@ namespace ProPresenter.ViewModels
             playlist.UndoStack?.EndCommit(null, null, true);
         }
 
-        /// <summary>A bin item for the file, its metadata read by the media engine.</summary>
+        /// <summary>A bin item for the file, its metadata read by the media engine, with the Import tab's defaults.</summary>
         private static MediaCue CreateCue(string path)
         {
             var media = MediaHelper.CreateEmptyMedia(path);
@@ -99,7 +99,9 @@ namespace ProPresenter.ViewModels
             {
                 audio.LoadMetadata(path);
             }
-            return new MediaCue(media);
+            var cue = new MediaCue(media);
+            cue.CompletionTarget = DO.Preferences.Import.Settings.ApplyTo(cue.MediaAction);
+            return cue;
         }
 
         private void ShowPlaylist(VisualPlaylist playlist)

@@ -257,6 +257,9 @@ namespace ProPresenter.Tests
                 (videoCue.MediaAction.TriggerLayer, videoCue.MediaAction.VideoMedia.Transport.PlaybackBehaviorType, videoCue.MediaAction.VideoMedia.Video.EndBehavior, videoCue.CompletionTarget.Type, videoCue.MediaAction.VisualMedia.Drawing.ScaleBehavior));
             var dropped = new PresentationMediaFileProvider(new[] { new FileInfo(video) }, null, false).GetActions();
             Assert.Equal(TriggerLayer.Foreground, Assert.Single(dropped).TriggerLayer);
+            var bin = new MediaLibraryVM(_manager, new ssAPIOutput(_manager)); // the bin's own Import and drop
+            bin.ImportFilesCommand.Execute(new[] { video });
+            Assert.Equal(TriggerLayer.Foreground, Assert.Single(((VisualPlaylist)bin.PlaylistVM.SelectedPlaylist).Items).MediaAction.TriggerLayer);
             (vm.VideoLayer, vm.ImportDurationType, vm.VideoPlaybackBehavior) = (ImportLayer.Background, ImportDurationType.None, PlaybackBehaviorType.Loop);
         }
 
