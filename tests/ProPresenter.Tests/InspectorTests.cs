@@ -87,6 +87,34 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
+        public void DocumentTransitionPicker_ShowsThePresentationsOwnAndIsToldOfChanges()
+        {
+            var (a, _) = PresentationWithText();
+            var (b, _) = PresentationWithText();
+            var dissolve = DataVault.Transitions.Transitions.Single(t => t.Name == "Dissolve");
+            a.SelectedTransition = dissolve.Preset.Parameters;
+            var editor = Editor(a);
+            var handler = ((DocumentInspectorVM)editor.DocumentInspectorVM).TransitionHandler;
+            Assert.Same(dissolve, handler.SelectedTransition);
+            var told = new System.Collections.Generic.List<string>();
+            handler.PropertyChanged += (s, e) => told.Add(e.PropertyName);
+
+            handler.Duration = 4;
+            Assert.Equal(4, a.SelectedTransition.Duration);
+            Assert.Contains(nameof(handler.Duration), told);
+
+            // Another presentation, with none of its own: a typed duration doesn't give it the first one's.
+            editor.Presentation = b;
+            Assert.Null(handler.SelectedTransition);
+            handler.Duration = 3;
+            Assert.Null(b.SelectedTransition);
+            told.Clear();
+            b.SelectedTransition = dissolve.Preset.Parameters;
+            Assert.Same(dissolve, handler.SelectedTransition);
+            Assert.Contains(nameof(handler.SelectedTransition), told);
+        }
+
+        [Fact]
         public void DocumentTransition_IsSetAndRemoved_CcliInfoFollowsHoW()
         {
             var (presentation, _) = PresentationWithText();

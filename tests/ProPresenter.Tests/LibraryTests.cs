@@ -247,6 +247,13 @@ namespace ProPresenter.Tests
             VM().DropFilesCommand.Execute(drop);
             Assert.Equal(new[] { "Hymn 2", "Hymn 3" }, playlist.Skip(1).Select(c => ((DocumentCue)c).DocumentAction.Presentation.Name));
             Assert.All(playlist.Skip(1), c => Assert.Contains(((DocumentCue)c).DocumentAction.Presentation, target.Select(d => d.DocumentAction.Presentation)));
+
+            // A text file: one item, where it was dropped, linked to the presentation made of it.
+            var text = Path.Combine(_base, "Psalm.txt");
+            File.WriteAllText(text, "The Lord is my shepherd");
+            VM().DropFilesCommand.Execute(new ProPresenter.UI.LibraryView.DropFilesCommandParameters { Filenames = new[] { text }, TargetPlaylist = playlist, TargetLibrary = target, DropIndex = 1 });
+            Assert.Equal(4, playlist.Count());
+            Assert.Same(target.Single(d => d.Name == "Psalm").DocumentAction.Presentation, ((DocumentCue)playlist.ElementAt(1)).DocumentAction.Presentation);
         }
 
         /// <summary>LibraryVM without its WPF constructor: what its item commands use.</summary>

@@ -9,6 +9,7 @@ using Pro.DO.Triggering.CompletionTargets;
 using Pro.ssAPI;
 using Pro.UI.DialogService;
 using ProPresenter.Controller;
+using ProPresenter.Controller.NetworkAPI.Transmit;
 using ProPresenter.Controller.Outputs;
 using ProPresenter.DO;
 using ProPresenter.DO.Actions;
@@ -196,10 +197,17 @@ namespace ProPresenter.Tests
             bar.ScrubCommand.Invoke(50.0);
             bar.EndScrubCommand.Invoke();
             Assert.Equal("00:00:10", bar.CurrentTimeStr);
+            // Linked machines are told of jumps only while the network and the link are on.
+            DO.Preferences.Network.Settings.EnableNetwork = true;
+            DO.Preferences.Network.Settings.EnableLink = false;
+            var sent = NetworkLinkPeers.Received.Count;
             bar.JumpForward15SecondsCommand.Invoke();
             Assert.Equal("00:00:00", bar.RemainingTimeStr);
+            Assert.Equal(sent, NetworkLinkPeers.Received.Count);
+            DO.Preferences.Network.Settings.EnableLink = true;
             bar.GotoPositionCommand.Invoke();
             Assert.Equal("00:00:10", bar.RemainingTimeStr);
+            Assert.StartsWith("transport/gotoEnd/", NetworkLinkPeers.Received.Last().Command);
 
             Assert.True(bar.WillAutoAdvance);
             transport.CancelGotoNextCommand.Invoke();

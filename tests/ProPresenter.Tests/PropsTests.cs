@@ -139,7 +139,7 @@ namespace ProPresenter.Tests
         }
 
         [Fact]
-        public void DroppedMediaCueFillsTheTargetProp()
+        public void DroppedMediaCueFillsTheTargetPropOrBecomesAPropBeforeIt()
         {
             var target = _vm.Presentation.AddCue();
             var cue = new MediaCue();
@@ -151,6 +151,12 @@ namespace ProPresenter.Tests
             Assert.Equal("logo.png", media.Path);
             Assert.NotEqual(cue.MediaAction.Media.ID, media.ID);
             Assert.Single(_vm.FilteredProps);
+
+            // Onto the prop: a new prop just before it; onto empty space: at the end.
+            _vm.DropMediaCueCommand.Execute(new DropMediaCommandParameters { MediaCues = new[] { cue }, DropIndex = 0 });
+            _vm.DropMediaCueCommand.Execute(new DropMediaCommandParameters { MediaCues = new[] { cue }, DropIndex = 2 });
+            Assert.Equal(1, _vm.FilteredProps.ToList().IndexOf(target));
+            Assert.Equal(3, _vm.FilteredProps.Count());
         }
 
         [Fact]
@@ -165,6 +171,23 @@ namespace ProPresenter.Tests
             Assert.Empty(_manager.ProCore.PropsLayer);
             Assert.Empty(_manager.ActiveProps);
             Assert.False(_vm.TogglePropCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void InspectorTransitionPickerShowsAndChangesTheSelectedPropsOwn()
+        {
+            var dissolve = DataVault.Transitions.Transitions.First(t => t.Name == "Dissolve");
+            var own = _vm.Presentation.AddCue();
+            own.SlideAction.Slide.SelectedTransition = dissolve.Preset.Parameters;
+            var other = _vm.Presentation.AddCue();
+            var inspector = new PropsInspectorVM(new ssAPIOutput(_manager)) { PropSlide = own };
+            Assert.Same(dissolve, inspector.TransitionHandler.SelectedTransition);
+            inspector.TransitionHandler.Duration = 2;
+            Assert.Equal(2, own.SlideAction.Slide.SelectedTransition.Duration);
+
+            inspector.PropSlide = other;
+            inspector.TransitionHandler.Duration = 3;
+            Assert.Null(other.SlideAction.Slide.SelectedTransition);
         }
 
         [Fact]

@@ -1,13 +1,16 @@
 using System;
+using Pro.Common.Components;
 
 namespace Pro.DO.Transitions
 {
     /// <summary>
     /// Edits one transition choice: a selector activates the current one, changes it, and finalizes it,
-    /// which tells its owner the new choice (null: none of its own).
+    /// which tells its owner the new choice (null: none of its own); its pickers are told of each change.
     /// </summary>
-    public class TransitionHandler
+    public class TransitionHandler : NotifyPropertyChangedBase
     {
+        private TransitionParameters _activeTransition;
+
         public TransitionHandler(TransitionSet set)
         {
             Set = set;
@@ -17,7 +20,11 @@ namespace Pro.DO.Transitions
 
         public TransitionSet Set { get; }
 
-        public TransitionParameters ActiveTransition { get; private set; }
+        public TransitionParameters ActiveTransition
+        {
+            get => _activeTransition;
+            private set => SetValue(nameof(ActiveTransition), ref _activeTransition, value, null, true, nameof(SelectedTransition), nameof(Duration));
+        }
 
         public void ActivateTransition(TransitionParameters parameters)
         {

@@ -132,6 +132,7 @@ namespace ProPresenter.DO.Import
 
         private readonly List<FileImportRequest> _fileRequests = new List<FileImportRequest>();
         private readonly List<DocumentOptions> _documents = new List<DocumentOptions>();
+        private readonly Dictionary<DocumentOptions, FileImportRequest> _textRequests = new Dictionary<DocumentOptions, FileImportRequest>();
 
         /// <summary>Imports the files: text documents as the import options say, presentations and bundles into the library, the rest as their requests say.</summary>
         public ImportProcess(IEnumerable<string> files, ProCoreInstance proCore)
@@ -216,7 +217,9 @@ namespace ProPresenter.DO.Import
                     SelectedLibrary ??= memory.Library;
                     SelectedPlaylist ??= memory.Playlist;
                 }
-                _documents.Add(new DocumentOptions(request.Name, File.ReadAllText(request.Path)));
+                var document = new DocumentOptions(request.Name, File.ReadAllText(request.Path));
+                _documents.Add(document);
+                _textRequests[document] = request;
             }
             else if (string.Equals(extension, PresentationExtension, StringComparison.OrdinalIgnoreCase))
             {
@@ -261,7 +264,11 @@ namespace ProPresenter.DO.Import
             var imported = new List<DocumentOptions>();
             Action<DocumentOptions> single = d =>
             {
-                AddPresentation(d.Presentation);
+                // A file with a completion (a drop) has its item put in place by it, once its presentation is made.
+                var request = _textRequests.GetValueOrDefault(d);
+                var completed = request?.CompleteCallback;
+                AddPresentation(d.Presentation, completed == null ? null : request);
+                completed?.Invoke(request.Path, request.TargetLibrary.PathOf(request.FinalName));
                 imported.Add(d);
             };
             ImportPrompt.HandleOptions(this, _documents.ToArray(), single, out var importRemaining, out var abort);
@@ -302,7 +309,7 @@ namespace ProPresenter.DO.Import
 
             public FileImportRequest Request => _request;
 
-            /// <summary>Reads the document in before the request's completion is called, with the library's copy once there is one.</summary>
+            /// <summary>Reads the document in before the request's completion is called, with the library's copy once there is one (a text document's once it is made).</summary>
             public void Import()
             {
                 var completed = _request.CompleteCallback;
@@ -310,7 +317,10 @@ namespace ProPresenter.DO.Import
                 _request.Import();
                 _import(_request);
                 _request.CompleteCallback = completed;
-                completed?.Invoke(_request.Path, _request.TargetLibrary?.PathOf(_request.FinalName) ?? _request.Path);
+                if (!string.Equals(Path.GetExtension(_request.Path), TextExtension, StringComparison.OrdinalIgnoreCase))
+                {
+                    completed?.Invoke(_request.Path, _request.TargetLibrary?.PathOf(_request.FinalName) ?? _request.Path);
+                }
             }
 
             public override string ToString() => _request.Path;

@@ -76,8 +76,8 @@ namespace ProPresenter.DO.Presentation
         /// <summary>Adds a cue made from the template (a blank slide when null) at the end.</summary>
         public SlideCue AddCue(TemplateSlide template) => AddCue(template, null);
 
-        /// <summary>Adds a cue made from the template (a blank slide when null) after the given cue, or at the end.</summary>
-        public SlideCue AddCue(TemplateSlide template, SlideCue after)
+        /// <summary>Adds a cue made from the template (a blank slide when null) after (or before) the given cue, or at the end.</summary>
+        public SlideCue AddCue(TemplateSlide template, SlideCue after, bool before = false)
         {
             var slide = new CustomSlide { Size = template?.Size ?? Size };
             if (template != null)
@@ -89,7 +89,7 @@ namespace ProPresenter.DO.Presentation
             ChangeStructure(UndoActionTypes.AddCue, () =>
             {
                 var group = GroupOf(after) ?? LastGroup();
-                var index = after == null ? group.Cues.Count : group.Cues.IndexOf(after) + 1;
+                var index = after == null ? group.Cues.Count : group.Cues.IndexOf(after) + (before ? 0 : 1);
                 group.Cues.Insert(index, cue);
             });
             return cue;

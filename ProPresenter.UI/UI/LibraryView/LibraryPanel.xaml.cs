@@ -88,6 +88,7 @@ namespace ProPresenter.UI.LibraryView
             }
             ViewModel.SelectedCues.Clear();
             CueList.SelectedItems.Cast<ProPresenterCue>().ToList().ForEach(ViewModel.SelectedCues.Add);
+            ViewModel.SelectedCue = CueList.SelectedItem as ProPresenterCue;
         }
     }
 }

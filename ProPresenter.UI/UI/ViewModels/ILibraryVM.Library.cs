@@ -18,6 +18,7 @@ namespace ProPresenter.UI.ViewModels
         Library ActiveLibrary { get; set; }
         IPlaylist<ProPresenterCue> ActivePlaylist { get; set; }
         ProPresenterCue ActiveCue { get; set; }
+        ProPresenterCue SelectedCue { get; set; }
         ObservableCollection<Library> SelectedLibraries { get; }
         ObservableCollection<IPlaylist<ProPresenterCue>> SelectedPlaylists { get; }
         ObservableCollection<ProPresenterCue> SelectedCues { get; }

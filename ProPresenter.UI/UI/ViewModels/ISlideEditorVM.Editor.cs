@@ -18,5 +18,7 @@ namespace ProPresenter.UI.ViewModels
         ICommand<CustomSlide> SelectSlideCommand { get; }
 
         ICommand<SlideElementBase> SelectElementCommand { get; }
+
+        ICommand<ClosedBezierPath> FitToTextCommand { get; }
     }
 }

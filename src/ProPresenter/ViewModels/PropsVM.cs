@@ -523,7 +523,7 @@ public class PropsVM : LinkedNotifyPropertyChangedBase, IPropsVM, IDragDropColle
 
 	private void OnDropMedia(MediaBase media, DropMediaCommandParameters parameters)
 	{
-		SlideCue slideCue = (parameters.IsDropInside ? parameters.TargetProp : Presentation.AddCue((TemplateSlide)null, Presentation.DefaultArrangement.ArrangedCues.ElementAtOrDefault(parameters.DropIndex)?.Source));
+		SlideCue slideCue = (parameters.IsDropInside ? parameters.TargetProp : Presentation.AddCue((TemplateSlide)null, Presentation.DefaultArrangement.ArrangedCues.ElementAtOrDefault(parameters.DropIndex)?.Source, true));
 		Vector2<double> vector = (parameters.IsDropInside ? slideCue.SlideAction.Slide.Size : (_manager.OutputConfiguration.AudienceArrangementScreens.FirstOrDefault()?.TotalSize ?? new Vector2<double>(1920.0, 1080.0)));
 		Vector2<double> vector2 = vector;
 		if (slideCue != null)

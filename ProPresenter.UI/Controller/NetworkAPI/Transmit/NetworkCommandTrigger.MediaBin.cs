@@ -15,9 +15,13 @@ namespace ProPresenter.Controller.NetworkAPI.Transmit
         /// <summary>Tells the linked machines that the layer's media went to the seconds before its end.</summary>
         public void OnGotoEnd(ProLayerIndex layer, int seconds) => SendTransport("gotoEnd", layer, seconds);
 
+        /// <summary>Sends while the network and the link are on.</summary>
         private static void SendTransport(string command, ProLayerIndex layer, int seconds)
         {
-            NetworkLinkPeers.Send(new NetworkNotification("transport/" + command + "/" + layer, Guid.Empty, seconds.ToString(CultureInfo.InvariantCulture)));
+            if (NetworkLinkService.Active)
+            {
+                NetworkLinkPeers.Send(new NetworkNotification("transport/" + command + "/" + layer, Guid.Empty, seconds.ToString(CultureInfo.InvariantCulture)));
+            }
         }
     }
 }

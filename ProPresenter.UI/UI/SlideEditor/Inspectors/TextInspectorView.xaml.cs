@@ -1,11 +1,13 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Pro.Common.Utility;
 using Pro.Text;
 using ProPresenter.DO;
+using ProPresenter.DO.Slide.Custom.Elements;
 using ProPresenter.UI.Commands;
 using ProPresenter.UI.ViewModels;
 
@@ -89,6 +91,15 @@ namespace ProPresenter.UI.SlideEditor.Inspectors
             if (ListPresets.SelectedItem is ListPreset preset)
             {
                 Paragraph(p => p.ListPreset = preset);
+            }
+        }
+
+        /// <summary>Fits the selection's text shape (the selection may begin with another element).</summary>
+        private void OnFitToText(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is ISlideEditorVM editor && editor.SelectedCanvasElements.OfType<ClosedBezierPath>().FirstOrDefault() is ClosedBezierPath shape)
+            {
+                editor.FitToTextCommand.Execute(shape);
             }
         }
 

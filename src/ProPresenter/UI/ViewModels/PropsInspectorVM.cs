@@ -120,6 +120,13 @@ namespace ProPresenter.ViewModels
 			{
 				SelectedTransition = t;
 			};
+			PropertyChanged += delegate(object s, System.ComponentModel.PropertyChangedEventArgs e)
+			{
+				if (e.PropertyName == "SelectedTransition")
+				{
+					TransitionHandler.ActivateTransition(SelectedTransition);
+				}
+			};
 			LinkProperties("SelectedTransition", "SelectedTransition");
 			LinkProperties("UseBackgroundColor", "UseBackgroundColor");
 			LinkProperties("BackgroundColor", "BackgroundColor");

@@ -74,6 +74,11 @@ namespace ProPresenter.ViewModels
             {
                 SelectedTransition = t;
             };
+            PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(SelectedTransition))
+                    TransitionHandler.ActivateTransition(SelectedTransition);
+            };
             LinkProperties(nameof(SelectedTransition), nameof(SelectedTransition));
             LinkProperties(nameof(ProPresenter.DO.Preferences.PreferenceStrings.ShowHoW), nameof(ShowCCLIInfo));
 
