@@ -9,7 +9,7 @@ using ProPresenter.UI.LibraryView;
 
 namespace ProPresenter.UI.Behaviors
 {
-    /// <summary>Turns files dropped on an element into its command, with the library or playlist dropped on (its data context) and the index.</summary>
+    /// <summary>Turns files dropped on an element into its command, with the library or playlist dropped on (its data context) and the index of the item dropped on.</summary>
     public static class FileDropBehavior
     {
         public static readonly DependencyProperty CommandProperty = DependencyProperty.RegisterAttached("Command", typeof(ICommand), typeof(FileDropBehavior), new PropertyMetadata(null, OnCommandChanged));
@@ -41,7 +41,7 @@ namespace ProPresenter.UI.Behaviors
                 Filenames = files,
                 TargetLibrary = target as Library,
                 TargetPlaylist = target as IPlaylist<ProPresenterCue>,
-                DropIndex = list != null && target != null ? list.Items.IndexOf(target) : -1
+                DropIndex = list != null && target is ProPresenterCue ? list.Items.IndexOf(target) : -1
             };
             var command = GetCommand((DependencyObject)sender);
             if (command?.CanExecute(parameters) == true)
