@@ -254,6 +254,14 @@ namespace ProPresenter.Tests
             VM().DropFilesCommand.Execute(new ProPresenter.UI.LibraryView.DropFilesCommandParameters { Filenames = new[] { text }, TargetPlaylist = playlist, TargetLibrary = target, DropIndex = 1 });
             Assert.Equal(4, playlist.Count());
             Assert.Same(target.Single(d => d.Name == "Psalm").DocumentAction.Presentation, ((DocumentCue)playlist.ElementAt(1)).DocumentAction.Presentation);
+
+            // Several files: in their order, at the end with no item under the drop, else from the item's index.
+            var images = new[] { "a", "b", "c" }.Select(n => Path.Combine(_base, n + ".png")).ToArray();
+            Array.ForEach(images, f => File.WriteAllText(f, ""));
+            VM().DropFilesCommand.Execute(new ProPresenter.UI.LibraryView.DropFilesCommandParameters { Filenames = images, TargetPlaylist = playlist, DropIndex = -1 });
+            Assert.Equal(new[] { "a", "b", "c" }, playlist.Skip(4).Select(c => c.Name));
+            VM().DropFilesCommand.Execute(new ProPresenter.UI.LibraryView.DropFilesCommandParameters { Filenames = images, TargetPlaylist = playlist, DropIndex = 1 });
+            Assert.Equal(new[] { "clip", "a", "b", "c", "Psalm" }, playlist.Take(5).Select(c => c.Name));
         }
 
         /// <summary>LibraryVM without its WPF constructor: what its item commands use.</summary>

@@ -846,7 +846,7 @@ namespace ProPresenter.ViewModels
         {
             IPlaylist<ProPresenterCue> targetPlaylist = parameter.TargetPlaylist as Playlist<ProPresenterCue> ?? ActivePlaylist;
 
-            var index = parameter.DropIndex;
+            var index = parameter.DropIndex < 0 ? (targetPlaylist as IEnumerable<ProPresenterCue>)?.Count() ?? 0 : parameter.DropIndex;
             if (parameter.RemoteFile != null)
             {
                 parameter.RemoteFile.DownloadFile(f =>
