@@ -34,7 +34,7 @@ namespace Pro.Common.Collections
                     }
                 }
                 source.CollectionChanged += (s, e) => Sync(() => Apply(target, e, source.OfType<TTarget>()));
-                target.CollectionChanged += (s, e) => Sync(() => Apply(source, e, target.OfType<TSource>().Concat(source.Where(i => i is not TTarget))));
+                target.CollectionChanged += (s, e) => Sync(() => Apply(source, e, Merge(source, target)));
                 TwoWayViews.AddOrUpdate(source, target);
                 return target;
             }
@@ -50,7 +50,25 @@ namespace Pro.Common.Collections
                 return;
             }
             e.OldItems?.OfType<T>().ToList().ForEach(i => list.Remove(i));
-            e.NewItems?.OfType<T>().Where(i => !list.Contains(i)).ToList().ForEach(i => list.Add(i));
+            var order = all.ToList();
+            for (var n = 0; n < order.Count; n++)
+            {
+                var at = list.IndexOf(order[n]);
+                if (at < 0) list.Insert(n, order[n]);
+                else if (at != n) list.Move(at, n);
+            }
+        }
+
+        private static IEnumerable<TSource> Merge<TSource, TTarget>(IEnumerable<TSource> source, IEnumerable<TTarget> target)
+        {
+            var items = target.OfType<TSource>().ToList();
+            var next = 0;
+            foreach (var i in source.ToList())
+            {
+                if (i is not TTarget) yield return i;
+                else if (next < items.Count) yield return items[next++];
+            }
+            foreach (var i in items.Skip(next)) yield return i;
         }
     }
 }
