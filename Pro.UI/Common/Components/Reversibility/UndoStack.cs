@@ -129,7 +129,7 @@ namespace Pro.Common.Components.Reversibility
             }
             finally
             {
-                _isApplying = false;
+                _isApplying = _ignoreDepth > 0;
             }
         }
 
