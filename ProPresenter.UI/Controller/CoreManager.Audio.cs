@@ -109,7 +109,7 @@ namespace ProPresenter.Controller
         /// <summary>A track reached its end: the next one plays when it says so; else it stops, or stays at its end when it plays through.</summary>
         private void OnAudioEnded(MediaCue cue)
         {
-            var playlist = _gotoNextCanceled.Remove(ProLayerIndex.MediaAudio) ? null : ActiveAudioPlaylist;
+            var playlist = _gotoNextCanceled.Remove(AudioAddress(cue).Layer) ? null : ActiveAudioPlaylist;
             var next = playlist == null ? null : CompletionTargetResolver.GetNext(cue, playlist.Items, AppSettings.Settings.ShuffleEnabled);
             if (next != null)
             {
