@@ -36,7 +36,7 @@ namespace ProPresenter.DO
         Select = Presentation,
 
         // The slide editor's: Layer edits each shape as a whole, Edit edits a presentation's slides
-        Layer,
+        Layer = LayoutEditor + 1,
         Edit = Presentation,
         /// <summary>The CCLI texture editor, as the text links name it.</summary>
         RemoteDisplay = TextureEditor,
