@@ -29,7 +29,7 @@ namespace ProPresenter.DO.Import
 
         public string Name { get => _name; set => SetValue(ref _name, value, nameof(Name), InvalidateDocument); }
 
-        public string Text { get => _text; set => SetValue(ref _text, value, nameof(Text), InvalidateDocument); }
+        public string Text { get => _text; set => SetValue(ref _text, (value ?? string.Empty).Replace("\r\n", "\n").Replace('\r', '\n'), nameof(Text), InvalidateDocument); }
 
         public BreakMode BreakMode { get => _breakMode; set => SetValue(ref _breakMode, value, nameof(BreakMode), InvalidateDocument); }
 
