@@ -33,6 +33,10 @@ namespace ProPresenter.DO.Import
         {
             foreach (var request in _requests)
             {
+                if (ImportCanceled)
+                {
+                    break;
+                }
                 try
                 {
                     request.Import();
@@ -92,6 +96,10 @@ namespace ProPresenter.DO.Import
                     foreach (var theme in zip.Entries.Where(e => e.Name.Length > 0).GroupBy(e => e.FullName.Split('/')[0]))
                     {
                         var target = Path.Combine(CommonPaths.Themes, theme.Key);
+                        if (!IsInside(CommonPaths.Themes, target))
+                        {
+                            continue;
+                        }
                         if (Directory.Exists(target))
                         {
                             _process.ResolveConflictProvider(RequestHandlerType.Theme, theme.Key, out _, out var skip, out var overwrite, out var abort);
@@ -115,12 +123,22 @@ namespace ProPresenter.DO.Import
                         foreach (var entry in theme)
                         {
                             var file = Path.Combine(target, entry.FullName.Substring(theme.Key.Length + 1));
+                            if (!IsInside(target, file))
+                            {
+                                continue;
+                            }
                             Directory.CreateDirectory(Path.GetDirectoryName(file));
                             entry.ExtractToFile(file);
                         }
                     }
                 }
                 DataVault.Themes.Load(CommonPaths.Themes);
+            }
+
+            private static bool IsInside(string folder, string path)
+            {
+                var root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
             }
 
             public override string ToString() => _path;
