@@ -38,6 +38,10 @@ namespace ProPresenter.DO.Media
                         var words = Words(Path.GetFileNameWithoutExtension(file) + "\n" + textOf(file));
                         lock (_index)
                         {
+                            foreach (var old in _index.Values)
+                            {
+                                old.Remove(file);
+                            }
                             foreach (var word in words)
                             {
                                 if (!_index.TryGetValue(word, out var set))
