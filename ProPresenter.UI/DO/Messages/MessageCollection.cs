@@ -16,6 +16,7 @@ namespace ProPresenter.DO.Messages
     public class MessageCollection : ObservableCollection<Message>
     {
         private bool _isLoading;
+        private bool _loadFailed;
 
         public MessageCollection(string path)
         {
@@ -33,6 +34,7 @@ namespace ProPresenter.DO.Messages
         public void Load(string path)
         {
             _isLoading = true;
+            _loadFailed = false;
             try
             {
                 Clear();
@@ -48,6 +50,7 @@ namespace ProPresenter.DO.Messages
             catch (Exception ex)
             {
                 Log.Warning("Could not read {0}: {1}", path, ex.Message);
+                _loadFailed = true;
             }
             finally
             {
@@ -77,6 +80,10 @@ namespace ProPresenter.DO.Messages
 
         public void Save()
         {
+            if (_loadFailed)
+            {
+                return;
+            }
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             File.WriteAllText(FilePath, JsonSerializer.Serialize(this.ToList(), new JsonSerializerOptions { WriteIndented = true }));
         }
