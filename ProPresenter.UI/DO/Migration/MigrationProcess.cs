@@ -132,7 +132,7 @@ namespace ProPresenter.DO.Migration
                 }
                 return presentation;
             }
-            catch (Exception ex) when (ex is System.Xml.XmlException || ex is FormatException || ex is IOException)
+            catch (Exception ex) when (ex is System.Xml.XmlException || ex is FormatException || ex is IOException || ex is UnauthorizedAccessException)
             {
                 Log.Warning("Could not migrate {0}: {1}", file, ex.Message);
                 return null;
