@@ -21,6 +21,7 @@ namespace ProPresenter.DO.Playlists
     {
         private readonly string _fileName;
         private bool _loading;
+        private bool _unreadable;
 
         protected MediaPlaylistCollection(string fileName)
         {
@@ -76,7 +77,7 @@ namespace ProPresenter.DO.Playlists
 
         public void Save()
         {
-            if (_loading)
+            if (_loading || _unreadable)
             {
                 return;
             }
@@ -87,6 +88,7 @@ namespace ProPresenter.DO.Playlists
         private void Load()
         {
             _loading = true;
+            _unreadable = false;
             try
             {
                 Clear();
@@ -97,6 +99,7 @@ namespace ProPresenter.DO.Playlists
             }
             catch (Exception ex)
             {
+                _unreadable = true;
                 Log.Warning("Could not read {0}: {1}", FilePath, ex.Message);
             }
             finally
