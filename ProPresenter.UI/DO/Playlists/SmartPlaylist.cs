@@ -34,7 +34,7 @@ namespace ProPresenter.DO.Playlists
         public ImportLayer Behavior
         {
             get => _behavior;
-            set => SetValue(nameof(Behavior), ref _behavior, value, (o, n) => Items.ToList().ForEach(c => c.MediaAction.TriggerLayer = Layer));
+            set => SetValue(nameof(Behavior), ref _behavior, value, (o, n) => Items.ToList().ForEach(c => c.MediaAction.TriggerLayer = c.MediaAction.Media is AudioMedia ? TriggerLayer.Audio : Layer));
         }
 
         private TriggerLayer Layer => Behavior == ImportLayer.Foreground ? TriggerLayer.Foreground : TriggerLayer.Background;
