@@ -42,7 +42,7 @@ namespace ProPresenter.DO.SongSelect
             }
             var folder = Path.Combine(CommonPaths.Base, "Downloads", "SongSelect");
             Directory.CreateDirectory(folder);
-            var target = Path.Combine(folder, (song.Title ?? song.SongID) + ".pro");
+            var target = Path.Combine(folder, string.Join("_", (song.Title ?? song.SongID).Split(Path.GetInvalidFileNameChars())) + ".pro");
             File.Copy(source, target, true);
             return target;
         }
