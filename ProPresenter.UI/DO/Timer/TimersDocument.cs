@@ -17,6 +17,8 @@ namespace ProPresenter.DO.Timer
     /// </summary>
     public class TimersDocument
     {
+        private readonly bool _readFailed;
+
         public TimersDocument(string path)
         {
             FilePath = path;
@@ -31,6 +33,7 @@ namespace ProPresenter.DO.Timer
             catch (Exception ex)
             {
                 Log.Warning("Could not read {0}: {1}", path, ex.Message);
+                _readFailed = true;
             }
             Timers = new TimerCollection(timers);
             Timers.CollectionChanged += (s, e) =>
@@ -51,6 +54,10 @@ namespace ProPresenter.DO.Timer
 
         public void Save()
         {
+            if (_readFailed)
+            {
+                return;
+            }
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Timers, new JsonSerializerOptions { WriteIndented = true }));
         }
