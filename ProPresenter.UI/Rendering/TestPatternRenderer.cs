@@ -102,11 +102,13 @@ namespace ProPresenter.Rendering
             {
                 dc.DrawEllipse(null, pen, center, r, r);
             }
+            dc.PushClip(new RectangleGeometry(bounds));
             for (var angle = 0; angle < 360; angle += 10)
             {
                 var radians = angle * Math.PI / 180;
                 dc.DrawLine(pen, center, new Point(center.X + Math.Cos(radians) * bounds.Width, center.Y + Math.Sin(radians) * bounds.Width));
             }
+            dc.Pop();
         }
     }
 }
