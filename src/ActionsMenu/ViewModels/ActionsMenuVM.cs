@@ -212,7 +212,7 @@ namespace ProPresenter.ViewModels
 
 		private void OnAddMIDIActionCommand(MIDICommand command)
 		{
-			if (!Devices.Any()) return;
+			if (!Devices.Any(d => d.Type == DeviceType.MIDIInput)) return;
 			AddAndEditAction(new CommunicationAction
 			{
 				DeviceID = Devices.FirstOrDefault(d => d.Type == DeviceType.MIDIInput).ID,
@@ -258,7 +258,7 @@ namespace ProPresenter.ViewModels
 
 		private void OnEditActionCommand(ActionBase action) => ShowActionDialog?.Invoke(action, SelectedItem, SelectedItems.ToArray());
 		private void OnAssignActionDataCommand(ActionDataParameter param) => param.Action.AssignData(param.Data, OnEditActionCommand);
-		private bool CanAssignActionData(ActionDataParameter param) => SelectedItem.CanAssignData(param?.Data, param?.Action);
+		private bool CanAssignActionData(ActionDataParameter param) => SelectedItem?.CanAssignData(param?.Data, param?.Action) ?? false;
 		private void OnRemoveActionTypeCommand(ActionType actionType) => RemoveActions(a => a.ActionType == actionType);
 		private void OnRemoveMediaTypeCommand(MediaType mediaType) => RemoveActions(a => a is MediaAction m && m.Media.MediaType == mediaType);
 
