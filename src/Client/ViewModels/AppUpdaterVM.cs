@@ -239,7 +239,8 @@ namespace ProPresenter.ViewModels
             if (isManual)
                 this._updateViewer.Value.Visibility = Visibility.Visible;
 
-            if (!App.Settings.SkippedVersion.Equals(update.AvailableReleases.First().Version))
+            if (update.AvailableReleases.Any() &&
+                !App.Settings.SkippedVersion.Equals(update.AvailableReleases.First().Version))
             {
                 if (!App.Settings.AutoDownloadUpdates)
                 {
@@ -269,7 +270,7 @@ namespace ProPresenter.ViewModels
                 if (button.Value == ProductionRestoreButton.Restore)
                 {
                     if (checkUpdateAgain)
-                        this.DoCheckUpdate(this.OnDownloadUpdate);
+                        this.DoCheckUpdate(u => { if (u != null) this.OnDownloadUpdate(u); });
                     else
                         this.OnDownloadUpdate(UpdateResults);
 
@@ -348,6 +349,11 @@ namespace ProPresenter.ViewModels
                             this.UpdateResults = u;
                             this._canRefresh = true;
                             callback?.Invoke(u);
+                        }
+                        else
+                        {
+                            this._canRefresh = true;
+                            callback?.Invoke(null);
                         }
                     }
             );
