@@ -256,7 +256,8 @@ namespace ProPresenter.ViewModels
 
         private void Coremanager_TransportStatusChanged(ResourceAddress address, ProTransportStatus transportStatus)
         {
-            IsPlaying = address.Layer == ProLayerIndex.MediaAudio && transportStatus.IsPlaying;
+            if (address.Layer == ProLayerIndex.MediaAudio)
+                IsPlaying = transportStatus.IsPlaying;
 
             if (address.Layer != ProLayerIndex.Audio2 && address.Layer != ProLayerIndex.MediaAudio)
                 return;
