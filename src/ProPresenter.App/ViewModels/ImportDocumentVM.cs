@@ -174,6 +174,8 @@ namespace ProPresenter.ViewModels
 
             importRemaining = false;
             abort = false;
+            _importRemaining = false;
+            _abort = true;
 
             _singleImport = singleImport;
 
