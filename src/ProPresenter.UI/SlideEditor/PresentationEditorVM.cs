@@ -355,6 +355,7 @@ namespace ProPresenter.ViewModels
 			{
 				g.Cues.CollectionChanged -= Cues_CollectionChanged;
 				CueGroupKeys.RemoveIf(k => k.CueGroup == g);
+				g.Cues.Select(c => c.SlideAction.Slide as CustomSlide).ToList().ForEach(s => Slides.Remove(s));
 			});
 
 			// new
