@@ -43,25 +43,25 @@ namespace ProPresenter.ViewModels.CueInspector
     public bool ShouldFadeIn
     {
       get => Transport?.ShouldFadeIn ?? false;
-      set { if (Transport != null) Transport.ShouldFadeIn = value; }
+      set { if (Transport != null) Transport.ShouldFadeIn = value; UpdateFades(); }
     }
 
     public bool ShouldFadeOut
     {
       get => Transport?.ShouldFadeOut ?? false;
-      set { if (Transport != null) Transport.ShouldFadeOut = value; }
+      set { if (Transport != null) Transport.ShouldFadeOut = value; UpdateFades(); }
     }
 
     public TimeSlice FadeIn
     {
       get => Transport?.FadeIn ?? TimeSlice.Zero;
-      set { if (Transport != null) Transport.FadeIn = value; }
+      set { if (Transport != null) Transport.FadeIn = value; UpdateFades(); }
     }
 
     public TimeSlice FadeOut
     {
       get => Transport?.FadeOut ?? TimeSlice.Zero;
-      set { if (Transport != null) Transport.FadeOut = value; }
+      set { if (Transport != null) Transport.FadeOut = value; UpdateFades(); }
     }
 
     public AudioMap<MediaChannel, Bus> AudioMap => Audio?.AudioMap;
