@@ -253,7 +253,7 @@ namespace ProPresenter.ViewModels.CueInspector
         {
             get
             {
-                if (ActiveMediaCue.CompletionTarget.Type != CompletionTargetType.Next)
+                if (ActiveMediaCue?.CompletionTarget.Type != CompletionTargetType.Next)
                 {
                     if (Transport?.PlaybackBehaviorType == PlaybackBehaviorType.LoopTime && ActiveMediaCue?.CompletionTarget.Type == CompletionTargetType.None)
                     {
