@@ -41,6 +41,7 @@ namespace ProPresenter.ViewModels
                     repoContainer.Insert(repos, repo, droppedBefore);
                     _groupStategy?.AssignGroup(repoContainer, grouping, repos);
                     repo = repos.LastOrDefault();
+                    droppedBefore = false;
                 }
             }
             else
