@@ -90,7 +90,7 @@ namespace ProPresenter.ViewModels
 			}
 			set
 			{
-				if (PropSlide?.SlideAction.Slide.SelectedTransition != value)
+				if (PropSlide != null && PropSlide.SlideAction.Slide.SelectedTransition != value)
 				{
 					TransitionHandler.ActivateTransition(value);
 					PropSlide.SlideAction.Slide.SelectedTransition = value;
