@@ -139,7 +139,12 @@ namespace ProPresenter.ViewModels
                 }
                 else
                 {
-                    link.LinkedObject = AutoAdvanceLinkedObject?.Clone();
+                    var newObj = AutoAdvanceLinkedObject?.Clone() as AutoAdvanceLinkedObject ?? new AutoAdvanceLinkedObject();
+                    newObj.TimerFormatData.HourFormat = hourFormat;
+                    newObj.TimerFormatData.MinuteFormat = minuteFormat;
+                    newObj.TimerFormatData.SecondFormat = secondFormat;
+                    newObj.TimerFormatData.MillisecondFormat = millisecondFormat;
+                    link.LinkedObject = newObj;
                 }
             }
 
