@@ -235,10 +235,10 @@ namespace ProPresenter.ViewModels {
 			OnDeleteCommand();
 		}
 
-		private bool CanPasteSlides() => PasteStrategy.CanPasteSlides<TemplateSlide>(s => s.Slide.Elements);
+		private bool CanPasteSlides() => Theme != null && PasteStrategy.CanPasteSlides<TemplateSlide>(s => s.Slide.Elements);
 
 		private void OnPasteCommand() {
-			int creationIndex = Slides.IndexOf(OrderedSelectedSlides.Last()) + 1;
+			int creationIndex = OrderedSelectedSlides.Any() ? Slides.IndexOf(OrderedSelectedSlides.Last()) + 1 : Slides.Count;
 			CustomSlide[] originalSelectedSlides = SelectedSlides.ToArray();
 
 			Theme.UndoStack.BeginCommit(SlideTemplateListActions.Paste.ToAction());
