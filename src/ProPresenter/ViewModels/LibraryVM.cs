@@ -1403,6 +1403,11 @@ namespace ProPresenter.ViewModels
         private void OnRevealInLibraryCommand()
         {
             var document = Libraries.FindDocument(ActiveDocumentCue.DocumentAction.Presentation.SourceFile, out var library);
+            if (document == null || library == null)
+            {
+                return;
+            }
+
             ActiveLibrary = library;
             SelectedCues.Clear();
             SelectedCues.Add(document);
