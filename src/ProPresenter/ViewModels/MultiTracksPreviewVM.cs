@@ -19,7 +19,7 @@ namespace ProPresenter.ViewModels
             get => _activeSearchResult;
             set => SetValue(nameof(ActiveSearchResult), ref _activeSearchResult, value, (o, n) =>
             {
-                foreach (var name in new[] { nameof(ShowPreview), nameof(Title), nameof(Subtitle1), nameof(MusicalKey), nameof(HasChords), nameof(HasAutomation) })
+                foreach (var name in new[] { nameof(ShowPreview), nameof(Title), nameof(Subtitle1), nameof(MusicalKey), nameof(HasLyrics), nameof(HasChords), nameof(HasAutomation) })
                 {
                     OnPropertyChanged(name);
                 }
