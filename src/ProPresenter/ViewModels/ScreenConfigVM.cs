@@ -99,7 +99,7 @@ namespace ProPresenter.ViewModels
                     {
                         if (n == null)
                         {
-                            SelectedAudienceScreenArrangement = AudienceArrangementScreens.LastOrDefault();
+                            SelectedAudienceScreenArrangement = SelectedAudienceScreenArrangement ?? AudienceArrangementScreens.LastOrDefault();
                         }
                         else
                         {
