@@ -169,7 +169,7 @@ namespace ProPresenter.ViewModels
         private void ScreenCollectionUpdated(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Check to see if any have been added
-            if (AvailableScreenPreviews.Any() && SelectedPreviewScreen is null)
+            if (AvailableScreenPreviews.Any() && !AvailableScreenPreviews.Any(p => p.ID == DO.Preferences.App.Settings.SelectedPreviewScreenID))
             {
                 OnSetScreenIDCommand(AvailableScreenPreviews.First<ScreenArrangementBase>());
             }
