@@ -1069,7 +1069,7 @@ namespace ProPresenter.ViewModels
 
         void UpdateContent()
         {
-            _contentNeedsUpdate = !_updateInProgress;
+            _contentNeedsUpdate = true;
             _timer.Start();
         }
 
