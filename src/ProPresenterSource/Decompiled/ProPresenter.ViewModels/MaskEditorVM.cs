@@ -241,7 +241,7 @@ public class MaskEditorVM : SlideEditorVM, IMaskEditorVM, ISlideEditorVM, INotif
 
     private void OnPasteCommand()
     {
-        int offset = base.Slides.IndexOf(Enumerable.Last(base.OrderedSelectedSlides)) + 1;
+        int offset = (Enumerable.LastOrDefault(base.OrderedSelectedSlides) is CustomSlide lastSelected) ? (base.Slides.IndexOf(lastSelected) + 1) : base.Slides.Count;
         CustomSlide[] originalSelectedSlides = Enumerable.ToArray(base.SelectedSlides);
         Masks.UndoStack.BeginCommit(TaggedUndoActionExtensions.ToAction(UndoActionTypes.Paste));
         StartIgnoringSelection();
