@@ -180,7 +180,10 @@ namespace ProPresenter.ViewModels.Preferences
                 {
                     OnStartCapture();
                 }
-                _shouldStartCapture = true;
+                else
+                {
+                    _shouldStartCapture = true;
+                }
             }
             else
             {
