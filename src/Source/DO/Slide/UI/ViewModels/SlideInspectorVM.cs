@@ -90,7 +90,7 @@ namespace ProPresenter.ViewModels
             get { return _selectedCue?.Hotkey?.Key ?? Key.None; }
             set
             {
-                _selectedCue.AssignHotkey(new SlideHotkey(value));
+                _selectedCue?.AssignHotkey(new SlideHotkey(value));
                 OnPropertyChanged(nameof(Hotkey));
             }
         }
