@@ -119,7 +119,10 @@ namespace ProPresenter.ViewModels
 
                 yield return SelectedElement.BuildIn;
 
-                foreach (var b in ((ClosedBezierPath)SelectedElement).ChildBuilds)
+                if (!(SelectedElement is ClosedBezierPath path))
+                    yield break;
+
+                foreach (var b in path.ChildBuilds)
                     yield return b;
             }
         }
