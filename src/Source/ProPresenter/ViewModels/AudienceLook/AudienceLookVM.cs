@@ -179,7 +179,7 @@ namespace ProPresenter.ViewModels
 		private void OnRemoveLookCommand()
 		{
 			var firstSelectedLook = SelectedLooks.OrderBy(AudienceLooks.IndexOf).FirstOrDefault();
-			var next = AudienceLooks.GetPrevious(firstSelectedLook) ?? AudienceLooks.GetNext(firstSelectedLook);
+			var next = AudienceLooks.GetPrevious(firstSelectedLook) ?? AudienceLooks.SkipWhile(l => l != firstSelectedLook).FirstOrDefault(l => !SelectedLooks.Contains(l));
 			SelectedLooks.ToList().ForEach(look => AudienceLooks.Remove(look));
 			SelectLook(next);
 		}
