@@ -633,10 +633,8 @@ namespace ProPresenter.ViewModels.Capture
         {
             if (Stream == null)
                 return;
-            CaptureStatus = CaptureStatus.Stopping;
 
             var guid = Stream.ID;
-            _crashRecovery.RemoveLastCaptureInfo();
             _capture.StopLocalScreenCapture(guid);
             Stargazer.TrackEvent("stop_capture",
                 ("duration", ((long)Math.Round(_captureRecordTime)).ToString()),
