@@ -1497,10 +1497,14 @@ namespace ProPresenter.ViewModels
 						Files = array
 					};
 					selectLinkFileControl.File = array.FirstOrDefault<FileImportRequest>();
-					DefaultButtons? dialogResult = MessageDialogService.ShowDialog<DefaultButtons>(LocalizedStrings.Get("PLACEHOLDER_PROBUNDLE_IMPORT_LINK_ALERT_message", new object[] { p.SelectedLibrary.Name }), selectLinkFileControl, DefaultButtons.Cancel | DefaultButtons.OK, DefaultButtons.OK, null, null);
+					DefaultButtons? dialogResult = MessageDialogService.ShowDialog<DefaultButtons>(LocalizedStrings.Get("PLACEHOLDER_PROBUNDLE_IMPORT_LINK_ALERT_message", new object[] { p.SelectedLibrary?.Name }), selectLinkFileControl, DefaultButtons.Cancel | DefaultButtons.OK, DefaultButtons.OK, null, null);
 					if (dialogResult != null && dialogResult.Value == DefaultButtons.OK)
 					{
-						this.LinkImportedFile(placeholderCue, PresentationVM.GetLibraryFilePath(p.SelectedLibrary, selectLinkFileControl.File), p, linkSource);
+						string linkFilename = (p.SelectedLibrary != null) ? PresentationVM.GetLibraryFilePath(p.SelectedLibrary, selectLinkFileControl.File) : (p.GetResultOfRequest(selectLinkFileControl.File) as FileImportResult)?.GetTargetFilename(selectLinkFileControl.File);
+						if (linkFilename != null)
+						{
+							this.LinkImportedFile(placeholderCue, linkFilename, p, linkSource);
+						}
 					}
 				}
 			}
