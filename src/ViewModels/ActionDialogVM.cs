@@ -83,6 +83,7 @@ namespace ProPresenter.ViewModels
 
         private void OnAssignDataCommand(object data)
         {
+            RecordInPlaceEdit();
             foreach (var edited in _edited.Where(e => e.Repository.CanAssignData(data, e.Action)))
             {
                 edited.Action.AssignData(data, null);
