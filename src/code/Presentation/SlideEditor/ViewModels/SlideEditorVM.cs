@@ -84,6 +84,7 @@ namespace ProPresenter.ViewModels
         private Boolean _isCustomZoomInput;
         private Boolean _isNotesInspectorVisible;
         private Vector2<Double>? _mediaElementPosition;
+        private readonly List<ClosedBezierPath> _subscribedPaths = new List<ClosedBezierPath>();
 
         #endregion
 
@@ -1176,15 +1177,20 @@ namespace ProPresenter.ViewModels
 
             SelectedCanvasElements.CollectionChanged += (s, e) =>
             {
-                e.OldItems?.OfType<ClosedBezierPath>().ForEach(p =>
+                bool isReset = e.Action == NotifyCollectionChangedAction.Reset;
+                IEnumerable<ClosedBezierPath> oldPaths = isReset ? _subscribedPaths.ToArray() : e.OldItems?.OfType<ClosedBezierPath>();
+                IEnumerable<ClosedBezierPath> newPaths = isReset ? SelectedCanvasElements.OfType<ClosedBezierPath>().ToArray() : e.NewItems?.OfType<ClosedBezierPath>();
+                oldPaths?.ForEach(p =>
                 {
                     p.PropertyChanged -= RaiseLinkedValues;
                     p.DrawWebFill -= Service.DrawWebFill;
+                    _subscribedPaths.Remove(p);
                 });
-                e.NewItems?.OfType<ClosedBezierPath>().ForEach(p =>
+                newPaths?.ForEach(p =>
                 {
                     p.PropertyChanged += RaiseLinkedValues;
                     p.DrawWebFill += Service.DrawWebFill;
+                    _subscribedPaths.Add(p);
                 });
 
                 OnPropertyChanged(nameof(AvailableInspectorTabs));
