@@ -448,8 +448,8 @@ namespace ProPresenter.ViewModels
 		/// <summary>
 		/// Gets the command which unlocks all of the elements in the current slide
 		/// </summary>
-		public ICommand UnlockAllCommand => new RelayCommand(() => _selectedSlide.Elements.ForEach(e => e.IsLocked = false),
-		                                                     () => _selectedSlide.Elements.Any(e => e.IsLocked));
+		public ICommand UnlockAllCommand => new RelayCommand(() => _selectedSlide?.Elements.ForEach(e => e.IsLocked = false),
+		                                                     () => _selectedSlide?.Elements.Any(e => e.IsLocked) == true);
 
 		public ICommand<FillType> UpdateFillCommand => new RelayCommand<FillType>(OnUpdateFillCommand, f => IsFillSupported);
 
