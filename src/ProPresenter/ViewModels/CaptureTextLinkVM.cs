@@ -139,7 +139,12 @@ namespace ProPresenter.ViewModels
                 }
                 else
                 {
-                    link.LinkedObject = CaptureTextLinkedObject?.Clone();
+                    var newObj = CaptureTextLinkedObject?.Clone() as CaptureTextLinkedObject ?? new CaptureTextLinkedObject();
+                    newObj.TimerFormatData.HourFormat = hourFormat;
+                    newObj.TimerFormatData.MinuteFormat = minuteFormat;
+                    newObj.TimerFormatData.SecondFormat = secondFormat;
+                    newObj.TimerFormatData.MillisecondFormat = millisecondFormat;
+                    link.LinkedObject = newObj;
                 }
             }
 
