@@ -29,6 +29,12 @@ namespace ProPresenter.DO.Themes
                 {
                     return;
                 }
+                var folder = Folder == null ? null : Path.Combine(Path.GetDirectoryName(Folder), value);
+                if (folder != null && Directory.Exists(Folder) && !string.Equals(folder, Folder, StringComparison.OrdinalIgnoreCase))
+                {
+                    Directory.Move(Folder, folder);
+                }
+                Folder = folder;
                 _name = value;
                 OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs(nameof(Name)));
                 if (Folder == null)
@@ -36,12 +42,6 @@ namespace ProPresenter.DO.Themes
                     return;
                 }
                 UndoStack.Record(() => Name = old, () => Name = value);
-                var folder = Path.Combine(Path.GetDirectoryName(Folder), value);
-                if (Directory.Exists(Folder) && !string.Equals(folder, Folder, StringComparison.OrdinalIgnoreCase))
-                {
-                    Directory.Move(Folder, folder);
-                }
-                Folder = folder;
                 Save();
             }
         }
