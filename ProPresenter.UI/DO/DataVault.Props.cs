@@ -34,6 +34,7 @@ namespace ProPresenter.DO
             catch (Exception ex)
             {
                 Log.Warning("Could not read {0}: {1}", PropsFile, ex.Message);
+                return props;
             }
             props.UndoStack.Changed += SavePropsPresentation;
             return props;

@@ -26,6 +26,7 @@ namespace ProPresenter.DO
         private static StagePresentation LoadStagePresentation()
         {
             StagePresentation stage = null;
+            var unreadable = false;
             try
             {
                 if (File.Exists(StagePresentationFile))
@@ -36,6 +37,7 @@ namespace ProPresenter.DO
             catch (Exception ex)
             {
                 Log.Warning("Could not read {0}: {1}", StagePresentationFile, ex.Message);
+                unreadable = true;
             }
             if (stage == null)
             {
@@ -45,7 +47,10 @@ namespace ProPresenter.DO
                 stage.ArrangementGroups.Add(new CueGroup { Cues = { layout } });
                 stage.OnDeserialized();
             }
-            stage.UndoStack.Changed += SaveStagePresentation;
+            if (!unreadable)
+            {
+                stage.UndoStack.Changed += SaveStagePresentation;
+            }
             return stage;
         }
     }

@@ -19,6 +19,7 @@ namespace ProPresenter.DO.ClearGroups
     {
         private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { WriteIndented = true };
         private bool _isLoading;
+        private bool _unreadable;
 
         /// <param name="filePath">The file the groups are saved to; none when null.</param>
         public ClearGroupCollection(string filePath = null)
@@ -43,6 +44,7 @@ namespace ProPresenter.DO.ClearGroups
         {
             FilePath = filePath;
             _isLoading = true;
+            _unreadable = false;
             Clear();
             try
             {
@@ -55,6 +57,7 @@ namespace ProPresenter.DO.ClearGroups
             catch (Exception ex)
             {
                 Log.Warning("Could not read {0}: {1}", FilePath, ex.Message);
+                _unreadable = true;
             }
             _isLoading = false;
         }
@@ -62,7 +65,7 @@ namespace ProPresenter.DO.ClearGroups
         /// <summary>Writes the groups to their file.</summary>
         public void Save()
         {
-            if (FilePath == null || _isLoading)
+            if (FilePath == null || _isLoading || _unreadable)
             {
                 return;
             }

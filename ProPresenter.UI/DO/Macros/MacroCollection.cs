@@ -22,6 +22,7 @@ namespace ProPresenter.DO.Macros
     public class MacroCollection : ObservableCollection<ProPresenterMacro>, IActionRepoContainer, IClipboardTarget<Macro>
     {
         private bool _isLoading;
+        private bool _unreadable;
 
         /// <param name="filePath">The file the macros are saved to; none when null.</param>
         public MacroCollection(string filePath = null)
@@ -48,6 +49,7 @@ namespace ProPresenter.DO.Macros
             catch (Exception ex)
             {
                 Log.Warning("Could not read {0}: {1}", filePath, ex.Message);
+                collection._unreadable = true;
             }
             collection._isLoading = false;
             return collection;
@@ -55,7 +57,7 @@ namespace ProPresenter.DO.Macros
 
         public void Save()
         {
-            if (FilePath == null || _isLoading)
+            if (FilePath == null || _isLoading || _unreadable)
             {
                 return;
             }

@@ -18,16 +18,23 @@ namespace ProPresenter.DO.Playlists
     /// <summary>The file form of the library's playlists: CommonPaths.Playlists/Playlists.json, a tree of plain records.</summary>
     public static class PlaylistsFile
     {
+        private static bool _unreadable;
+
         public static string FilePath => Path.Combine(CommonPaths.Playlists, "Playlists.json");
 
         public static void Write(IEnumerable<IPlaylist<ProPresenterCue>> playlists)
         {
+            if (_unreadable)
+            {
+                return;
+            }
             Directory.CreateDirectory(CommonPaths.Playlists);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(playlists.Select(ToRecord).ToList()));
         }
 
         public static List<IPlaylist<ProPresenterCue>> Read()
         {
+            _unreadable = false;
             try
             {
                 if (File.Exists(FilePath))
@@ -38,6 +45,7 @@ namespace ProPresenter.DO.Playlists
             catch (Exception ex)
             {
                 Log.Warning("Could not read {0}: {1}", FilePath, ex.Message);
+                _unreadable = true;
             }
             return new List<IPlaylist<ProPresenterCue>>();
         }
