@@ -158,6 +158,7 @@ namespace ProPresenter.ViewModels.Editor
 				});
 				e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem =>
 				{
+					elem.TextScroller.PropertyChanged -= NotifyPropertyChanges;
 					elem.TextScroller.PropertyChanged += NotifyPropertyChanges;
 				});
 

@@ -110,7 +110,7 @@ namespace ProPresenter.ViewModels
         private void SelectedElements_CollectionChanged( object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e )
         {
             e.OldItems?.OfType<ClosedBezierPath>().ForEach( i => i.TextLink.LinkObjectUpdated -= NotifyPropertyChanges );
-            e.NewItems?.OfType<ClosedBezierPath>().ForEach( i => i.TextLink.LinkObjectUpdated += NotifyPropertyChanges );
+            e.NewItems?.OfType<ClosedBezierPath>().ForEach( i => { i.TextLink.LinkObjectUpdated -= NotifyPropertyChanges; i.TextLink.LinkObjectUpdated += NotifyPropertyChanges; } );
             NotifyPropertyChanges();
         }
 

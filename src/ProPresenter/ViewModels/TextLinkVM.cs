@@ -128,7 +128,7 @@ namespace ProPresenter.ViewModels
 			_selectedElements.CollectionChanged += (s, e) =>
 			{
 				e.OldItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.TextLink.LinkObjectUpdated -= TextLink_LinkObjectUpdated);
-				e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.TextLink.LinkObjectUpdated += TextLink_LinkObjectUpdated);
+				e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => { elem.TextLink.LinkObjectUpdated -= TextLink_LinkObjectUpdated; elem.TextLink.LinkObjectUpdated += TextLink_LinkObjectUpdated; });
 				NotifyPropertyChanges();
 			};
 

@@ -37,7 +37,7 @@ namespace ProPresenter.ViewModels
         private void SelectedElements_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             e.OldItems?.OfType<ClosedBezierPath>().ForEach(s => s.TextLink.LinkObjectUpdated -= NotifyPropertyChanges);
-            e.NewItems?.OfType<ClosedBezierPath>().ForEach(s => s.TextLink.LinkObjectUpdated += NotifyPropertyChanges);
+            e.NewItems?.OfType<ClosedBezierPath>().ForEach(s => { s.TextLink.LinkObjectUpdated -= NotifyPropertyChanges; s.TextLink.LinkObjectUpdated += NotifyPropertyChanges; });
             NotifyPropertyChanges();
         }
     }

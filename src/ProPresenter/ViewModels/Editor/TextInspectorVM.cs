@@ -94,6 +94,7 @@ namespace ProPresenter.ViewModels.Editor
 
 		private void SetupElement(ClosedBezierPath element)
 		{
+			TeardownElement(element);
 			element.PropertyChanged += Element_PropertyChanged;
 			element.LineFillMask.PropertyChanged += LineFillMask_PropertyChanged;
 			element.Text.AttributesChanged += TextOnAttributesChanged;
@@ -108,6 +109,7 @@ namespace ProPresenter.ViewModels.Editor
 		{
 			element.PropertyChanged -= Element_PropertyChanged;
 			element.LineFillMask.PropertyChanged -= LineFillMask_PropertyChanged;
+			element.Text.AttributesChanged -= TextOnAttributesChanged;
 		}
 
 		private void Element_PropertyChanged(object sender, PropertyChangedEventArgs e)

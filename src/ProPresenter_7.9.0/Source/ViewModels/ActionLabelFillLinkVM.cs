@@ -33,7 +33,7 @@ namespace ProPresenter.ViewModels
             _selectedElements.CollectionChanged += (s, e) =>
                                                    {
                                                        e.OldItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.FillLink.LinkObjectUpdated -= NotifyPropertyChanges);
-                                                       e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.FillLink.LinkObjectUpdated += NotifyPropertyChanges);
+                                                       e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => { elem.FillLink.LinkObjectUpdated -= NotifyPropertyChanges; elem.FillLink.LinkObjectUpdated += NotifyPropertyChanges; });
                                                        NotifyPropertyChanges();
                                                    };
         }
@@ -86,7 +86,7 @@ namespace ProPresenter.ViewModels
             _selectedElements.CollectionChanged += (s, e) =>
                                                    {
                                                        e.OldItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.FillLink.LinkObjectUpdated -= NotifyPropertyChanges);
-                                                       e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.FillLink.LinkObjectUpdated += NotifyPropertyChanges);
+                                                       e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => { elem.FillLink.LinkObjectUpdated -= NotifyPropertyChanges; elem.FillLink.LinkObjectUpdated += NotifyPropertyChanges; });
                                                        NotifyPropertyChanges();
                                                    };
         }
@@ -138,7 +138,7 @@ namespace ProPresenter.ViewModels
             _selectedElements.CollectionChanged += (s, e) =>
                                                    {
                                                        e.OldItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.FillLink.LinkObjectUpdated -= NotifyPropertyChanges);
-                                                       e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.FillLink.LinkObjectUpdated += NotifyPropertyChanges);
+                                                       e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => { elem.FillLink.LinkObjectUpdated -= NotifyPropertyChanges; elem.FillLink.LinkObjectUpdated += NotifyPropertyChanges; });
                                                        NotifyPropertyChanges();
                                                    };
         }
@@ -195,7 +195,7 @@ namespace ProPresenter.ViewModels
             _selectedElements.CollectionChanged += (s, e) =>
                                                    {
                                                        e.OldItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.TextLink.LinkObjectUpdated -= NotifyPropertyChanges);
-                                                       e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => elem.TextLink.LinkObjectUpdated += NotifyPropertyChanges);
+                                                       e.NewItems?.OfType<ClosedBezierPath>().ForEach(elem => { elem.TextLink.LinkObjectUpdated -= NotifyPropertyChanges; elem.TextLink.LinkObjectUpdated += NotifyPropertyChanges; });
                                                        NotifyPropertyChanges();
                                                    };
         }

@@ -89,7 +89,7 @@ namespace ProPresenter.ViewModels
         private void SlideElementCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             e.OldItems?.OfType<ClosedBezierPath>().ForEach(p => p.PropertyChanged -= ElementPropertyChanged);
-            e.NewItems?.OfType<ClosedBezierPath>().ForEach(p => p.PropertyChanged += ElementPropertyChanged);
+            e.NewItems?.OfType<ClosedBezierPath>().ForEach(p => { p.PropertyChanged -= ElementPropertyChanged; p.PropertyChanged += ElementPropertyChanged; });
             NotifyPropertyChanges();
         }
 

@@ -81,7 +81,7 @@ namespace ProPresenter.ViewModels
             _selectedCanvasElements.CollectionChanged += (s, e) =>
             {
                 e.OldItems?.OfType<ClosedBezierPath>().ForEach(p => p.FillLink.LinkObjectUpdated -= NotifyPropertyChanges);
-                e.NewItems?.OfType<ClosedBezierPath>().ForEach(p => p.FillLink.LinkObjectUpdated += NotifyPropertyChanges);
+                e.NewItems?.OfType<ClosedBezierPath>().ForEach(p => { p.FillLink.LinkObjectUpdated -= NotifyPropertyChanges; p.FillLink.LinkObjectUpdated += NotifyPropertyChanges; });
                 NotifyPropertyChanges();
             };
 

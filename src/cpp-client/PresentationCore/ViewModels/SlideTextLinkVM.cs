@@ -76,8 +76,8 @@ namespace ProPresenter.ViewModels
                  .ForEach(elem => elem.TextLink.LinkObjectUpdated -=
                     NotifyPropertyChanges);
                 e.NewItems?.OfType<ClosedBezierPath>()
-                 .ForEach(elem => elem.TextLink.LinkObjectUpdated +=
-                    NotifyPropertyChanges);
+                 .ForEach(elem => { elem.TextLink.LinkObjectUpdated -= NotifyPropertyChanges; elem.TextLink.LinkObjectUpdated +=
+                    NotifyPropertyChanges; });
                 NotifyPropertyChanges();
             };
         }
