@@ -203,6 +203,14 @@ namespace ProPresenter.Tests
             macros.AddTimerActionCommand.Invoke(a);
             dialog.AssignDataCommand.Invoke(b);
             Assert.Equal(b.ID, ((TimerAction)MacroCollection.Load(DataVault.Macros.FilePath).Single(m => m.ID == macro.ID).Actions.Single()).TimerID);
+
+            // Changed in place, then pointed at a device: both are undone.
+            dialog.Edit(midi, Cues[0], null);
+            midi.Command.Note = 62;
+            dialog.AssignDataCommand.Invoke(new Device { Name = "Out" });
+            midi.UndoStack.Undo();
+            midi.UndoStack.Undo();
+            Assert.Equal(61, midi.Command.Note);
         }
 
         [Fact]
@@ -257,6 +265,9 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { "", "b", "a", "c", "" }, Cues.Select(c => string.Join(",", c.Actions.OfType<MediaAction>().Select(m => m.Media.Name))));
             Assert.Equal("b", Cues[1].SlideAction.Label.Text);
             Assert.Equal(new[] { "Songs", "Photos" }, _doc.ArrangementGroups.Skip(1).Take(2).Select(g => g.Name));
+            // Dropped before a slide, the groups keep their order too.
+            drop.Execute(files, document, last, true, true);
+            Assert.Equal(new[] { "b", "a", "c", "" }, Cues.Skip(4).Select(c => string.Join(",", c.Actions.OfType<MediaAction>().Select(m => m.Media.Name))));
 
             drop.Execute(new[] { ClearType.Audio.ToAction(), last.ToAction() }, document, first, false, false);
             Assert.IsType<ClearAction>(Assert.Single(first.Actions));

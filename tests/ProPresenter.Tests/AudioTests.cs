@@ -162,7 +162,7 @@ namespace ProPresenter.Tests
         [Fact]
         public void PlayingATrackPutsItOnTheAudioLayerAndAMissingFileIsNotPlayed()
         {
-            var cues = Tracks("a", "b");
+            var cues = Tracks("a", "b", "c");
             var core = _manager.ProCore;
 
             Assert.True(_vm.TriggerMediaItemCommand.CanExecute(cues[0]));
@@ -172,6 +172,12 @@ namespace ProPresenter.Tests
             Assert.Same(cues[0], _vm.ActiveAudioItem);
             Assert.True(_vm.ActiveAudioItems[cues[0]]);
             Assert.Same(Selected, _vm.ActiveAudioPlaylist);
+
+            // A sound effect started beside it leaves the main audio playing.
+            Select(cues[2]);
+            _vm.SetAudioTypeCommand.Execute(AudioType.SoundEffect);
+            _vm.TriggerMediaItemCommand.Execute(cues[2]);
+            Assert.True(_vm.IsPlaying);
 
             File.Delete(cues[1].MediaAction.Media.Path);
             _vm.TriggerMediaItemCommand.Execute(cues[1]);
@@ -245,6 +251,16 @@ namespace ProPresenter.Tests
             Assert.Null(_vm.ActiveAudioItem);
             Assert.Null(_manager.ProCore.GetLayerContent(ProLayerIndex.MediaAudio));
             Assert.False(_vm.IsPlaying);
+
+            // A sound effect ending at the same time leaves the track's canceled go-next in force.
+            Select(cues[2]);
+            _vm.SetAudioTypeCommand.Execute(AudioType.SoundEffect);
+            _vm.TriggerMediaItemCommand.Execute(cues[2]);
+            _manager.ProCore.AdvanceAudio(60);
+            _vm.TriggerMediaItemCommand.Execute(cues[0]);
+            _manager.CancelAudioGotoNext();
+            _manager.ProCore.AdvanceAudio(61);
+            Assert.Null(_vm.ActiveAudioItem);
         }
 
         [Fact]

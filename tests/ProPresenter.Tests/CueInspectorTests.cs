@@ -138,6 +138,8 @@ namespace ProPresenter.Tests
             _vm.ActiveMediaCue = cue;
             Assert.Equal(2.0, Setting("FadeIn"));
             Assert.True(_vm.AudioVM.ShouldFadeIn);
+            _vm.AudioVM.ShouldFadeIn = false; // Edited in the inspector.
+            Assert.Equal(0.0, Setting("FadeIn"));
 
             ((AudioVM)_vm.AudioVM).AudioMap.SetMapped(MediaChannel.Left, Bus.Bus2, true);
             Assert.Contains(new KeyValuePair<MediaChannel, Bus>(MediaChannel.Left, Bus.Bus2), (KeyValuePair<MediaChannel, Bus>[])Setting("AudioMap"));

@@ -68,10 +68,12 @@ namespace ProPresenter.Tests
         [InlineData(BreakMode.SingleLine, new[] { "A\nB\nC//D", "E" })]
         [InlineData(BreakMode.Custom, new[] { "A\nB\n\nC", "D\nE" })]
         [InlineData(BreakMode.None, new[] { "A\nB\n\nC//D\nE" })]
-        public void TextFileImportSplitsSlidesByBreakMode(BreakMode mode, string[] expected)
+        [InlineData(BreakMode.DoubleLine, new[] { "A\nB", "C" }, "A\r\nB\r\n\r\nC")]
+        public void TextFileImportSplitsSlidesByBreakMode(BreakMode mode, string[] expected, string edited = null)
         {
             var path = WriteFile("Song.txt", "A\r\nB\r\n\r\nC//D\r\nE\r\n");
-            OnOptions((options, single) => (options.Single().BreakMode, options[0].CustomDelimiter, options[0].LinesPerSlide) = (mode, "//", 3));
+            // edited: the text as the edit window's TextBox hands it back
+            OnOptions((options, single) => (options.Single().BreakMode, options[0].CustomDelimiter, options[0].LinesPerSlide, options[0].Text) = (mode, "//", 3, edited ?? options[0].Text));
 
             new ImportProcess(new[] { path }, _manager.ProCore) { SelectedLibrary = _library, SelectedPlaylist = _playlist }.StartImport();
 

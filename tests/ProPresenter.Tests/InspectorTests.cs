@@ -192,6 +192,13 @@ namespace ProPresenter.Tests
             var loadedB = (ClosedBezierPath)loaded.Elements[1];
             Assert.Equal((loadedB.BuildIn, loadedB.BuildOut), (loaded.Builds[1], loaded.Builds[2]));
             Assert.Single(loadedB.ChildBuilds);
+
+            var line = new OpenBezierPath();
+            slide.AddElement(line);
+            editor.SelectElementCommand.Execute(line);
+            vm.ChangeDeliveryCommand.Execute(RevealType.Template);
+            vm.EditMode = EditMode.LayoutApplications;
+            Assert.Equal(new[] { line.BuildIn }, vm.BuildFromPoints);
         }
 
         private static CustomPresentation Reloaded(CustomPresentation presentation)

@@ -70,6 +70,11 @@ namespace ProPresenter.Tests
             Assert.False(_shape.TextLink.IsEnabled);
             Undo.Undo();
             Assert.True(_shape.TextLink.IsEnabled);
+
+            ((AutoAdvanceTextLinkVM)_links.AutoAdvanceTextLinkVM).SelectedHourFormat = TimerFormatStyle.Hidden;
+            Assert.Equal(TimerFormatStyle.Hidden, Assert.IsType<AutoAdvanceLinkedObject>(_shape.TextLink.LinkedObject).TimerFormatData.HourFormat);
+            ((CaptureTextLinkVM)_links.CaptureTextLinkVM).SelectedHourFormat = TimerFormatStyle.Hidden;
+            Assert.Equal(TimerFormatStyle.Hidden, Assert.IsType<CaptureTextLinkedObject>(_shape.TextLink.LinkedObject).TimerFormatData.HourFormat);
         }
 
         [Fact]

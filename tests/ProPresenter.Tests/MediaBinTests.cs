@@ -79,6 +79,10 @@ namespace ProPresenter.Tests
 
             Bin.DeletePlaylistCommand.Invoke();
             Assert.Equal(2, new VisualPlaylistCollection().Count);
+            // An unreadable file is not saved over.
+            File.WriteAllText(saved.FilePath, "[");
+            new VisualPlaylistCollection().CreatePlaylist();
+            Assert.Equal("[", File.ReadAllText(saved.FilePath));
         }
 
         [Fact]

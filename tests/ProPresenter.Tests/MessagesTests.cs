@@ -65,6 +65,10 @@ namespace ProPresenter.Tests
             Assert.Same(second, _vm.ActiveMessage);
             Assert.Equal(template.ID, second.SelectedTemplate.ID);
             Assert.Equal(new[] { first.ID, second.ID }, new MessageCollection(DataVault.MessagesPath).Select(m => m.ID));
+            // An unreadable file is not saved over.
+            File.WriteAllText(DataVault.MessagesPath, "[");
+            new MessageCollection(DataVault.MessagesPath).AddNewMessage("New", false);
+            Assert.Equal("[", File.ReadAllText(DataVault.MessagesPath));
         }
 
         [Fact]

@@ -188,6 +188,10 @@ namespace ProPresenter.Tests
             inspector.PropSlide = other;
             inspector.TransitionHandler.Duration = 3;
             Assert.Null(other.SlideAction.Slide.SelectedTransition);
+
+            inspector.PropSlide = null;
+            inspector.TransitionHandler.SelectedTransition = dissolve;
+            Assert.Null(inspector.SelectedTransition);
         }
 
         [Fact]

@@ -106,6 +106,9 @@ namespace ProPresenter.Tests
             string imported = null;
             SongSelectHelper.Import(consumer, result, (file, process) => imported = file);
             Assert.Equal("Amazing grace how sweet the sound", TextOf(PresentationFile.Read(imported)));
+            imported = null;
+            SongSelectHelper.Import(consumer, new SongSelectSearchResult { SongID = "22025", Title = "Grace/Mercy" }, (file, process) => imported = file);
+            Assert.Equal("Amazing grace how sweet the sound", TextOf(PresentationFile.Read(imported)));
 
             consumer.Deauthorize();
             consumer.Search("grace", 0, 100, r => found = r);
@@ -129,6 +132,13 @@ namespace ProPresenter.Tests
             Assert.Empty(libraries.Search("other", new[] { unread }));
             var added = libraries[0].Add(Song("New", "Not yet indexed"));
             Assert.Equal(added, libraries.Search("yet", libraries.SelectMany(l => l)).Single());
+            // Changed and read again: the words it no longer holds find it no more.
+            var path = song.DocumentAction.Presentation.SourceFile.Path;
+            PresentationFile.Write(Song("Blessed Assurance", "Other words"), path);
+            File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddMinutes(1));
+            new LibraryCollection();
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => index.IsIndexed(path), 5000));
+            Assert.Empty(libraries.Search("submiss", new[] { unread }));
         }
 
         [Fact]

@@ -236,6 +236,8 @@ namespace ProPresenter.Tests
             Assert.Equal(stage.ID, _core.PreviewScreenID);
             Assert.Same(stage, preview.SelectedPreviewScreen);
             Assert.Equal(stage.ID, Preferences.App.Load().SelectedPreviewScreenID);
+            Configuration.StageArrangementScreens.RemoveScreen(stage);
+            Assert.Equal(Configuration.AudienceArrangementScreens[0].ID, _core.PreviewScreenID);
 
             preview.LoadPreviewCommand.Invoke(new CreateRenderViewParameters { ScreenID = stage.ID, Handle = new IntPtr(1) });
             Assert.Contains(stage.ID, _core.RenderViews);

@@ -128,6 +128,14 @@ namespace ProPresenter.Tests
             slide.AddElement(shape);
             _editor.SelectElementCommand.Execute(shape);
             Assert.Same(shape, Assert.Single(_editor.SelectedSlideElements));
+            var raised = 0;
+            _editor.PropertyChanged += (s, e) => raised += e.PropertyName == nameof(_editor.AvailableInspectorTabs) ? 1 : 0;
+            shape.Text = "A";
+            var once = raised;
+            _editor.SelectElementCommand.Execute(shape);
+            raised = 0;
+            shape.Text = "B";
+            Assert.Equal(once, raised);
 
             _editor.HideElementsCommand.Execute(null);
             _editor.LockElementsCommand.Execute(null);

@@ -90,6 +90,11 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { second }, theme);
             _themes.SelectSlide(second);
             Assert.False(_themes.DeleteCommand.CanExecute(null));
+
+            _themes.SelectSlides(new CustomSlide[0]);
+            _themes.PasteCommand.Execute(null);
+            Assert.Equal(2, theme.Count);
+            Assert.Same(second, theme[0]);
         }
 
         [Fact]
@@ -97,6 +102,9 @@ namespace ProPresenter.Tests
         {
             var theme = Open("Old", 1);
             var commits = theme.UndoStack.Commits.Count;
+            DataVault.Themes.Add("Taken");
+            Assert.ThrowsAny<IOException>(() => _themes.SelectedItemName = "Taken");
+            Assert.Equal("Old", theme.Name);
 
             _themes.SelectedItemName = "New";
             _themes.TemplateSlideInspectorVM.Name = "Title";
@@ -190,6 +198,9 @@ namespace ProPresenter.Tests
             Assert.Equal(new[] { "Mask" }, new CoreManager(new ProCoreInstance(null)).OutputConfiguration.Masks.Select(m => m.Name));
             masks.UndoStack.Undo();
             Assert.Equal(3, _masks.Slides.Count);
+            _masks.SelectSlides(Array.Empty<CustomSlide>());
+            _masks.PasteCommand.Execute(null);
+            Assert.Equal(new[] { "Side", "Side", "Mask", "Side" }, masks.Select(m => m.Name));
         }
     }
 }

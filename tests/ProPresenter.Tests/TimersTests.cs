@@ -63,6 +63,11 @@ namespace ProPresenter.Tests
             Assert.Equal("Timer 3", "Timer".DuplicateName(new[] { "Timer", "timer 2" }, n => n));
             Assert.Contains(second.ID.ToString(), Saved);
             Assert.Contains(second.Name, new TimersDocument(DataVault.TimerDocument.FilePath).Timers.Select(t => t.Source.Name));
+            // An unreadable file is not saved over.
+            var unreadable = Path.Combine(Path.GetDirectoryName(DataVault.TimerDocument.FilePath), "Unreadable.json");
+            File.WriteAllText(unreadable, "[");
+            new TimersDocument(unreadable).Timers.Add(new TimerData(new Countdown()));
+            Assert.Equal("[", File.ReadAllText(unreadable));
         }
 
         [Fact]
