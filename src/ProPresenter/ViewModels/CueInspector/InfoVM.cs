@@ -34,18 +34,7 @@ namespace ProPresenter.ViewModels.CueInspector
 			}
 		}
 		private MediaAction MediaAction => ActiveMediaCue?.MediaAction;
-		private ILiveVideoMedia LiveVideoMedia {
-			get {
-				object obj;
-				if (MediaAction == null) {
-					obj = null;
-				} else {
-					MediaBase media = MediaAction.Media;
-					obj = media;
-				}
-				return obj as ILiveVideoMedia;
-			}
-		}
+		private ILiveVideoMedia LiveVideoMedia => MediaAction?.Media as ILiveVideoMedia;
 
 		public MediaBase Media => MediaAction?.Media;
 
