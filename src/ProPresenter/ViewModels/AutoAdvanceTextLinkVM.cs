@@ -131,11 +131,11 @@ namespace ProPresenter.ViewModels
             {
                 if (link.LinkedObject is AutoAdvanceLinkedObject obj)
                 {
-                    var obj2 = obj.TimerFormatData;
-                    obj2.HourFormat = hourFormat;
-                    obj2.MinuteFormat = minuteFormat;
-                    obj2.SecondFormat = secondFormat;
-                    obj2.MillisecondFormat = millisecondFormat;
+                    var timerFormat = obj.TimerFormatData;
+                    timerFormat.HourFormat = hourFormat;
+                    timerFormat.MinuteFormat = minuteFormat;
+                    timerFormat.SecondFormat = secondFormat;
+                    timerFormat.MillisecondFormat = millisecondFormat;
                 }
                 else
                 {

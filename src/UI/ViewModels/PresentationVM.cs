@@ -1128,8 +1128,8 @@ namespace ProPresenter.ViewModels
 				select s.Source, e.TargetItem.Source, e.DroppedBefore, e.DroppedOutside && ((e.TargetItem.IsGroupHead && e.DroppedBefore) || (e.TargetItem.IsGroupTail && !e.DroppedBefore)), e.TargetItem.Group, e.Copy, activeArrangement);
 			if (activeArrangement != null && this._manager.ActiveSlide != null && e.Items.Contains(this._manager.ActiveSlide))
 			{
-				int num = PresentationHelper.FindSlideNewIndex(activeArrangement, items, this._manager.ActiveSlide, e.TargetItem, e.DroppedBefore);
-				this._manager.ResetActiveSlide(activeArrangement.ArrangedCues.ElementAt(num));
+				int newIndex = PresentationHelper.FindSlideNewIndex(activeArrangement, items, this._manager.ActiveSlide, e.TargetItem, e.DroppedBefore);
+				this._manager.ResetActiveSlide(activeArrangement.ArrangedCues.ElementAt(newIndex));
 			}
 		}
 
@@ -1567,16 +1567,16 @@ namespace ProPresenter.ViewModels
 		{
 			foreach (KeyValuePair<string, ValueTuple<PlaceholderCue, Library>> pendingLinkDocument in this._pendingLinkDocuments.ToArray<KeyValuePair<string, ValueTuple<PlaceholderCue, Library>>>())
 			{
-				string text3 = pendingLinkDocument.Key;
+				string filePath = pendingLinkDocument.Key;
 				PlaceholderCue item = pendingLinkDocument.Value.Item1;
-				Library library2 = pendingLinkDocument.Value.Item2;
-				if (item != null && library2 == library)
+				Library pendingLibrary = pendingLinkDocument.Value.Item2;
+				if (item != null && pendingLibrary == library)
 				{
-					DocumentCue documentCue = library2.FirstOrDefault((DocumentCue p) => p.Name == Path.GetFileNameWithoutExtension(text3));
+					DocumentCue documentCue = pendingLibrary.FirstOrDefault((DocumentCue p) => p.Name == Path.GetFileNameWithoutExtension(filePath));
 					if (documentCue != null)
 					{
 						item.PlaceholderAction.LinkDocument(documentCue.DocumentAction.Presentation);
-						this._pendingLinkDocuments.Remove(text3);
+						this._pendingLinkDocuments.Remove(filePath);
 					}
 				}
 			}

@@ -303,13 +303,13 @@ namespace ProPresenter.ViewModels.CueInspector
 			if (Metadata != null && Transport != null && !_isScrubbing)
 			{
 				_ignoreScrubbing = true;
-				double num = Math.Max(0.0, transportStatus.TimeElapsed);
-				double val = Math.Max(0.0, transportStatus.TimeRemaining);
-				CurrentTime = TimeSlice.FromSeconds(num);
+				double timeElapsed = Math.Max(0.0, transportStatus.TimeElapsed);
+				double timeRemaining = Math.Max(0.0, transportStatus.TimeRemaining);
+				CurrentTime = TimeSlice.FromSeconds(timeElapsed);
 				CurrentTimeStr = TimerHelper.FormatTime(CurrentTime, transportStatus.Fps, useDecimalPointInSeconds: true, FormatData);
-				RemainingTime = TimeSlice.FromSeconds(val);
+				RemainingTime = TimeSlice.FromSeconds(timeRemaining);
 				RemainingTimeStr = TimerHelper.FormatTime(RemainingTime, transportStatus.Fps, useDecimalPointInSeconds: true, FormatData);
-				PlayPosition = num / Metadata.Duration.TotalSeconds * 100.0;
+				PlayPosition = timeElapsed / Metadata.Duration.TotalSeconds * 100.0;
 				_ignoreScrubbing = false;
 			}
 			IsPlaying = transportStatus.IsPlaying;

@@ -128,7 +128,7 @@ public class MaskEditorVM : SlideEditorVM, IMaskEditorVM, ISlideEditorVM, INotif
     protected override void OnDragSlidesCommand(DragDropCommandParameters<CustomSlide, PresentationBase> e)
     {
         CustomSlide[] slides = Enumerable.ToArray(Enumerable.OrderBy(e.Items, (CustomSlide s) => base.Slides.IndexOf(s)));
-        int num = base.Slides.IndexOf(e.TargetItem) + (e.DroppedBefore ? 0 : 1);
+        int targetIndex = base.Slides.IndexOf(e.TargetItem) + (e.DroppedBefore ? 0 : 1);
         CustomSlide[] originalSelectedSlides = Enumerable.ToArray(base.SelectedSlides);
         SlideCue[] models = Enumerable.ToArray(Enumerable.OrderBy(Enumerable.Where(Masks, (SlideCue m) => Enumerable.Contains(slides, m.SlideAction.Slide)), Masks.IndexOf));
         Masks.UndoStack.BeginCommit(TaggedUndoActionExtensions.ToAction(UndoActionTypes.ReorderSlides));
@@ -145,12 +145,12 @@ public class MaskEditorVM : SlideEditorVM, IMaskEditorVM, ISlideEditorVM, INotif
         if (e.Copy)
         {
             models = Enumerable.ToArray(IEnumerableExtensions.CloneItems(models));
-            Masks.PasteInto(models, num);
+            Masks.PasteInto(models, targetIndex);
             slides = Enumerable.ToArray(Enumerable.Select(models, (SlideCue t) => t.SlideAction.Slide as CustomSlide));
         }
         else
         {
-            Masks.MoveTo(models, num);
+            Masks.MoveTo(models, targetIndex);
         }
         StopIgnoringSelection();
         SelectSlides(slides);
