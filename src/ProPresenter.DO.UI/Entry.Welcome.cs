@@ -11,7 +11,7 @@ namespace ProPresenter
     {
         /// <summary>
         /// Once the main window is up: the welcome on the first start, What's New on the first of a new version.
-        /// Meant to be called once by the main layout when it is shown (the main-layout issue joins it).
+        /// Called once, when the main window has first rendered its content (from Run).
         /// </summary>
         internal static void ShowWelcome(IWelcomeVM welcome, WhatsNewVM whatsNew)
         {
