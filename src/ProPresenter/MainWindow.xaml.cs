@@ -497,8 +497,8 @@ namespace ProPresenter
 			int slideCount = (MainLayoutVM.PresentationVM.ActivePlaylistItem as IDocumentCue)?.DocumentAction?.ActiveArrangement?.ArrangedCues.Count ?? 0;
 			if (key >= Key.D0 && key <= Key.D9 || key >= Key.NumPad0 && key <= Key.NumPad9)
 			{
-				int num = key >= Key.NumPad0 ? key - Key.NumPad0 : key - Key.D0;
-				_mainLayout.SlideTriggerControl.UpdateSlideNumber(num, slideCount);
+				int digit = key >= Key.NumPad0 ? key - Key.NumPad0 : key - Key.D0;
+				_mainLayout.SlideTriggerControl.UpdateSlideNumber(digit, slideCount);
 			}
 			else if (key >= Key.A && key <= Key.Z)
 			{
@@ -509,8 +509,8 @@ namespace ProPresenter
 			{
 				if (key != Key.Return || !_mainLayout.SlideTriggerControl.CanShowPopup)
 					return;
-				if (int.TryParse(_mainLayout.SlideTriggerControl.SlideNumber, out int num))
-					MainLayoutVM.PresentationVM.TriggerNumberCommand?.Invoke(num);
+				if (int.TryParse(_mainLayout.SlideTriggerControl.SlideNumber, out int slideNumber))
+					MainLayoutVM.PresentationVM.TriggerNumberCommand?.Invoke(slideNumber);
 				_mainLayout.SlideTriggerControl.CanShowPopup = false;
 			}
 		}

@@ -523,10 +523,10 @@ public class MessagesVM : Pro.Common.Components.LinkedNotifyPropertyChangedBase,
     }
     private void OnClearSelectedMessagesCommand()
     {
-        ProPresenter.DO.Messages.Message[] array = System.Linq.Enumerable.ToArray(this.ActiveMessages);
-        for(int i = 0; i < array.Length; i++)
+        ProPresenter.DO.Messages.Message[] activeMessages = System.Linq.Enumerable.ToArray(this.ActiveMessages);
+        for(int i = 0; i < activeMessages.Length; i++)
         {
-            ProPresenter.DO.Messages.Message activeMessage = array[i];
+            ProPresenter.DO.Messages.Message activeMessage = activeMessages[i];
             if(System.Linq.Enumerable.Any<ProPresenter.DO.Messages.Message>(this.SelectedMessages, (ProPresenter.DO.Messages.Message m) => m.ID == activeMessage.ID))
             {
                 this._service.ClearMessage(activeMessage);

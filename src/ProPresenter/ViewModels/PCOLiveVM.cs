@@ -257,10 +257,10 @@ namespace ProPresenter.ViewModels
             else if (filename.IsProPresentationFile() || filename.IsPowerPointFile())
             {
                 // Look up the document cue in the selected library. No searching across all libraries.
-                var pp = process.SelectedLibrary?.FirstOrDefault(p => p.Name == Path.GetFileNameWithoutExtension(filename));
-                if (pp != null)
+                var documentCue = process.SelectedLibrary?.FirstOrDefault(p => p.Name == Path.GetFileNameWithoutExtension(filename));
+                if (documentCue != null)
                 {
-                    pcoCue.LinkDocument(pp.DocumentAction.Presentation);
+                    pcoCue.LinkDocument(documentCue.DocumentAction.Presentation);
                 }
                 else
                 {
@@ -545,10 +545,10 @@ namespace ProPresenter.ViewModels
                     continue;
                 }
 
-                var pp = library.FirstOrDefault(p => p.Name == System.IO.Path.GetFileNameWithoutExtension(filename));
-                if (pp != null)
+                var documentCue = library.FirstOrDefault(p => p.Name == System.IO.Path.GetFileNameWithoutExtension(filename));
+                if (documentCue != null)
                 {
-                    pcoCue.LinkDocument(pp.DocumentAction.Presentation);
+                    pcoCue.LinkDocument(documentCue.DocumentAction.Presentation);
                     _pendingLinkDocuments.Remove(filename);
                 }
             }

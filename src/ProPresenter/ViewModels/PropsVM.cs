@@ -314,12 +314,12 @@ public class PropsVM : LinkedNotifyPropertyChangedBase, IPropsVM, IDragDropColle
 		_manager = manager;
 		_service = new TriggerService(manager);
 		OutputController = outputController;
-		IMediaProvider mediaProvider2 = mediaProvider;
+		IMediaProvider resolvedMediaProvider = mediaProvider;
 		if (mediaProvider == null)
 		{
-			mediaProvider2 = new FillMediaProvider(new FillMediaValidator(), () => FileFilters.VisualFilter, () => (!Advanced.Settings.ManageMediaAutomatically) ? null : CommonPaths.MediaAssets);
+			resolvedMediaProvider = new FillMediaProvider(new FillMediaValidator(), () => FileFilters.VisualFilter, () => (!Advanced.Settings.ManageMediaAutomatically) ? null : CommonPaths.MediaAssets);
 		}
-		_mediaProvider = mediaProvider2;
+		_mediaProvider = resolvedMediaProvider;
 		TransitionHandler = new Pro.DO.Transitions.TransitionHandler(DataVault.Transitions);
 		TransitionHandler.ActivateTransition(SelectedTransition);
 		TransitionHandler.TransitionFinalized += TransitionUpdated;
@@ -355,10 +355,10 @@ public class PropsVM : LinkedNotifyPropertyChangedBase, IPropsVM, IDragDropColle
 	{
 		if (!Presentation.DefaultArrangement.ArrangedCues.Any())
 		{
-			Vector2<double>? vector = OutputVault.AudienceScreenArrangementCollection.FirstOrDefault()?.TotalSize;
-			if (vector.HasValue)
+			Vector2<double>? screenSize = OutputVault.AudienceScreenArrangementCollection.FirstOrDefault()?.TotalSize;
+			if (screenSize.HasValue)
 			{
-				Presentation.ChangeSize(vector.Value);
+				Presentation.ChangeSize(screenSize.Value);
 			}
 			Presentation.AddCue();
 		}
@@ -418,9 +418,9 @@ public class PropsVM : LinkedNotifyPropertyChangedBase, IPropsVM, IDragDropColle
 
 	private void OnDeleteCommand()
 	{
-		SlideCue[] array = SelectedItems.ToArray();
-		Presentation.RemoveCues(array);
-		SelectedItems.RemoveRange(array);
+		SlideCue[] selectedCues = SelectedItems.ToArray();
+		Presentation.RemoveCues(selectedCues);
+		SelectedItems.RemoveRange(selectedCues);
 		PropsDeleteEvent.Publish();
 	}
 
@@ -439,12 +439,12 @@ public class PropsVM : LinkedNotifyPropertyChangedBase, IPropsVM, IDragDropColle
 	private void OnTogglePropCommand(SlideCue slideCue)
 	{
 		ArrangedCue arrangedCue = Presentation.DefaultArrangement.ArrangedCues.FirstOrDefault((ArrangedCue a) => a.Source.ID == slideCue.ID);
-		ArrangedCue arrangedCue2 = ActiveProps.FirstOrDefault((ArrangedCue a) => a.Source.ID == slideCue.ID);
+		ArrangedCue activeArrangedCue = ActiveProps.FirstOrDefault((ArrangedCue a) => a.Source.ID == slideCue.ID);
 		if (arrangedCue == null)
 		{
 			return;
 		}
-		if (arrangedCue2 != null)
+		if (activeArrangedCue != null)
 		{
 			_service.ClearProp(arrangedCue);
 			PropsStateEvent.Publish(PropsState.Cleared);

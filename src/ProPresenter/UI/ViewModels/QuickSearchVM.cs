@@ -148,7 +148,7 @@ namespace ProPresenter.ViewModels
 			}
 		}
 
-		private void OnActivePageChanged(ProPresenter.UI.ViewModels.IQuickSearchPageVM a, ProPresenter.UI.ViewModels.IQuickSearchPageVM newValue)
+		private void OnActivePageChanged(ProPresenter.UI.ViewModels.IQuickSearchPageVM oldValue, ProPresenter.UI.ViewModels.IQuickSearchPageVM newValue)
 		{
 			ClearSelectedItems();
 			if (newValue != null)
