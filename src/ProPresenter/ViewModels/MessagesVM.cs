@@ -46,11 +46,10 @@ public class MessagesVM : Pro.Common.Components.LinkedNotifyPropertyChangedBase,
         }
         set
         {
-            var tempDelegate0000 = new System.Action<bool, bool>(delegate(bool o, bool n)
+            this.SetValue<bool>("IsEditing", ref this._isEditing, value, new System.Action<bool, bool>(delegate(bool o, bool n)
             {
                 global::ProPresenter.DO.Preferences.MessagesPreferences.Settings.IsEditing = n;
-            });
-            this.SetValue<bool>("IsEditing", ref this._isEditing, value, tempDelegate0000);
+            }));
         }
     }
     public string Text
@@ -120,16 +119,7 @@ public class MessagesVM : Pro.Common.Components.LinkedNotifyPropertyChangedBase,
         get
         {
             global::ProPresenter.DO.Messages.Message message = this.ActiveMessage;
-            System.Collections.Generic.IEnumerable<Pro.DO.Token.TokenBase> tokens;
-            if(message == null)
-            {
-                tokens = null;
-            }
-            else
-            {
-                tokens = System.Linq.Enumerable.ToArray(message.Tokens);
-            }
-            return tokens;
+            return message == null ? null : System.Linq.Enumerable.ToArray(message.Tokens);
         }
     }
     public ProPresenter.DO.Messages.Message SelectedMessage
@@ -582,22 +572,19 @@ public class MessagesVM : Pro.Common.Components.LinkedNotifyPropertyChangedBase,
         {
             case ProPresenter.DO.Messages.MessageClearType.Manual:
             {
-                string result = Pro.Localization.LocalizedStrings.Get("MESSAGES_WINDOW_DISMISS_OPTION_MANUAL_title", new object[0]);
-                return result;
+                return Pro.Localization.LocalizedStrings.Get("MESSAGES_WINDOW_DISMISS_OPTION_MANUAL_title", new object[0]);
             }
             case ProPresenter.DO.Messages.MessageClearType.AfterTimerExpire:
             {
-                string result = Pro.Localization.LocalizedStrings.Get("MESSAGES_WINDOW_DISMISS_OPTION_AFTER_TIMER_EXPIRES_title", new object[0]);
-                return result;
+                return Pro.Localization.LocalizedStrings.Get("MESSAGES_WINDOW_DISMISS_OPTION_AFTER_TIMER_EXPIRES_title", new object[0]);
             }
             case ProPresenter.DO.Messages.MessageClearType.AfterTime:
             {
                 double totalSeconds = this.ActiveMessage.TimeToRemove.TotalSeconds;
-                string result = Pro.Localization.LocalizedStrings.Get("MESSAGES_WINDOW_DISMISS_OPTION_AFTER_TIME_label", new object[]
+                return Pro.Localization.LocalizedStrings.Get("MESSAGES_WINDOW_DISMISS_OPTION_AFTER_TIME_label", new object[]
                 {
                     totalSeconds
                 });
-                return result;
             }
         }
         throw new System.NotSupportedException();

@@ -524,14 +524,13 @@ public class PropsVM : LinkedNotifyPropertyChangedBase, IPropsVM, IDragDropColle
 	private void OnDropMedia(MediaBase media, DropMediaCommandParameters parameters)
 	{
 		SlideCue slideCue = (parameters.IsDropInside ? parameters.TargetProp : Presentation.AddCue((TemplateSlide)null, Presentation.DefaultArrangement.ArrangedCues.ElementAtOrDefault(parameters.DropIndex)?.Source, true));
-		Vector2<double> vector = (parameters.IsDropInside ? slideCue.SlideAction.Slide.Size : (_manager.OutputConfiguration.AudienceArrangementScreens.FirstOrDefault()?.TotalSize ?? new Vector2<double>(1920.0, 1080.0)));
-		Vector2<double> vector2 = vector;
+		Vector2<double> size = (parameters.IsDropInside ? slideCue.SlideAction.Slide.Size : (_manager.OutputConfiguration.AudienceArrangementScreens.FirstOrDefault()?.TotalSize ?? new Vector2<double>(1920.0, 1080.0)));
 		if (slideCue != null)
 		{
-			slideCue.SlideAction.Slide.ChangeSize(vector2);
+			slideCue.SlideAction.Slide.ChangeSize(size);
 			RectangleShape rectangleShape = new RectangleShape
 			{
-				Size = vector2
+				Size = size
 			};
 			(slideCue.SlideAction.Slide as ProPresenter.DO.Slide.Custom.CustomSlide)?.AddElement(rectangleShape);
 			rectangleShape.Fill = new MediaFill
