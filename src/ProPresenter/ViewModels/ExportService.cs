@@ -51,7 +51,7 @@ namespace ProPresenter.ViewModels
       {
         return presentations.Count() != 1
           ? nameForMultipleCues
-          : ((Pro.DO.Triggering.Cue)(object)presentations.First()).Name;
+          : ((Pro.DO.Triggering.Cue)presentations.First()).Name;
       }
       string defaultName = getExportName(LocalizedStrings.Get("EXPORT_DIALOG_FILE_NAME_placeholder"));
       if (DialogHelper.SaveFile(FileFilters.AllTextFilter, defaultName, out string path))

@@ -1150,7 +1150,7 @@ namespace ProPresenter.ViewModels
             void ActivateItems(IPlaylist<ProPresenterCue> playlist)
             {
                 ActivePlaylist = playlist;
-                ActiveCue = playlist as Playlist<ProPresenterCue> is Playlist<ProPresenterCue> pl ? pl.FirstOrDefault() : null;
+                ActiveCue = playlist is Playlist<ProPresenterCue> pl ? pl.FirstOrDefault() : null;
             }
             Playlists.UndoStack.EndCommit();
         }

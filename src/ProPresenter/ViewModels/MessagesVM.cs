@@ -468,9 +468,9 @@ public class MessagesVM : Pro.Common.Components.LinkedNotifyPropertyChangedBase,
         base.LinkProperties("SelectedTemplate", "SelectedTemplate", null);
         base.LinkAction("DefaultTokens", new System.Action(this.LoadAvailableTokens), null);
         global::ProPresenter.DO.Preferences.MessagesPreferences.Settings.PropertyChanged += base.RaiseLinkedValues;
-        if(((Pro.Common.Collections.ImmutableObservableCollection<ProPresenter.DO.Timer.TimerData>)global::ProPresenter.DO.DataVault.TimerDocument?.Timers) != null)
+        if(global::ProPresenter.DO.DataVault.TimerDocument?.Timers != null)
         {
-            ((Pro.Common.Collections.ImmutableObservableCollection<ProPresenter.DO.Timer.TimerData>)global::ProPresenter.DO.DataVault.TimerDocument.Timers).CollectionChanged += (s, e) =>
+            global::ProPresenter.DO.DataVault.TimerDocument.Timers.CollectionChanged += (s, e) =>
             {
                 this.OnPropertyChanged("Timers");
             };
@@ -656,7 +656,7 @@ public class MessagesVM : Pro.Common.Components.LinkedNotifyPropertyChangedBase,
     private void AddToken(Pro.DO.Token.TokenBase token)
     {
         token.Index = this.ActiveMessage.Text.Length + this.ActiveMessage.Tokens.Count;
-        ((Pro.DO.Token.TokenCollection)this.ActiveMessage.Tokens).Add(token);
+        this.ActiveMessage.Tokens.Add(token);
     }
 }
 }
