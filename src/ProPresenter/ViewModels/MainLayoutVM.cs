@@ -566,7 +566,7 @@ namespace ProPresenter.ViewModels
             _presentationVM.CustomSlideMenuVM.EditCue += (cue, document) => EditPresentationCommand.Invoke(document as CustomPresentation);
             registrationClient.PropertyChanged += RaiseLinkedValues;
 			Settings.PropertyChanged += RaiseLinkedValues;
-			_captureVM.ResiVM.ShowResiPreferences += () => OnShowPreferences(8);
+			_captureVM.ResiVM.ShowResiPreferences += () => OnShowPreferences((int)PreferencesTab.ResiTab);
 			_registrationVM.Downgrade += () => _appUpdaterVM.DowngradeCommand.Invoke();
 
 			Log.Info("Done hooking up VMs");
@@ -797,7 +797,7 @@ namespace ProPresenter.ViewModels
 
         void OpenLiveVideoSetup(LiveVideoInput videoInput)
         {
-            OnShowPreferences(4);
+            OnShowPreferences((int)PreferencesTab.InputTab);
 
             if (videoInput != null)
             {
