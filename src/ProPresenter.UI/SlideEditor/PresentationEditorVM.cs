@@ -98,7 +98,7 @@ namespace ProPresenter.ViewModels
 			get
 			{
 				var cue = GetCueFromSlide(SelectedSlide);
-				var mediaActions = (IEnumerable<MediaAction>) cue?.Actions.OfType<MediaAction>() ?? Enumerable.Empty<MediaAction>();
+				var mediaActions = cue?.Actions.OfType<MediaAction>() ?? Enumerable.Empty<MediaAction>();
 				
 				// If a media action has a Live Video then return its Live Video image.
 				var liveVideoImage = TryGetLiveVideoImage();

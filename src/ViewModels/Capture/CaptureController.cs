@@ -133,7 +133,7 @@ namespace ProPresenter.ViewModels.Capture
         public SolidColorBrush StateColor
         {
             get => _stateColor;
-            private set => SetValue(nameof(StateColor), ref _stateColor, value, (Action<SolidColorBrush, SolidColorBrush>)null, null, false);
+            private set => SetValue(nameof(StateColor), ref _stateColor, value, null, null, false);
         }
 
         public StreamStatus StreamStatus
@@ -150,19 +150,19 @@ namespace ProPresenter.ViewModels.Capture
         public int DroppedFrames
         {
             get => _droppedFrames;
-            private set => SetValue(nameof(DroppedFrames), ref _droppedFrames, value, (Action<int, int>)null, null, false);
+            private set => SetValue(nameof(DroppedFrames), ref _droppedFrames, value, null, null, false);
         }
 
         public double PercentDroppedFrames
         {
             get => _percentDroppedFrames;
-            private set => SetValue(nameof(PercentDroppedFrames), ref _percentDroppedFrames, value, (Action<double, double>)null, null, false);
+            private set => SetValue(nameof(PercentDroppedFrames), ref _percentDroppedFrames, value, null, null, false);
         }
 
         public double BitRate
         {
             get => _bitRate;
-            private set => SetValue(nameof(BitRate), ref _bitRate, value, (Action<double, double>)null, null, false);
+            private set => SetValue(nameof(BitRate), ref _bitRate, value, null, null, false);
         }
 
         public DiskStatus DiskStatus
@@ -174,7 +174,7 @@ namespace ProPresenter.ViewModels.Capture
         public RelativePath CaptureFile
         {
             get => _captureFile;
-            set => SetValue(nameof(CaptureFile), ref _captureFile, value, (Action<RelativePath, RelativePath>)null, null, false);
+            set => SetValue(nameof(CaptureFile), ref _captureFile, value, null, null, false);
         }
 
         public string StartStopButtonLabel => GetStartStopButtonLabel();
@@ -218,13 +218,13 @@ namespace ProPresenter.ViewModels.Capture
         public string EventName
         {
             get => _eventName;
-            set => SetValue(nameof(EventName), ref _eventName, value, (Action<string, string>)null, null, false);
+            set => SetValue(nameof(EventName), ref _eventName, value, null, null, false);
         }
 
         public string SocialDescription
         {
             get => _socialDescription;
-            set => SetValue(nameof(SocialDescription), ref _socialDescription, value, (Action<string, string>)null, null, false);
+            set => SetValue(nameof(SocialDescription), ref _socialDescription, value, null, null, false);
         }
         #endregion
 

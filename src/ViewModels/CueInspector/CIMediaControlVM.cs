@@ -443,7 +443,7 @@ namespace ProPresenter.ViewModels.CueInspector
 				TransportProperties oldTransport = (o?.MediaAction.Media as ITransportMedia)?.Transport;
 				if (oldTransport != null)
 				{
-					((NotifyPropertyChangedBase)oldTransport).PropertyChanged -= RaiseLinkedValues;
+					oldTransport.PropertyChanged -= RaiseLinkedValues;
 				}
 			}
 			if (n != null)
@@ -451,7 +451,7 @@ namespace ProPresenter.ViewModels.CueInspector
 				TransportProperties newTransport = (n?.MediaAction.Media as ITransportMedia)?.Transport;
 				if (newTransport != null)
 				{
-					((NotifyPropertyChangedBase)newTransport).PropertyChanged += RaiseLinkedValues;
+					newTransport.PropertyChanged += RaiseLinkedValues;
 				}
 			}
 			InPoint = Transport?.InPoint ?? TimeSlice.Zero;

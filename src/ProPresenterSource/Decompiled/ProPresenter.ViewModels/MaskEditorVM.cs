@@ -170,7 +170,7 @@ public class MaskEditorVM : SlideEditorVM, IMaskEditorVM, ISlideEditorVM, INotif
     {
         if (e.OldItems != null)
         {
-            Enumerable.Cast<SlideCue>((IEnumerable)e.OldItems).ForEach(delegate(SlideCue m)
+            Enumerable.Cast<SlideCue>(e.OldItems).ForEach(delegate(SlideCue m)
             {
                 base.Slides.Remove((CustomSlide)m.SlideAction.Slide);
                 slideContainers.RemoveIf((SlideContainerBase c) => c.Slide == (CustomSlide)m.SlideAction.Slide);
@@ -178,7 +178,7 @@ public class MaskEditorVM : SlideEditorVM, IMaskEditorVM, ISlideEditorVM, INotif
         }
         if (e.NewItems != null)
         {
-            Enumerable.Cast<SlideCue>((IEnumerable)e.NewItems).ForEach(delegate(SlideCue m)
+            Enumerable.Cast<SlideCue>(e.NewItems).ForEach(delegate(SlideCue m)
             {
                 InsertSlide((CustomSlide)m.SlideAction.Slide, e.NewStartingIndex);
                 slideContainers.Insert(e.NewStartingIndex, new SlideCueContainer(m));

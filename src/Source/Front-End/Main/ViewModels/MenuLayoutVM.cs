@@ -386,8 +386,8 @@ namespace ProPresenter.ViewModels
 			{
 				ExportProcess = process
 			};
-			process.ExportComplete += ((Window)exportProgressWindow).Close;
-			((Window)exportProgressWindow).ShowDialog();
+			process.ExportComplete += exportProgressWindow.Close;
+			exportProgressWindow.ShowDialog();
 		}
 
 		private void OnSetScreenPreviewCommand(ScreenArrangementBase selectedScreen)
