@@ -87,8 +87,7 @@ namespace ProPresenter.ViewModels.CueInspector
 				{
 					if (Transport != null)
 					{
-						TransportProperties transport = Transport;
-						transport.InPoint = n;
+						Transport.InPoint = n;
 					}
 				});
 			}
@@ -118,8 +117,7 @@ namespace ProPresenter.ViewModels.CueInspector
 				{
 					if (Transport != null)
 					{
-						TransportProperties transport = Transport;
-						transport.OutPoint = n;
+						Transport.OutPoint = n;
 					}
 				});
 			}

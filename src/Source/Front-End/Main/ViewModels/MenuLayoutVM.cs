@@ -373,8 +373,7 @@ namespace ProPresenter.ViewModels
 				Multiselect = true,
 				Filter = fileFilter
 			};
-			bool? flag = openFileDialog.ShowDialog();
-			if (flag == true && openFileDialog.FileNames.Any())
+			if (openFileDialog.ShowDialog() == true && openFileDialog.FileNames.Any())
 			{
 				new ImportProcess(openFileDialog.FileNames, _manager.ProCore).StartImport();
 			}
