@@ -1062,8 +1062,8 @@ namespace ProPresenter.ViewModels
 		{
 			DocumentAction activeDocumentAction = this.ActiveDocumentAction;
 			Arrangement arrangement = ((activeDocumentAction != null) ? activeDocumentAction.ActiveArrangement : null) ?? this.ActivePresentation.ActiveArrangement ?? this.ActivePresentation.DefaultArrangement;
-			IEnumerable<ArrangedCue> enumerable = (this.SelectedSlides.Any<ArrangedCue>() ? this.SelectedSlides.ToArray<ArrangedCue>() : new ArrangedCue[] { this.ActiveSlide });
-			IEnumerable<SlidesCopyData> slidesData = PresentationHelper.GetSlidesData(enumerable.OrderBy((ArrangedCue s) => arrangement.ArrangedCues.IndexOf(s)).ToArray<ArrangedCue>(), arrangement);
+			IEnumerable<ArrangedCue> slidesToCopy = (this.SelectedSlides.Any<ArrangedCue>() ? this.SelectedSlides.ToArray<ArrangedCue>() : new ArrangedCue[] { this.ActiveSlide });
+			IEnumerable<SlidesCopyData> slidesData = PresentationHelper.GetSlidesData(slidesToCopy.OrderBy((ArrangedCue s) => arrangement.ArrangedCues.IndexOf(s)).ToArray<ArrangedCue>(), arrangement);
 			if (slidesData.Any<SlidesCopyData>())
 			{
 				ClipboardManagerHelper.CopyFromCollection<SlidesCopyData>(slidesData);
@@ -1099,13 +1099,13 @@ namespace ProPresenter.ViewModels
 
 		private void OnDeleteCommand()
 		{
-			IEnumerable<SlideCue> enumerable = (this.SelectedSlides.Any<ArrangedCue>() ? this.SelectedSlides.ToArray<ArrangedCue>() : new ArrangedCue[] { this.ActiveSlide }).Select((ArrangedCue s) => s.Source);
+			IEnumerable<SlideCue> cuesToDelete = (this.SelectedSlides.Any<ArrangedCue>() ? this.SelectedSlides.ToArray<ArrangedCue>() : new ArrangedCue[] { this.ActiveSlide }).Select((ArrangedCue s) => s.Source);
 			CustomPresentation customPresentation = this.ActivePresentation as CustomPresentation;
 			if (customPresentation != null)
 			{
-				customPresentation.RemoveCues(enumerable, true);
+				customPresentation.RemoveCues(cuesToDelete, true);
 			}
-			this.SelectedSlides.RemoveRange(enumerable);
+			this.SelectedSlides.RemoveRange(cuesToDelete);
 		}
 
 		private void OnDroppedIntoCommand(DragDropCommandParameters<ArrangedCue, PresentationBase> e)
@@ -1212,14 +1212,14 @@ namespace ProPresenter.ViewModels
 				}
 				else
 				{
-					IEnumerable<ArrangedCue> enumerable = arrangedCues.Where((ArrangedCue s) => s.Source == slideCue);
-					if (enumerable == null)
+					IEnumerable<ArrangedCue> matchingCues = arrangedCues.Where((ArrangedCue s) => s.Source == slideCue);
+					if (matchingCues == null)
 					{
 						arrangedCue = null;
 					}
 					else
 					{
-						arrangedCue = enumerable.FirstOrDefault<ArrangedCue>();
+						arrangedCue = matchingCues.FirstOrDefault<ArrangedCue>();
 					}
 				}
 			}
@@ -1234,13 +1234,13 @@ namespace ProPresenter.ViewModels
 		{
 			SlideCue targetCue = (param.TargetThumbnail != null) ? ((param.TargetThumbnail.Source as ArrangedCue)?.Source) : null;
 			IEnumerable<ActionBase> actions = ((param.ActionTypes != null) ? param.ActionTypes.Select((ActionType a) => ActionFactory.ConstructAction(a, null)) : null) ?? param.Actions;
-			List<ActionBase> actions2 = (actions != null) ? actions.ToList<ActionBase>() : null;
+			List<ActionBase> actionList = (actions != null) ? actions.ToList<ActionBase>() : null;
 			if (param.ActionTypes != null && param.ActionTypes.Any<ActionType>())
 			{
-				this.UpdateActions(actions2, targetCue);
+				this.UpdateActions(actionList, targetCue);
 			}
 			IActionRepository actionRepository;
-			ActionBase action = this._dropOperation.Execute(actions2, document, targetCue, param.DroppedBefore, param.DroppedOutside, out actionRepository);
+			ActionBase action = this._dropOperation.Execute(actionList, document, targetCue, param.DroppedBefore, param.DroppedOutside, out actionRepository);
 			if (action != null && action.CanShowDialogOnDrop(param.ActionTypes))
 			{
 				DocumentAction documentAction = document.DocumentAction;
@@ -1568,14 +1568,14 @@ namespace ProPresenter.ViewModels
 			foreach (KeyValuePair<string, ValueTuple<PlaceholderCue, Library>> pendingLinkDocument in this._pendingLinkDocuments.ToArray<KeyValuePair<string, ValueTuple<PlaceholderCue, Library>>>())
 			{
 				string filePath = pendingLinkDocument.Key;
-				PlaceholderCue item = pendingLinkDocument.Value.Item1;
+				PlaceholderCue placeholderCue = pendingLinkDocument.Value.Item1;
 				Library pendingLibrary = pendingLinkDocument.Value.Item2;
-				if (item != null && pendingLibrary == library)
+				if (placeholderCue != null && pendingLibrary == library)
 				{
 					DocumentCue documentCue = pendingLibrary.FirstOrDefault((DocumentCue p) => p.Name == Path.GetFileNameWithoutExtension(filePath));
 					if (documentCue != null)
 					{
-						item.PlaceholderAction.LinkDocument(documentCue.DocumentAction.Presentation);
+						placeholderCue.PlaceholderAction.LinkDocument(documentCue.DocumentAction.Presentation);
 						this._pendingLinkDocuments.Remove(filePath);
 					}
 				}

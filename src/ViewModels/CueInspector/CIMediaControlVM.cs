@@ -318,9 +318,9 @@ namespace ProPresenter.ViewModels.CueInspector
 			_manager.BeginCIScrub();
 			if (isBackward)
 			{
-				TimeSlice timeSlice = TimeSlice.FromSeconds(StepBackwardPosition);
+				TimeSlice stepBackwardTime = TimeSlice.FromSeconds(StepBackwardPosition);
 				TimeSlice? mediaDuration = ActiveMediaCue?.MediaAction.MediaDuration;
-				if (timeSlice >= mediaDuration)
+				if (stepBackwardTime >= mediaDuration)
 				{
 					_manager.GoToEndCI();
 				}
@@ -335,9 +335,9 @@ namespace ProPresenter.ViewModels.CueInspector
 			}
 			else
 			{
-				TimeSlice timeSlice2 = TimeSlice.FromSeconds(StepForwardPosition);
+				TimeSlice stepForwardTime = TimeSlice.FromSeconds(StepForwardPosition);
 				TimeSlice? mediaDuration = ActiveMediaCue?.MediaAction.MediaDuration;
-				if (timeSlice2 >= mediaDuration)
+				if (stepForwardTime >= mediaDuration)
 				{
 					_manager.GoToStartCI();
 				}

@@ -112,15 +112,15 @@ public class MaskEditorVM : SlideEditorVM, IMaskEditorVM, ISlideEditorVM, INotif
 
     protected override void OnSelectedSlideChanged(CustomSlide oldValue, CustomSlide newValue)
     {
-        SlideCue slideCue = Enumerable.FirstOrDefault(Masks, (SlideCue m) => m.SlideAction.Slide == oldValue);
-        if (slideCue != null)
+        SlideCue oldSlideCue = Enumerable.FirstOrDefault(Masks, (SlideCue m) => m.SlideAction.Slide == oldValue);
+        if (oldSlideCue != null)
         {
-            slideCue.PropertyChanged -= base.RaiseLinkedValues;
+            oldSlideCue.PropertyChanged -= base.RaiseLinkedValues;
         }
-        SlideCue slideCue2 = Enumerable.FirstOrDefault(Masks, (SlideCue m) => m.SlideAction.Slide == newValue);
-        if (slideCue2 != null)
+        SlideCue newSlideCue = Enumerable.FirstOrDefault(Masks, (SlideCue m) => m.SlideAction.Slide == newValue);
+        if (newSlideCue != null)
         {
-            slideCue2.PropertyChanged += base.RaiseLinkedValues;
+            newSlideCue.PropertyChanged += base.RaiseLinkedValues;
         }
         OnPropertyChanged("SelectedItemName");
     }
