@@ -197,6 +197,13 @@ namespace ProPresenter.Tests
             // LibraryVM pastes at the index after the selection: at 0 with none.
             ClipboardManagerHelper.PasteIntoCollection(playlist, 0);
             Assert.Same(pasted, playlist.Items[1]);
+            // A pasted media item has an action of its own, whose name it follows.
+            var clip = playlist.InsertMediaItem(Path.Combine(_base, "a.mp4"), -1);
+            ClipboardManagerHelper.CopyFromCollection(new ProPresenterCue[] { clip });
+            var clipCopy = (MediaCue)ClipboardManagerHelper.PasteIntoCollection(playlist, -1).Single();
+            clipCopy.MediaAction.Name = "Intro";
+            Assert.Equal("Intro", clipCopy.Name);
+            Assert.NotEqual("Intro", clip.MediaAction.Name);
 
             var other = Libraries.Add("Other");
             NewPresentation(other, "Song");

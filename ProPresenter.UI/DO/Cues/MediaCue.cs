@@ -50,6 +50,14 @@ namespace ProPresenter.DO.Cues
             : this(new MediaAction(media))
         {
         }
+
+        /// <summary>A copy with an action of its own, whose name it follows.</summary>
+        public override object Clone()
+        {
+            var clone = (MediaCue)base.Clone();
+            clone.MediaAction = (MediaAction)MediaAction.Clone();
+            return clone;
+        }
     
 
         /// <summary>The input a live video cue shows.</summary>
